@@ -1,0 +1,9 @@
+namespace Belsavel.Core.AppConstants
+{
+    /// <summary>
+    /// The game's constants, over the constants shared by every game.
+    /// </summary>
+    public interface ISharedConstants
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using ProtoBuf;
+using Belsavel.Core.Protobuf;
+
+namespace Belsavel.Core.GameContext
+{
+    [ProtoContract]
+    public class UserInfoMessage : ProtobufMessage
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Belsavel.Core.GameContext
+{
+    /// <summary>
+    /// The user's info as the game's user info message holds it.
+    /// </summary>
+    public interface IUserInfoMessage
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using ProtoBuf;
+using Belsavel.Core.Protobuf;
+
+namespace Belsavel.CurrencyShop
+{
+    [ProtoContract]
+    public class CoinPackageMessage : ProtobufMessage
+    {
+    }
+}

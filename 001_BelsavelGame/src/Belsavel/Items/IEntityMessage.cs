@@ -1,0 +1,9 @@
+namespace Belsavel.Items
+{
+    /// <summary>
+    /// An entity as the game's entity message holds it.
+    /// </summary>
+    public interface IEntityMessage
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using ProtoBuf;
+using Belsavel.Core.Protobuf;
+
+namespace Belsavel.CellBoard
+{
+    public enum WallOrientation
+    {
+        Horizontal,
+        Vertical,
+    }
+}

@@ -1,0 +1,9 @@
+using ProtoBuf;
+
+namespace Belsavel.Core.Protobuf
+{
+    [ProtoContractTemplate]
+    public class StringToStringDictionaryMessage : ProtobufDictionary<string, string>
+    {
+    }
+}

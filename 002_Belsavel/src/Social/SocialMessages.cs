@@ -1,0 +1,10 @@
+using ProtoBuf;
+using Belsavel.Core.Protobuf;
+
+namespace Belsavel.Social
+{
+    [ProtoContract]
+    public class AppRequestInfoMessage : ProtobufMessage
+    {
+    }
+}

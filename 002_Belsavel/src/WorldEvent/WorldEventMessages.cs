@@ -1,0 +1,10 @@
+using ProtoBuf;
+using Belsavel.Core.Protobuf;
+
+namespace Belsavel.WorldEvent
+{
+    [ProtoContract]
+    public class WorldEventItemRewardMessage : ProtobufMessage
+    {
+    }
+}

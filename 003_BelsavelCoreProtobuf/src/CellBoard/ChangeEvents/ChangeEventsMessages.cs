@@ -1,0 +1,10 @@
+using ProtoBuf;
+using Belsavel.Core.Protobuf;
+
+namespace Belsavel.CellBoard.ChangeEvents
+{
+    [ProtoContract]
+    public class AddExpansionChangeEventMessage : ProtobufMessage
+    {
+    }
+}

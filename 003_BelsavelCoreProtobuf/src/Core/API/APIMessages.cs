@@ -1,0 +1,60 @@
+using ProtoBuf;
+using Belsavel.Core.Protobuf;
+
+namespace Belsavel.Core.API
+{
+    [ProtoContract]
+    public class ApplyChangesMessage : ProtobufMessage
+    {
+    }
+
+    [ProtoContract]
+    public class DebugForceSDVUpdateMessage : ProtobufMessage
+    {
+    }
+
+    [ProtoContract]
+    public class GetGroupDataMessage : ProtobufMessage
+    {
+    }
+
+    [ProtoContract]
+    public class GetLeaderboardMessage : ProtobufMessage
+    {
+    }
+
+    [ProtoContract]
+    public class GetNewsMessage : ProtobufMessage
+    {
+    }
+
+    [ProtoContract]
+    public class GetReplayEventLeaderboardMessage : ProtobufMessage
+    {
+    }
+
+    [ProtoContract]
+    public class LoginMessage : ProtobufMessage
+    {
+    }
+
+    [ProtoContract]
+    public class LoginResponseMessage : ProtobufMessage
+    {
+    }
+
+    [ProtoContract]
+    public class OrderBoardUpdateTicketsMessage : ProtobufMessage
+    {
+    }
+
+    [ProtoContract]
+    public class SetDeviceTokenMessage : ProtobufMessage
+    {
+    }
+
+    [ProtoContract]
+    public class GetInstalledBinaryListMessage : ProtobufMessage
+    {
+    }
+}

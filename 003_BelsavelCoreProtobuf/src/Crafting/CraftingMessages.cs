@@ -1,0 +1,15 @@
+using ProtoBuf;
+using Belsavel.Core.Protobuf;
+
+namespace Belsavel.Crafting
+{
+    [ProtoContractTemplate(true)]
+    public class CraftDictionaryMessage : ProtobufDictionary<int, object>
+    {
+    }
+
+    [ProtoContract]
+    public class CraftPartMessage : ProtobufMessage
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using ProtoBuf;
+using Belsavel.Core.Protobuf;
+
+namespace Belsavel.CurrencyShop
+{
+    [ProtoContractTemplate(true)]
+    public class CoinPackageDictionaryMessage : ProtobufDictionary<int, object>
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using ProtoBuf;
+using Belsavel.Core.Protobuf;
+
+namespace Belsavel.Game.ChangeEvents
+{
+    [ProtoContract]
+    public class PlaceWallTileChangeEventMessage : ProtobufMessage
+    {
+    }
+}

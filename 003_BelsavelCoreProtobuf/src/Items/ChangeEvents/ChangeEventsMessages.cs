@@ -1,0 +1,10 @@
+using ProtoBuf;
+using Belsavel.Core.Protobuf;
+
+namespace Belsavel.Items.ChangeEvents
+{
+    [ProtoContract]
+    public class GrantScheduledItemChangeEventMessage : ProtobufMessage
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using ProtoBuf;
+using Belsavel.Core.Protobuf;
+
+namespace Belsavel.WorldEvent.ChangeEvents
+{
+    [ProtoContract]
+    public class BuyWorldEventResourceChangeEventMessage : ProtobufMessage
+    {
+    }
+}
