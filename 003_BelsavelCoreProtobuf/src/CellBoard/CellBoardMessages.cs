@@ -1,5 +1,7 @@
+using System.Collections.Generic;
 using ProtoBuf;
 using Belsavel.Core.Protobuf;
+using Belsavel.Game;
 
 namespace Belsavel.CellBoard
 {
@@ -26,6 +28,8 @@ namespace Belsavel.CellBoard
     [ProtoContract]
     public class BoardMessage : ProtobufMessage
     {
+        [ProtoMember(1)]
+        public List<AppCellMessage> cells;
     }
 
     [ProtoContract]

@@ -6,6 +6,11 @@ namespace Belsavel.CellBoard
     [ProtoContract]
     public class CellMessage : ProtobufMessage
     {
+        [ProtoMember(1)]
+        public ulong cellId;
+
+        [ProtoMember(2)]
+        public int itemId;
     }
 
     [ProtoContract]

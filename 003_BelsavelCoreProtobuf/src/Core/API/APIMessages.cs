@@ -4,8 +4,15 @@ using Belsavel.Core.Protobuf;
 namespace Belsavel.Core.API
 {
     [ProtoContract]
-    public class ApplyChangesMessage : ProtobufMessage
+    public class ApplyChangesMessage : ProtobufMessage, IAPIRequest
     {
+        public ApplyChangesMessage()
+        {
+            RequestMessage = new RequestMessage("applyChanges");
+        }
+
+        [ProtoMember(1, Name = "requestMessage", IsRequired = true)]
+        public RequestMessage RequestMessage { get; set; }
     }
 
     [ProtoContract]
@@ -34,8 +41,15 @@ namespace Belsavel.Core.API
     }
 
     [ProtoContract]
-    public class LoginMessage : ProtobufMessage
+    public class LoginMessage : ProtobufMessage, IAPIRequest
     {
+        public LoginMessage()
+        {
+            RequestMessage = new RequestMessage("login");
+        }
+
+        [ProtoMember(1, Name = "requestMessage", IsRequired = true)]
+        public RequestMessage RequestMessage { get; set; }
     }
 
     [ProtoContract]

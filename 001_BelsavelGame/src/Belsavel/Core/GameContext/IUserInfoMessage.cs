@@ -5,5 +5,6 @@ namespace Belsavel.Core.GameContext
     /// </summary>
     public interface IUserInfoMessage
     {
+        UserInfoMessage UserInfo { get; }
     }
 }

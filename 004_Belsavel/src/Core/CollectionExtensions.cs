@@ -1,0 +1,20 @@
+using System.Collections.Generic;
+
+namespace Belsavel.Core
+{
+	public static class CollectionExtensions
+	{
+		/// <summary>
+		/// The first item, or the default when there is none.
+		/// </summary>
+		public static T GetFirst<T>(this IList<T> list)
+		{
+			return list.Count > 0 ? list[0] : default(T);
+		}
+
+		public static bool IsEmpty<T>(this ICollection<T> collection)
+		{
+			return collection.Count == 0;
+		}
+	}
+}

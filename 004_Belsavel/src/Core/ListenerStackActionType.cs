@@ -1,0 +1,12 @@
+namespace Belsavel.Core
+{
+	/// <summary>
+	/// How a ListenerStack changed.
+	/// </summary>
+	public enum ListenerStackActionType
+	{
+		Push,
+		Pop,
+		Remove
+	}
+}

@@ -1,0 +1,180 @@
+// Stand-in for the Unity engine (UnityEngine.dll): only the members the game's files call.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+    /// <summary>The running application: data folders, frame rate and URL opening.</summary>
+    public static class Application
+    {
+        internal static string persistentDataPathOverride;
+        private static string defaultPersistentDataPath;
+        internal static readonly List<string> openedUrls = new List<string>();
+        private static int targetFrameRateValue = -1;
+
+        /// <summary>
+        /// A writable folder for the game's files: by default a per-process folder under the system
+        /// temp folder; set with <see cref="StandIn.SetPersistentDataPath"/>. Created on first use.
+        /// </summary>
+        public static string persistentDataPath
+        {
+            get
+            {
+                string path = persistentDataPathOverride;
+                if (string.IsNullOrEmpty(path))
+                {
+                    if (defaultPersistentDataPath == null)
+                    {
+                        defaultPersistentDataPath = Path.Combine(Path.GetTempPath(), "UnityStandIn", Environment.ProcessId.ToString());
+                    }
+                    path = defaultPersistentDataPath;
+                }
+                Directory.CreateDirectory(path);
+                return path;
+            }
+        }
+
+        /// <summary>The folder "StreamingAssets" next to the running program.</summary>
+        public static string streamingAssetsPath
+        {
+            get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); }
+        }
+
+        /// <summary>Requested frames per second (-1: platform default); plain state here.</summary>
+        public static int targetFrameRate
+        {
+            get { return targetFrameRateValue; }
+            set { targetFrameRateValue = value; }
+        }
+
+        /// <summary>Records the URL (see <see cref="StandIn.OpenedUrls"/>); nothing is opened.</summary>
+        public static void OpenURL(string url)
+        {
+            openedUrls.Add(url);
+        }
+
+        internal static void Reset()
+        {
+            persistentDataPathOverride = null;
+            openedUrls.Clear();
+            targetFrameRateValue = -1;
+            QualitySettings.Reset();
+        }
+    }
+
+    /// <summary>
+    /// The device screen: 1080x1920 pixels in portrait unless set through
+    /// <see cref="StandIn.SetScreenSize"/> or <see cref="orientation"/>.
+    /// </summary>
+    public static class Screen
+    {
+        internal const int DefaultWidth = 1080;
+        internal const int DefaultHeight = 1920;
+
+        internal static int widthValue = DefaultWidth;
+        internal static int heightValue = DefaultHeight;
+        internal static ScreenOrientation orientationValue = ScreenOrientation.Portrait;
+
+        public static int width
+        {
+            get { return widthValue; }
+        }
+
+        public static int height
+        {
+            get { return heightValue; }
+        }
+
+        /// <summary>How the game is laid out; setting portrait or landscape turns width and height to match.</summary>
+        public static ScreenOrientation orientation
+        {
+            get { return orientationValue; }
+            set
+            {
+                orientationValue = value;
+                bool portrait = value == ScreenOrientation.Portrait || value == ScreenOrientation.PortraitUpsideDown;
+                bool landscape = value == ScreenOrientation.LandscapeLeft || value == ScreenOrientation.LandscapeRight;
+                if ((portrait && widthValue > heightValue) || (landscape && heightValue > widthValue))
+                {
+                    int w = widthValue;
+                    widthValue = heightValue;
+                    heightValue = w;
+                }
+            }
+        }
+
+        internal static void Reset()
+        {
+            widthValue = DefaultWidth;
+            heightValue = DefaultHeight;
+            orientationValue = ScreenOrientation.Portrait;
+        }
+    }
+
+    /// <summary>How the screen is turned.</summary>
+    public enum ScreenOrientation
+    {
+        Portrait = 1,
+        PortraitUpsideDown = 2,
+        LandscapeLeft = 3,
+        LandscapeRight = 4,
+        AutoRotation = 5
+    }
+
+    /// <summary>How the device is held, as its sensor reads.</summary>
+    public enum DeviceOrientation
+    {
+        Unknown = 0,
+        Portrait = 1,
+        PortraitUpsideDown = 2,
+        LandscapeLeft = 3,
+        LandscapeRight = 4,
+        FaceUp = 5,
+        FaceDown = 6
+    }
+
+    /// <summary>Device input; only the orientation sensor is read by the game (set it with <see cref="StandIn.SetDeviceOrientation"/>).</summary>
+    public static class Input
+    {
+        internal static DeviceOrientation deviceOrientationValue = DeviceOrientation.Portrait;
+
+        /// <summary>How the device is held (Portrait unless set).</summary>
+        public static DeviceOrientation deviceOrientation
+        {
+            get { return deviceOrientationValue; }
+        }
+
+        internal static void Reset()
+        {
+            deviceOrientationValue = DeviceOrientation.Portrait;
+        }
+    }
+
+    /// <summary>Rendering quality settings, kept as plain state.</summary>
+    public static class QualitySettings
+    {
+        private static int antiAliasingValue;
+        private static int vSyncCountValue = 1;
+
+        /// <summary>Multisample count (0, 2, 4 or 8).</summary>
+        public static int antiAliasing
+        {
+            get { return antiAliasingValue; }
+            set { antiAliasingValue = value; }
+        }
+
+        /// <summary>Vertical syncs per frame (0: off).</summary>
+        public static int vSyncCount
+        {
+            get { return vSyncCountValue; }
+            set { vSyncCountValue = value; }
+        }
+
+        internal static void Reset()
+        {
+            antiAliasingValue = 0;
+            vSyncCountValue = 1;
+        }
+    }
+}

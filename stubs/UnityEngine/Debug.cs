@@ -1,0 +1,70 @@
+// Stand-in for the Unity engine (UnityEngine.dll): only the members the game's files call.
+using System;
+
+namespace UnityEngine
+{
+    /// <summary>Writes log lines to the console; warnings and errors carry a prefix.</summary>
+    public static class Debug
+    {
+        /// <summary>True, as in the editor and development builds.</summary>
+        public static bool isDebugBuild
+        {
+            get { return true; }
+        }
+
+        public static void Log(object message)
+        {
+            Write("", message);
+        }
+
+        public static void Log(object message, Object context)
+        {
+            Write("", message);
+        }
+
+        public static void LogFormat(string format, params object[] args)
+        {
+            Write("", string.Format(format, args));
+        }
+
+        public static void LogWarning(object message)
+        {
+            Write("Warning: ", message);
+        }
+
+        public static void LogWarning(object message, Object context)
+        {
+            Write("Warning: ", message);
+        }
+
+        public static void LogWarningFormat(string format, params object[] args)
+        {
+            Write("Warning: ", string.Format(format, args));
+        }
+
+        public static void LogError(object message)
+        {
+            Write("Error: ", message);
+        }
+
+        public static void LogError(object message, Object context)
+        {
+            Write("Error: ", message);
+        }
+
+        public static void LogErrorFormat(string format, params object[] args)
+        {
+            Write("Error: ", string.Format(format, args));
+        }
+
+        public static void LogException(Exception exception)
+        {
+            Write("Exception: ", exception);
+        }
+
+        private static void Write(string prefix, object message)
+        {
+            Console.WriteLine(prefix + (message == null ? "Null" : message.ToString()));
+        }
+    }
+}

@@ -1,0 +1,129 @@
+using System.Linq;
+using Belsavel.CellBoard;
+using Belsavel.Core;
+using Belsavel.Core.ChangeEvents;
+using Belsavel.Game;
+using Belsavel.Stubs;
+using Belsavel.UI;
+using UnityEngine;
+using Xunit;
+
+namespace Belsavel.Tests
+{
+    public class StartTests
+    {
+        public StartTests()
+        {
+            StandIn.Reset();
+        }
+
+        internal static void StartGame()
+        {
+            StandIn.Reset();
+            new GameObject("GameLoader").AddComponent<GameLoader>();
+            StandIn.RunFrames(2);
+        }
+
+        [Fact]
+        public void StartLogsInAndFillsTheModelsFromTheData()
+        {
+            StartGame();
+
+            Assert.True(Singleton<LoginController>.Instance.isLoggedIn);
+            Assert.Equal(2500, UserInfo.Instance.Cash);
+            Assert.Equal(40, UserInfo.Instance.FavorAmount);
+            Assert.Equal(3, AppUserInfo.Instance.CityHallLevel);
+            Assert.Equal(5, SharedBoard.Instance.Cells.Count);
+        }
+
+        [Fact]
+        public void ChangeEventReachesTheServerStampedAndReadBackByItsKey()
+        {
+            StartGame();
+            ChangeEventController.Instance.AddChangeEvent(new SellCellChangeEventMessage(4));
+            StandIn.RunFrames(1);
+
+            var received = Assert.IsType<SellCellChangeEventMessage>(GameServer.ReceivedChangeEvents.Last());
+            Assert.Equal(4UL, received.CellChangeEventMessage.cellId);
+            Assert.Equal(1u, received.ChangeEventMessage.version);
+            Assert.InRange(received.ChangeEventMessage.time, TimeUtils.Now - 5, TimeUtils.Now);
+        }
+
+        [Fact]
+        public void ChangeEventsWaitForTheLogin()
+        {
+            var sent = GameServer.ReceivedChangeEvents.Count;
+            ChangeEventController.Instance.AddChangeEvent(new SellCellChangeEventMessage(2));
+            StandIn.RunFrames(3);
+            Assert.Equal(sent, GameServer.ReceivedChangeEvents.Count);
+
+            new GameObject("GameLoader").AddComponent<GameLoader>();
+            StandIn.RunFrames(2);
+
+            Assert.Equal(2UL, Assert.IsType<SellCellChangeEventMessage>(GameServer.ReceivedChangeEvents.Last()).CellChangeEventMessage.cellId);
+        }
+
+        [Fact]
+        public void TurningTheScreenRaisesDeviceOrientationChanged()
+        {
+            int changes = 0;
+            DeviceOrientationEventManager.Instance.DeviceOrientationChanged += () => changes++;
+            StandIn.RunFrames(30);
+
+            Screen.orientation = ScreenOrientation.LandscapeLeft;
+            StandIn.SetDeviceOrientation(DeviceOrientation.LandscapeLeft);
+            StandIn.RunFrames(30);
+
+            Assert.Equal(1, changes);
+        }
+
+        [Fact]
+        public void AnimatorStatesRunTheCallbacksAddedThroughTheRelays()
+        {
+            var controller = new RuntimeAnimatorController();
+            controller.AddParameter("open", AnimatorControllerParameterType.Trigger);
+            controller.AddParameter("close", AnimatorControllerParameterType.Trigger);
+            controller.AddState("Closed", 1f);
+            controller.AddState("Open", 1f, ScriptableObject.CreateInstance<StateEnterAndExitEventRelayStateMachineBehaviour>());
+            controller.AddTransition("Closed", "Open").When("open", RuntimeAnimatorController.ConditionMode.If);
+            controller.AddTransition("Open", "Closed").When("close", RuntimeAnimatorController.ConditionMode.If);
+            var view = new GameObject("View");
+            view.AddComponent<Animator>().runtimeAnimatorController = controller;
+            var adapter = view.AddComponent<AnimatorStateMachineAdapter>();
+            string calls = "";
+            adapter.AddAnimatorStateCallback("Open", AnimatorStateEventBitmask.StateEnter, () => calls += "enter ");
+            adapter.AddAnimatorStateCallback("Open", AnimatorStateEventBitmask.StateExit, () => calls += "exit ");
+
+            StandIn.RunFrames(1);
+            adapter.SetTrigger("open");
+            StandIn.RunFrames(1);
+            Assert.True(adapter.IsInState("Open"));
+            adapter.SetTrigger("close");
+            StandIn.RunFrames(1);
+
+            Assert.Equal("enter exit ", calls);
+        }
+
+        [Fact]
+        public void SequenceDelayFiresItsTriggerAfterTheDelayForItsSiblingIndex()
+        {
+            var controller = new RuntimeAnimatorController();
+            controller.AddParameter("SetupComplete", AnimatorControllerParameterType.Trigger);
+            controller.AddState("Setup", 10f, ScriptableObject.CreateInstance<SequenceDelayStateMachineBehaviour>());
+            controller.AddState("Shown", 1f);
+            controller.AddTransition("Setup", "Shown").When("SetupComplete", RuntimeAnimatorController.ConditionMode.If);
+            var parent = new GameObject("List");
+            new GameObject("First").transform.SetParent(parent.transform, false);
+            var item = new GameObject("Second");
+            item.transform.SetParent(parent.transform, false);
+            var animator = item.AddComponent<Animator>();
+            animator.runtimeAnimatorController = controller;
+
+            StandIn.RunFrames(5);
+            Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("Setup"));
+            StandIn.RunFrames(5);
+
+            Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("Shown"));
+        }
+    }
+}
