@@ -313,7 +313,8 @@ namespace UnityEngine
 
     /// <summary>
     /// Records which bundle versions LoadFromCacheOrDownload has fetched; nothing is stored on disk.
-    /// The settings are plain state.
+    /// As in Unity, a bundle is known by the file name of its URL (domain and path are dropped), and
+    /// setting maximumAvailableDiskSpace to 0 empties the cache. The settings are plain state.
     /// </summary>
     public static class Caching
     {
@@ -334,7 +335,17 @@ namespace UnityEngine
         public static long maximumAvailableDiskSpace
         {
             get { return maximumAvailableDiskSpaceValue; }
-            set { maximumAvailableDiskSpaceValue = value; }
+            set
+            {
+                maximumAvailableDiskSpaceValue = value;
+                if (value <= 0)
+                {
+                    lock (gate)
+                    {
+                        cached.Clear();
+                    }
+                }
+            }
         }
 
         /// <summary>Seconds an unused bundle is kept.</summary>
@@ -349,7 +360,7 @@ namespace UnityEngine
         {
             lock (gate)
             {
-                return cached.Contains((url, hash));
+                return cached.Contains((BundleName(url), hash));
             }
         }
 
@@ -374,8 +385,13 @@ namespace UnityEngine
         {
             lock (gate)
             {
-                cached.Add((url, hash));
+                cached.Add((BundleName(url), hash));
             }
+        }
+
+        private static string BundleName(string url)
+        {
+            return Path.GetFileName((url ?? "").Split('?')[0]);
         }
 
         internal static void Reset()

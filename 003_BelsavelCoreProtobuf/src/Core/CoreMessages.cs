@@ -1,3 +1,4 @@
+using System;
 using ProtoBuf;
 using Belsavel.Core.Protobuf;
 
@@ -6,6 +7,11 @@ namespace Belsavel.Core
     [ProtoContract]
     public class AppVersionsMessage : ProtobufMessage
     {
+        /// <summary>
+        /// The client features the server turns on, by name (such as "PrefabGC").
+        /// </summary>
+        [ProtoMember(1)]
+        public string[] supportedFeatures;
     }
 
     [ProtoContract]
@@ -16,11 +22,50 @@ namespace Belsavel.Core
     [ProtoContract]
     public class AssetMetaInfoMessage : ProtobufMessage
     {
+        [ProtoMember(1)]
+        public string assetName;
+
+        [ProtoMember(2)]
+        public string assetPath;
+
+        [ProtoMember(3)]
+        public string bundleName;
+
+        [ProtoMember(4)]
+        public string bundleLocation;
+
+        /// <summary>
+        /// The bundle's content version, as text such as "1.2" (read through contentVersion).
+        /// </summary>
+        [ProtoMember(5)]
+        public string contentVersionText;
+
+        [ProtoMember(6)]
+        public byte[] md5;
+
+        public Version contentVersion
+        {
+            get { return string.IsNullOrEmpty(contentVersionText) ? null : new Version(contentVersionText); }
+        }
     }
 
     [ProtoContract]
     public class CleanClientAssetBundleCacheCacheMessage : ProtobufMessage
     {
+        public CleanClientAssetBundleCacheCacheMessage()
+        {
+        }
+
+        public CleanClientAssetBundleCacheCacheMessage(string previousContentVersion)
+        {
+            this.previousContentVersion = previousContentVersion;
+        }
+
+        /// <summary>
+        /// The content version the asset bundle cache was last cleaned for.
+        /// </summary>
+        [ProtoMember(1)]
+        public string previousContentVersion;
     }
 
     [ProtoContract]

@@ -5,5 +5,6 @@ namespace Belsavel.Core.AppConstants
     /// </summary>
     public interface ISharedConstants
     {
+        SharedConstantsMessage SharedConstants { get; }
     }
 }
