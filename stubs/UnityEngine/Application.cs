@@ -134,10 +134,21 @@ namespace UnityEngine
         FaceDown = 6
     }
 
-    /// <summary>Device input; only the orientation sensor is read by the game (set it with <see cref="StandIn.SetDeviceOrientation"/>).</summary>
+    /// <summary>Keys of a keyboard; Escape is the Android back button.</summary>
+    public enum KeyCode
+    {
+        Escape = 27
+    }
+
+    /// <summary>
+    /// Device input: the orientation sensor (set it with <see cref="StandIn.SetDeviceOrientation"/>)
+    /// and key presses (made with <see cref="StandIn.PressKey"/>).
+    /// </summary>
     public static class Input
     {
         internal static DeviceOrientation deviceOrientationValue = DeviceOrientation.Portrait;
+        internal static readonly List<KeyCode> pressedKeys = new List<KeyCode>();
+        private static readonly List<KeyCode> keysDown = new List<KeyCode>();
 
         /// <summary>How the device is held (Portrait unless set).</summary>
         public static DeviceOrientation deviceOrientation
@@ -148,6 +159,22 @@ namespace UnityEngine
         internal static void Reset()
         {
             deviceOrientationValue = DeviceOrientation.Portrait;
+            pressedKeys.Clear();
+            keysDown.Clear();
+        }
+
+        /// <summary>True during the frame in which the key went down.</summary>
+        public static bool GetKeyDown(KeyCode key)
+        {
+            return Scene.inFrame && keysDown.Contains(key);
+        }
+
+        /// <summary>The keys pressed since the last frame go down in this one.</summary>
+        internal static void BeginFrame()
+        {
+            keysDown.Clear();
+            keysDown.AddRange(pressedKeys);
+            pressedKeys.Clear();
         }
     }
 

@@ -105,6 +105,12 @@ namespace UnityEngine
             return (T)Cloner.Instantiate(original, null, false, Vector3.zero, Quaternion.identity);
         }
 
+        /// <summary>Copies an object as a child of the parent, keeping the original's local pose.</summary>
+        public static T Instantiate<T>(T original, Transform parent) where T : Object
+        {
+            return (T)Cloner.Instantiate(original, parent, false, Vector3.zero, Quaternion.identity);
+        }
+
         /// <summary>
         /// Destroys the object at the end of the current frame (the next one when called between
         /// frames): OnDisable then OnDestroy are sent, after which the object equals null.

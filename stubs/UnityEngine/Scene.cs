@@ -263,6 +263,7 @@ namespace UnityEngine
         internal static void RunFrame()
         {
             Time.BeginFrame();
+            Input.BeginFrame();
             inFrame = true;
             try
             {

@@ -34,7 +34,7 @@ namespace UnityEngine
         /// objects), drops pending Start, Destroy and coroutine work, registered assets, recorded
         /// URLs and platform calls, the download cache records, and resets time (frame 0, time 0,
         /// 1/30 s frames), the random seed, the screen (1080x1920 portrait), the device orientation,
-        /// the persistent data path and the quality and application settings.
+        /// pressed keys, the persistent data path and the quality and application settings.
         /// </summary>
         public static void Reset()
         {
@@ -114,6 +114,12 @@ namespace UnityEngine
         public static void SetDeviceOrientation(DeviceOrientation orientation)
         {
             Input.deviceOrientationValue = orientation;
+        }
+
+        /// <summary>Presses a key: Input.GetKeyDown(key) is true during the next frame.</summary>
+        public static void PressKey(KeyCode key)
+        {
+            Input.pressedKeys.Add(key);
         }
 
         /// <summary>Sets Application.persistentDataPath (the folder is created if missing).</summary>

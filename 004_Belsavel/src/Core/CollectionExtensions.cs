@@ -12,6 +12,14 @@ namespace Belsavel.Core
 			return list.Count > 0 ? list[0] : default(T);
 		}
 
+		/// <summary>
+		/// True when the index lies within the list (or array).
+		/// </summary>
+		public static bool ContainsIndex<T>(this IList<T> list, int index)
+		{
+			return index >= 0 && index < list.Count;
+		}
+
 		public static bool IsEmpty<T>(this ICollection<T> collection)
 		{
 			return collection.Count == 0;
