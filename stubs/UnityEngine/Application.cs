@@ -145,6 +145,12 @@ namespace UnityEngine
             get { return deviceOrientationValue; }
         }
 
+        /// <summary>The number of fingers on the screen: none, as this host has no touch screen.</summary>
+        public static int touchCount
+        {
+            get { return 0; }
+        }
+
         internal static void Reset()
         {
             deviceOrientationValue = DeviceOrientation.Portrait;

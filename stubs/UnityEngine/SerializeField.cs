@@ -3,8 +3,10 @@ using System;
 
 namespace UnityEngine
 {
-    /// <summary>Marks a private field for the editor's serializer; no effect at run time.</summary>
-    [AttributeUsage(AttributeTargets.Field)]
+    /// <summary>
+    /// Marks a private field for the editor's serializer; no effect at run time. As in Unity, it
+    /// may be put on any member.
+    /// </summary>
     public sealed class SerializeField : Attribute
     {
     }

@@ -63,9 +63,14 @@ namespace Belsavel.Items
     {
     }
 
+    /// <summary>
+    /// How many of each item the user has on their other boards.
+    /// </summary>
     [ProtoContract]
     public class ItemSummariesMessage : ProtobufMessage
     {
+        [ProtoMember(1)]
+        public IntToIntDictionaryMessage otherBoardsItemCount;
     }
 
     [ProtoContract]

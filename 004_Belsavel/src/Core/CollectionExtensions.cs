@@ -16,5 +16,13 @@ namespace Belsavel.Core
 		{
 			return collection.Count == 0;
 		}
+
+		public static void AddIfNotNull<T>(this List<T> list, T item) where T : class
+		{
+			if (item != null)
+			{
+				list.Add(item);
+			}
+		}
 	}
 }

@@ -19,5 +19,26 @@ namespace Belsavel.Core
 		{
 			return Mathf.Abs(Quaternion.Dot(a, b)) >= 1f - tolerance;
 		}
+
+		/// <summary>
+		/// The server's grid runs x along the board's z and z along the board's x.
+		/// </summary>
+		public static Vector3 ClientToServerVector(this Vector3 v)
+		{
+			return new Vector3(v.z, v.y, v.x);
+		}
+
+		public static Vector3 ServerToClientVector(this Vector3 v)
+		{
+			return new Vector3(v.z, v.y, v.x);
+		}
+
+		/// <summary>
+		/// The turn about the vertical axis in whole degrees, 0 to 359.
+		/// </summary>
+		public static int ClientToServerRotation(this Quaternion q)
+		{
+			return ((Mathf.RoundToInt(q.eulerAngles.y) % 360) + 360) % 360;
+		}
 	}
 }

@@ -5,7 +5,7 @@ using Belsavel.CellBoard;
 using Belsavel.Core;
 
 namespace Belsavel.Game {
-    public class AppCellMaterialState : CellBoard.CellMaterialState {
+    public class AppCellMaterialState : Belsavel.CellBoard.CellMaterialState {
         public static string InvalidLocationName = "InvalidLocation";
         bool enteredMode;
         EditableItemEditModeHandler _editHandler;

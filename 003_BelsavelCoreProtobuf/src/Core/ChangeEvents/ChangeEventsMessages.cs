@@ -1,11 +1,45 @@
 using ProtoBuf;
 using Belsavel.Core.Protobuf;
+using Belsavel.CellBoard;
 
 namespace Belsavel.Core.ChangeEvents
 {
+    /// <summary>
+    /// A bought cell placed on the board at x, z of the server grid, turned rotation degrees.
+    /// </summary>
     [ProtoContract]
-    public class AddCellChangeEventMessage : ProtobufMessage
+    public class AddCellChangeEventMessage : ProtobufMessage, ICellChangeEvent
     {
+        public AddCellChangeEventMessage()
+        {
+        }
+
+        public AddCellChangeEventMessage(ulong cellId, int x, int z, int rotation, int itemId) : this()
+        {
+            cellChangeEventMessage = new CellChangeEventMessage(cellId);
+            this.x = x;
+            this.z = z;
+            this.rotation = rotation;
+            this.itemId = itemId;
+        }
+
+        [ProtoMember(1, IsRequired = true)]
+        public CellChangeEventMessage cellChangeEventMessage;
+
+        [ProtoMember(2)]
+        public int x;
+
+        [ProtoMember(3)]
+        public int z;
+
+        [ProtoMember(4)]
+        public int rotation;
+
+        [ProtoMember(5)]
+        public int itemId;
+
+        public CellChangeEventMessage CellChangeEventMessage { get { return cellChangeEventMessage; } }
+        public ChangeEventMessage ChangeEventMessage { get { return cellChangeEventMessage.ChangeEventMessage; } }
     }
 
     [ProtoContract]
@@ -13,9 +47,39 @@ namespace Belsavel.Core.ChangeEvents
     {
     }
 
+    /// <summary>
+    /// A bought wall decoration hung on the wall at x, z of the server grid.
+    /// </summary>
     [ProtoContract]
-    public class AddWallDecoChangeEventMessage : ProtobufMessage
+    public class AddWallDecoChangeEventMessage : ProtobufMessage, IChangeEvent
     {
+        public AddWallDecoChangeEventMessage()
+        {
+        }
+
+        public AddWallDecoChangeEventMessage(int x, int z, int itemId, WallOrientation orientation) : this()
+        {
+            ChangeEventMessage = new ChangeEventMessage();
+            this.x = x;
+            this.z = z;
+            this.itemId = itemId;
+            this.orientation = orientation;
+        }
+
+        [ProtoMember(1, Name = "changeEventMessage", IsRequired = true)]
+        public ChangeEventMessage ChangeEventMessage { get; set; }
+
+        [ProtoMember(2)]
+        public int x;
+
+        [ProtoMember(3)]
+        public int z;
+
+        [ProtoMember(4)]
+        public int itemId;
+
+        [ProtoMember(5)]
+        public WallOrientation orientation;
     }
 
     [ProtoContract]
@@ -88,14 +152,85 @@ namespace Belsavel.Core.ChangeEvents
     {
     }
 
+    /// <summary>
+    /// A placed cell moved to x, z of the server grid, turned rotation degrees.
+    /// </summary>
     [ProtoContract]
-    public class MoveCellChangeEventMessage : ProtobufMessage
+    public class MoveCellChangeEventMessage : ProtobufMessage, ICellChangeEvent
     {
+        public MoveCellChangeEventMessage()
+        {
+        }
+
+        public MoveCellChangeEventMessage(ulong cellId, int x, int z, int rotation) : this()
+        {
+            cellChangeEventMessage = new CellChangeEventMessage(cellId);
+            this.x = x;
+            this.z = z;
+            this.rotation = rotation;
+        }
+
+        [ProtoMember(1, IsRequired = true)]
+        public CellChangeEventMessage cellChangeEventMessage;
+
+        [ProtoMember(2)]
+        public int x;
+
+        [ProtoMember(3)]
+        public int z;
+
+        [ProtoMember(4)]
+        public int rotation;
+
+        public CellChangeEventMessage CellChangeEventMessage { get { return cellChangeEventMessage; } }
+        public ChangeEventMessage ChangeEventMessage { get { return cellChangeEventMessage.ChangeEventMessage; } }
     }
 
+    /// <summary>
+    /// The wall decoration on the wall at x, z of the server grid moved to the wall at newX, newZ.
+    /// </summary>
     [ProtoContract]
-    public class MoveWallDecoChangeEventMessage : ProtobufMessage
+    public class MoveWallDecoChangeEventMessage : ProtobufMessage, IChangeEvent
     {
+        public MoveWallDecoChangeEventMessage()
+        {
+        }
+
+        public MoveWallDecoChangeEventMessage(int x, int z, WallOrientation orientation, int newX, int newZ, WallOrientation newOrientation, int itemId) : this()
+        {
+            ChangeEventMessage = new ChangeEventMessage();
+            this.x = x;
+            this.z = z;
+            this.orientation = orientation;
+            this.newX = newX;
+            this.newZ = newZ;
+            this.newOrientation = newOrientation;
+            this.itemId = itemId;
+        }
+
+        [ProtoMember(1, Name = "changeEventMessage", IsRequired = true)]
+        public ChangeEventMessage ChangeEventMessage { get; set; }
+
+        [ProtoMember(2)]
+        public int x;
+
+        [ProtoMember(3)]
+        public int z;
+
+        [ProtoMember(4)]
+        public WallOrientation orientation;
+
+        [ProtoMember(5)]
+        public int newX;
+
+        [ProtoMember(6)]
+        public int newZ;
+
+        [ProtoMember(7)]
+        public WallOrientation newOrientation;
+
+        [ProtoMember(8)]
+        public int itemId;
     }
 
     [ProtoContract]
@@ -108,9 +243,35 @@ namespace Belsavel.Core.ChangeEvents
     {
     }
 
+    /// <summary>
+    /// A ground tile laid at x, z of the server grid.
+    /// </summary>
     [ProtoContract]
-    public class PlaceGroundTileChangeEventMessage : ProtobufMessage
+    public class PlaceGroundTileChangeEventMessage : ProtobufMessage, IChangeEvent
     {
+        public PlaceGroundTileChangeEventMessage()
+        {
+        }
+
+        public PlaceGroundTileChangeEventMessage(int tileId, int x, int z) : this()
+        {
+            ChangeEventMessage = new ChangeEventMessage();
+            this.tileId = tileId;
+            this.x = x;
+            this.z = z;
+        }
+
+        [ProtoMember(1, Name = "changeEventMessage", IsRequired = true)]
+        public ChangeEventMessage ChangeEventMessage { get; set; }
+
+        [ProtoMember(2)]
+        public int tileId;
+
+        [ProtoMember(3)]
+        public int x;
+
+        [ProtoMember(4)]
+        public int z;
     }
 
     [ProtoContract]
@@ -158,14 +319,61 @@ namespace Belsavel.Core.ChangeEvents
     {
     }
 
+    /// <summary>
+    /// A placed cell taken off the board into storage.
+    /// </summary>
     [ProtoContract]
-    public class StoreCellChangeEventMessage : ProtobufMessage
+    public class StoreCellChangeEventMessage : ProtobufMessage, ICellChangeEvent
     {
+        public StoreCellChangeEventMessage()
+        {
+        }
+
+        public StoreCellChangeEventMessage(ulong cellId) : this()
+        {
+            cellChangeEventMessage = new CellChangeEventMessage(cellId);
+        }
+
+        [ProtoMember(1, IsRequired = true)]
+        public CellChangeEventMessage cellChangeEventMessage;
+
+        public CellChangeEventMessage CellChangeEventMessage { get { return cellChangeEventMessage; } }
+        public ChangeEventMessage ChangeEventMessage { get { return cellChangeEventMessage.ChangeEventMessage; } }
     }
 
+    /// <summary>
+    /// The wall decoration on the wall at x, z of the server grid taken into storage.
+    /// </summary>
     [ProtoContract]
-    public class StoreWallDecoChangeEventMessage : ProtobufMessage
+    public class StoreWallDecoChangeEventMessage : ProtobufMessage, IChangeEvent
     {
+        public StoreWallDecoChangeEventMessage()
+        {
+        }
+
+        public StoreWallDecoChangeEventMessage(int x, int z, int itemId, WallOrientation orientation) : this()
+        {
+            ChangeEventMessage = new ChangeEventMessage();
+            this.x = x;
+            this.z = z;
+            this.itemId = itemId;
+            this.orientation = orientation;
+        }
+
+        [ProtoMember(1, Name = "changeEventMessage", IsRequired = true)]
+        public ChangeEventMessage ChangeEventMessage { get; set; }
+
+        [ProtoMember(2)]
+        public int x;
+
+        [ProtoMember(3)]
+        public int z;
+
+        [ProtoMember(4)]
+        public int itemId;
+
+        [ProtoMember(5)]
+        public WallOrientation orientation;
     }
 
     [ProtoContract]
@@ -178,19 +386,93 @@ namespace Belsavel.Core.ChangeEvents
     {
     }
 
+    /// <summary>
+    /// A stored item placed on the board as a cell at x, z of the server grid, turned rotation degrees.
+    /// </summary>
     [ProtoContract]
-    public class UnstoreCellChangeEventMessage : ProtobufMessage
+    public class UnstoreCellChangeEventMessage : ProtobufMessage, ICellChangeEvent
     {
+        public UnstoreCellChangeEventMessage()
+        {
+        }
+
+        public UnstoreCellChangeEventMessage(ulong cellId, int x, int z, int rotation, int itemId) : this()
+        {
+            cellChangeEventMessage = new CellChangeEventMessage(cellId);
+            this.x = x;
+            this.z = z;
+            this.rotation = rotation;
+            this.itemId = itemId;
+        }
+
+        [ProtoMember(1, IsRequired = true)]
+        public CellChangeEventMessage cellChangeEventMessage;
+
+        [ProtoMember(2)]
+        public int x;
+
+        [ProtoMember(3)]
+        public int z;
+
+        [ProtoMember(4)]
+        public int rotation;
+
+        [ProtoMember(5)]
+        public int itemId;
+
+        public CellChangeEventMessage CellChangeEventMessage { get { return cellChangeEventMessage; } }
+        public ChangeEventMessage ChangeEventMessage { get { return cellChangeEventMessage.ChangeEventMessage; } }
     }
 
+    /// <summary>
+    /// A stored wall decoration hung on the wall at x, z of the server grid.
+    /// </summary>
     [ProtoContract]
-    public class UnstoreWallDecoChangeEventMessage : ProtobufMessage
+    public class UnstoreWallDecoChangeEventMessage : ProtobufMessage, IChangeEvent
     {
+        public UnstoreWallDecoChangeEventMessage()
+        {
+        }
+
+        public UnstoreWallDecoChangeEventMessage(int x, int z, int itemId, WallOrientation orientation) : this()
+        {
+            ChangeEventMessage = new ChangeEventMessage();
+            this.x = x;
+            this.z = z;
+            this.itemId = itemId;
+            this.orientation = orientation;
+        }
+
+        [ProtoMember(1, Name = "changeEventMessage", IsRequired = true)]
+        public ChangeEventMessage ChangeEventMessage { get; set; }
+
+        [ProtoMember(2)]
+        public int x;
+
+        [ProtoMember(3)]
+        public int z;
+
+        [ProtoMember(4)]
+        public int itemId;
+
+        [ProtoMember(5)]
+        public WallOrientation orientation;
     }
 
+    /// <summary>
+    /// A placed cell upgraded to another item.
+    /// </summary>
     [ProtoContract]
-    public class UpgradeCellChangeEventMessage : ProtobufMessage
+    public class UpgradeCellChangeEventMessage : ProtobufMessage, ICellChangeEvent
     {
+        [ProtoMember(1, IsRequired = true)]
+        public CellChangeEventMessage cellChangeEventMessage;
+
+        [ProtoMember(2)]
+        public int newItemId;
+
+        public CellChangeEventMessage CellChangeEventMessage { get { return cellChangeEventMessage; } }
+        public ChangeEventMessage ChangeEventMessage { get { return cellChangeEventMessage.ChangeEventMessage; } }
     }
 
     [ProtoContract]

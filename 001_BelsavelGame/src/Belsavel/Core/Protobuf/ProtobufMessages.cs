@@ -38,5 +38,13 @@ namespace Belsavel.Core.Protobuf
     [ProtoContract]
     public class Vector3Message : ProtobufMessage
     {
+        [ProtoMember(1)]
+        public float x;
+
+        [ProtoMember(2)]
+        public float y;
+
+        [ProtoMember(3)]
+        public float z;
     }
 }

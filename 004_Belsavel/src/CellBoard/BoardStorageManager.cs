@@ -1,0 +1,110 @@
+using System;
+using System.Collections.Generic;
+using Belsavel.Core;
+using Belsavel.Core.Protobuf;
+using Belsavel.Items;
+using UnityEngine;
+
+namespace Belsavel.CellBoard
+{
+	/// <summary>
+	/// The user's storage: the items off the board, kept in the board's stored items, and the
+	/// storage buildings on the board.
+	/// </summary>
+	public class BoardStorageManager : Singleton<BoardStorageManager>
+	{
+		public static event Action OnStorageChanged = delegate { };
+
+		private readonly BoardStorageDataSource _dataSource = new BoardStorageDataSource();
+
+		public BoardStorageDataSource DataSource
+		{
+			get { return _dataSource; }
+		}
+
+		public Dictionary<int, UserItemMessage> UserItems
+		{
+			get { return _dataSource.StoredUserItems; }
+		}
+
+		public bool HasItem(int itemId)
+		{
+			UserItemMessage userItem;
+			return UserItems.TryGetValue(itemId, out userItem) && userItem.count > 0;
+		}
+
+		/// <summary>
+		/// Takes one of the item out of storage; false when none is stored.
+		/// </summary>
+		public bool UnstoreItem(int itemId)
+		{
+			if (!HasItem(itemId))
+			{
+				return false;
+			}
+			if (--UserItems[itemId].count == 0)
+			{
+				UserItems.Remove(itemId);
+			}
+			OnStorageChanged();
+			return true;
+		}
+
+		public void StoreBoardItem(int itemId)
+		{
+			UserItemMessage userItem;
+			if (!UserItems.TryGetValue(itemId, out userItem))
+			{
+				UserItems[itemId] = userItem = new UserItemMessage { itemId = itemId };
+			}
+			userItem.count++;
+			OnStorageChanged();
+		}
+	}
+
+	/// <summary>
+	/// A storage building on the board: it holds the items of its storage type, up to the capacity
+	/// of its item.
+	/// </summary>
+	public class StorageCellBehaviour : MonoBehaviour
+	{
+		private Cell _cell;
+
+		public int StorageType
+		{
+			get { return _cell.item.StorageType; }
+		}
+
+		public int GetCapacity()
+		{
+			return _cell.item.ItemInfo.StorageCapacity;
+		}
+
+		private void Awake()
+		{
+			_cell = GetComponent<Cell>();
+			BoardStorageManager.Instance.DataSource.AddStorageCell(this);
+		}
+
+		private void OnDestroy()
+		{
+			if (BoardStorageManager.IsInstantiated())
+			{
+				BoardStorageManager.Instance.DataSource.RemoveStorageCell(this);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Which storage holds each item ("StorageTypes"): storage types by item category; a category
+	/// the map lacks goes to the unlimited storage (0).
+	/// </summary>
+	public class BoardStorageTypeMap : GameContextModel<StringToIntDictionaryMessage, BoardStorageTypeMap>
+	{
+		public int StorageTypeForItem(ICellBoardItem item)
+		{
+			int storageType;
+			return Data.data.TryGetValue(item.Category.ToString(), out storageType) ? storageType : BoardStorageDataSource.kInfiniteStorageType;
+		}
+	}
+}

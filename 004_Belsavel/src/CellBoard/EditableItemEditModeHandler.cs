@@ -1,0 +1,37 @@
+using Belsavel.InputHandling;
+using UnityEngine;
+
+namespace Belsavel.CellBoard
+{
+	/// <summary>
+	/// Puts an item into its edit mode while the user has it selected: its object hears
+	/// "UserDidEnterCellEditMode" and "DidEnterCellEditMode" when it is selected,
+	/// "WillLeaveCellEditMode", "UserDidLeaveCellEditMode" and "DidLeaveCellEditMode" when it is let
+	/// go, and "UpdateMaterials" as it is dragged, so its look follows where it may go.
+	/// </summary>
+	public class EditableItemEditModeHandler : MonoBehaviour
+	{
+		public bool IsSelected
+		{
+			get { return SelectionManager.IsInstantiated() && SelectionManager.Instance.IsSelected(gameObject); }
+		}
+
+		private void OnSelected()
+		{
+			SendMessage("UserDidEnterCellEditMode", SendMessageOptions.DontRequireReceiver);
+			BroadcastMessage("DidEnterCellEditMode", SendMessageOptions.DontRequireReceiver);
+		}
+
+		private void OnDeselected()
+		{
+			BroadcastMessage("WillLeaveCellEditMode", SendMessageOptions.DontRequireReceiver);
+			SendMessage("UserDidLeaveCellEditMode", SendMessageOptions.DontRequireReceiver);
+			BroadcastMessage("DidLeaveCellEditMode", SendMessageOptions.DontRequireReceiver);
+		}
+
+		private void OnDragUpdated(DraggableObject draggableObject)
+		{
+			SendMessage("UpdateMaterials", false, SendMessageOptions.DontRequireReceiver);
+		}
+	}
+}

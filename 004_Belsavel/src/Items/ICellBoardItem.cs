@@ -1,0 +1,42 @@
+using Belsavel.Core;
+
+namespace Belsavel.Items
+{
+	public interface IItem
+	{
+		string Name { get; }
+	}
+
+	public interface IItemIdInfo
+	{
+		int ItemId { get; }
+	}
+
+	/// <summary>
+	/// An item as the board uses it: what it costs, how it stands on the board and how it builds.
+	/// </summary>
+	public interface ICellBoardItem
+	{
+		bool IsValid();
+		bool CanPurchase();
+		bool Purchase();
+		IntVector2 Size { get; }
+		int Category { get; }
+		int SubCategory { get; }
+		int Maturity { get; }
+		int BuildMaturity { get; }
+		int BuildFertilizeCost { get; }
+		int CashCost { get; }
+		int SellingPrice { get; }
+		string Thumbnail { get; }
+		string PrefabName { get; }
+		string[] Behaviours { get; }
+		int[] Entities { get; }
+		int StorageCapacity { get; }
+		int UpgradeItemId { get; }
+		bool IsStorable { get; }
+		bool IsNonSellable { get; }
+		bool IsLimitedTimeItem { get; }
+		long LimitedEndTime { get; }
+	}
+}

@@ -1,0 +1,164 @@
+using Belsavel.Core;
+using Belsavel.Currency;
+using UnityEngine;
+
+namespace Belsavel.Items
+{
+	/// <summary>
+	/// An item of the catalogue, read from its item message and its board message; without an item
+	/// message it is not valid and reads as empty.
+	/// </summary>
+	public class Item : IItem, IItemIdInfo, ICellBoardItem
+	{
+		private readonly int _itemId;
+		private readonly ItemMessage _item;
+		private readonly CellBoardItemMessage _cellBoardItem;
+
+		public Item(int itemId, ItemMessage item, CellBoardItemMessage cellBoardItem)
+		{
+			_itemId = itemId;
+			_item = item;
+			_cellBoardItem = cellBoardItem ?? new CellBoardItemMessage();
+		}
+
+		public int ItemId
+		{
+			get { return _itemId; }
+		}
+
+		public bool IsValid()
+		{
+			return _item != null;
+		}
+
+		public string Name
+		{
+			get { return IsValid() ? _item.name : ""; }
+		}
+
+		public int Category
+		{
+			get { return IsValid() ? _item.category : 0; }
+		}
+
+		public int SubCategory
+		{
+			get { return IsValid() ? _item.subCategory : 0; }
+		}
+
+		public int CashCost
+		{
+			get { return IsValid() ? _item.cashCost : 0; }
+		}
+
+		public int SellingPrice
+		{
+			get { return IsValid() ? _item.sellingPrice : 0; }
+		}
+
+		public string Thumbnail
+		{
+			get { return IsValid() ? _item.thumbnail : null; }
+		}
+
+		public bool IsStorable
+		{
+			get { return IsValid() && _item.isStorable; }
+		}
+
+		public bool IsNonSellable
+		{
+			get { return IsValid() && _item.isNonSellable; }
+		}
+
+		public long LimitedEndTime
+		{
+			get { return IsValid() ? _item.limitedEndTime : 0; }
+		}
+
+		public bool IsLimitedTimeItem
+		{
+			get { return LimitedEndTime > 0; }
+		}
+
+		/// <summary>
+		/// The footprint in tiles, at least 1 by 1.
+		/// </summary>
+		public IntVector2 Size
+		{
+			get { return IntVector2.Of(Mathf.Max(1, _cellBoardItem.width), Mathf.Max(1, _cellBoardItem.height)); }
+		}
+
+		public string PrefabName
+		{
+			get { return _cellBoardItem.prefabName; }
+		}
+
+		public int Maturity
+		{
+			get { return _cellBoardItem.maturity; }
+		}
+
+		public int BuildMaturity
+		{
+			get { return _cellBoardItem.buildMaturity; }
+		}
+
+		public int BuildFertilizeCost
+		{
+			get { return _cellBoardItem.buildFertilizeCost; }
+		}
+
+		public string[] Behaviours
+		{
+			get { return _cellBoardItem.behaviours == null ? new string[0] : _cellBoardItem.behaviours.ToArray(); }
+		}
+
+		public int[] Entities
+		{
+			get { return _cellBoardItem.entities == null ? new int[0] : _cellBoardItem.entities.ToArray(); }
+		}
+
+		public int StorageCapacity
+		{
+			get { return _cellBoardItem.storageCapacity; }
+		}
+
+		public int UpgradeItemId
+		{
+			get { return _cellBoardItem.upgradeItemId; }
+		}
+
+		/// <summary>
+		/// A valid item, still on sale, whose coin price the user can pay.
+		/// </summary>
+		public bool CanPurchase()
+		{
+			if (!IsValid() || (IsLimitedTimeItem && LimitedEndTime <= TimeUtils.Now))
+			{
+				return false;
+			}
+			return CurrencyManager.Instance.CheckIfUserCanAfford(CashCost, CurrencyType.Coins);
+		}
+
+		/// <summary>
+		/// Pays the coin price; false when it cannot be paid.
+		/// </summary>
+		public bool Purchase()
+		{
+			return CanPurchase() && CurrencyManager.Instance.SpendCurrency(CashCost, CurrencyType.Coins);
+		}
+	}
+
+	/// <summary>
+	/// The item of a cell that has none yet.
+	/// </summary>
+	public class NullCellBoardItem : Item
+	{
+		public static readonly NullCellBoardItem Instance = new NullCellBoardItem();
+
+		private NullCellBoardItem() : base(0, null, null)
+		{
+		}
+	}
+}
