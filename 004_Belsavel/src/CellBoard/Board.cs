@@ -145,12 +145,13 @@ namespace Belsavel.CellBoard
 
 		/// <summary>
 		/// Puts the item of a placed cell into storage and tells the server; the caller takes the
-		/// cell off the board. False when no such cell is placed.
+		/// cell off the board. False when no such cell is placed, it is locked or its item cannot be
+		/// stored.
 		/// </summary>
 		public bool StoreCell(ulong cellId)
 		{
 			TCell cell = GetCellById(cellId);
-			if (cell == null)
+			if (cell == null || cell.BaseCell.IsLocked() || !ItemFactory.LoadById<ICellBoardItem>(cell.BaseCell.itemId).IsStorable)
 			{
 				return false;
 			}

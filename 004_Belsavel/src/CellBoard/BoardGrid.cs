@@ -177,7 +177,8 @@ namespace Belsavel.CellBoard
 
 		/// <summary>
 		/// The slots around the footprint at distance layer + 1: all of them up to that distance, or
-		/// with ring only those at it; row by row from the lowest.
+		/// with ring only those at it; row by row from the lowest, those beside a side before those
+		/// off a corner.
 		/// </summary>
 		public List<IGridSlot> GetSlotsAdjacentToObject(IGridObject gridObject, int layer = 0, bool ring = false)
 		{
@@ -197,7 +198,12 @@ namespace Belsavel.CellBoard
 					}
 				}
 			}
-			return result;
+			return result.OrderBy(slot => IsOffCorner(((GridSlot)slot).Position, x0, y0, x1, y1)).ToList();
+		}
+
+		private static bool IsOffCorner(IntVector2 position, int x0, int y0, int x1, int y1)
+		{
+			return (position.x < x0 || position.x > x1) && (position.y < y0 || position.y > y1);
 		}
 
 		internal Vector3 SlotPosition(IntVector2 position)

@@ -205,13 +205,14 @@ namespace Belsavel.CellBoard
 			// One tile is expected per slot along each edge, e.g. a 10 by 8 rect expects 18 loads
 			// before completion fires.
 			_numWallTilesToLoad = xWallCount + zWallCount;
+			_numLoadedWallTiles = 0;
 
 			foreach (var wallMessage in Model.Walls.walls)
 			{
 				// Walls past the current bounding rect are skipped, but they still count toward
 				// _numWallTilesToLoad, so ProgressCompleteEvent only fires if every expected tile
 				// reports in.
-				if (wallMessage.RoundedClientX > xWallCount || wallMessage.RoundedClientZ > zWallCount)
+				if (wallMessage.RoundedClientX >= xWallCount || wallMessage.RoundedClientZ >= zWallCount)
 				{
 					continue;
 				}

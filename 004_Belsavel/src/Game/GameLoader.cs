@@ -1,8 +1,15 @@
+using System.Reflection;
 using Belsavel.CellBoard;
+using Belsavel.CellBoard.PositionFinders;
 using Belsavel.Core;
 using Belsavel.Core.API;
 using Belsavel.Core.GameContext;
 using Belsavel.Core.Protobuf;
+using Belsavel.Game.CellBoard.PositionFinders;
+using Belsavel.Game.Items;
+using Belsavel.InputHandling;
+using Belsavel.Items;
+using TypeReferences;
 using UnityEngine;
 
 namespace Belsavel.Game
@@ -19,8 +26,16 @@ namespace Belsavel.Game
 			AddModel(new UserInfo(), "UserInfo", CacheDataType.User);
 			AddModel(new AppUserInfo(), "UserInfo", CacheDataType.User);
 			AddModel(new SharedBoard(), "Board", CacheDataType.User);
+			AddModel(new AppBoard(), "Board", CacheDataType.User);
+			AddModel(new AppItemList(), "Items", CacheDataType.System);
+			AddModel(new SharedExpansionList(), "Expansions", CacheDataType.System);
+			AddModel(new BoardStorageTypeMap(), "StorageTypes", CacheDataType.System);
+			AddModel(new AppConstants(), "AppConstants", CacheDataType.System);
+			AddModel(new AppItemSummaries(), "ItemSummaries", CacheDataType.User);
+			BoardPositionFinderMap.SetFinderTypeForCategory(AppCategory.ROAD, typeof(BoardPositionFinderSameCategoryCell));
 
 			new GameObject("DeviceOrientationEventManager").AddComponent<DeviceOrientationEventManager>();
+			CreateBoard();
 			LoginController.OnLoginSuccess += HandleLoginSuccess;
 		}
 
@@ -39,6 +54,115 @@ namespace Belsavel.Game
 			model.PropertyName = propertyName;
 			model.CacheType = cacheType;
 			model.InitGameContextModel(Singleton<GameContextController>.Instance);
+		}
+
+		/// <summary>
+		/// The board as the game scene holds it: the board manager with its ground, walls and grid
+		/// highlights, the cell and wall decoration prefabs, the item art (blank placeholders), the
+		/// building animator and the edit mode materials.
+		/// </summary>
+		private static void CreateBoard()
+		{
+			GameObject cell = StandIn.CreatePrefab("AppCell");
+			cell.AddComponent<BoxCollider>();
+			AppCell appCell = cell.AddComponent<AppCell>();
+			SetSerializedField(appCell, "_positionFinderType", new ClassTypeReference(typeof(BoardPositionFinderRoadConnection)));
+			appCell.pivot = AddPrefabChild(cell, "Pivot").transform;
+			appCell.item = AddPrefabChild(cell, "Item").AddComponent<AppCellItem>();
+			cell.AddComponent<CellEventManager>();
+			cell.AddComponent<EditableItemEditModeHandler>();
+			cell.AddComponent<CellPulseEffect>().enabled = false;
+			cell.AddComponent<AppCellMaterialState>();
+			cell.AddComponent<DraggableObject>();
+			cell.AddComponent<RotatableCell>();
+			StandIn.RegisterAsset("AppCell", cell);
+
+			GameObject wallDeco = StandIn.CreatePrefab("WallDeco");
+			wallDeco.AddComponent<BoxCollider>();
+			wallDeco.AddComponent<WallDecoEventManager>();
+			wallDeco.AddComponent<DraggableObject>();
+			StandIn.RegisterAsset("WallDeco", wallDeco);
+
+			foreach (string art in new[] { "item_1", "item_10", "item_20", "item_30", "item_40", "item_50", "item_80", "item_81", "construction_2x2" })
+			{
+				GameObject prefab = StandIn.CreatePrefab(art);
+				AddPrefabChild(prefab, "Body").AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Mobile/Diffuse"));
+				AddPrefabChild(prefab, "Glow").AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Unlit/Texture"));
+				StandIn.RegisterAsset(art, prefab);
+			}
+			foreach (string groundTile in new[] { "item_60", "item_61" })
+			{
+				StandIn.RegisterAsset(groundTile, StandIn.CreatePrefab(groundTile).AddComponent<GroundBlock>().gameObject);
+			}
+			foreach (string wall in new[] { "item_70", "item_71" })
+			{
+				GameObject prefab = StandIn.CreatePrefab(wall);
+				prefab.AddComponent<BoxCollider>();
+				StandIn.RegisterAsset(wall, prefab.AddComponent<WallBlock>().gameObject);
+			}
+			StandIn.RegisterAsset("CellBuildingStateMachine", BuildingStateMachine());
+			StandIn.RegisterAsset("Material/CellInvalidLocation", new Material(Shader.Find("Custom/InvalidLocation")));
+
+			GameObject board = StandIn.CreatePrefab("Board");
+			board.AddComponent<CellRegistry>();
+			AppBoardManager boardManager = board.AddComponent<AppBoardManager>();
+			boardManager.gridTypeRef = new ClassTypeReference(typeof(BoardGrid));
+			SetSerializedField(boardManager, "_cellPrefab", cell);
+			SetSerializedField(boardManager, "_adjacencyCheckLayers", (LayerMask)LayerMask.GetMask(Cell.kCellLayerName));
+			board.AddComponent<BoardGround>();
+			board.AddComponent<BoardWallFeature>().wallDecoPrefab = wallDeco;
+			board.AddComponent<HighlightGridOnRoadEdit>();
+			board.AddComponent<HighlightGridOnContainerEdit>();
+			Instantiate(board).name = "Board";
+
+			var camera = new GameObject("Main Camera");
+			camera.tag = "MainCamera";
+			camera.AddComponent<Camera>();
+			camera.transform.position = new Vector3(4, 20, 4);
+			camera.transform.rotation = Quaternion.Euler(90, 0, 0);
+
+			SetSerializedField(new GameObject("CellBoardUtilsFactory").AddComponent<CellBoardUtilsFactory>(), "_cellBoardUtilsType", new ClassTypeReference(typeof(AppCellBoardUtils)));
+		}
+
+		/// <summary>
+		/// A building cell's animator: it waits for the art, shows the building while the timer runs
+		/// and is built once it has run out.
+		/// </summary>
+		private static RuntimeAnimatorController BuildingStateMachine()
+		{
+			var controller = new RuntimeAnimatorController("CellBuildingStateMachine");
+			controller.AddParameter("BuildingLoadDone", AnimatorControllerParameterType.Bool);
+			controller.AddParameter("BuildingTimerFinished", AnimatorControllerParameterType.Bool);
+			controller.AddState("Loading", 1f);
+			controller.AddState("Building", 1f, ScriptableObject.CreateInstance<CellBuildingTimerStateBehaviour>());
+			controller.AddState("Built", 1f);
+			controller.AddTransition("Loading", "Built").When("BuildingLoadDone", RuntimeAnimatorController.ConditionMode.If).When("BuildingTimerFinished", RuntimeAnimatorController.ConditionMode.If);
+			controller.AddTransition("Loading", "Building").When("BuildingLoadDone", RuntimeAnimatorController.ConditionMode.If).When("BuildingTimerFinished", RuntimeAnimatorController.ConditionMode.IfNot);
+			controller.AddTransition("Building", "Built").When("BuildingTimerFinished", RuntimeAnimatorController.ConditionMode.If);
+			return controller;
+		}
+
+		private static GameObject AddPrefabChild(GameObject prefab, string name)
+		{
+			GameObject child = StandIn.CreatePrefab(name);
+			child.transform.SetParent(prefab.transform, false);
+			return child;
+		}
+
+		/// <summary>
+		/// Sets a private serialized field, as the scene's saved values do.
+		/// </summary>
+		private static void SetSerializedField(object component, string field, object value)
+		{
+			for (System.Type type = component.GetType(); type != null; type = type.BaseType)
+			{
+				FieldInfo info = type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+				if (info != null)
+				{
+					info.SetValue(component, value);
+					return;
+				}
+			}
 		}
 
 		private void HandleLoginSuccess(IAPIRequest request, ResponseMessage response)

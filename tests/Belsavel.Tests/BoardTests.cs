@@ -1,0 +1,221 @@
+using System.Collections.Generic;
+using System.Linq;
+using Belsavel.CellBoard;
+using Belsavel.Core;
+using Belsavel.Core.ChangeEvents;
+using Belsavel.Core.Initialization;
+using Belsavel.Events;
+using Belsavel.Game;
+using Belsavel.Stubs;
+using UnityEngine;
+using Xunit;
+
+namespace Belsavel.Tests
+{
+    public class BoardTests
+    {
+        private class Heard<T> : IEventListener<T>
+        {
+            public readonly List<T> Events = new List<T>();
+
+            public Heard()
+            {
+                AttachToEvents();
+            }
+
+            public void OnEventReceived(T eventReceived)
+            {
+                Events.Add(eventReceived);
+            }
+
+            public void AttachToEvents()
+            {
+                EventManager.AttachListener(this);
+            }
+
+            public void DetachFromEvents()
+            {
+                EventManager.DetachListener(this);
+            }
+        }
+
+        private static Cell CellWithId(ulong cellId)
+        {
+            return CellRegistry.Instance.GetCellById(cellId);
+        }
+
+        private static T Sent<T>()
+        {
+            StandIn.RunFrames(1);
+            return GameServer.ReceivedChangeEvents.OfType<T>().LastOrDefault();
+        }
+
+        private static Cell NewCell(int itemId)
+        {
+            Cell cell = null;
+            BoardCellFactory.Instance.CreateCell(itemId, created => cell = created);
+            return cell;
+        }
+
+        private static void StartBoard()
+        {
+            StartTests.StartGame();
+            StandIn.RunFrames(3);
+        }
+
+        [Fact]
+        public void TheSavedBoardIsLaidOutCellsGroundAndWalls()
+        {
+            StartBoard();
+
+            Cell house = CellWithId(3);
+            Assert.Equal(5, CellRegistry.Instance.Cells.Count());
+            Assert.Equal(new Vector3(0, 0, 5), house.transform.localPosition);
+            Assert.NotNull(house.item.LoadedItem);
+            Assert.Equal(new Vector3(2, 2, 2), house.GetComponent<BoxCollider>().size);
+            Assert.Equal(64, Object.FindObjectsOfType<GroundBlock>().Length);
+            Assert.Equal(16, Object.FindObjectsOfType<WallBlock>().Length);
+            Assert.Equal(80, Object.FindObjectsOfType<WallBlock>().Single(wall => wall.HasDecoration()).GetDecoration().ItemId);
+            Assert.All(BoardManager.Instance.GetComponents<IProgressNotifier>(), feature => Assert.Equal(1f, feature.Progress));
+        }
+
+        [Fact]
+        public void ANewBuildingIsBoughtOrUnstoredAtARecommendedSpot()
+        {
+            StartBoard();
+            var gained = new Heard<GainItemEvent>();
+            var spent = new Heard<SpendCoinsOnItemQuestEvent>();
+            var placed = new Heard<PlaceItemEvent>();
+
+            Cell house = NewCell(20);
+            Cell road = NewCell(10);
+            Assert.True(house.IsItemPlacementValid() && house.IsAdjacentToCell(CellWithId(2)));
+            Assert.True(house.AddItem());
+            var added = Sent<AddCellChangeEventMessage>();
+            Assert.True(road.IsAdjacentToCell(CellWithId(2)));
+            Assert.True(road.AddItem());
+            Cell fountain = NewCell(40);
+            Assert.True(fountain.AddItem());
+            var unstored = Sent<UnstoreCellChangeEventMessage>();
+
+            Assert.Equal(2500 - 100 - 10, UserInfo.Instance.Cash);
+            Assert.Equal(1, BoardStorageManager.Instance.UserItems[40].count);
+            Assert.Equal(house.CellId, added.CellChangeEventMessage.cellId);
+            Assert.Equal(20, added.itemId);
+            Assert.Equal(40, unstored.itemId);
+            Assert.Equal(new[] { 20, 10 }, gained.Events.Select(e => e.ItemId));
+            Assert.Equal(100, spent.Events.First().Cost);
+            Assert.Equal(new[] { 20, 10, 40 }, placed.Events.Select(e => e.ItemId));
+            Assert.Equal(8, SharedBoard.Instance.Cells.Count);
+        }
+
+        [Fact]
+        public void ACellIsMovedAndTurnedAndSnapsBackFromATakenSpot()
+        {
+            StartBoard();
+            Cell house = CellWithId(3);
+            var drag = house.GetComponent<Belsavel.InputHandling.DraggableObject>();
+
+            drag.BeginDrag();
+            drag.DragTo(new Vector3(2, 0, 6));
+            drag.EndDrag();
+            Assert.True(house.CommitPosition());
+            var moved = Sent<MoveCellChangeEventMessage>();
+            house.RotateEditableItem();
+            Assert.True(house.CommitPosition());
+            var turned = Sent<MoveCellChangeEventMessage>();
+            Assert.False(house.UpdatePosition(new Vector3(1, 0, 1), house.transform.rotation));
+
+            Assert.Equal(new Vector3(2, 0, 6), house.transform.localPosition);
+            Assert.Equal(new[] { 6, 2, 0 }, new[] { moved.x, moved.z, moved.rotation });
+            Assert.Equal(90, turned.rotation);
+            Assert.Equal(new Vector3(2, 0, 6), house.CellInfo.BaseCell.GetPosition());
+            Assert.False(BoardManager.Instance.IsPositionValid(new Vector3(3, 0, 7)));
+            Assert.True(BoardManager.Instance.IsPositionValid(new Vector3(0, 0, 5)));
+        }
+
+        [Fact]
+        public void CellsAreStoredSoldAndRemovedButLockedOrUnsellableOnesAreRefused()
+        {
+            StartBoard();
+            var removed = new List<IEditableGridItem>();
+            CellEventManager.OnCellRemoved += removed.Add;
+
+            Assert.True(CellWithId(3).StoreEditableItem());
+            var stored = Sent<StoreCellChangeEventMessage>();
+            CellWithId(5).SellEditableItem();
+            var sold = Sent<SellCellChangeEventMessage>();
+            NewCell(40).SellItemFromStorage();
+            var soldFromStorage = Sent<SellItemFromStorageChangeEventMessage>();
+            Cell road = CellWithId(2);
+            road.RemoveItem();
+            CellEventManager.OnCellRemoved -= removed.Add;
+            Assert.False(CellWithId(4).StoreEditableItem());
+            CellWithId(4).SellEditableItem();
+            CellWithId(1).SellEditableItem();
+            StandIn.RunFrames(1);
+
+            Assert.Equal(3UL, stored.CellChangeEventMessage.cellId);
+            Assert.Equal(5UL, sold.CellChangeEventMessage.cellId);
+            Assert.Equal(40, soldFromStorage.itemId);
+            Assert.Equal(2500 + 25 + 25, UserInfo.Instance.Cash);
+            Assert.Equal(1, BoardStorageManager.Instance.UserItems[20].count);
+            Assert.Equal(1, BoardStorageManager.Instance.UserItems[40].count);
+            Assert.Equal(new IEditableGridItem[] { road }, removed);
+            Assert.Equal(new ulong[] { 1, 4 }, SharedBoard.Instance.Cells.Select(cell => cell.BaseCell.cellId));
+            Assert.Equal(2, CellRegistry.Instance.Cells.Count(cell => cell != null));
+            Assert.True(BoardManager.Instance.IsPositionValid(new Vector3(0, 0, 5)));
+        }
+
+        [Fact]
+        public void ANewBuildingFinishesByItselfOrSoonerForGemsUnlessTheyAreShort()
+        {
+            StartBoard();
+            var finalized = new List<Cell>();
+            S8Event<Cell> buildingFinalized = Cell.CellBuildingFinalized;
+            buildingFinalized += finalized.Add;
+            Cell waiting = NewCell(20);
+            waiting.AddItem();
+            Cell hurried = NewCell(20);
+            hurried.AddItem();
+            StandIn.RunFrames(3);
+            Assert.Equal("construction_2x2", waiting.item.LoadedItem.name);
+
+            TimeUtils.SetNow(TimeUtils.Now + 30);
+            Assert.True(hurried.GetComponent<CellBuildingBehaviour>().FertilizeBuilding());
+            var fertilized = Sent<FertilizeBuildingChangeEventMessage>();
+            UserInfo.Instance.FavorAmount = 1;
+            Assert.False(waiting.GetComponent<CellBuildingBehaviour>().FertilizeBuilding());
+            StandIn.RunFrames(3);
+            Assert.True(waiting.IsBeingBuilt());
+            TimeUtils.SetNow(TimeUtils.Now + 31);
+            StandIn.RunFrames(3);
+            buildingFinalized -= finalized.Add;
+
+            Assert.Equal(new[] { hurried, waiting }, finalized);
+            Assert.Equal(2, fertilized.proratedFertilizedCost);
+            Assert.Equal(1, UserInfo.Instance.FavorAmount);
+            Assert.Equal("item_20", waiting.item.LoadedItem.name);
+            Assert.Null(waiting.GetComponent<CellBuildingBehaviour>());
+        }
+
+        [Fact]
+        public void ACompletedExpansionGrowsTheGridTheGroundAndTheWalls()
+        {
+            StartBoard();
+            Assert.False(BoardManager.Instance.IsPositionValid(new Vector3(9, 0, 3)));
+
+            Assert.True(BoardExpansionFeatureModel.CompleteExpansion(2));
+            var finished = Sent<Belsavel.Game.ChangeEvents.ClickToFinishExpansionChangeEventMessage>();
+            StandIn.RunFrames(2);
+
+            Assert.Equal(2, finished.expansionId);
+            Assert.False(BoardExpansionFeatureModel.CompleteExpansion(2));
+            Assert.True(BoardManager.Instance.IsPositionValid(new Vector3(9, 0, 3)));
+            Assert.Equal(new Vector2(5.5f, 3.5f), SharedBoard.Instance.Center);
+            Assert.Equal(96, Object.FindObjectsOfType<GroundBlock>().Length);
+            Assert.Equal(20, Object.FindObjectsOfType<WallBlock>().Length);
+            Assert.Equal(1f, BoardManager.Instance.GetComponent<BoardWallFeature>().Progress);
+        }
+    }
+}
