@@ -6,6 +6,7 @@ using Belsavel.Core.ChangeEvents;
 using Belsavel.Core.Initialization;
 using Belsavel.Events;
 using Belsavel.Game;
+using Belsavel.GameModes;
 using Belsavel.Stubs;
 using UnityEngine;
 using Xunit;
@@ -46,7 +47,7 @@ namespace Belsavel.Tests
 
         private static T Sent<T>()
         {
-            StandIn.RunFrames(1);
+            StandIn.RunFrames(2);
             return GameServer.ReceivedChangeEvents.OfType<T>().LastOrDefault();
         }
 
@@ -73,6 +74,8 @@ namespace Belsavel.Tests
             Assert.Equal(new Vector3(0, 0, 5), house.transform.localPosition);
             Assert.NotNull(house.item.LoadedItem);
             Assert.Equal(new Vector3(2, 2, 2), house.GetComponent<BoxCollider>().size);
+            Assert.Equal(90, Mathf.RoundToInt(CellWithId(4).transform.localEulerAngles.y));
+            Assert.False(BoardManager.Instance.IsPositionValid(new Vector3(7, 0, 1)));
             Assert.Equal(64, Object.FindObjectsOfType<GroundBlock>().Length);
             Assert.Equal(16, Object.FindObjectsOfType<WallBlock>().Length);
             Assert.Equal(80, Object.FindObjectsOfType<WallBlock>().Single(wall => wall.HasDecoration()).GetDecoration().ItemId);
@@ -107,6 +110,9 @@ namespace Belsavel.Tests
             Assert.Equal(100, spent.Events.First().Cost);
             Assert.Equal(new[] { 20, 10, 40 }, placed.Events.Select(e => e.ItemId));
             Assert.Equal(8, SharedBoard.Instance.Cells.Count);
+            gained.DetachFromEvents();
+            spent.DetachFromEvents();
+            placed.DetachFromEvents();
         }
 
         [Fact]
@@ -216,6 +222,138 @@ namespace Belsavel.Tests
             Assert.Equal(96, Object.FindObjectsOfType<GroundBlock>().Length);
             Assert.Equal(20, Object.FindObjectsOfType<WallBlock>().Length);
             Assert.Equal(1f, BoardManager.Instance.GetComponent<BoardWallFeature>().Progress);
+        }
+
+        [Fact]
+        public void GroundAndWallTilesAreSwappedAndWallDecorationsAddedMovedAndStored()
+        {
+            StartBoard();
+            BoardManager.Instance.EnterGroundEditMode(61);
+            Object.FindObjectsOfType<GroundBlock>().Single(tile => tile.GridX == 2 && tile.GridZ == 3).GetComponent<Belsavel.InputHandling.TappableObject>().TapEnded();
+            var groundTile = Sent<PlaceGroundTileChangeEventMessage>();
+            EventManager.Broadcast(new EnterWallEditModeEvent(71));
+            WallBlock[] walls = Object.FindObjectsOfType<WallBlock>();
+            WallDecoBlock clock = walls.Single(wall => wall.HasDecoration()).GetDecoration();
+            walls.Single(wall => wall.transform.localPosition == new Vector3(3, 0, -0.5f)).GetComponent<Belsavel.InputHandling.TappableObject>().TapEnded();
+            var wallTile = Sent<Belsavel.Game.ChangeEvents.PlaceWallTileChangeEventMessage>();
+
+            WallDecoBlock banner = null;
+            EventManager.Broadcast(new InstantiateWallDecoItemEvent(81, deco => banner = deco));
+            StandIn.RunFrames(1);
+            banner.transform.position = new Vector3(5.5f, 0, -0.5f);
+            Assert.True(banner.AddItem());
+            var added = Sent<AddWallDecoChangeEventMessage>();
+            clock.transform.position = new Vector3(5, 0, -0.5f);
+            Assert.False(clock.CommitPosition());
+            clock.transform.position = new Vector3(4, 0, -0.5f);
+            Assert.True(clock.CommitPosition());
+            var moved = Sent<MoveWallDecoChangeEventMessage>();
+            Assert.True(banner.StoreEditableItem());
+            var stored = Sent<StoreWallDecoChangeEventMessage>();
+
+            Assert.Equal(new[] { 61, 2, 3 }, new[] { groundTile.tileId, groundTile.x, groundTile.z });
+            Assert.Equal(61, SharedBoard.Instance.Ground.groundBlocks[0].GetTileId(2, 3));
+            Assert.False(BoardStorageManager.Instance.HasItem(61));
+            Assert.Equal(new[] { 71, 0, 3 }, new[] { wallTile.itemId, wallTile.x, wallTile.z });
+            Assert.Equal(71, SharedBoard.Instance.Walls.walls[3].itemId);
+            Assert.Equal(new[] { 1, 1 }, new[] { BoardStorageManager.Instance.UserItems[60].count, BoardStorageManager.Instance.UserItems[70].count });
+            Assert.Equal(2500 - 12 - 40, UserInfo.Instance.Cash);
+            Assert.Equal(new[] { 0, 5, 81 }, new[] { added.x, added.z, added.itemId });
+            Assert.Equal(new[] { 2, 4 }, new[] { moved.z, moved.newZ });
+            Assert.Equal(80, SharedBoard.Instance.Walls.walls[4].decoration.itemId);
+            Assert.Null(SharedBoard.Instance.Walls.walls[2].decoration);
+            Assert.Equal(5, stored.z);
+            Assert.Equal(1, BoardStorageManager.Instance.UserItems[81].count);
+        }
+
+        [Fact]
+        public void EditModesTintTheGridAndSwapTheMaterialsOfTheCellBeingEdited()
+        {
+            StartBoard();
+            var grid = (BoardGrid)BoardManager.Instance.Grid;
+            var house = (AppCell)CellWithId(3);
+            System.Func<int, int, string> tint = (x, z) => grid.GetSlot(IntVector2.Of(x, z)).IsHighlighted ? grid.GetSlot(IntVector2.Of(x, z)).HighlightColor.ToString() : "none";
+
+            GameModeManager.Instance.EnableGameMode(new IGameModeListener<RoadEditMode>[0]);
+            string disconnected = tint(1, 6);
+            house.IsRoadConnected = true;
+            string[] roadEdit = { disconnected, tint(1, 6), tint(4, 4) };
+            GameModeManager.Instance.EnableGameMode(new IGameModeListener<BusinessContainerEditMode>[0]);
+            string[] containerEdit = { tint(1, 6), tint(7, 1), tint(4, 4) };
+            GameModeManager.Instance.EnableInitialGameMode();
+
+            var materials = house.GetComponent<CellMaterialState>();
+            Renderer body = house.item.LoadedItem.transform.Find("Body").GetComponent<Renderer>();
+            var looks = new List<string>();
+            Belsavel.InputHandling.SelectionManager.Instance.SelectObject(house.gameObject);
+            looks.Add(materials.CurrentStateKey + " " + body.sharedMaterial.shader.name);
+            house.GetComponent<Belsavel.InputHandling.DraggableObject>().DragTo(new Vector3(1, 0, 1));
+            looks.Add(materials.CurrentStateKey + " " + body.sharedMaterial.shader.name);
+            Belsavel.InputHandling.SelectionManager.Instance.Deselect();
+            looks.Add(materials.CurrentStateKey + " " + body.sharedMaterial.shader.name);
+
+            Assert.Equal(new[] { Color.gray.ToString(), Color.green.ToString(), "none" }, roadEdit);
+            Assert.Equal(new[] { Color.gray.ToString(), "none", "none" }, containerEdit);
+            Assert.Equal("none", tint(1, 6));
+            Assert.Equal(new[] { "Pulsing Mobile/Diffuse", "InvalidLocation Custom/InvalidLocation", "Default Mobile/Diffuse" }, looks);
+        }
+
+        [Fact]
+        public void ItemsAreCountedOnAndOffTheBoardAndStorageHoldsWhatItsBuildingsAllow()
+        {
+            StartBoard();
+            ICellBoardUtils utils = CellBoardUtilsFactory.Instance.GetCellBoardUtils();
+            NewCell(20).AddItem();
+            NewCell(50).AddItem();
+            StandIn.RunFrames(2);
+            BoardStorageDataSource storage = BoardStorageManager.Instance.DataSource;
+
+            Assert.IsType<AppCellBoardUtils>(utils);
+            Assert.Equal(new Dictionary<int, int> { { 1, 1 }, { 10, 7 }, { 20, 3 }, { 30, 1 }, { 40, 3 }, { 50, 1 }, { 61, 1 }, { 80, 1 } }, utils.GetOnAndOffBoardItemCounts());
+            Assert.Equal(new[] { 100, 1000000, 0 }, new[] { storage.GetCapacityForStorageType(1), storage.GetCapacityForStorageType(0), storage.GetCapacityForStorageType(2) });
+            Assert.Equal(1, CellWithId(5).item.StorageType);
+        }
+
+        [Fact]
+        public void RefusedChangesLeaveTheCoinsTheStorageAndTheBoardAsTheyWere()
+        {
+            StartBoard();
+            UserInfo.Instance.Cash = 5;
+            int sent = GameServer.ReceivedChangeEvents.Count;
+            SharedBoard.Instance.UserExpansion(2).matureTime = TimeUtils.Now + 100;
+            WallDecoBlock banner = null;
+            EventManager.Broadcast(new InstantiateWallDecoItemEvent(81, deco => banner = deco));
+            StandIn.RunFrames(1);
+            banner.transform.position = new Vector3(2.5f, 0, -0.5f);
+
+            Assert.False(NewCell(30).AddItem());
+            Assert.False(BoardExpansionFeatureModel.CompleteExpansion(2));
+            Assert.False(BoardExpansionFeatureModel.CompleteExpansion(3));
+            Assert.False(banner.AddItem());
+            Assert.False(BoardManager.Instance.GetComponent<BoardGround>().CanSwitchGroundTile(60, 60));
+            Assert.True(BoardManager.Instance.GetComponent<BoardGround>().CanSwitchGroundTile(61, 60));
+            Assert.False(BoardManager.Instance.GetComponent<BoardWallFeature>().CanSwitchWallTile(71, 70));
+            StandIn.RunFrames(2);
+            Assert.Equal(sent, GameServer.ReceivedChangeEvents.Count);
+            Assert.Equal(5, UserInfo.Instance.Cash);
+            Assert.Equal(5, SharedBoard.Instance.Cells.Count);
+        }
+
+        [Fact]
+        public void ACellWithoutAFinderOfItsOwnTakesItsCategorysOrNone()
+        {
+            StartBoard();
+            System.Func<int, Cell> bareCell = itemId =>
+            {
+                var cell = new GameObject("Cell").AddComponent<AppCell>();
+                cell.item = cell.gameObject.AddComponent<AppCellItem>();
+                cell.item.SetItemId(itemId);
+                return cell;
+            };
+
+            Assert.IsType<Belsavel.CellBoard.PositionFinders.BoardPositionFinderSameCategoryCell>(bareCell(10).BoardPositionFinder);
+            Assert.IsType<Belsavel.CellBoard.PositionFinders.NullBoardPositionFinder>(bareCell(40).BoardPositionFinder);
+            Assert.IsType<Belsavel.Game.CellBoard.PositionFinders.BoardPositionFinderRoadConnection>(NewCell(40).BoardPositionFinder);
         }
     }
 }

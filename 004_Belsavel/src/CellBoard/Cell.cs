@@ -117,7 +117,7 @@ namespace Belsavel.CellBoard
 	            var finderType = BoardPositionFinderMap.GetFinderTypeForCell(this);
 	            if (finderType != null)
 	            {
-	                _positionFinderType.Type = finderType;
+	                _positionFinderType = new ClassTypeReference(finderType);
 	            }
 
 	            if (_positionFinderType == null || _positionFinderType.Type == null)
