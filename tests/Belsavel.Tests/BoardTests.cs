@@ -47,8 +47,9 @@ namespace Belsavel.Tests
 
         private static T Sent<T>()
         {
+            int received = GameServer.ReceivedChangeEvents.Count;
             StandIn.RunFrames(2);
-            return GameServer.ReceivedChangeEvents.OfType<T>().LastOrDefault();
+            return GameServer.ReceivedChangeEvents.Skip(received).OfType<T>().LastOrDefault();
         }
 
         private static Cell NewCell(int itemId)

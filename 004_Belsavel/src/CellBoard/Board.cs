@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Belsavel.Core;
 using Belsavel.Core.ChangeEvents;
-using Belsavel.Core.Protobuf;
 using Belsavel.Game;
 using Belsavel.Items;
 using Belsavel.ThousandAndOne.Math;

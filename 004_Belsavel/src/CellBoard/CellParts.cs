@@ -1,6 +1,4 @@
-using System;
 using Belsavel.Core;
-using Belsavel.InputHandling;
 using UnityEngine;
 
 namespace Belsavel.CellBoard

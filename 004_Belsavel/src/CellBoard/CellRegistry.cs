@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Belsavel.Core;
 using Belsavel.Game;
-using UnityEngine;
 
 namespace Belsavel.CellBoard
 {

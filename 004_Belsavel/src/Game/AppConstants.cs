@@ -30,36 +30,4 @@ namespace Belsavel.Game
 			return schedule != null && schedule.Count > 0 && cell.completedOrders >= schedule.Values.Max();
 		}
 	}
-
-	/// <summary>
-	/// Lays out the decoration nodes of a cell's art before the art counts as loaded.
-	/// </summary>
-	public class AppDecorationNodeBehaviour : UnityEngine.MonoBehaviour
-	{
-		public void GenerateNodes(System.Action onNodesGenerated)
-		{
-			onNodesGenerated();
-		}
-	}
-
-	/// <summary>
-	/// The game's board manager: after each layout it hands the new grid to the road and container
-	/// highlights on the board.
-	/// </summary>
-	public class AppBoardManager : Belsavel.CellBoard.BoardManager
-	{
-		protected override void ReloadData()
-		{
-			base.ReloadData();
-			var grid = (Belsavel.CellBoard.BoardGrid)Grid;
-			foreach (HighlightGridOnRoadEdit highlight in GetComponents<HighlightGridOnRoadEdit>())
-			{
-				highlight.SetGrid(grid);
-			}
-			foreach (HighlightGridOnContainerEdit highlight in GetComponents<HighlightGridOnContainerEdit>())
-			{
-				highlight.SetGrid(grid);
-			}
-		}
-	}
 }

@@ -75,13 +75,11 @@ namespace Belsavel.Game
 			cell.AddComponent<AppCellMaterialState>();
 			cell.AddComponent<DraggableObject>();
 			cell.AddComponent<RotatableCell>();
-			StandIn.RegisterAsset("AppCell", cell);
 
 			GameObject wallDeco = StandIn.CreatePrefab("WallDeco");
 			wallDeco.AddComponent<BoxCollider>();
 			wallDeco.AddComponent<WallDecoEventManager>();
 			wallDeco.AddComponent<DraggableObject>();
-			StandIn.RegisterAsset("WallDeco", wallDeco);
 
 			foreach (string art in new[] { "item_1", "item_10", "item_20", "item_30", "item_40", "item_50", "item_80", "item_81", "construction_2x2" })
 			{
