@@ -58,6 +58,8 @@ namespace Pathfinding
         /// <summary>How far, in the graph's plane, a point may lie from the node GetNearest or a path end uses.</summary>
         public float maxNearestNodeDistance = 100f;
 
+        private static readonly Queue<Action> safeUpdates = new Queue<Action>();
+
         private readonly Queue<Path> queue = new Queue<Path>();
 
         public NavGraph[] graphs
@@ -65,10 +67,13 @@ namespace Pathfinding
             get { return astarData.graphs; }
         }
 
-        /// <summary>Runs the callback at once: no pathfinding thread ever holds the graphs.</summary>
+        /// <summary>
+        /// Runs the callback at the start of the active AstarPath's next Update, before the paths
+        /// queued there, as the asset does once its pathfinding threads have paused.
+        /// </summary>
         public static void RegisterSafeUpdate(Action callback)
         {
-            callback();
+            safeUpdates.Enqueue(callback);
         }
 
         private void Awake()
@@ -81,6 +86,7 @@ namespace Pathfinding
             if (active == this)
             {
                 active = null;
+                safeUpdates.Clear();
             }
         }
 
@@ -125,6 +131,10 @@ namespace Pathfinding
 
         private void Update()
         {
+            for (int count = safeUpdates.Count; count > 0; count--)
+            {
+                safeUpdates.Dequeue()();
+            }
             // Paths requested from a callback wait for the next Update.
             for (int count = queue.Count; count > 0; count--)
             {

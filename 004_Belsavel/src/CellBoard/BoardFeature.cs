@@ -20,6 +20,11 @@ namespace Belsavel.CellBoard
 			}
 		}
 
+		private void Start()
+		{
+			HandleStart();
+		}
+
 		private void OnDestroy()
 		{
 			GameContextController.OnGameContextUpdated -= HandleGameContextUpdated;
@@ -27,6 +32,10 @@ namespace Belsavel.CellBoard
 		}
 
 		protected virtual void HandleAwake()
+		{
+		}
+
+		protected virtual void HandleStart()
 		{
 		}
 

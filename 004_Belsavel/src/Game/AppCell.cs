@@ -2,6 +2,7 @@ using System;
 using Belsavel.CellBoard;
 using Belsavel.Game.Items;
 using Belsavel.Items;
+using UnityEngine;
 
 namespace Belsavel.Game
 {
@@ -23,6 +24,29 @@ namespace Belsavel.Game
 		}
 
 		/// <summary>
+		/// A road with roads on all four sides.
+		/// </summary>
+		public bool IsFourWayJunctionRoad
+		{
+			get
+			{
+				if (!IsRoad)
+				{
+					return false;
+				}
+				foreach (Vector3 side in new[] { Vector3.forward, -Vector3.forward, -Vector3.right, Vector3.right })
+				{
+					AppCell neighbour = BoardManager.Instance.GetCellAtPosition(transform.position + side) as AppCell;
+					if (neighbour == null || !neighbour.IsRoad)
+					{
+						return false;
+					}
+				}
+				return true;
+			}
+		}
+
+		/// <summary>
 		/// Whether the road network reaches the cell; a change is announced.
 		/// </summary>
 		public bool IsRoadConnected
@@ -36,6 +60,14 @@ namespace Belsavel.Game
 					CellConnectivityChanged(this);
 				}
 			}
+		}
+
+		/// <summary>
+		/// Roads lie on the roads layer, where cars look for them.
+		/// </summary>
+		public override string CellItemLayer()
+		{
+			return IsRoad ? Vehicle.kRoadLayerName : base.CellItemLayer();
 		}
 
 		/// <summary>

@@ -16,6 +16,22 @@ namespace Belsavel.Game
 		{
 			get { return Data.orderAmountForMasteryStarSchedule == null ? new Dictionary<int, int>() : Data.orderAmountForMasteryStarSchedule.data; }
 		}
+
+		/// <summary>
+		/// Whether citizens and cars go about the town.
+		/// </summary>
+		public bool CitizenEnabled
+		{
+			get { return Data.citizenEnabled; }
+		}
+
+		/// <summary>
+		/// How many of them may be out, by the number of road tiles on the board.
+		/// </summary>
+		public SpawnLimitMessage[] CitizenSpawnSchedule
+		{
+			get { return Data.citizenSpawnSchedule == null || Data.citizenSpawnSchedule.values == null ? new SpawnLimitMessage[0] : Data.citizenSpawnSchedule.values; }
+		}
 	}
 
 	public static class AppCellMessageExtensions

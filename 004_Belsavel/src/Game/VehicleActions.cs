@@ -175,7 +175,7 @@ namespace Belsavel.Game {
 			// restores the start position.
 			_startPosition = _owner.Position;
 			_startAngle = _owner.Rotation;
-			_endAngle = _startAngle - 90;
+			_endAngle = _startAngle - 180;
 		}
 		
 		public override void DidLeave() {
