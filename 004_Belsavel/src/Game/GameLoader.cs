@@ -58,6 +58,7 @@ namespace Belsavel.Game
 			new GameObject("AssetManager").AddComponent<AssetManager>();
 			AssetRegistry.Instance.Initialize();
 			CreateBoard();
+			CreateTraffic();
 			LoginController.OnLoginSuccess += HandleLoginSuccess;
 		}
 
@@ -92,8 +93,9 @@ namespace Belsavel.Game
 
 		/// <summary>
 		/// The board as the game scene holds it: the board manager with its ground, walls and grid
-		/// highlights, the cell and wall decoration prefabs, the item art (blank placeholders), the
-		/// building animator and the edit mode materials.
+		/// highlights, the pathfinder (the cells' colliders are its obstacles; roads lie on their own
+		/// layer) and the road connectivity check, the cell and wall decoration prefabs, the item art
+		/// (blank placeholders), the building animator and the edit mode materials.
 		/// </summary>
 		private static void CreateBoard()
 		{
@@ -140,11 +142,13 @@ namespace Belsavel.Game
 			AppBoardManager boardManager = board.AddComponent<AppBoardManager>();
 			boardManager.gridTypeRef = new ClassTypeReference(typeof(BoardGrid));
 			SetSerializedField(boardManager, "_cellPrefab", cell);
-			SetSerializedField(boardManager, "_adjacencyCheckLayers", (LayerMask)LayerMask.GetMask(Cell.kCellLayerName));
+			SetSerializedField(boardManager, "_adjacencyCheckLayers", (LayerMask)LayerMask.GetMask(Cell.kCellLayerName, Vehicle.kRoadLayerName));
 			board.AddComponent<BoardGround>();
 			board.AddComponent<BoardWallFeature>().wallDecoPrefab = wallDeco;
 			board.AddComponent<HighlightGridOnRoadEdit>();
 			board.AddComponent<HighlightGridOnContainerEdit>();
+			board.AddComponent<BoardPathfinder>().pathfindingLayers = LayerMask.GetMask(Cell.kCellLayerName);
+			board.AddComponent<RoadConnectivity>();
 			Instantiate(board).name = "Board";
 
 			var camera = new GameObject("Main Camera");
@@ -154,6 +158,30 @@ namespace Belsavel.Game
 			camera.transform.rotation = Quaternion.Euler(90, 0, 0);
 
 			SetSerializedField(new GameObject("CellBoardUtilsFactory").AddComponent<CellBoardUtilsFactory>(), "_cellBoardUtilsType", new ClassTypeReference(typeof(AppCellBoardUtils)));
+		}
+
+		/// <summary>
+		/// The traffic as the game scene holds it: the surface of the road art that cars drive on, the
+		/// car prefab (blank art, its body on the traffic layer in the right-hand lane) and the
+		/// traffic manager.
+		/// </summary>
+		private static void CreateTraffic()
+		{
+			BoxCollider roadSurface = Resources.Load<GameObject>("item_10").AddComponent<BoxCollider>();
+			roadSurface.size = new Vector3(1, 0.1f, 1);
+			roadSurface.center = new Vector3(0, -0.05f, 0);
+
+			GameObject car = StandIn.CreatePrefab("Car");
+			car.layer = LayerMask.NameToLayer(Vehicle.kTrafficLayerName);
+			BoxCollider body = car.AddComponent<BoxCollider>();
+			body.center = new Vector3(0.125f, 0.1f, 0);
+			body.size = new Vector3(0.15f, 0.2f, 0.4f);
+			car.AddComponent<Vehicle>();
+			SetSerializedField(car.AddComponent<VehicleArtLoader>(), "_artNode", AddPrefabChild(car, "Art").transform);
+			car.AddComponent<VehicleHeight>();
+			StandIn.RegisterAsset("Car", car);
+
+			new GameObject("TrafficManager").AddComponent<TrafficManager>();
 		}
 
 		/// <summary>
