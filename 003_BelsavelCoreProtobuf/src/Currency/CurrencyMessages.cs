@@ -24,11 +24,6 @@ namespace Belsavel.Currency
     }
 
     [ProtoContract]
-    public class GameCurrencyAmountMessage : ProtobufMessage
-    {
-    }
-
-    [ProtoContract]
     public class GameCurrencyExchangeRateMessage : ProtobufMessage
     {
     }
@@ -36,10 +31,33 @@ namespace Belsavel.Currency
     [ProtoContract]
     public class GameCurrencyMessage : ProtobufMessage
     {
+        [ProtoMember(1)]
+        public int currencyId;
+
+        [ProtoMember(2)]
+        public string name;
+
+        [ProtoMember(3)]
+        public string displayImage;
     }
 
     [ProtoContract]
     public class UserGameCurrencyCapMessage : ProtobufMessage
     {
+        [ProtoMember(1)]
+        public int currencyId;
+
+        [ProtoMember(2)]
+        public long capAmount;
+
+        public UserGameCurrencyCapMessage()
+        {
+        }
+
+        public UserGameCurrencyCapMessage(int currencyId, long capAmount)
+        {
+            this.currencyId = currencyId;
+            this.capAmount = capAmount;
+        }
     }
 }

@@ -1,32 +1,20 @@
-using System;
-
 namespace Belsavel.Currency
 {
 	/// <summary>
-	/// Converts times and amounts into currency costs.
+	/// Holds the converter the game prices time with; the start sets it.
 	/// </summary>
-	public class CurrencyConverterFactory
+	public static class CurrencyConverterFactory
 	{
-		private static readonly CurrencyConverterFactory _factory = new CurrencyConverterFactory();
+		private static ICurrencyConverter _converter;
 
-		public static CurrencyConverterFactory GetFactory()
+		public static ICurrencyConverter GetFactory()
 		{
-			return _factory;
+			return _converter;
 		}
 
-		/// <summary>
-		/// The share of the full cost for the time still left of maturity, rounded up and never
-		/// below minimumCost while time is left; nothing once it has run out. E.g. cost 10 with 30
-		/// of 120 seconds left gives 3.
-		/// </summary>
-		public int ProratedFertilizeCost(int maturity, int cost, int timeLeft, int minimumCost)
+		public static void SetFactory(ICurrencyConverter converter)
 		{
-			if (timeLeft <= 0 || maturity <= 0)
-			{
-				return 0;
-			}
-			int prorated = (int)Math.Ceiling((double)cost * Math.Min(timeLeft, maturity) / maturity);
-			return Math.Max(minimumCost, prorated);
+			_converter = converter;
 		}
 	}
 }

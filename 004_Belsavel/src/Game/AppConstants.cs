@@ -16,6 +16,81 @@ namespace Belsavel.Game
 		{
 			get { return Data.orderAmountForMasteryStarSchedule == null ? new Dictionary<int, int>() : Data.orderAmountForMasteryStarSchedule.data; }
 		}
+
+		/// <summary>
+		/// Speed-ups of this many seconds or fewer cost nothing.
+		/// </summary>
+		public int FreeSpeedupThreshold
+		{
+			get { return Data.freeSpeedupThreshold; }
+		}
+
+		public double SpeedupMultiplier
+		{
+			get { return Data.speedupMultiplier; }
+		}
+
+		public int MinSpeedupPrice
+		{
+			get { return Data.minSpeedupPrice; }
+		}
+
+		/// <summary>
+		/// The level from which the user is offered gems to buy.
+		/// </summary>
+		public int HomeFavorButtonMinLevel
+		{
+			get { return Data.homeFavorButtonMinLevel; }
+		}
+
+		/// <summary>
+		/// Seconds after which the city hall revenue stops growing.
+		/// </summary>
+		public long MaxRevenueAccumulationTime
+		{
+			get { return Data.maxRevenueAccumulationTime; }
+		}
+
+		/// <summary>
+		/// Seconds the city hall revenue must grow before it can be collected.
+		/// </summary>
+		public long MinRevenueAccumulationTime
+		{
+			get { return Data.minRevenueAccumulationTime; }
+		}
+
+		public int RevenuePerTile
+		{
+			get { return Data.revenuePerTile; }
+		}
+
+		public int DailyRevenueBase
+		{
+			get { return Data.dailyRevenueBase; }
+		}
+
+		/// <summary>
+		/// The most drop points the city hall revenue is split over; 0 means no limit.
+		/// </summary>
+		public int NumRevenuePositionCap
+		{
+			get { return Data.numRevenuePositionCap; }
+		}
+
+		public int TargetRevenueCoinsPerDoober
+		{
+			get { return Data.targetRevenueCoinsPerDoober; }
+		}
+
+		public int TimedOrderSetRewardCurrencyId
+		{
+			get { return Data.timedOrderSetRewardCurrencyId; }
+		}
+
+		public string OrderBoardFeatureKey
+		{
+			get { return Data.orderBoardFeatureKey; }
+		}
 	}
 
 	public static class AppCellMessageExtensions
@@ -28,6 +103,14 @@ namespace Belsavel.Game
 			AppConstants constants = AppConstants.Instance;
 			Dictionary<int, int> schedule = constants == null ? null : constants.OrderAmountForMasteryStarSchedule;
 			return schedule != null && schedule.Count > 0 && cell.completedOrders >= schedule.Values.Max();
+		}
+
+		/// <summary>
+		/// The highest mastery level whose orders the business has completed; 0 before the first.
+		/// </summary>
+		public static int GetMasteryLevel(this AppCellMessage cell)
+		{
+			return MasteryStarUtils.GetMasteryStarsForNumberOfOrdersFromMasteryStarsSchedule(cell.completedOrders);
 		}
 	}
 }

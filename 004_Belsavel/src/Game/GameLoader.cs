@@ -9,6 +9,7 @@ using Belsavel.Core.AppConstants;
 using Belsavel.Core.GameContext;
 using Belsavel.Core.Initialization;
 using Belsavel.Core.Protobuf;
+using Belsavel.Currency;
 using Belsavel.Game.CellBoard.PositionFinders;
 using Belsavel.Game.Items;
 using Belsavel.InputHandling;
@@ -48,6 +49,7 @@ namespace Belsavel.Game
 			AddModel(new AppConstants(), "AppConstants", CacheDataType.System);
 			AddModel(new AppItemSummaries(), "ItemSummaries", CacheDataType.User);
 			BoardPositionFinderMap.SetFinderTypeForCategory(AppCategory.ROAD, typeof(BoardPositionFinderSameCategoryCell));
+			SetUpCurrencies();
 
 			new GameObject("DeviceOrientationEventManager").AddComponent<DeviceOrientationEventManager>();
 			AppConfig.Instance.Environment = BuildEnvironment.LOCAL_DEBUG;
@@ -76,6 +78,22 @@ namespace Belsavel.Game
 			model.PropertyName = propertyName;
 			model.CacheType = cacheType;
 			model.InitGameContextModel(Singleton<GameContextController>.Instance);
+		}
+
+		/// <summary>
+		/// What the game context controller and the app's start do for the currencies: the currency
+		/// manager's catalogue and balances and the cap map take their parts of the context, and the
+		/// gain hooks, caps and converters are set.
+		/// </summary>
+		private static void SetUpCurrencies()
+		{
+			IGameContextController controller = Singleton<GameContextController>.Instance;
+			CurrencyManager.Instance.InitGameContextModel(controller);
+			var capMap = new UserGameCurrencyCombinedCapMap();
+			capMap.InitGameContextModel(controller);
+			UserGameCurrencyCapMapFactory.SetCapMap(capMap);
+			DefaultCurrencyAmountGainHookFactory.SetDefaultGainHookFactory(new AppCurrencyAmountGainHookFactory());
+			CurrencyConverterFactory.SetFactory(new AppCurrencyConverter());
 		}
 
 		/// <summary>

@@ -2,9 +2,14 @@ using Belsavel.Core;
 
 namespace Belsavel.Items
 {
+	/// <summary>
+	/// An item and how many of it, e.g. the coin packs of a purchase.
+	/// </summary>
 	public interface IItem
 	{
+		int ItemId { get; }
 		string Name { get; }
+		int Quantity { get; }
 	}
 
 	public interface IItemIdInfo

@@ -13,6 +13,7 @@ namespace Belsavel.Items
 		private readonly int _itemId;
 		private readonly ItemMessage _item;
 		private readonly CellBoardItemMessage _cellBoardItem;
+		private readonly int _quantity = 1;
 
 		public Item(int itemId, ItemMessage item, CellBoardItemMessage cellBoardItem)
 		{
@@ -21,9 +22,22 @@ namespace Belsavel.Items
 			_cellBoardItem = cellBoardItem ?? new CellBoardItemMessage();
 		}
 
+		/// <summary>
+		/// A quantity of the item with the id, as a purchase lists it.
+		/// </summary>
+		public Item(int itemId, int quantity) : this(itemId, null, null)
+		{
+			_quantity = quantity;
+		}
+
 		public int ItemId
 		{
 			get { return _itemId; }
+		}
+
+		public int Quantity
+		{
+			get { return _quantity; }
 		}
 
 		public bool IsValid()
