@@ -55,3 +55,17 @@ namespace Belsavel.Library
 	{
 	}
 }
+
+namespace Belsavel.OrderEntityComponentSystem
+{
+	internal static class NamespaceMarker
+	{
+	}
+}
+
+namespace Belsavel.UI.ViewControllers
+{
+	internal static class NamespaceMarker
+	{
+	}
+}

@@ -86,7 +86,7 @@ namespace UnityEngine
         }
 
         /// <summary>World point to viewport point (0..1 across the view, z = depth).</summary>
-        private Vector3 WorldToViewportPoint(Vector3 position)
+        public Vector3 WorldToViewportPoint(Vector3 position)
         {
             Vector3 local = ToCamera(position);
             Vector2 half = HalfExtents(local.z);

@@ -242,4 +242,12 @@ namespace UnityEngine
         {
         }
     }
+
+    /// <summary>Plays sounds; no audio is played here.</summary>
+    public sealed class AudioSource : Behaviour
+    {
+        public void PlayOneShot(AudioClip clip, float volumeScale)
+        {
+        }
+    }
 }

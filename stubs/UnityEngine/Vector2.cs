@@ -44,6 +44,13 @@ namespace UnityEngine
             return new Vector2(Math.Max(a.x, b.x), Math.Max(a.y, b.y));
         }
 
+        /// <summary>The point t of the way from a to b, t clamped to 0..1.</summary>
+        public static Vector2 Lerp(Vector2 a, Vector2 b, float t)
+        {
+            t = Math.Clamp(t, 0f, 1f);
+            return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
+        }
+
         public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
         public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
         public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }

@@ -8,8 +8,4 @@ namespace Belsavel.Crafting
     {
     }
 
-    [ProtoContract]
-    public class CraftPartMessage : ProtobufMessage
-    {
-    }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using ProtoBuf;
 using Belsavel.Core.Protobuf;
 
@@ -33,9 +34,15 @@ namespace Belsavel.OrderBoard
     {
     }
 
+    /// <summary>
+    /// The orders the server has drawn for the user's businesses: those assigned to a business and
+    /// those waiting for one.
+    /// </summary>
     [ProtoContract]
     public class UserBufferedOrdersMessage : ProtobufMessage
     {
+        [ProtoMember(1)]
+        public List<Belsavel.Game.AppOrderMessage> orders;
     }
 
     [ProtoContract]

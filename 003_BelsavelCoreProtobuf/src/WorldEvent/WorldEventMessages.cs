@@ -6,5 +6,10 @@ namespace Belsavel.WorldEvent
     [ProtoContract]
     public class UserWorldEventMessage : ProtobufMessage
     {
+        [ProtoMember(1)]
+        public int worldEventId;
+
+        [ProtoMember(2)]
+        public int userCount;
     }
 }

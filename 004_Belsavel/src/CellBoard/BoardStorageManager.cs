@@ -50,6 +50,41 @@ namespace Belsavel.CellBoard
 			return true;
 		}
 
+		public StorageCellBehaviour GetStorageCellForType(int storageType)
+		{
+			return _dataSource.GetAnyCellWithStorageType(storageType);
+		}
+
+		/// <summary>
+		/// How many items of the storage type are stored.
+		/// </summary>
+		public int GetCurrentTotalItemCountForType(int storageType)
+		{
+			int count = 0;
+			foreach (UserItemMessage userItem in UserItems.Values)
+			{
+				if (StorageTypeForItem(userItem.itemId) == storageType)
+				{
+					count += userItem.count;
+				}
+			}
+			return count;
+		}
+
+		/// <summary>
+		/// Whether the storage that holds the item has room for one more.
+		/// </summary>
+		public bool HasRoomForItem(int itemId)
+		{
+			int storageType = StorageTypeForItem(itemId);
+			return _dataSource.HasUnlimitedCapacityForStorageType(storageType) || GetCurrentTotalItemCountForType(storageType) < _dataSource.GetCapacityForStorageType(storageType);
+		}
+
+		private static int StorageTypeForItem(int itemId)
+		{
+			return GameContextModel<StringToIntDictionaryMessage, BoardStorageTypeMap>.Instance.StorageTypeForItem(ItemFactory.LoadById<ICellBoardItem>(itemId));
+		}
+
 		public void StoreBoardItem(int itemId)
 		{
 			UserItemMessage userItem;
@@ -69,6 +104,11 @@ namespace Belsavel.CellBoard
 	public class StorageCellBehaviour : MonoBehaviour
 	{
 		private Cell _cell;
+
+		public Cell Cell
+		{
+			get { return _cell; }
+		}
 
 		public int StorageType
 		{

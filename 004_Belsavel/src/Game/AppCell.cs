@@ -57,13 +57,77 @@ namespace Belsavel.Game
 	}
 
 	/// <summary>
-	/// The user's items on their other boards ("ItemSummaries").
+	/// The user's items on their other boards ("ItemSummaries"), and the totals the city hall
+	/// counts over this board's cells and the items on the other boards.
 	/// </summary>
 	public class AppItemSummaries : Belsavel.Core.GameContextModel<ItemSummariesMessage, AppItemSummaries>
 	{
+		/// <summary>
+		/// Raised when a business earns mastery stars.
+		/// </summary>
+		public static event Action OnMasteryStarsChanged = delegate { };
+
+		static AppItemSummaries()
+		{
+			BusinessModel.OnBusinessMasteryStarsIncreased += (starsGained, cell) => OnMasteryStarsChanged();
+		}
+
 		public System.Collections.Generic.IDictionary<int, int> OtherBoardsItemCount
 		{
 			get { return Data.otherBoardsItemCount == null ? null : Data.otherBoardsItemCount.data; }
 		}
+
+		/// <summary>
+		/// The businesses' mastery levels plus the items' bonus stars.
+		/// </summary>
+		public ItemSummary MasteryStars
+		{
+			get { return Summarize((cell, item) => cell.GetMasteryLevel() + item.BonusMasteryStars, item => item.BonusMasteryStars); }
+		}
+
+		public ItemSummary Population
+		{
+			get { return Summarize((cell, item) => item.Population, item => item.Population); }
+		}
+
+		public ItemSummary BusinessContainerRevenueAmount
+		{
+			get { return Summarize((cell, item) => item.ContainerRevenueAmount, item => item.ContainerRevenueAmount); }
+		}
+
+		/// <summary>
+		/// The tiles covered by this board's mastered businesses.
+		/// </summary>
+		public ItemSummary MasteredBusinessesTileCount
+		{
+			get { return Summarize((cell, item) => cell.IsMastered() ? item.Size.x * item.Size.y : 0, item => 0); }
+		}
+
+		private ItemSummary Summarize(Func<AppCellMessage, AppItem, int> cellValue, Func<AppItem, int> otherBoardsItemValue)
+		{
+			int total = 0;
+			foreach (AppCellMessage cell in AppBoard.Instance.Cells)
+			{
+				total += cellValue(cell, ItemFactory.LoadById<AppItem>(cell.BaseCell.itemId));
+			}
+			foreach (var itemCount in OtherBoardsItemCount ?? new System.Collections.Generic.Dictionary<int, int>())
+			{
+				total += itemCount.Value * otherBoardsItemValue(ItemFactory.LoadById<AppItem>(itemCount.Key));
+			}
+			return new ItemSummary(total);
+		}
+	}
+
+	/// <summary>
+	/// A count over all the user's boards.
+	/// </summary>
+	public class ItemSummary
+	{
+		public ItemSummary(int totalValue)
+		{
+			TotalValue = totalValue;
+		}
+
+		public int TotalValue { get; private set; }
 	}
 }

@@ -57,7 +57,7 @@ namespace Belsavel.Game
 			{
 				CurrencyManager.Instance.AddCurrency (this.RewardAmount, CurrencyType.Coin);
 				
-				var buyAllItemsChangeEvent = new ChangeEvents.BuyAllItemsChangeEventMessage (AppBuyAllItemsChangeEventSource.COIN_UPSELL);
+				var buyAllItemsChangeEvent = new Core.ChangeEvents.BuyAllItemsChangeEventMessage (AppBuyAllItemsChangeEventSource.COIN_UPSELL);
 				buyAllItemsChangeEvent.itemIds = new List<int>();
 				buyAllItemsChangeEvent.quantities = new List<int>();
 				
@@ -72,7 +72,7 @@ namespace Belsavel.Game
 					buyAllItemsChangeEvent.quantities.Add(item.Quantity);
 				}
 				
-				ChangeEvents.ChangeEventController.Instance.AddChangeEvent(buyAllItemsChangeEvent);
+				Core.ChangeEvents.ChangeEventController.Instance.AddChangeEvent(buyAllItemsChangeEvent);
 				
 				successCallback(kSuccessCallbackString);
 			}

@@ -91,6 +91,23 @@ namespace Belsavel.Game
 		{
 			get { return Data.orderBoardFeatureKey; }
 		}
+
+		/// <summary>
+		/// Seconds before the order after a discarded one can be delivered.
+		/// </summary>
+		public long OrderDiscardRefreshTime
+		{
+			get { return Data.orderDiscardRefreshTime; }
+		}
+
+		/// <summary>
+		/// Seconds before the order after a delivered one can be delivered, from each city hall
+		/// level on.
+		/// </summary>
+		public Dictionary<int, int> OrderSubmitRefreshTimePerCityHallLevelSchedule
+		{
+			get { return Data.orderSubmitRefreshTimePerCityHallLevelSchedule == null ? new Dictionary<int, int>() : Data.orderSubmitRefreshTimePerCityHallLevelSchedule.data; }
+		}
 	}
 
 	public static class AppCellMessageExtensions

@@ -97,10 +97,9 @@ namespace Belsavel.Game
 
             // Tidy up the last coins
             amountLeft = totalRevenue - amountPerDoober * numCoinDroppingDoobers;
-            while(amountLeft > 0)
+            while(amountLeft > 0 && positionCount > 0)
             {
-                // The modulo lets leftovers wrap onto earlier positions; a positionCount of 0
-                // divides by zero here.
+                // The modulo lets leftovers wrap onto earlier positions.
                 ++dropAmounts[numCoinDroppingDoobers % positionCount];
                 --amountLeft;
                 ++numCoinDroppingDoobers;

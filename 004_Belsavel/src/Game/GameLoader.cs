@@ -9,7 +9,15 @@ using Belsavel.Core.AppConstants;
 using Belsavel.Core.GameContext;
 using Belsavel.Core.Initialization;
 using Belsavel.Core.Protobuf;
+using Belsavel.Crafting;
 using Belsavel.Currency;
+using Belsavel.CurrencyShop;
+using Belsavel.CameraTools;
+using Belsavel.Game.Trade;
+using Belsavel.Game.WorldEvent;
+using Belsavel.GlobalCraftQueue;
+using Belsavel.UI;
+using Belsavel.WorldEvent;
 using Belsavel.Game.CellBoard.PositionFinders;
 using Belsavel.Game.Items;
 using Belsavel.InputHandling;
@@ -48,6 +56,16 @@ namespace Belsavel.Game
 			AddModel(new BoardStorageTypeMap(), "StorageTypes", CacheDataType.System);
 			AddModel(new AppConstants(), "AppConstants", CacheDataType.System);
 			AddModel(new AppItemSummaries(), "ItemSummaries", CacheDataType.User);
+			AddModel(new AppStrings(), "AppStrings", CacheDataType.System);
+			AddModel(new CityHallLevelList(), "CityHallLevels", CacheDataType.System);
+			AddModel(new AppCoinPackageList(), "CoinPackages", CacheDataType.System);
+			AddModel(new CoinRedemptionSchedule(), "CoinRedemptionSchedule", CacheDataType.System);
+			AddModel(new AppOrderList(), "Orders", CacheDataType.User);
+			AddModel(new CraftList(), "Crafts", CacheDataType.System);
+			AddModel(new GlobalCraftQueueList(), "GlobalCraftQueues", CacheDataType.System);
+			AddModel(new AppWorldEventModel(), "WorldEvent", CacheDataType.System);
+			AddModel(new UserWorldEvent(), "UserWorldEvent", CacheDataType.User);
+			UserSideShop.Instance.InitGameContextModel(Singleton<GameContextController>.Instance);
 			BoardPositionFinderMap.SetFinderTypeForCategory(AppCategory.ROAD, typeof(BoardPositionFinderSameCategoryCell));
 			SetUpCurrencies();
 
@@ -60,6 +78,7 @@ namespace Belsavel.Game
 			new GameObject("AssetManager").AddComponent<AssetManager>();
 			AssetRegistry.Instance.Initialize();
 			CreateBoard();
+			CreateEconomy();
 			LoginController.OnLoginSuccess += HandleLoginSuccess;
 		}
 
@@ -94,6 +113,8 @@ namespace Belsavel.Game
 			UserGameCurrencyCapMapFactory.SetCapMap(capMap);
 			DefaultCurrencyAmountGainHookFactory.SetDefaultGainHookFactory(new AppCurrencyAmountGainHookFactory());
 			CurrencyConverterFactory.SetFactory(new AppCurrencyConverter());
+			CurrencyManager.Instance.currencyPackageConverter = new AppCurrencyPackageConverter();
+			CurrencyPackageFactory.SetFactory(new AppCurrencyPackageFactory());
 		}
 
 		/// <summary>
@@ -126,6 +147,7 @@ namespace Belsavel.Game
 			cell.AddComponent<CellPulseEffect>().enabled = false;
 			cell.AddComponent<AppCellMaterialState>();
 			cell.AddComponent<DraggableObject>();
+			cell.AddComponent<TappableObject>();
 			cell.AddComponent<RotatableCell>();
 
 			GameObject wallDeco = StandIn.CreatePrefab("WallDeco");
@@ -133,7 +155,7 @@ namespace Belsavel.Game
 			wallDeco.AddComponent<WallDecoEventManager>();
 			wallDeco.AddComponent<DraggableObject>();
 
-			foreach (string art in new[] { "item_1", "item_10", "item_20", "item_30", "item_40", "item_50", "item_80", "item_81", "construction_2x2" })
+			foreach (string art in new[] { "item_1", "item_10", "item_20", "item_30", "item_31", "item_40", "item_50", "item_51", "item_52", "item_80", "item_81", "item_100", "construction_2x2" })
 			{
 				GameObject prefab = StandIn.CreatePrefab(art);
 				AddPrefabChild(prefab, "Body").AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Mobile/Diffuse"));
@@ -172,6 +194,73 @@ namespace Belsavel.Game
 			camera.transform.rotation = Quaternion.Euler(90, 0, 0);
 
 			SetSerializedField(new GameObject("CellBoardUtilsFactory").AddComponent<CellBoardUtilsFactory>(), "_cellBoardUtilsType", new ClassTypeReference(typeof(AppCellBoardUtils)));
+		}
+
+		/// <summary>
+		/// What the scene holds for the city hall, the businesses, the trading post and the shop:
+		/// their animators, the call-to-action bubble, the effects (blank placeholders), the doober
+		/// carousel, the dialogs, and the main camera's states.
+		/// </summary>
+		private static void CreateEconomy()
+		{
+			StandIn.RegisterAsset(CityHallCellBehaviour.kAnimatorStateMachineName, CityHallStateMachine());
+			StandIn.RegisterAsset("TradingStateMachine", TradingStateMachine());
+			GameObject bubble = StandIn.CreatePrefab(CTABehaviour.kBubblePrefabName);
+			bubble.AddComponent<BoxCollider>();
+			StandIn.RegisterAsset(CTABehaviour.kBubblePrefabName, bubble);
+			foreach (string effect in new[] { "vfx_business_upgrade", "vfx_business_order_complete", "vfx_business_revenue_collection" })
+			{
+				GameObject prefab = StandIn.CreatePrefab(effect);
+				AddPrefabChild(prefab, "Particles").AddComponent<ParticleSystem>().duration = 0.5f;
+				StandIn.RegisterAsset(effect, prefab);
+			}
+			StandIn.RegisterAsset("DooberCarousel", StandIn.CreatePrefab("DooberCarousel").AddComponent<DooberCarouselView>().gameObject);
+			ViewPrefabs.Register(CraftDoober.kPrefabName, typeof(BoxCollider), typeof(TappableObject), typeof(CraftDooberView));
+			foreach (string dialog in new[] { "NotEnoughGemsDialog", "NotEnoughCoinsDialog", "MessageDialog", "CityHallDialog", "TradingDialog", "TradingLockedDialog", "WorldEventRewardDialog" })
+			{
+				ViewPrefabs.Register(dialog, typeof(Dialog));
+			}
+
+			GameObject camera = Camera.main.gameObject;
+			camera.AddComponent<CameraStateBehaviour>();
+			camera.AddComponent<CameraStateCenter>();
+			camera.AddComponent<CameraController>();
+		}
+
+		/// <summary>
+		/// The city hall's animator: one state for each CityHallCellBehaviour.CityHallState, entered
+		/// when the "State" parameter has its value.
+		/// </summary>
+		private static RuntimeAnimatorController CityHallStateMachine()
+		{
+			var controller = new RuntimeAnimatorController(CityHallCellBehaviour.kAnimatorStateMachineName);
+			controller.AddParameter(CityHallCellBehaviour.kStateParameterName, AnimatorControllerParameterType.Int);
+			controller.AddState("Idle", 1f, ScriptableObject.CreateInstance<CityHallIdleStateMachineBehaviour>());
+			controller.AddState("ReadyToCollect", 1f, ScriptableObject.CreateInstance<CityHallReadyToCollectStateMachineBehaviour>());
+			controller.AddState("UpgradeReady", 1f, ScriptableObject.CreateInstance<CityHallUpgradeReadyStateMachineBehaviour>());
+			controller.AddState("UpgradeComplete", 1f, ScriptableObject.CreateInstance<CityHallUpgradeCompleteStateMachineBehaviour>());
+			foreach (CityHallCellBehaviour.CityHallState state in Enum.GetValues(typeof(CityHallCellBehaviour.CityHallState)))
+			{
+				controller.AddAnyStateTransition(state.ToString()).When(CityHallCellBehaviour.kStateParameterName, RuntimeAnimatorController.ConditionMode.Equal, (int)state);
+			}
+			return controller;
+		}
+
+		/// <summary>
+		/// The trading post's animator: locked, else ready to collect, else idle.
+		/// </summary>
+		private static RuntimeAnimatorController TradingStateMachine()
+		{
+			var controller = new RuntimeAnimatorController("TradingStateMachine");
+			controller.AddParameter("Locked", AnimatorControllerParameterType.Bool);
+			controller.AddParameter("ReadyToCollect", AnimatorControllerParameterType.Bool);
+			controller.AddState("Idle", 1f, ScriptableObject.CreateInstance<TradingIdleStateMachineBehaviour>());
+			controller.AddState("Locked", 1f, ScriptableObject.CreateInstance<TradingLockedStateMachineBehaviour>());
+			controller.AddState("ReadyToCollect", 1f, ScriptableObject.CreateInstance<TradingReadyToCollectStateMachineBehaviour>());
+			controller.AddAnyStateTransition("Locked").When("Locked", RuntimeAnimatorController.ConditionMode.If);
+			controller.AddAnyStateTransition("ReadyToCollect").When("Locked", RuntimeAnimatorController.ConditionMode.IfNot).When("ReadyToCollect", RuntimeAnimatorController.ConditionMode.If);
+			controller.AddAnyStateTransition("Idle").When("Locked", RuntimeAnimatorController.ConditionMode.IfNot).When("ReadyToCollect", RuntimeAnimatorController.ConditionMode.IfNot);
+			return controller;
 		}
 
 		/// <summary>

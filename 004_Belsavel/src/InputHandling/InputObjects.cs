@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using Belsavel.CellBoard;
 using Belsavel.GameModes;
 using UnityEngine;
@@ -99,11 +101,38 @@ namespace Belsavel.InputHandling
 	}
 
 	/// <summary>
-	/// The one object the user has selected. The object hears "OnSelected" and "OnDeselected".
+	/// Told when the selection manager selects or deselects; active ones only.
+	/// </summary>
+	public interface ISelectionSubscriber
+	{
+		void OnManagedSelection();
+		void OnManagedDeselection();
+		bool IsActive();
+	}
+
+	/// <summary>
+	/// The one object the user has selected. The object hears "OnSelected" and "OnDeselected"; the
+	/// active subscribers, those added and those on the object, are told through
+	/// ISelectionSubscriber.
 	/// </summary>
 	public class SelectionManager : Singleton<SelectionManager>
 	{
+		private readonly List<ISelectionSubscriber> _subscribers = new List<ISelectionSubscriber>();
+
 		public GameObject SelectedObject { get; private set; }
+
+		public void AddSubscriber(ISelectionSubscriber subscriber)
+		{
+			if (!_subscribers.Contains(subscriber))
+			{
+				_subscribers.Add(subscriber);
+			}
+		}
+
+		public void RemoveSubscriber(ISelectionSubscriber subscriber)
+		{
+			_subscribers.Remove(subscriber);
+		}
 
 		public bool IsSelected(GameObject gameObject)
 		{
@@ -119,6 +148,10 @@ namespace Belsavel.InputHandling
 			Deselect();
 			SelectedObject = gameObject;
 			gameObject.SendMessage("OnSelected", SendMessageOptions.DontRequireReceiver);
+			foreach (ISelectionSubscriber subscriber in SubscribersFor(gameObject))
+			{
+				subscriber.OnManagedSelection();
+			}
 		}
 
 		public void Deselect()
@@ -128,7 +161,18 @@ namespace Belsavel.InputHandling
 			if (deselected != null)
 			{
 				deselected.SendMessage("OnDeselected", SendMessageOptions.DontRequireReceiver);
+				foreach (ISelectionSubscriber subscriber in SubscribersFor(deselected))
+				{
+					subscriber.OnManagedDeselection();
+				}
 			}
+		}
+
+		private List<ISelectionSubscriber> SubscribersFor(GameObject gameObject)
+		{
+			List<ISelectionSubscriber> subscribers = new List<ISelectionSubscriber>(_subscribers);
+			subscribers.AddRange(gameObject.GetComponents<ISelectionSubscriber>().Where(subscriber => !subscribers.Contains(subscriber)));
+			return subscribers.Where(subscriber => subscriber.IsActive()).ToList();
 		}
 	}
 }

@@ -38,6 +38,7 @@ namespace Belsavel.Items
 		string[] Behaviours { get; }
 		int[] Entities { get; }
 		int StorageCapacity { get; }
+		int StorageType { get; }
 		int UpgradeItemId { get; }
 		bool IsStorable { get; }
 		bool IsNonSellable { get; }

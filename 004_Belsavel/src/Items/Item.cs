@@ -1,3 +1,4 @@
+using Belsavel.CellBoard;
 using Belsavel.Core;
 using Belsavel.Currency;
 using UnityEngine;
@@ -136,6 +137,14 @@ namespace Belsavel.Items
 		public int StorageCapacity
 		{
 			get { return _cellBoardItem.storageCapacity; }
+		}
+
+		/// <summary>
+		/// The storage the item is kept in, by its category.
+		/// </summary>
+		public int StorageType
+		{
+			get { return BoardStorageTypeMap.Instance.StorageTypeForItem(this); }
 		}
 
 		public int UpgradeItemId

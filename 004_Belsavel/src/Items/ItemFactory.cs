@@ -1,4 +1,7 @@
+using System.Collections.Generic;
 using Belsavel.Core;
+using Belsavel.Currency;
+using Belsavel.Game;
 using Belsavel.Game.Items;
 
 namespace Belsavel.Items
@@ -44,6 +47,98 @@ namespace Belsavel.Items
 				baseItemId = previous.ItemId;
 			}
 			return baseItemId;
+		}
+
+		/// <summary>
+		/// The item this one upgrades from, or 0.
+		/// </summary>
+		public int PreviousLevelItemId(int itemId)
+		{
+			AppItemList items = GameContextModel<AppItemListMessage, AppItemList>.Instance;
+			AppItem previous = items == null ? null : items.GetItemUpgradingTo(itemId);
+			return previous == null ? 0 : previous.ItemId;
+		}
+
+		/// <summary>
+		/// The item this one upgrades to; not valid when it upgrades to none.
+		/// </summary>
+		public ICellBoardItem NextLevelItem(int itemId)
+		{
+			return ItemFactory.LoadById<ICellBoardItem>(ItemFactory.LoadById<ICellBoardItem>(itemId).UpgradeItemId);
+		}
+	}
+
+	/// <summary>
+	/// An item's upgrade: the item it becomes and the parts it takes.
+	/// </summary>
+	public class ItemUpgradeModel
+	{
+		private readonly int _itemId;
+
+		public ItemUpgradeModel(int itemId)
+		{
+			_itemId = itemId;
+		}
+
+		public ICellBoardItem UpgradedItem
+		{
+			get { return ItemUpgradeManager.Instance.NextLevelItem(_itemId); }
+		}
+
+		public ConstructablePartList PartsForUpgrade
+		{
+			get
+			{
+				var parts = new ConstructablePartList();
+				AppItemMessage message = ItemFactory.LoadById<AppItem>(_itemId).Message;
+				if (message != null && message.cellboardItem.upgradeParts != null)
+				{
+					parts.AddRange(message.cellboardItem.upgradeParts.ConvertAll(part => new ConstructablePart(part.itemId, part.quantity)));
+				}
+				return parts;
+			}
+		}
+	}
+
+	/// <summary>
+	/// A part something takes to build: an item, or a currency's item, and how many.
+	/// </summary>
+	public class ConstructablePart
+	{
+		public ConstructablePart(int partId, long quantityNeeded)
+		{
+			PartId = partId;
+			QuantityNeeded = quantityNeeded;
+		}
+
+		public int PartId { get; private set; }
+
+		public long QuantityNeeded { get; private set; }
+	}
+
+	public class ConstructablePartList : List<ConstructablePart>
+	{
+	}
+
+	/// <summary>
+	/// What the catalogue tells of items as the board and the shop deal in them.
+	/// </summary>
+	public class CellBoardItemManager
+	{
+		private static readonly CellBoardItemManager _instance = new CellBoardItemManager();
+
+		public static CellBoardItemManager Instance
+		{
+			get { return _instance; }
+		}
+
+		/// <summary>
+		/// The currency an item stands for, or null for an item that stands for none.
+		/// </summary>
+		public CurrencyType? GetCurrencyType(int itemId)
+		{
+			ICellBoardItem item = ItemFactory.LoadById<ICellBoardItem>(itemId);
+			return item.IsValid() && item.Category == ItemCategory.Currency ? (CurrencyType)item.SubCategory : (CurrencyType?)null;
 		}
 	}
 

@@ -5,5 +5,6 @@ namespace Belsavel.CurrencyShop
     /// </summary>
     public interface ICoinPackageMessage
     {
+        CoinPackageMessage BaseCoinPackage { get; }
     }
 }

@@ -9,5 +9,14 @@ namespace Belsavel.GlobalCraftQueue
     {
         [ProtoMember(1)]
         public CostMessage queueSlotUnlockCost;
+
+        [ProtoMember(2)]
+        public int id;
+
+        [ProtoMember(3)]
+        public int category;
+
+        [ProtoMember(4)]
+        public int subcategory;
     }
 }

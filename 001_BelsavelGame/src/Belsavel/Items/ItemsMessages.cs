@@ -7,7 +7,7 @@ namespace Belsavel.Items
     /// <summary>
     /// How an item stands on the board: its footprint, art, build time and gem cost to finish
     /// building, the behaviours its cell gets, the capacity when it is a storage building, and the
-    /// item it upgrades to.
+    /// item it upgrades to with the parts the upgrade takes.
     /// </summary>
     [ProtoContract]
     public class CellBoardItemMessage : ProtobufMessage
@@ -41,6 +41,9 @@ namespace Belsavel.Items
 
         [ProtoMember(10)]
         public int upgradeItemId;
+
+        [ProtoMember(11)]
+        public List<ItemQuantityMessage> upgradeParts;
     }
 
     /// <summary>

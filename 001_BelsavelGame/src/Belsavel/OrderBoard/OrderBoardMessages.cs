@@ -37,8 +37,23 @@ namespace Belsavel.OrderBoard
         public List<ItemQuantityMessage> itemRewards;
     }
 
+    /// <summary>
+    /// An order: the items it asks for, the coins it pays, and the time from which it can be
+    /// delivered.
+    /// </summary>
     [ProtoContract]
     public class OrderMessage : ProtobufMessage
     {
+        [ProtoMember(1)]
+        public string hash;
+
+        [ProtoMember(2)]
+        public long readyTime;
+
+        [ProtoMember(3)]
+        public List<ItemQuantityMessage> requirements;
+
+        [ProtoMember(4)]
+        public int coinReward;
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using ProtoBuf;
 using Belsavel.Core.Protobuf;
 using Belsavel.CellBoard;
@@ -87,9 +88,33 @@ namespace Belsavel.Core.ChangeEvents
     {
     }
 
+    /// <summary>
+    /// Items bought together, each with its quantity, and where the purchase was made.
+    /// </summary>
     [ProtoContract]
-    public class BuyAllItemsChangeEventMessage : ProtobufMessage
+    public class BuyAllItemsChangeEventMessage : ProtobufMessage, IChangeEvent
     {
+        public BuyAllItemsChangeEventMessage()
+        {
+        }
+
+        public BuyAllItemsChangeEventMessage(int source) : this()
+        {
+            ChangeEventMessage = new ChangeEventMessage();
+            this.source = source;
+        }
+
+        [ProtoMember(1, Name = "changeEventMessage", IsRequired = true)]
+        public ChangeEventMessage ChangeEventMessage { get; set; }
+
+        [ProtoMember(2)]
+        public int source;
+
+        [ProtoMember(3)]
+        public List<int> itemIds;
+
+        [ProtoMember(4)]
+        public List<int> quantities;
     }
 
     [ProtoContract]

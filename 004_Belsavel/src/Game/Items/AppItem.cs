@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Belsavel.Core;
+using Belsavel.Crafting;
 using Belsavel.Items;
 
 namespace Belsavel.Game.Items
@@ -8,6 +9,13 @@ namespace Belsavel.Game.Items
 	{
 		bool IsRoad { get; }
 		bool IsHouse { get; }
+		IItem Item { get; }
+		ICellBoardItem CellBoardItem { get; }
+		int RequiredCityHallLevel { get; }
+		bool IsBoardItem { get; }
+		bool IsPermit { get; }
+		bool IsCraft { get; }
+		string UIImagePrefabName { get; }
 	}
 
 	/// <summary>
@@ -18,6 +26,72 @@ namespace Belsavel.Game.Items
 		public AppItem(int itemId, AppItemMessage message)
 			: base(itemId, message == null ? null : message.baseItem, message == null ? null : message.cellboardItem)
 		{
+			Message = message;
+		}
+
+		/// <summary>
+		/// The catalogue's message for the item; null when the catalogue lacks it.
+		/// </summary>
+		public AppItemMessage Message { get; private set; }
+
+		public IItem Item
+		{
+			get { return this; }
+		}
+
+		public ICellBoardItem CellBoardItem
+		{
+			get { return this; }
+		}
+
+		public int RequiredCityHallLevel
+		{
+			get { return Message == null ? 0 : Message.requiredCityHallLevel; }
+		}
+
+		/// <summary>
+		/// Whether the item stands on the board (it has a footprint) rather than only being kept in
+		/// storage.
+		/// </summary>
+		public bool IsBoardItem
+		{
+			get { return Message != null && Message.cellboardItem != null && Message.cellboardItem.width > 0; }
+		}
+
+		public bool IsPermit
+		{
+			get { return Category == ItemCategory.Permit; }
+		}
+
+		/// <summary>
+		/// Whether a craft makes the item.
+		/// </summary>
+		public bool IsCraft
+		{
+			get { return CraftList.Instance != null && CraftList.Instance.GetCraftsWithResult(ItemId).Count > 0; }
+		}
+
+		/// <summary>
+		/// The prefab shown for the item in the UI: its model, e.g. "item_20".
+		/// </summary>
+		public string UIImagePrefabName
+		{
+			get { return string.IsNullOrEmpty(PrefabName) ? "item_" + ItemUpgradeManager.Instance.BaseItemId(ItemId) : PrefabName; }
+		}
+
+		public int Population
+		{
+			get { return Message == null ? 0 : Message.population; }
+		}
+
+		public int BonusMasteryStars
+		{
+			get { return Message == null ? 0 : Message.bonusMasteryStars; }
+		}
+
+		public int ContainerRevenueAmount
+		{
+			get { return Message == null ? 0 : Message.containerRevenueAmount; }
 		}
 
 		public bool IsRoad
@@ -37,6 +111,11 @@ namespace Belsavel.Game.Items
 	public class AppItemList : GameContextModel<AppItemListMessage, AppItemList>
 	{
 		private readonly Dictionary<int, AppItem> _items = new Dictionary<int, AppItem>();
+
+		public IEnumerable<AppItem> Items
+		{
+			get { return _items.Values; }
+		}
 
 		public AppItem GetItem(int itemId)
 		{

@@ -1,0 +1,201 @@
+using System;
+using System.Collections.Generic;
+using Belsavel.Core;
+using Belsavel.CurrencyShop;
+using Belsavel.Game.Items;
+using Belsavel.UI;
+using UnityEngine;
+
+namespace Belsavel.Game
+{
+	/// <summary>
+	/// Offers the gem packages that cover the gems the user is short of. A paid purchase is
+	/// announced as OnPurchaseComplete, and the dialog's dismissal as OnPurchaseDismissed.
+	/// </summary>
+	public class NotEnoughGemsViewController : DialogViewController
+	{
+		public static event Action OnPurchaseComplete = delegate { };
+		public static event Action OnPurchaseDismissed = delegate { };
+
+		public NotEnoughGemsViewController(int gemsNeeded) : base("NotEnoughGemsDialog")
+		{
+			GemsNeeded = gemsNeeded;
+		}
+
+		public int GemsNeeded { get; private set; }
+
+		/// <summary>
+		/// The packages offered, once the store has listed them.
+		/// </summary>
+		public List<ICurrencyShopItem> Packages { get; private set; }
+
+		public static void Present(NotEnoughGemsViewController controller, ViewPresentation presentation)
+		{
+			CurrencyPackageFactory.GetFactory().GetFavorPackages(controller.GemsNeeded, packages => controller.Packages = packages);
+			PresentDialog(controller, presentation);
+		}
+
+		/// <summary>
+		/// Buys a package; once paid, the purchase is announced and the dialog closes.
+		/// </summary>
+		public void Purchase(ICurrencyShopItem package)
+		{
+			package.Purchase(productId =>
+			{
+				OnPurchaseComplete();
+				Dismiss();
+			}, error => IAPTrackUtils.LogGemUpsellIAP(IAPTrackUtils.kActionResponseReceived, IAPTrackUtils.kStatusFailed, false, null, package, 0, error), () => { });
+		}
+
+		public override void OnViewDismiss(GameObject view)
+		{
+			base.OnViewDismiss(view);
+			OnPurchaseDismissed();
+		}
+	}
+
+	/// <summary>
+	/// Offers coin packages, bought with gems, that cover the coins the user is short of.
+	/// </summary>
+	public class NotEnoughCoinsViewController : DialogViewController
+	{
+		private readonly Action _purchaseCompleteCallback;
+
+		public NotEnoughCoinsViewController(int coinsNeeded, Action purchaseCompleteCallback) : base("NotEnoughCoinsDialog")
+		{
+			CoinsNeeded = coinsNeeded;
+			_purchaseCompleteCallback = purchaseCompleteCallback;
+		}
+
+		public int CoinsNeeded { get; private set; }
+
+		public List<ICurrencyShopItem> Packages { get; private set; }
+
+		public static void Present(NotEnoughCoinsViewController controller, ViewPresentation presentation)
+		{
+			CurrencyPackageFactory.GetFactory().GetCoinPackages(controller.CoinsNeeded, packages => controller.Packages = packages);
+			PresentDialog(controller, presentation);
+		}
+
+		/// <summary>
+		/// Buys a package; once bought, the caller's callback runs and the dialog closes.
+		/// </summary>
+		public void Purchase(ICurrencyShopItem package)
+		{
+			package.Purchase(message =>
+			{
+				if (_purchaseCompleteCallback != null)
+				{
+					_purchaseCompleteCallback();
+				}
+				Dismiss();
+			}, error => { }, () => { });
+		}
+	}
+
+	/// <summary>
+	/// The city hall's dialog: its level, upgrade and revenue.
+	/// </summary>
+	public class CityHallViewController : DialogViewController
+	{
+		public CityHallViewController(CityHallCellBehaviour cityHall) : base("CityHallDialog")
+		{
+			CityHall = cityHall;
+		}
+
+		public CityHallCellBehaviour CityHall { get; private set; }
+
+		public static void Present(CityHallViewController controller, ViewPresentation presentation)
+		{
+			PresentDialog(controller, presentation);
+		}
+	}
+
+	/// <summary>
+	/// The trading post's dialog.
+	/// </summary>
+	public class TradingViewController : DialogViewController
+	{
+		public TradingViewController() : base("TradingDialog")
+		{
+		}
+
+		public static void Present(TradingViewController controller, ViewPresentation presentation)
+		{
+			PresentDialog(controller, presentation);
+		}
+	}
+
+	/// <summary>
+	/// Tells the user the trading post is locked until its city hall level.
+	/// </summary>
+	public class TradingLockedViewController : DialogViewController
+	{
+		public TradingLockedViewController(IAppItem tradingPost) : base("TradingLockedDialog")
+		{
+			TradingPost = tradingPost;
+		}
+
+		public IAppItem TradingPost { get; private set; }
+
+		public static void Present(TradingLockedViewController controller)
+		{
+			PresentDialog(controller, ViewPresentation.Immediate);
+		}
+	}
+
+	/// <summary>
+	/// The cell view controller a business opens while it takes orders; the views present it.
+	/// </summary>
+	public class OrderBoardViewController
+	{
+	}
+
+	/// <summary>
+	/// The cell view controller a mastered business opens; the views present it.
+	/// </summary>
+	public class MasteredBusinessViewController
+	{
+	}
+
+	/// <summary>
+	/// Which cell view controller selecting a cell opens, as the cell's behaviours set it while the
+	/// cell's state changes; the views present it.
+	/// </summary>
+	public class ContextualCellBehaviour : MonoBehaviour
+	{
+		public Type ViewControllerType { get; private set; }
+
+		public MonoBehaviour Owner { get; private set; }
+
+		public static void ChangeContextualCellBehaviour<T>(MonoBehaviour owner)
+		{
+			ContextualCellBehaviour contextual = owner.GetOrAddComponent<ContextualCellBehaviour>();
+			contextual.ViewControllerType = typeof(T);
+			contextual.Owner = owner;
+		}
+
+		public static void RemoveContextualCellBehaviour<T>(MonoBehaviour owner)
+		{
+			ContextualCellBehaviour contextual = owner.GetComponent<ContextualCellBehaviour>();
+			if (contextual != null && contextual.ViewControllerType == typeof(T))
+			{
+				Destroy(contextual);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Marks a cell behaviour that works only while its cell reaches a road.
+	/// </summary>
+	[AttributeUsage(AttributeTargets.Class)]
+	public class RoadConnectionDependencyAttribute : Attribute
+	{
+		public RoadConnectionDependencyAttribute(bool dependsOnRoadConnection)
+		{
+			DependsOnRoadConnection = dependsOnRoadConnection;
+		}
+
+		public bool DependsOnRoadConnection { get; private set; }
+	}
+}
