@@ -12,7 +12,7 @@ namespace Belsavel.Game
 	/// Offers the gem packages that cover the gems the user is short of. A paid purchase is
 	/// announced as OnPurchaseComplete, and the dialog's dismissal as OnPurchaseDismissed.
 	/// </summary>
-	public class NotEnoughGemsViewController : DialogViewController
+	public class NotEnoughGemsViewController : DialogViewController<NotEnoughGemsViewController>
 	{
 		public static event Action OnPurchaseComplete = delegate { };
 		public static event Action OnPurchaseDismissed = delegate { };
@@ -57,7 +57,7 @@ namespace Belsavel.Game
 	/// <summary>
 	/// Offers coin packages, bought with gems, that cover the coins the user is short of.
 	/// </summary>
-	public class NotEnoughCoinsViewController : DialogViewController
+	public class NotEnoughCoinsViewController : DialogViewController<NotEnoughCoinsViewController>
 	{
 		private readonly Action _purchaseCompleteCallback;
 
@@ -96,7 +96,7 @@ namespace Belsavel.Game
 	/// <summary>
 	/// The city hall's dialog: its level, upgrade and revenue.
 	/// </summary>
-	public class CityHallViewController : DialogViewController
+	public class CityHallViewController : DialogViewController<CityHallViewController>
 	{
 		public CityHallViewController(CityHallCellBehaviour cityHall) : base("CityHallDialog")
 		{
@@ -114,7 +114,7 @@ namespace Belsavel.Game
 	/// <summary>
 	/// The trading post's dialog.
 	/// </summary>
-	public class TradingViewController : DialogViewController
+	public class TradingViewController : DialogViewController<TradingViewController>
 	{
 		public TradingViewController() : base("TradingDialog")
 		{
@@ -129,7 +129,7 @@ namespace Belsavel.Game
 	/// <summary>
 	/// Tells the user the trading post is locked until its city hall level.
 	/// </summary>
-	public class TradingLockedViewController : DialogViewController
+	public class TradingLockedViewController : DialogViewController<TradingLockedViewController>
 	{
 		public TradingLockedViewController(IAppItem tradingPost) : base("TradingLockedDialog")
 		{

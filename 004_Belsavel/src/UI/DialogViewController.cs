@@ -1,12 +1,14 @@
+using Belsavel.Core;
 using UnityEngine;
 
 namespace Belsavel.UI
 {
 	/// <summary>
 	/// A view controller showing one dialog prefab: presented through the presentation queue, it
-	/// leaves the queue once its dialog is dismissed.
+	/// hands itself to the dialog's views (IConfigurable of TController) and leaves the queue once
+	/// its dialog is dismissed.
 	/// </summary>
-	public abstract class DialogViewController : IViewDismissSubscriber
+	public abstract class DialogViewController<TController> : IViewDismissSubscriber where TController : DialogViewController<TController>
 	{
 		private readonly string _prefabName;
 
@@ -20,7 +22,7 @@ namespace Belsavel.UI
 		/// </summary>
 		public Dialog Dialog { get; private set; }
 
-		protected static void PresentDialog(DialogViewController controller, ViewPresentation presentation)
+		protected static void PresentDialog(TController controller, ViewPresentation presentation)
 		{
 			Singleton<ViewPresentationManager>.Instance.Push(controller.ShowView, presentation);
 		}
@@ -30,6 +32,10 @@ namespace Belsavel.UI
 			ViewManagerRegistry.MainViewManager.Create<Dialog>(_prefabName, dialog =>
 			{
 				Dialog = dialog;
+				foreach (IConfigurable<TController> view in dialog.GetComponents<IConfigurable<TController>>())
+				{
+					view.Configure((TController)this);
+				}
 				dialog.SubscribeToViewEvents(this);
 				dialog.Show();
 			});
@@ -53,7 +59,7 @@ namespace Belsavel.UI
 	/// <summary>
 	/// A message to the user: a title and a text, in the dialog prefab named.
 	/// </summary>
-	public class MessageViewController : DialogViewController
+	public class MessageViewController : DialogViewController<MessageViewController>
 	{
 		public MessageViewController(string title, string body, string prefabName) : base(prefabName)
 		{

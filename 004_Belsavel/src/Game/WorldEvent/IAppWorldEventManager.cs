@@ -18,7 +18,7 @@ namespace Belsavel.Game.WorldEvent
 	/// <summary>
 	/// Shows the reward won at a world event threshold.
 	/// </summary>
-	public class WorldEventRewardViewController : DialogViewController
+	public class WorldEventRewardViewController : DialogViewController<WorldEventRewardViewController>
 	{
 		public WorldEventRewardViewController(int rewardIndex, IAppWorldEventManager worldEventManager) : base("WorldEventRewardDialog")
 		{
