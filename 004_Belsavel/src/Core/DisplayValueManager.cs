@@ -86,13 +86,12 @@ namespace Belsavel.Core
 	}
 
 	/// <summary>
-	/// The display values by key. The legacy coin and gem balances are registered here; the game
-	/// registers its own counters.
+	/// The display values by key. The legacy coin balance is registered here; the game registers its
+	/// own counters.
 	/// </summary>
 	public class DisplayValueManager
 	{
 		public static readonly string kCashKey = "Cash";
-		public static readonly string kFavorKey = "Favor";
 
 		private static readonly Dictionary<string, object> _displayValues = new Dictionary<string, object>();
 		private static event Action UserInfoChanged = delegate { };
@@ -102,11 +101,6 @@ namespace Belsavel.Core
 			UserInfo.OnUserInfoChanged += key => UserInfoChanged();
 			RegisterIDisplayValue(kCashKey, new DisplayValue<int>(
 				delegate { return UserInfo.Instance.Cash; },
-				delegate(int left, int right) { return left + right; },
-				delegate(Action action) { UserInfoChanged += action; },
-				delegate(Action action) { UserInfoChanged -= action; }));
-			RegisterIDisplayValue(kFavorKey, new DisplayValue<int>(
-				delegate { return UserInfo.Instance.FavorAmount; },
 				delegate(int left, int right) { return left + right; },
 				delegate(Action action) { UserInfoChanged += action; },
 				delegate(Action action) { UserInfoChanged -= action; }));

@@ -17,7 +17,6 @@ namespace Belsavel.CurrencyShop
 	public interface IStoreProduct
 	{
 		string ProductId { get; }
-		string PriceString { get; }
 	}
 
 	/// <summary>

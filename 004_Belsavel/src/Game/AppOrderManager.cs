@@ -303,7 +303,8 @@ namespace Belsavel.Game
 		{
 			int industry = ItemFactory.LoadById<IAppItem>(cell.ItemId).SubCategory;
 			HashSet<string> assigned = new HashSet<string>(GameContextModel<BoardMessage, AppBoard>.Instance.Cells.Select(boardCell => boardCell.activeOrderHash).Where(activeHash => activeHash != null));
-			AppOrderMessage next = AppOrderList.Instance.Orders.FirstOrDefault(order => order.industrySubCategory == industry && !assigned.Contains(order.baseOrder.hash));
+			AppOrderList orders = AppOrderList.Instance;
+			AppOrderMessage next = orders == null ? null : orders.Orders.FirstOrDefault(order => order.industrySubCategory == industry && !assigned.Contains(order.baseOrder.hash));
 			if (next == null)
 			{
 				return null;
