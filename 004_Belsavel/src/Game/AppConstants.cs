@@ -32,6 +32,98 @@ namespace Belsavel.Game
 		{
 			get { return Data.citizenSpawnSchedule == null || Data.citizenSpawnSchedule.values == null ? new SpawnLimitMessage[0] : Data.citizenSpawnSchedule.values; }
 		}
+
+		/// <summary>
+		/// Speed-ups of this many seconds or fewer cost nothing.
+		/// </summary>
+		public int FreeSpeedupThreshold
+		{
+			get { return Data.freeSpeedupThreshold; }
+		}
+
+		public double SpeedupMultiplier
+		{
+			get { return Data.speedupMultiplier; }
+		}
+
+		public int MinSpeedupPrice
+		{
+			get { return Data.minSpeedupPrice; }
+		}
+
+		/// <summary>
+		/// The level from which the user is offered gems to buy.
+		/// </summary>
+		public int HomeFavorButtonMinLevel
+		{
+			get { return Data.homeFavorButtonMinLevel; }
+		}
+
+		/// <summary>
+		/// Seconds after which the city hall revenue stops growing.
+		/// </summary>
+		public long MaxRevenueAccumulationTime
+		{
+			get { return Data.maxRevenueAccumulationTime; }
+		}
+
+		/// <summary>
+		/// Seconds the city hall revenue must grow before it can be collected.
+		/// </summary>
+		public long MinRevenueAccumulationTime
+		{
+			get { return Data.minRevenueAccumulationTime; }
+		}
+
+		public int RevenuePerTile
+		{
+			get { return Data.revenuePerTile; }
+		}
+
+		public int DailyRevenueBase
+		{
+			get { return Data.dailyRevenueBase; }
+		}
+
+		/// <summary>
+		/// The most drop points the city hall revenue is split over; 0 means no limit.
+		/// </summary>
+		public int NumRevenuePositionCap
+		{
+			get { return Data.numRevenuePositionCap; }
+		}
+
+		public int TargetRevenueCoinsPerDoober
+		{
+			get { return Data.targetRevenueCoinsPerDoober; }
+		}
+
+		public int TimedOrderSetRewardCurrencyId
+		{
+			get { return Data.timedOrderSetRewardCurrencyId; }
+		}
+
+		public string OrderBoardFeatureKey
+		{
+			get { return Data.orderBoardFeatureKey; }
+		}
+
+		/// <summary>
+		/// Seconds before the order after a discarded one can be delivered.
+		/// </summary>
+		public long OrderDiscardRefreshTime
+		{
+			get { return Data.orderDiscardRefreshTime; }
+		}
+
+		/// <summary>
+		/// Seconds before the order after a delivered one can be delivered, from each city hall
+		/// level on.
+		/// </summary>
+		public Dictionary<int, int> OrderSubmitRefreshTimePerCityHallLevelSchedule
+		{
+			get { return Data.orderSubmitRefreshTimePerCityHallLevelSchedule == null ? new Dictionary<int, int>() : Data.orderSubmitRefreshTimePerCityHallLevelSchedule.data; }
+		}
 	}
 
 	public static class AppCellMessageExtensions
@@ -44,6 +136,14 @@ namespace Belsavel.Game
 			AppConstants constants = AppConstants.Instance;
 			Dictionary<int, int> schedule = constants == null ? null : constants.OrderAmountForMasteryStarSchedule;
 			return schedule != null && schedule.Count > 0 && cell.completedOrders >= schedule.Values.Max();
+		}
+
+		/// <summary>
+		/// The highest mastery level whose orders the business has completed; 0 before the first.
+		/// </summary>
+		public static int GetMasteryLevel(this AppCellMessage cell)
+		{
+			return MasteryStarUtils.GetMasteryStarsForNumberOfOrdersFromMasteryStarsSchedule(cell.completedOrders);
 		}
 	}
 }
