@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using ProtoBuf;
 using Belsavel.Core.Protobuf;
 
@@ -11,7 +12,15 @@ public class IntroViewMessage : ProtobufMessage
 {
 }
 
+/// <summary>
+/// What completing a quest gives: coins and items.
+/// </summary>
 [ProtoContract]
 public class QuestRewardsMessage : ProtobufMessage
 {
+    [ProtoMember(1)]
+    public int cash;
+
+    [ProtoMember(2)]
+    public List<Belsavel.Items.ItemQuantityMessage> items;
 }

@@ -68,6 +68,9 @@ namespace Belsavel.CellBoard
 
         [ProtoMember(12)]
         public List<int> userPurchasedItems;
+
+        [ProtoMember(13)]
+        public List<int> userUnlockedItems;
     }
 
     [ProtoContract]

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using ProtoBuf;
 using Belsavel.Core.Protobuf;
 
@@ -23,13 +24,23 @@ namespace Belsavel.GlobalCraftQueue
     {
     }
 
+    /// <summary>
+    /// The crafts the user has queued at a global craft queue.
+    /// </summary>
     [ProtoContract]
     public class UserGlobalCraftQueueMessage : ProtobufMessage
     {
+        [ProtoMember(1)]
+        public List<UserGlobalCraftStateMessage> crafts;
     }
 
+    /// <summary>
+    /// A queued craft: the recipe's craft id.
+    /// </summary>
     [ProtoContract]
     public class UserGlobalCraftStateMessage : ProtobufMessage
     {
+        [ProtoMember(1)]
+        public int craftId;
     }
 }

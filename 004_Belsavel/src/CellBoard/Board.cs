@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Belsavel.Core;
 using Belsavel.Core.ChangeEvents;
+using Belsavel.Events;
 using Belsavel.Game;
 using Belsavel.Items;
 using Belsavel.ThousandAndOne.Math;
@@ -176,7 +177,24 @@ namespace Belsavel.CellBoard
 		}
 
 		/// <summary>
-		/// Remembers that the user has bought the item at least once.
+		/// The items the user has bought at least once.
+		/// </summary>
+		public List<int> UserPurchasedItems
+		{
+			get { return Data.userPurchasedItems; }
+		}
+
+		/// <summary>
+		/// The items unlocked for the user ahead of the rest (see CriterionItemIsUnlocked).
+		/// </summary>
+		public List<int> UserUnlockedItems
+		{
+			get { return Data.userUnlockedItems; }
+		}
+
+		/// <summary>
+		/// Remembers that the user has bought the item at least once; quest tasks hear of each
+		/// purchase.
 		/// </summary>
 		public void AddPurchasedItem(int itemId)
 		{
@@ -184,6 +202,7 @@ namespace Belsavel.CellBoard
 			{
 				Data.userPurchasedItems.Add(itemId);
 			}
+			EventManager.BroadcastEvent(new PurchaseItemEvent(itemId));
 		}
 
 		protected override void HandleDataUpdated(BoardMessage data)
@@ -196,6 +215,7 @@ namespace Belsavel.CellBoard
 			data.walls = data.walls ?? new WallFeatureMessage();
 			data.walls.walls = data.walls.walls ?? new List<WallMessage>();
 			data.userPurchasedItems = data.userPurchasedItems ?? new List<int>();
+			data.userUnlockedItems = data.userUnlockedItems ?? new List<int>();
 		}
 	}
 }

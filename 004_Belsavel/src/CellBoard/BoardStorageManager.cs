@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Belsavel.Core;
 using Belsavel.Core.Protobuf;
+using Belsavel.Events;
 using Belsavel.Items;
 using UnityEngine;
 
@@ -9,7 +10,7 @@ namespace Belsavel.CellBoard
 {
 	/// <summary>
 	/// The user's storage: the items off the board, kept in the board's stored items, and the
-	/// storage buildings on the board.
+	/// storage buildings on the board. Quest tasks hear of each item stored or taken out.
 	/// </summary>
 	public class BoardStorageManager : Singleton<BoardStorageManager>
 	{
@@ -25,6 +26,12 @@ namespace Belsavel.CellBoard
 		public Dictionary<int, UserItemMessage> UserItems
 		{
 			get { return _dataSource.StoredUserItems; }
+		}
+
+		public int GetNumberInStorage(int itemId)
+		{
+			UserItemMessage userItem;
+			return UserItems.TryGetValue(itemId, out userItem) ? userItem.count : 0;
 		}
 
 		public bool HasItem(int itemId)
@@ -47,6 +54,7 @@ namespace Belsavel.CellBoard
 				UserItems.Remove(itemId);
 			}
 			OnStorageChanged();
+			EventManager.Broadcast(new UpdateHaveItemEvent(itemId));
 			return true;
 		}
 
@@ -94,6 +102,7 @@ namespace Belsavel.CellBoard
 			}
 			userItem.count++;
 			OnStorageChanged();
+			EventManager.Broadcast(new UpdateHaveItemEvent(itemId));
 		}
 	}
 

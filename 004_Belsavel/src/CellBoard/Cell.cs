@@ -1083,6 +1083,7 @@ namespace Belsavel.CellBoard
 		{
             RefreshCellLayer();
             CellBuildingFinalized.Invoke(this);
+            EventManager.Broadcast(new UpdateHaveItemEvent(ItemId));
 		}
 		#endregion
 

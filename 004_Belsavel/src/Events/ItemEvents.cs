@@ -1,10 +1,29 @@
 namespace Belsavel.Events
 {
 	/// <summary>
+	/// An event a quest task's criteria can test.
+	/// </summary>
+	public interface IMatchable
+	{
+	}
+
+	/// <summary>
+	/// An event about an item, matched by the item's id.
+	/// </summary>
+	public interface IItemMatchable : IMatchable
+	{
+		int ItemId { get; }
+	}
+
+	/// <summary>
 	/// The user gained quantity of an item.
 	/// </summary>
-	public class GainItemEvent
+	public class GainItemEvent : IItemMatchable
 	{
+		public GainItemEvent()
+		{
+		}
+
 		public GainItemEvent(int itemId, int quantity)
 		{
 			ItemId = itemId;
@@ -64,6 +83,20 @@ namespace Belsavel.Events
 	public class UpgradeItemEvent
 	{
 		public UpgradeItemEvent(int itemId)
+		{
+			ItemId = itemId;
+		}
+
+		public int ItemId { get; set; }
+	}
+
+	/// <summary>
+	/// How many of an item the user holds changed: it came into or left storage, or its building
+	/// was finished.
+	/// </summary>
+	public class UpdateHaveItemEvent
+	{
+		public UpdateHaveItemEvent(int itemId)
 		{
 			ItemId = itemId;
 		}

@@ -1,5 +1,6 @@
 using System;
 using Belsavel.CellBoard;
+using Belsavel.Events;
 using Belsavel.Game.Items;
 using Belsavel.Items;
 using UnityEngine;
@@ -92,16 +93,76 @@ namespace Belsavel.Game
 	/// The user's items on their other boards ("ItemSummaries"), and the totals the city hall
 	/// counts over this board's cells and the items on the other boards.
 	/// </summary>
-	public class AppItemSummaries : Belsavel.Core.GameContextModel<ItemSummariesMessage, AppItemSummaries>
+	public class AppItemSummaries : Belsavel.Core.GameContextModel<ItemSummariesMessage, AppItemSummaries>, IPopulationMasteryStarDatasource
 	{
 		/// <summary>
-		/// Raised when a business earns mastery stars.
+		/// Raised when a business earns mastery stars; quest tasks hear of the stars gained.
 		/// </summary>
 		public static event Action OnMasteryStarsChanged = delegate { };
 
+		/// <summary>
+		/// Raised when a cell comes onto the board, leaves it or is upgraded, which may change the
+		/// population.
+		/// </summary>
+		public static event Action OnPopulationChanged = delegate { };
+
+		private static readonly PopulationListener _populationListener = new PopulationListener();
+
 		static AppItemSummaries()
 		{
-			BusinessModel.OnBusinessMasteryStarsIncreased += (starsGained, cell) => OnMasteryStarsChanged();
+			BusinessModel.OnBusinessMasteryStarsIncreased += (starsGained, cell) =>
+			{
+				OnMasteryStarsChanged();
+				EventManager.BroadcastEvent(new GainMasteryStarEvent(starsGained));
+				EventManager.BroadcastEvent(HaveMasteryStarEvent.GetSharedEvent());
+			};
+			_populationListener.AttachToEvents();
+		}
+
+		public float PopulationProgress()
+		{
+			return Progress(Population.TotalValue, level => level.requiredPopulation);
+		}
+
+		public float MasteryStarProgress()
+		{
+			return Progress(MasteryStars.TotalValue, level => level.requiredMasteryStars);
+		}
+
+		/// <summary>
+		/// The value over the next city hall level's requirement; 1 at the top level or when
+		/// nothing is required.
+		/// </summary>
+		private static float Progress(int value, Func<CityHallLevelMessage, int> required)
+		{
+			CityHallLevelMessage next = CityHallLevelList.Instance.LoadLevelInfoById(AppUserInfo.Instance.CityHallLevel + 1);
+			int requiredValue = next == null ? 0 : required(next);
+			return requiredValue <= 0 ? 1f : Mathf.Min(1f, (float)value / requiredValue);
+		}
+
+		private class PopulationListener : IEventListener<ItemAddedOrRemovedFromBoardEvent>, IEventListener<UpgradeItemEvent>
+		{
+			public void OnEventReceived(ItemAddedOrRemovedFromBoardEvent eventReceived)
+			{
+				OnPopulationChanged();
+			}
+
+			public void OnEventReceived(UpgradeItemEvent eventReceived)
+			{
+				OnPopulationChanged();
+			}
+
+			public void AttachToEvents()
+			{
+				EventManager.AttachListener<ItemAddedOrRemovedFromBoardEvent>(this);
+				EventManager.AttachListener<UpgradeItemEvent>(this);
+			}
+
+			public void DetachFromEvents()
+			{
+				EventManager.DetachListener<ItemAddedOrRemovedFromBoardEvent>(this);
+				EventManager.DetachListener<UpgradeItemEvent>(this);
+			}
 		}
 
 		public System.Collections.Generic.IDictionary<int, int> OtherBoardsItemCount
@@ -142,24 +203,28 @@ namespace Belsavel.Game
 			{
 				total += cellValue(cell, ItemFactory.LoadById<AppItem>(cell.BaseCell.itemId));
 			}
+			int currentBoardValue = total;
 			foreach (var itemCount in OtherBoardsItemCount ?? new System.Collections.Generic.Dictionary<int, int>())
 			{
 				total += itemCount.Value * otherBoardsItemValue(ItemFactory.LoadById<AppItem>(itemCount.Key));
 			}
-			return new ItemSummary(total);
+			return new ItemSummary(total, currentBoardValue);
 		}
 	}
 
 	/// <summary>
-	/// A count over all the user's boards.
+	/// A count over all the user's boards, and over this board alone.
 	/// </summary>
 	public class ItemSummary
 	{
-		public ItemSummary(int totalValue)
+		public ItemSummary(int totalValue, int currentBoardValue)
 		{
 			TotalValue = totalValue;
+			CurrentBoardValue = currentBoardValue;
 		}
 
 		public int TotalValue { get; private set; }
+
+		public int CurrentBoardValue { get; private set; }
 	}
 }

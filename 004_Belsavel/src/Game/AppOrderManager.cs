@@ -1,9 +1,11 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Belsavel.CellBoard;
 using Belsavel.Core;
 using Belsavel.Core.ChangeEvents;
 using Belsavel.Currency;
+using Belsavel.Events;
 using Belsavel.Game.ChangeEvents;
 using Belsavel.Game.Items;
 using Belsavel.Items;
@@ -25,6 +27,8 @@ namespace Belsavel.Game
 		/// <summary>Its order was delivered or discarded.</summary>
 		void SetOrderCompleted();
 		AppCell GetCell();
+		/// <summary>The hash of its order; null when it has none.</summary>
+		string ActiveOrderHash { get; }
 	}
 
 	/// <summary>
@@ -54,6 +58,11 @@ namespace Belsavel.Game
 		public string Hash
 		{
 			get { return _message.baseOrder.hash; }
+		}
+
+		public OrderMessage BaseOrder
+		{
+			get { return _message.baseOrder; }
 		}
 
 		public long ReadyTime
@@ -118,6 +127,16 @@ namespace Belsavel.Game
 	/// </summary>
 	public class AppOrderManager : S8SystemManager<AppOrderManager>
 	{
+		/// <summary>
+		/// Raised when a business gets a new order.
+		/// </summary>
+		public static event Action OnOrderAssigned = delegate { };
+
+		/// <summary>
+		/// Raised when an order is delivered or discarded.
+		/// </summary>
+		public static event Action OnOrderCompleted = delegate { };
+
 		private enum OrderState
 		{
 			None,
@@ -165,6 +184,14 @@ namespace Belsavel.Game
 		{
 			List<IOrderActionDelegate> others = _delegates.Where(other => other.GetCell().CellId != cellId).ToList();
 			return others.LastOrDefault(other => other.GetCell().CellId < cellId) ?? others.LastOrDefault();
+		}
+
+		/// <summary>
+		/// The registered businesses, by cell id.
+		/// </summary>
+		public IEnumerator<KeyValuePair<ulong, IOrderActionDelegate>> GetOrderActionDelegatesEnumerator()
+		{
+			return _delegates.Select(registered => new KeyValuePair<ulong, IOrderActionDelegate>(registered.GetCell().CellId, registered)).GetEnumerator();
 		}
 
 		public AppOrder GetActiveOrder(string hash)
@@ -233,6 +260,11 @@ namespace Belsavel.Game
 			{
 				orderActionDelegate.SetOrderCompleted();
 				TellState(orderActionDelegate);
+			}
+			OnOrderCompleted();
+			if (!shouldDiscard)
+			{
+				EventManager.BroadcastEvent(SubmitOrderOnCellEvent.GetSharedEvent());
 			}
 			return true;
 		}
@@ -318,6 +350,7 @@ namespace Belsavel.Game
 			var changeEvent = new OrderManagerAssignCellWithOrderChangeEventMessage();
 			changeEvent.Initialize(next.baseOrder.hash, cell.CellId, false);
 			ChangeEventController.Instance.AddChangeEvent(changeEvent);
+			OnOrderAssigned();
 			return next.baseOrder.hash;
 		}
 

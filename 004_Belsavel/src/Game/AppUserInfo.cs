@@ -6,7 +6,7 @@ namespace Belsavel.Game
 	/// <summary>
 	/// The game's part of the user's info: the city hall. A change of level is announced.
 	/// </summary>
-	public class AppUserInfo : GameContextModel<AppUserInfoMessage, AppUserInfo>
+	public class AppUserInfo : GameContextModel<AppUserInfoMessage, AppUserInfo>, ICityHallLevelDatasource
 	{
 		public enum AppUserInfoKeyType
 		{

@@ -22,6 +22,8 @@ using Belsavel.Game.CellBoard.PositionFinders;
 using Belsavel.Game.Items;
 using Belsavel.InputHandling;
 using Belsavel.Items;
+using Belsavel.QuestActions;
+using Belsavel.Quests;
 using TypeReferences;
 using UnityEngine;
 
@@ -38,6 +40,8 @@ namespace Belsavel.Game
 		/// per platform; the content address points here.
 		/// </summary>
 		public static string ContentFolder = Path.Combine(AppContext.BaseDirectory, "data", "content");
+
+		private static bool _questsRegistered;
 
 		private void Awake()
 		{
@@ -65,6 +69,9 @@ namespace Belsavel.Game
 			AddModel(new GlobalCraftQueueList(), "GlobalCraftQueues", CacheDataType.System);
 			AddModel(new AppWorldEventModel(), "WorldEvent", CacheDataType.System);
 			AddModel(new UserWorldEvent(), "UserWorldEvent", CacheDataType.User);
+			AddModel(new UserGlobalCraftQueueList(), "UserGlobalCraftQueues", CacheDataType.User);
+			AddModel(new QuestList(), "Quests", CacheDataType.System);
+			AddModel(new QuestProgressList(), "QuestProgress", CacheDataType.User);
 			UserSideShop.Instance.InitGameContextModel(Singleton<GameContextController>.Instance);
 			BoardPositionFinderMap.SetFinderTypeForCategory(AppCategory.ROAD, typeof(BoardPositionFinderSameCategoryCell));
 			SetUpCurrencies();
@@ -80,6 +87,7 @@ namespace Belsavel.Game
 			CreateBoard();
 			CreateTraffic();
 			CreateEconomy();
+			CreateQuests();
 			LoginController.OnLoginSuccess += HandleLoginSuccess;
 		}
 
@@ -253,6 +261,27 @@ namespace Belsavel.Game
 			camera.AddComponent<CameraStateBehaviour>();
 			camera.AddComponent<CameraStateCenter>();
 			camera.AddComponent<CameraController>();
+		}
+
+		/// <summary>
+		/// The quests: the unlock criteria, the quest task kinds and the "GO" actions are registered
+		/// (once, as the criteria add up), and the quest manager waits for the user's quests; the
+		/// quest dialog and the market view are blank placeholders.
+		/// </summary>
+		private static void CreateQuests()
+		{
+			if (!_questsRegistered)
+			{
+				AppCriteria.RegisterCriteria();
+				AppQuestTaskType.RegisterQuestTasks();
+				QuestActionManager.Instance.RegisterAction(new AppShowQuestIdQuestAction());
+				QuestActionManager.Instance.RegisterAction(new HighLightItemInMarketAction());
+				QuestActionManager.Instance.RegisterAction(new AppHighLightFeaturedCategoryInMarketQuestAction());
+				_questsRegistered = true;
+			}
+			new GameObject("QuestManager").AddComponent<QuestManager>();
+			ViewPrefabs.Register("QuestDialog", typeof(ReusableDialog));
+			ViewPrefabs.Register("ShopSlider", typeof(ReusableView));
 		}
 
 		/// <summary>

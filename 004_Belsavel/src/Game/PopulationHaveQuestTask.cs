@@ -100,7 +100,7 @@ namespace Belsavel.Game
             return true;
         }
 
-        protected override bool HandleReceivedEvent(Events.IEvent eventReceived)
+        protected override bool HandleReceivedEvent(Belsavel.Events.IEvent eventReceived)
         {
             return UpdatePopulation();
         }       

@@ -11,6 +11,7 @@ namespace Belsavel.GlobalCraftQueue
 	public interface IGlobalCraftQueueManager
 	{
 		List<IGlobalCraftQueueMessage> GlobalCraftQueueIdForProductItemId(int itemId);
+		int CraftsQueuedWithProductItemId(int itemId);
 	}
 
 	/// <summary>
@@ -21,6 +22,17 @@ namespace Belsavel.GlobalCraftQueue
 		public IEnumerable<IGlobalCraftQueueMessage> Queues
 		{
 			get { return Data.data.Values.Cast<IGlobalCraftQueueMessage>(); }
+		}
+	}
+
+	/// <summary>
+	/// The user's global craft queues ("UserGlobalCraftQueues"), by queue id.
+	/// </summary>
+	public class UserGlobalCraftQueueList : GameContextModel<UserGlobalCraftQueueDictionaryMessage, UserGlobalCraftQueueList>
+	{
+		public IEnumerable<UserGlobalCraftStateMessage> QueuedCrafts
+		{
+			get { return Data.data.Values.SelectMany(queue => queue.crafts ?? new List<UserGlobalCraftStateMessage>()); }
 		}
 	}
 
@@ -39,6 +51,22 @@ namespace Belsavel.GlobalCraftQueue
 			}
 			HashSet<int> queueIds = new HashSet<int>(crafts.GetCraftsWithResult(itemId).Select(craft => craft.BaseCraft.globalCraftQueueId));
 			return queues.Queues.Where(queue => queueIds.Contains(queue.BaseGlobalCraftQueue.id)).ToList();
+		}
+
+		/// <summary>
+		/// How many crafts the user has queued that make the item; none while crafts or the user's
+		/// queues are not known.
+		/// </summary>
+		public int CraftsQueuedWithProductItemId(int itemId)
+		{
+			CraftList crafts = CraftList.Instance;
+			UserGlobalCraftQueueList userQueues = UserGlobalCraftQueueList.Instance;
+			if (crafts == null || userQueues == null)
+			{
+				return 0;
+			}
+			HashSet<int> craftIds = new HashSet<int>(crafts.GetCraftsWithResult(itemId).Select(craft => craft.BaseCraft.craftId));
+			return userQueues.QueuedCrafts.Count(craft => craftIds.Contains(craft.craftId));
 		}
 	}
 

@@ -22,6 +22,7 @@ namespace Belsavel.Items
 	/// </summary>
 	public interface ICellBoardItem
 	{
+		int ItemId { get; }
 		bool IsValid();
 		bool CanPurchase();
 		bool Purchase();

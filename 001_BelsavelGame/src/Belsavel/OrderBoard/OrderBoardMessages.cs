@@ -55,5 +55,10 @@ namespace Belsavel.OrderBoard
 
         [ProtoMember(4)]
         public int coinReward;
+
+        public ItemQuantityMessage[] ItemRequirements
+        {
+            get { return requirements == null ? new ItemQuantityMessage[0] : requirements.ToArray(); }
+        }
     }
 }

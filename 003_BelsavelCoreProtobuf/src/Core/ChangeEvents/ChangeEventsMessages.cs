@@ -304,14 +304,58 @@ namespace Belsavel.Core.ChangeEvents
     {
     }
 
+    /// <summary>
+    /// The user completed the quest and took its rewards.
+    /// </summary>
     [ProtoContract]
-    public class QuestCompleteChangeEventMessage : ProtobufMessage
+    public class QuestCompleteChangeEventMessage : ProtobufMessage, IChangeEvent
     {
+        public QuestCompleteChangeEventMessage()
+        {
+        }
+
+        public QuestCompleteChangeEventMessage(int questId) : this()
+        {
+            ChangeEventMessage = new ChangeEventMessage();
+            this.questId = questId;
+        }
+
+        [ProtoMember(1, Name = "changeEventMessage", IsRequired = true)]
+        public ChangeEventMessage ChangeEventMessage { get; set; }
+
+        [ProtoMember(2)]
+        public int questId;
     }
 
+    /// <summary>
+    /// A quest task reached progress.
+    /// </summary>
     [ProtoContract]
-    public class QuestTaskChangeEventMessage : ProtobufMessage
+    public class QuestTaskChangeEventMessage : ProtobufMessage, IChangeEvent
     {
+        public QuestTaskChangeEventMessage()
+        {
+        }
+
+        public QuestTaskChangeEventMessage(int questId, int taskIndex, int progress) : this()
+        {
+            ChangeEventMessage = new ChangeEventMessage();
+            this.questId = questId;
+            this.taskIndex = taskIndex;
+            this.progress = progress;
+        }
+
+        [ProtoMember(1, Name = "changeEventMessage", IsRequired = true)]
+        public ChangeEventMessage ChangeEventMessage { get; set; }
+
+        [ProtoMember(2)]
+        public int questId;
+
+        [ProtoMember(3)]
+        public int taskIndex;
+
+        [ProtoMember(4)]
+        public int progress;
     }
 
     [ProtoContract]
@@ -324,9 +368,35 @@ namespace Belsavel.Core.ChangeEvents
     {
     }
 
+    /// <summary>
+    /// The user paid favorCost gems to complete a quest task.
+    /// </summary>
     [ProtoContract]
-    public class SkipQuestTaskChangeEventMessage : ProtobufMessage
+    public class SkipQuestTaskChangeEventMessage : ProtobufMessage, IChangeEvent
     {
+        public SkipQuestTaskChangeEventMessage()
+        {
+        }
+
+        public SkipQuestTaskChangeEventMessage(int questId, int taskIndex, int favorCost) : this()
+        {
+            ChangeEventMessage = new ChangeEventMessage();
+            this.questId = questId;
+            this.taskIndex = taskIndex;
+            this.favorCost = favorCost;
+        }
+
+        [ProtoMember(1, Name = "changeEventMessage", IsRequired = true)]
+        public ChangeEventMessage ChangeEventMessage { get; set; }
+
+        [ProtoMember(2)]
+        public int questId;
+
+        [ProtoMember(3)]
+        public int taskIndex;
+
+        [ProtoMember(4)]
+        public int favorCost;
     }
 
     [ProtoContract]

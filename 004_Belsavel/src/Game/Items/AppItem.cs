@@ -5,6 +5,17 @@ using Belsavel.Items;
 
 namespace Belsavel.Game.Items
 {
+	public static class IAppItemExtensions
+	{
+		/// <summary>
+		/// The item was found and is in the catalogue.
+		/// </summary>
+		public static bool IsValid(this IAppItem item)
+		{
+			return item != null && item.IsValid();
+		}
+	}
+
 	public interface IAppItem : ICellBoardItem
 	{
 		bool IsRoad { get; }
@@ -21,7 +32,7 @@ namespace Belsavel.Game.Items
 	/// <summary>
 	/// An item of the game's catalogue; without a message it is not valid.
 	/// </summary>
-	public class AppItem : Item, IAppItem
+	public class AppItem : Item, IAppItem, IItemIdDatasource
 	{
 		public AppItem(int itemId, AppItemMessage message)
 			: base(itemId, message == null ? null : message.baseItem, message == null ? null : message.cellboardItem)
