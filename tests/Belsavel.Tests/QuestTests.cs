@@ -90,7 +90,7 @@ namespace Belsavel.Tests
             List<IQuestTask> tasks = ((Quest)QuestManager.Instance.LoadQuestById(1)).Tasks;
             int received = GameServer.ReceivedChangeEvents.Count;
 
-            CellRegistry.Instance.GetCellById(1).GetComponent<CityHallCellBehaviour>().CollectRevenue(TimeUtils.Now);
+            EventManager.BroadcastEvent(CollectRevenueEvent.GetSharedEvent());
             int[] afterRevenue = Progress(tasks);
             int cash = UserInfo.Instance.Cash;
             BoardStorageManager.Instance.StoreBoardItem(90);
