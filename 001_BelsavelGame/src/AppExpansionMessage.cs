@@ -37,6 +37,9 @@ namespace Belsavel.Game
 		[ProtoMember( 8 )]
 		public string expansionPreviewPrefabName;
 
+		[ProtoMember( 9 )]
+		public List<Belsavel.Items.ItemQuantityMessage> expansionItems;
+
 		#region Public API
 
 		/// <summary>

@@ -69,3 +69,31 @@ namespace Belsavel.UI.ViewControllers
 	{
 	}
 }
+
+namespace Belsavel.UI.Startup
+{
+	internal static class NamespaceMarker
+	{
+	}
+}
+
+namespace Belsavel.UI.Tutorials
+{
+	internal static class NamespaceMarker
+	{
+	}
+}
+
+namespace HomeCity.Tutorials
+{
+	internal static class NamespaceMarker
+	{
+	}
+}
+
+namespace Belsavel.CellBoard.Items
+{
+	internal static class NamespaceMarker
+	{
+	}
+}

@@ -42,6 +42,9 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>The layers drawn, as a bit mask (all by default).</summary>
+        public int cullingMask { get; set; } = -1;
+
         /// <summary>Vertical field of view in degrees.</summary>
         public float fieldOfView
         {

@@ -232,6 +232,7 @@ namespace UnityEngine
             table[10] = "Roads";
             table[11] = "Traffic";
             table[12] = "Pathfinder";
+            table[13] = "Grid";
             return table;
         }
 

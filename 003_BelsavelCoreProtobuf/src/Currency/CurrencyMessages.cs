@@ -39,6 +39,12 @@ namespace Belsavel.Currency
 
         [ProtoMember(3)]
         public string displayImage;
+
+        /// <summary>
+        /// The item (a building) where the currency is earned.
+        /// </summary>
+        [ProtoMember(4)]
+        public int sourceItemId;
     }
 
     [ProtoContract]

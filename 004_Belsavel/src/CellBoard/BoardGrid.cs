@@ -59,6 +59,11 @@ namespace Belsavel.CellBoard
 	/// </summary>
 	public class BoardGrid : IGrid
 	{
+		/// <summary>
+		/// The layer the grid is drawn on, shown while the board is edited.
+		/// </summary>
+		public const string kGridLayerName = "Grid";
+
 		private readonly Dictionary<IntVector2, GridSlot> _slots = new Dictionary<IntVector2, GridSlot>();
 		private readonly Dictionary<IGridObject, List<GridSlot>> _placed = new Dictionary<IGridObject, List<GridSlot>>();
 		private Transform _parent;

@@ -7,6 +7,11 @@ namespace Belsavel.CellBoard
 	/// </summary>
 	public class SharedExpansionList : GameContextModel<ExpansionDictionaryMessage, SharedExpansionList>
 	{
+		public System.Collections.Generic.IEnumerable<IExpansionMessage> Expansions
+		{
+			get { return System.Linq.Enumerable.OfType<IExpansionMessage>(Data.data.Values); }
+		}
+
 		public IExpansionMessage GetExpansionById(int expansionId)
 		{
 			object expansion;

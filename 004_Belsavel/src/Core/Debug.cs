@@ -27,4 +27,15 @@ namespace Belsavel.Core
 			UnityEngine.Debug.LogError(args.Length == 0 ? format : string.Format(format, args));
 		}
 	}
+
+	/// <summary>
+	/// The game's log by level.
+	/// </summary>
+	public static class Log
+	{
+		public static void Warning(string message)
+		{
+			UnityEngine.Debug.LogWarning(message);
+		}
+	}
 }

@@ -33,6 +33,11 @@ namespace Belsavel.Core
 			}
 		}
 
+		public void Unregister(string name)
+		{
+			_objects.Remove(name);
+		}
+
 		public bool HasObject(string name)
 		{
 			return _objects.ContainsKey(name);

@@ -7,7 +7,8 @@ using UnityEngine.UI;
 namespace Belsavel.Core
 {
 	/// <summary>
-	/// Loading sprites into images by name or URL, and setting toggles from code.
+	/// Loading sprites into images by name or URL, setting toggles from code, showing and hiding
+	/// camera layers, and number formats.
 	/// </summary>
 	public static class UnityExtensions
 	{
@@ -83,6 +84,42 @@ namespace Belsavel.Core
 		{
 			Uri uri;
 			return Uri.TryCreate(url, UriKind.Absolute, out uri) && (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps);
+		}
+
+		/// <summary>
+		/// The number shortened with K, M or B past a thousand, e.g. 1,500 gives 1.5K.
+		/// </summary>
+		public static string FormatInBMK(this int value)
+		{
+			if (Math.Abs(value) >= 1000000000)
+			{
+				return (value / 1000000000.0).ToString("0.#") + "B";
+			}
+			if (Math.Abs(value) >= 1000000)
+			{
+				return (value / 1000000.0).ToString("0.#") + "M";
+			}
+			if (Math.Abs(value) >= 1000)
+			{
+				return (value / 1000.0).ToString("0.#") + "K";
+			}
+			return value.ToString();
+		}
+
+		/// <summary>
+		/// Lets the camera draw the named layer.
+		/// </summary>
+		public static void LayerCullingShow(this Camera camera, string layerName)
+		{
+			camera.cullingMask |= LayerMask.GetMask(layerName);
+		}
+
+		/// <summary>
+		/// Stops the camera drawing the named layer.
+		/// </summary>
+		public static void LayerCullingHide(this Camera camera, string layerName)
+		{
+			camera.cullingMask &= ~LayerMask.GetMask(layerName);
 		}
 
 		/// <summary>

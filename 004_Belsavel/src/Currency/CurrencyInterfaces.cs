@@ -13,6 +13,7 @@ namespace Belsavel.Currency
 		int CurrencyId { get; }
 		string Name { get; }
 		string Thumbnail { get; }
+		int SourceItemId { get; }
 	}
 
 	/// <summary>
@@ -112,6 +113,14 @@ namespace Belsavel.Currency
 
 	public static class ICurrencyCostExtensions
 	{
+		/// <summary>
+		/// A cost that names at least one amount.
+		/// </summary>
+		public static bool IsValid(this ICurrencyCost cost)
+		{
+			return cost.CurrencyAmounts.Length > 0;
+		}
+
 		public static bool ContainsCurrency(this ICurrencyCost cost, int currencyId)
 		{
 			return cost.GetCurrencyAmount(currencyId).IsValid();

@@ -38,6 +38,14 @@ namespace Belsavel.Currency
 				return _message.displayImage;
 			}
 		}
+
+		public int
+		SourceItemId
+		{
+			get {
+				return _message.sourceItemId;
+			}
+		}
 		#endregion
 
 		public void

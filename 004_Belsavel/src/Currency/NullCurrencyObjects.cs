@@ -21,6 +21,11 @@ namespace Belsavel.Currency
 		{
 			get { return string.Empty; }
 		}
+
+		public int SourceItemId
+		{
+			get { return 0; }
+		}
 	}
 
 	/// <summary>

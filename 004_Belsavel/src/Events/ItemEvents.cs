@@ -70,4 +70,17 @@ namespace Belsavel.Events
 
 		public int ItemId { get; set; }
 	}
+
+	/// <summary>
+	/// How many of an item the user has changed, e.g. a building was finished.
+	/// </summary>
+	public class UpdateHaveItemEvent
+	{
+		public UpdateHaveItemEvent(int itemId)
+		{
+			ItemId = itemId;
+		}
+
+		public int ItemId { get; set; }
+	}
 }

@@ -7,5 +7,7 @@ namespace Belsavel.Game
 	{
 		public const int ROAD = 2;
 		public const int HOUSE = 3;
+		public const int BUSINESS = 4;
+		public const int POI = 17;
 	}
 }

@@ -98,6 +98,14 @@ namespace Belsavel.Game
 			get { return Data.targetRevenueCoinsPerDoober; }
 		}
 
+		/// <summary>
+		/// The gems the first sign-in to a social network gives.
+		/// </summary>
+		public int FacebookInitialLoginBonusFavor
+		{
+			get { return Data.facebookInitialLoginBonusFavor; }
+		}
+
 		public int TimedOrderSetRewardCurrencyId
 		{
 			get { return Data.timedOrderSetRewardCurrencyId; }

@@ -59,11 +59,10 @@ namespace Belsavel.Game
 
         private static void RegisterMaterialStorage()
         {
-            // The storage type is read once at registration and captured by the delegate.
-            var storageType = AppStorageCellBehaviour.GetDefaultCellBehaviour().StorageType;
+            // The storage building is looked up on each read, so none need stand on the board yet.
             IDisplayValue<int> materialStorageDisplayValue = new DisplayValue<int>(
                 delegate {
-                    return BoardStorageManager.Instance.GetCurrentTotalItemCountForType(storageType); },
+                    return GetStoredCount(AppStorageCellBehaviour.GetDefaultCellBehaviour()); },
                 delegate(int left, int right) { return left + right; },
                 delegate(Action action) { BoardStorageManager.OnStorageChanged += action; },
                 delegate(Action action) { BoardStorageManager.OnStorageChanged -= action; }
@@ -73,16 +72,23 @@ namespace Belsavel.Game
 
         private static void RegisterBaseGoodsStorage()
         {
-            var storageType = RawGoodsStorageCellBehaviour.GetDefaultCellBehaviour().StorageType;
             IDisplayValue<int> baseGoodsStorageDisplayValue = new DisplayValue<int>(
                 delegate {
-                    return BoardStorageManager.Instance.GetCurrentTotalItemCountForType(storageType);
+                    return GetStoredCount(RawGoodsStorageCellBehaviour.GetDefaultCellBehaviour());
                 },
                 delegate(int left, int right) { return left + right; },
                 delegate(Action action) { BoardStorageManager.OnStorageChanged += action; },
                 delegate(Action action) { BoardStorageManager.OnStorageChanged -= action; }
             );
             RegisterIDisplayValue(kBaseGoodsStorageKey, baseGoodsStorageDisplayValue);
+        }
+
+        /// <summary>
+        /// The items in the building's storage; none without a building.
+        /// </summary>
+        private static int GetStoredCount(StorageCellBehaviour storage)
+        {
+            return storage == null ? 0 : BoardStorageManager.Instance.GetCurrentTotalItemCountForType(storage.StorageType);
         }
 
         /// <summary>

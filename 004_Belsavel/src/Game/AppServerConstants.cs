@@ -22,5 +22,7 @@ namespace Belsavel.Game
 	public static class AppBuyAllItemsChangeEventSource
 	{
 		public const int COIN_UPSELL = 1;
+		public const int STORAGE_UPGRADE = 2;
+		public const int EXPANSION = 3;
 	}
 }

@@ -9,13 +9,17 @@ namespace Belsavel.Game
 	public class AppStrings : GameContextModel<AppStringsMessage, AppStrings>
 	{
 		/// <summary>
-		/// The text for the key, formatted with the arguments; the key itself when there is no
-		/// text for it.
+		/// The text for the key, formatted with the arguments when there are any; the key itself
+		/// when there is no text for it.
 		/// </summary>
 		public string StringForKey(string key, params object[] args)
 		{
 			string text;
-			return Data.data.TryGetValue(key, out text) ? string.Format(text, args) : key;
+			if (!Data.data.TryGetValue(key, out text))
+			{
+				return key;
+			}
+			return args.Length == 0 ? text : string.Format(text, args);
 		}
 	}
 
@@ -37,6 +41,51 @@ namespace Belsavel.Game
 		public static string FailMessageBodyNotEnoughCoins
 		{
 			get { return AppStrings.Instance.StringForKey("FAIL:NOT_ENOUGH_COINS"); }
+		}
+
+		public static string SuccessHeader
+		{
+			get { return AppStrings.Instance.StringForKey("SUCCESS:HEADER"); }
+		}
+
+		/// <summary>
+		/// The bonus of a package, formatted with the amount.
+		/// </summary>
+		public static string CurrencyBonusAmount
+		{
+			get { return AppStrings.Instance.StringForKey("CURRENCY:BONUS_AMOUNT"); }
+		}
+
+		/// <summary>
+		/// The gems bought, formatted with the amount.
+		/// </summary>
+		public static string CurrencyPurchaseFavorAmountConfirmation
+		{
+			get { return AppStrings.Instance.StringForKey("CURRENCY:PURCHASE_FAVOR_CONFIRMATION"); }
+		}
+
+		/// <summary>
+		/// The coins bought, formatted with the amount.
+		/// </summary>
+		public static string CurrencyPurchaseCurrencyAmountConfirmation
+		{
+			get { return AppStrings.Instance.StringForKey("CURRENCY:PURCHASE_CURRENCY_CONFIRMATION"); }
+		}
+
+		/// <summary>
+		/// The upgrade dialog's header, formatted with the building's name.
+		/// </summary>
+		public static string UpgradeIndustryHeader
+		{
+			get { return AppStrings.Instance.StringForKey("INDUSTRY:UPGRADE_HEADER"); }
+		}
+
+		/// <summary>
+		/// What the upgrade does, formatted with the building's name.
+		/// </summary>
+		public static string UpgradeIndustry
+		{
+			get { return AppStrings.Instance.StringForKey("INDUSTRY:UPGRADE"); }
 		}
 	}
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Belsavel.Core;
 using Belsavel.CurrencyShop;
 using Belsavel.Game.Items;
+using Belsavel.InputHandling;
 using Belsavel.UI;
 using UnityEngine;
 
@@ -159,11 +160,23 @@ namespace Belsavel.Game
 	}
 
 	/// <summary>
-	/// Which cell view controller selecting a cell opens, as the cell's behaviours set it while the
-	/// cell's state changes; the views present it.
+	/// A view controller that a selected cell opens, and that closes as the cell is deselected;
+	/// it is given the cell's behaviour that chose it (IConfigurable of MonoBehaviour).
 	/// </summary>
-	public class ContextualCellBehaviour : MonoBehaviour
+	public interface IContextualCellViewController
 	{
+		void Present();
+		void Dismiss();
+	}
+
+	/// <summary>
+	/// Which cell view controller selecting a cell opens, as the cell's behaviours set it while the
+	/// cell's state changes: selecting the cell presents a new one, deselecting dismisses it.
+	/// </summary>
+	public class ContextualCellBehaviour : MonoBehaviour, ISelectionSubscriber
+	{
+		private IContextualCellViewController _viewController;
+
 		public Type ViewControllerType { get; private set; }
 
 		public MonoBehaviour Owner { get; private set; }
@@ -182,6 +195,35 @@ namespace Belsavel.Game
 			{
 				Destroy(contextual);
 			}
+		}
+
+		public void OnManagedSelection()
+		{
+			if (!typeof(IContextualCellViewController).IsAssignableFrom(ViewControllerType))
+			{
+				return;
+			}
+			_viewController = (IContextualCellViewController)Activator.CreateInstance(ViewControllerType);
+			IConfigurable<MonoBehaviour> configurable = _viewController as IConfigurable<MonoBehaviour>;
+			if (configurable != null)
+			{
+				configurable.Configure(Owner);
+			}
+			_viewController.Present();
+		}
+
+		public void OnManagedDeselection()
+		{
+			if (_viewController != null)
+			{
+				_viewController.Dismiss();
+				_viewController = null;
+			}
+		}
+
+		public bool IsActive()
+		{
+			return isActiveAndEnabled;
 		}
 	}
 

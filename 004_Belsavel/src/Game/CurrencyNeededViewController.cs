@@ -24,7 +24,7 @@ namespace Belsavel.Game
         {
             foreach(ICurrencyAmount amount in cost.CurrencyAmounts)
             {
-                if (!CurrencyManager.Instance.CheckIfUserCanAfford(cost, amount.CurrencyId))
+                if (!CurrencyManager.Instance.GetUserCurrency(amount.CurrencyId).CanSpend(amount))
                 {
                     this._missingCurrencyId = amount.CurrencyId;
                     break;

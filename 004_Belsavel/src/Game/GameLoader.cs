@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Belsavel.CellBoard;
 using Belsavel.CellBoard.PositionFinders;
@@ -11,6 +12,7 @@ using Belsavel.Core.Initialization;
 using Belsavel.Core.Protobuf;
 using Belsavel.Crafting;
 using Belsavel.Currency;
+using Belsavel.Expansion;
 using Belsavel.CurrencyShop;
 using Belsavel.CameraTools;
 using Belsavel.Game.Trade;
@@ -39,6 +41,8 @@ namespace Belsavel.Game
 		/// </summary>
 		public static string ContentFolder = Path.Combine(AppContext.BaseDirectory, "data", "content");
 
+		private HUDViewController _hud;
+
 		private void Awake()
 		{
 			ProtobufMessage.Model = S8ProtobufTypeModel.Instance;
@@ -65,6 +69,7 @@ namespace Belsavel.Game
 			AddModel(new GlobalCraftQueueList(), "GlobalCraftQueues", CacheDataType.System);
 			AddModel(new AppWorldEventModel(), "WorldEvent", CacheDataType.System);
 			AddModel(new UserWorldEvent(), "UserWorldEvent", CacheDataType.User);
+			AddModel(new AppCategorySlotList(), "CategorySlots", CacheDataType.System);
 			UserSideShop.Instance.InitGameContextModel(Singleton<GameContextController>.Instance);
 			BoardPositionFinderMap.SetFinderTypeForCategory(AppCategory.ROAD, typeof(BoardPositionFinderSameCategoryCell));
 			SetUpCurrencies();
@@ -80,6 +85,8 @@ namespace Belsavel.Game
 			CreateBoard();
 			CreateTraffic();
 			CreateEconomy();
+			CreateViews();
+			CoreLoopTrackUtils.Initialize();
 			LoginController.OnLoginSuccess += HandleLoginSuccess;
 		}
 
@@ -91,6 +98,7 @@ namespace Belsavel.Game
 		private void OnDestroy()
 		{
 			LoginController.OnLoginSuccess -= HandleLoginSuccess;
+			_hud.Dismiss();
 		}
 
 		private static void AddModel<TMsg>(GameContextModel<TMsg> model, string propertyName, CacheDataType cacheType) where TMsg : class
@@ -256,6 +264,69 @@ namespace Belsavel.Game
 		}
 
 		/// <summary>
+		/// What the scene holds for the views: the HUD (its view manager named as the sliders look
+		/// it up, its animator playing the HUDStack states), the prefabs of the market, the currency
+		/// shop, storage, parts, permits, upgrades, expansions and the HUD's dialogs (blank art),
+		/// the expansion signs on the board, and the grid layer hidden until the board is edited.
+		/// </summary>
+		private void CreateViews()
+		{
+			GameObject hud = ViewPrefabs.Register("HUD", typeof(HUDView));
+			hud.AddComponent<Animator>().runtimeAnimatorController = HUDStateMachine();
+			hud.transform.Find("_hudViewMananger").name = "HUDViewManager";
+			_hud = new HUDViewController(Instantiate(hud).GetComponent<HUDView>());
+			ViewPrefabs.Register("ShopSlider", typeof(ReusableView), typeof(ShopView));
+			ViewPrefabs.Register("ShopItemTooltip", typeof(Tooltip), typeof(ShopItemTooltipView));
+			ViewPrefabs.Register("CurrencyShopDialog", typeof(Dialog), typeof(CurrencyShopView));
+			ViewPrefabs.Register("CurrencyShopConfirmationDialog", typeof(Dialog), typeof(CurrencyShopConfirmationView));
+			ViewPrefabs.Register("PermitNeededDialog", typeof(Dialog), typeof(PermitNeededView));
+			ViewPrefabs.Register("PermitInfoDialog", typeof(Dialog), typeof(PermitInfoView));
+			ViewPrefabs.Register("PermitEarnedDialog", typeof(Dialog), typeof(PermitEarnedView));
+			ViewPrefabs.Register("StorageDialog", typeof(Dialog), typeof(StorageView));
+			ViewPrefabs.Register("NeedPartsDialog", typeof(Dialog), typeof(NeedPartsView));
+			ViewPrefabs.Register("CurrencyNeededDialog", typeof(Dialog), typeof(CurrencyNeededView));
+			ViewPrefabs.Register("UpgradeBuildingDialog", typeof(Dialog), typeof(UpgradeBuildingView));
+			ViewPrefabs.Register("ExpansionSlider", typeof(ReusableView), typeof(AppExpansionView)).transform.Find("_buyAllButton").gameObject.AddComponent<TweenController>();
+			ViewPrefabs.Register("ExpansionProgressSlider", typeof(ReusableView), typeof(AppExpansionProgressView));
+			foreach (string dialog in new[] { "PartsInfoDialog", "RoadEditInfoDialog", "SocialGiftDialog", "NeighborDialog", "SettingsDialog" })
+			{
+				ViewPrefabs.Register(dialog, typeof(Dialog));
+			}
+			ViewPrefabs.Register("ShopItemCell", typeof(RectTransform), typeof(ShopItemView));
+			ViewPrefabs.Register("ShopSubCategoryCell", typeof(RectTransform), typeof(ShopSubCategoryView));
+			ViewPrefabs.Register("StorageItemCell", typeof(RectTransform), typeof(StorageItemView));
+			ViewPrefabs.Register("CurrencyShopItemCell", typeof(RectTransform), typeof(CurrencyShopItemView));
+			ViewPrefabs.Register("PermitInfoCell", typeof(RectTransform), typeof(PermitInfoCellView));
+			ViewPrefabs.Register("PermitEarnedCell", typeof(RectTransform), typeof(PermitEarnedCellView));
+			ViewPrefabs.Register("PartsNeededItemCell", typeof(RectTransform), typeof(PartsNeededItemView));
+			ViewPrefabs.Register("PartsNeededItemNoButtonsCell", typeof(RectTransform), typeof(PartsNeededItemView));
+			ViewPrefabs.Register(GameActionShowPermitEarnedFlyingObject.kPrefabName, typeof(RectTransform));
+			GameObject sign = StandIn.CreatePrefab(BoardExpansionFeature.kSignPrefabName);
+			sign.AddComponent<BoxCollider>();
+			sign.AddComponent<TappableObject>();
+			sign.AddComponent<AppExpansionSignBehaviour>();
+			StandIn.RegisterAsset(BoardExpansionFeature.kSignPrefabName, sign);
+			BoardManager.Instance.gameObject.AddComponent<BoardExpansionFeature>();
+			Camera.main.LayerCullingHide(BoardGrid.kGridLayerName);
+		}
+
+		/// <summary>
+		/// The HUD's animator: one state for each HUDStack state, entered by the trigger of its
+		/// name.
+		/// </summary>
+		private static RuntimeAnimatorController HUDStateMachine()
+		{
+			var controller = new RuntimeAnimatorController("HUDStateMachine");
+			foreach (HUDStack.StateBase state in HUDStack.State.AllStates.Cast<HUDStack.StateBase>().Concat(HUDStack.WorldEventState.AllStates))
+			{
+				controller.AddParameter(state.ToString(), AnimatorControllerParameterType.Trigger);
+				controller.AddState(state.ToString(), 1f);
+				controller.AddAnyStateTransition(state.ToString()).When(state.ToString(), RuntimeAnimatorController.ConditionMode.If);
+			}
+			return controller;
+		}
+
+		/// <summary>
 		/// The city hall's animator: one state for each CityHallCellBehaviour.CityHallState, entered
 		/// when the "State" parameter has its value.
 		/// </summary>
@@ -334,6 +405,7 @@ namespace Belsavel.Game
 
 		private void HandleLoginSuccess(IAPIRequest request, ResponseMessage response)
 		{
+			_hud.Present();
 			UnityEngine.Debug.Log(string.Format("Logged in: {0} coins, {1} gems, city hall level {2}, {3} cells on the board",
 				UserInfo.Instance.Cash, UserInfo.Instance.FavorAmount, AppUserInfo.Instance.CityHallLevel, SharedBoard.Instance.Cells.Count));
 		}

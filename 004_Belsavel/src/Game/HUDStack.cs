@@ -61,12 +61,11 @@ namespace Belsavel.Game
         }
 
         /// <summary>
-        /// The stored list is typed List&lt;StateBase&gt;, so the "as List&lt;TState&gt;" cast
-        /// yields null for any TState other than StateBase itself.
+        /// A copy of the stack's states as TState, the top first.
         /// </summary>
         public List<TState> GetStateList<TState>() where TState : StateBase
         {
-            return _stateStacks[typeof(TState)].ItemList as List<TState>;
+            return _stateStacks[typeof(TState)].ItemList.ConvertAll(state => (TState)state);
         }
 
         public StateBase GetCurrentState(Type stackType)

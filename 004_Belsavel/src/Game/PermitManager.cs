@@ -8,20 +8,41 @@ using Belsavel.Items;
 namespace Belsavel.Game
 {
 	/// <summary>
-	/// A permit of the catalogue; permits of one subcategory count as one kind.
+	/// A permit of the catalogue and how many of it; permits of one subcategory count as one kind,
+	/// and the universal permits (subcategory 0) stand for any kind.
 	/// </summary>
 	public class Permit
 	{
-		public Permit(IAppItem item)
+		public const int kUniversalSubCategory = 0;
+
+		public Permit(IAppItem item) : this(item.ItemId, 0)
 		{
-			SubCategory = item.SubCategory;
 		}
 
-		public int SubCategory { get; private set; }
+		public Permit(int itemId, int quantity)
+		{
+			appItem = ItemFactory.LoadById<IAppItem>(itemId);
+			this.quantity = quantity;
+		}
+
+		public IAppItem appItem { get; private set; }
+
+		public int quantity { get; private set; }
+
+		public int SubCategory
+		{
+			get { return appItem.SubCategory; }
+		}
+
+		public bool IsUniversal()
+		{
+			return SubCategory == kUniversalSubCategory;
+		}
 	}
 
 	/// <summary>
-	/// The catalogue's permits and how many of each kind the user keeps in storage.
+	/// The catalogue's permits and how many of each kind the user keeps in storage. Buying a
+	/// business takes a permit of its subcategory, or a universal one.
 	/// </summary>
 	public class PermitManager
 	{
@@ -42,6 +63,25 @@ namespace Belsavel.Game
 			return BoardStorageManager.Instance.UserItems.Values
 				.Where(userItem => { IAppItem item = ItemFactory.LoadById<IAppItem>(userItem.itemId); return item.IsPermit && item.SubCategory == subcategory; })
 				.Sum(userItem => userItem.count);
+		}
+
+		/// <summary>
+		/// The permit item of the subcategory, or null.
+		/// </summary>
+		public IAppItem GetPermitItemForSubCategory(int subcategory)
+		{
+			return GameContextModel<AppItemListMessage, AppItemList>.Instance.Items.FirstOrDefault(item => item.IsPermit && item.SubCategory == subcategory);
+		}
+
+		/// <summary>
+		/// Whether the user holds a permit for the item: any item but a business needs none; a
+		/// business needs one of its subcategory, or (when universal ones count) a universal one.
+		/// </summary>
+		public bool CanBuyItem(int itemId, bool includeUniversal)
+		{
+			IAppItem item = ItemFactory.LoadById<IAppItem>(itemId);
+			return !item.IsBusiness || GetPermitOwnedCountForSubCategory(item.SubCategory) > 0
+				|| (includeUniversal && GetPermitOwnedCountForSubCategory(Permit.kUniversalSubCategory) > 0);
 		}
 	}
 }

@@ -32,6 +32,9 @@ namespace Belsavel.Items
 		int BuildMaturity { get; }
 		int BuildFertilizeCost { get; }
 		int CashCost { get; }
+		int LegacyCurrencyCost { get; }
+		int FavorCost { get; }
+		Belsavel.Currency.ICurrencyCost CurrencyCost { get; }
 		int SellingPrice { get; }
 		string Thumbnail { get; }
 		string PrefabName { get; }

@@ -66,6 +66,31 @@ namespace Belsavel.Items
 			get { return IsValid() ? _item.cashCost : 0; }
 		}
 
+		/// <summary>
+		/// The coin price, as items priced before the game's currencies read it.
+		/// </summary>
+		public int LegacyCurrencyCost
+		{
+			get { return CashCost; }
+		}
+
+		/// <summary>
+		/// The gem price; 0 for an item not sold for gems.
+		/// </summary>
+		public int FavorCost
+		{
+			get { return IsValid() ? _item.favorCost : 0; }
+		}
+
+		/// <summary>
+		/// The price in the game's currencies; a cost naming none (not valid) for an item priced in
+		/// coins or gems.
+		/// </summary>
+		public ICurrencyCost CurrencyCost
+		{
+			get { return GameCurrencyCost.CreateGameCurrencyCost(IsValid() ? _item.currencyCost : null); }
+		}
+
 		public int SellingPrice
 		{
 			get { return IsValid() ? _item.sellingPrice : 0; }
@@ -153,7 +178,8 @@ namespace Belsavel.Items
 		}
 
 		/// <summary>
-		/// A valid item, still on sale, whose coin price the user can pay.
+		/// A valid item, still on sale, whose price the user can pay: its gems when it has a gem
+		/// price, else its currencies when it has a currency price, else its coins.
 		/// </summary>
 		public bool CanPurchase()
 		{
@@ -161,15 +187,35 @@ namespace Belsavel.Items
 			{
 				return false;
 			}
+			if (FavorCost > 0)
+			{
+				return CurrencyManager.Instance.CheckIfUserCanAfford(FavorCost, CurrencyType.Gems);
+			}
+			if (CurrencyCost.IsValid())
+			{
+				return CurrencyManager.Instance.CheckIfUserCanAffordAll(CurrencyCost);
+			}
 			return CurrencyManager.Instance.CheckIfUserCanAfford(CashCost, CurrencyType.Coins);
 		}
 
 		/// <summary>
-		/// Pays the coin price; false when it cannot be paid.
+		/// Pays the price; false when it cannot be paid.
 		/// </summary>
 		public bool Purchase()
 		{
-			return CanPurchase() && CurrencyManager.Instance.SpendCurrency(CashCost, CurrencyType.Coins);
+			if (!CanPurchase())
+			{
+				return false;
+			}
+			if (FavorCost > 0)
+			{
+				return CurrencyManager.Instance.SpendCurrency(FavorCost, CurrencyType.Gems);
+			}
+			if (CurrencyCost.IsValid())
+			{
+				return CurrencyManager.Instance.SpendAllCurrency(CurrencyCost);
+			}
+			return CurrencyManager.Instance.SpendCurrency(CashCost, CurrencyType.Coins);
 		}
 	}
 

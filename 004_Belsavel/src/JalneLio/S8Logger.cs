@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 
 namespace Belsavel.JalneLio
@@ -14,6 +15,24 @@ namespace Belsavel.JalneLio
 		{
 			return new T { Category = category };
 		}
+	}
+
+	/// <summary>
+	/// What the records of a category hold: their class, the columns of a row, and the row made
+	/// from a record.
+	/// </summary>
+	public abstract class JalneLioTracker
+	{
+		public abstract Type TrackDataClass { get; }
+
+		public abstract List<string> SchemaKeyArray { get; }
+
+		public virtual bool UseExtendedTrackId
+		{
+			get { return false; }
+		}
+
+		public abstract List<string> ConstructArrayWithTrackData(JalneLioTrackData trackingData);
 	}
 
 	/// <summary>

@@ -36,9 +36,17 @@ namespace Belsavel.UI
 				{
 					view.Configure((TController)this);
 				}
+				HandleDialogLoaded(dialog);
 				dialog.SubscribeToViewEvents(this);
 				dialog.Show();
 			});
+		}
+
+		/// <summary>
+		/// Sets up what else the dialog shows, once its views have the controller.
+		/// </summary>
+		protected virtual void HandleDialogLoaded(Dialog dialog)
+		{
 		}
 
 		public void Dismiss()

@@ -82,6 +82,12 @@ namespace Belsavel.Items
 
         [ProtoMember(10)]
         public long limitedEndTime;
+
+        [ProtoMember(11)]
+        public int favorCost;
+
+        [ProtoMember(12)]
+        public Belsavel.Currency.GameCurrencyAmountGroupMessage currencyCost;
     }
 
     [ProtoContract]

@@ -8,6 +8,12 @@ namespace Belsavel.Market
     {
         [ProtoMember(1)]
         public CategorySubcategoryPairMessage[] categorySubcategoryPairs;
+
+        [ProtoMember(2)]
+        public string name;
+
+        [ProtoMember(3)]
+        public string image;
     }
 
     [ProtoContract]

@@ -115,6 +115,9 @@ namespace Belsavel.Core.ChangeEvents
 
         [ProtoMember(4)]
         public List<int> quantities;
+
+        [ProtoMember(5)]
+        public int targetItemId;
     }
 
     [ProtoContract]

@@ -7,6 +7,10 @@ namespace Belsavel.Game.Items
 {
 	public interface IAppItem : ICellBoardItem
 	{
+		int ItemId { get; }
+		bool IsUnlocked { get; }
+		bool IsBusiness { get; }
+		bool IsPOI { get; }
 		bool IsRoad { get; }
 		bool IsHouse { get; }
 		IItem Item { get; }
@@ -56,6 +60,30 @@ namespace Belsavel.Game.Items
 		public bool IsBoardItem
 		{
 			get { return Message != null && Message.cellboardItem != null && Message.cellboardItem.width > 0; }
+		}
+
+		/// <summary>
+		/// Whether the user's city hall has reached the item's level.
+		/// </summary>
+		public bool IsUnlocked
+		{
+			get { return AppUserInfo.Instance == null || RequiredCityHallLevel <= AppUserInfo.Instance.CityHallLevel; }
+		}
+
+		/// <summary>
+		/// A business: buying one takes a permit of its subcategory.
+		/// </summary>
+		public bool IsBusiness
+		{
+			get { return Category == AppCategory.BUSINESS; }
+		}
+
+		/// <summary>
+		/// A point of interest: a landmark the user finishes by tapping it.
+		/// </summary>
+		public bool IsPOI
+		{
+			get { return Category == AppCategory.POI; }
 		}
 
 		public bool IsPermit
