@@ -1,3 +1,4 @@
+using Belsavel.GameModes;
 using Belsavel.InputHandling;
 using UnityEngine;
 
@@ -7,7 +8,8 @@ namespace Belsavel.CellBoard
 	/// Puts an item into its edit mode while the user has it selected: its object hears
 	/// "UserDidEnterCellEditMode" and "DidEnterCellEditMode" when it is selected,
 	/// "WillLeaveCellEditMode", "UserDidLeaveCellEditMode" and "DidLeaveCellEditMode" when it is let
-	/// go, and "UpdateMaterials" as it is dragged, so its look follows where it may go.
+	/// go, and "UpdateMaterials" as it is dragged, so its look follows where it may go. Selected
+	/// while the board is being designed, the item is moved in EditableItemEditMode until let go.
 	/// </summary>
 	public class EditableItemEditModeHandler : MonoBehaviour
 	{
@@ -18,6 +20,10 @@ namespace Belsavel.CellBoard
 
 		private void OnSelected()
 		{
+			if (GameMode.IsActive(typeof(BoardDesignMode)))
+			{
+				GameModeManager.Instance.EnableGameMode<EditableItemEditMode>();
+			}
 			SendMessage("UserDidEnterCellEditMode", SendMessageOptions.DontRequireReceiver);
 			BroadcastMessage("DidEnterCellEditMode", SendMessageOptions.DontRequireReceiver);
 		}
@@ -27,6 +33,10 @@ namespace Belsavel.CellBoard
 			BroadcastMessage("WillLeaveCellEditMode", SendMessageOptions.DontRequireReceiver);
 			SendMessage("UserDidLeaveCellEditMode", SendMessageOptions.DontRequireReceiver);
 			BroadcastMessage("DidLeaveCellEditMode", SendMessageOptions.DontRequireReceiver);
+			if (GameMode.IsActive(typeof(EditableItemEditMode)))
+			{
+				GameModeManager.Instance.EnablePreviousGameMode();
+			}
 		}
 
 		private void OnDragUpdated(DraggableObject draggableObject)

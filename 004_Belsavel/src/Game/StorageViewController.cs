@@ -213,9 +213,9 @@ namespace Belsavel.Game
         OnUpgradeStorageTapped();
       }
       //Not enough currency, show credit manager
-      else if(!Singleton<CurrencyManager>.Instance.CheckIfUserCanAfford(BuyAllCost, CurrencyType.Credits))
+      else if(!Singleton<CurrencyManager>.Instance.CheckIfUserCanAfford(BuyAllCost, CurrencyType.Gems))
       {
-        // The upsell is shown only when credits fall short; a failed purchase for another reason
+        // The upsell is shown only when gems fall short; a failed purchase for another reason
         // does nothing. Reopening goes through the default storage cell.
         int upgradedItemID = ItemUpgradeManager.Instance.NextLevelItemId(_behaviour.Cell.item.ItemId);
         Singleton<AppUpsellManager>.Instance.DisplayGemUpsell(BuyAllCost, upgradedItemID, DisplayDefaultViewController);
