@@ -96,7 +96,7 @@ namespace Belsavel.Game
 			bool isFavor = item.RewardType == CurrencyType.Favor;
 			item.Purchase(message =>
 			{
-				var confirmation = new CurrencyShopConfirmationViewController(AppCurrencyShopUtil.GetCurrencyImagePath(item, index), item.RewardAmount, isFavor, _itemViewControllerPool.Refresh);
+				var confirmation = new CurrencyShopConfirmationViewController(AppCurrencyShopUtil.GetCurrencyImagePath(item, index), item.RewardAmount, isFavor, () => { });
 				CurrencyShopConfirmationViewController.Present(confirmation, ViewPresentation.Immediate);
 			}, error => UnityEngine.Debug.Log("Currency shop purchase refused: " + error), () => { });
 		}
@@ -117,6 +117,9 @@ namespace Belsavel.Game
 			return new CurrencyShopItemViewController(_itemContainer, this, this, isFavor ? _favorPackages[kindIndex] : _coinPackages[kindIndex], kItemPrefabName, isFavor, kindIndex);
 		}
 
+		/// <summary>
+		/// A cell keeps its package: the packages stay the same while the shop shows.
+		/// </summary>
 		public void ConfigurePoolableViewController(CurrencyShopItemViewController viewController, int index)
 		{
 		}
