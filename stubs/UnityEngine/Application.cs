@@ -141,8 +141,8 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Device input: the orientation sensor (set it with <see cref="StandIn.SetDeviceOrientation"/>)
-    /// and key presses (made with <see cref="StandIn.PressKey"/>).
+    /// Device input: the orientation sensor (set it with <see cref="StandIn.SetDeviceOrientation"/>),
+    /// key presses (made with <see cref="StandIn.PressKey"/>) and touches (<see cref="StandIn.Touch"/>).
     /// </summary>
     public static class Input
     {
@@ -156,10 +156,16 @@ namespace UnityEngine
             get { return deviceOrientationValue; }
         }
 
-        /// <summary>The number of fingers on the screen: none, as this host has no touch screen.</summary>
+        internal static int pendingTouches;
+        private static int touchesDown;
+
+        /// <summary>
+        /// The number of fingers on the screen: none, unless a touch was made with
+        /// <see cref="StandIn.Touch"/> for this frame.
+        /// </summary>
         public static int touchCount
         {
-            get { return 0; }
+            get { return Scene.inFrame ? touchesDown : 0; }
         }
 
         internal static void Reset()
@@ -167,6 +173,8 @@ namespace UnityEngine
             deviceOrientationValue = DeviceOrientation.Portrait;
             pressedKeys.Clear();
             keysDown.Clear();
+            pendingTouches = 0;
+            touchesDown = 0;
         }
 
         /// <summary>True during the frame in which the key went down.</summary>
@@ -175,12 +183,14 @@ namespace UnityEngine
             return Scene.inFrame && keysDown.Contains(key);
         }
 
-        /// <summary>The keys pressed since the last frame go down in this one.</summary>
+        /// <summary>The keys pressed and the touches made since the last frame go down in this one.</summary>
         internal static void BeginFrame()
         {
             keysDown.Clear();
             keysDown.AddRange(pressedKeys);
             pressedKeys.Clear();
+            touchesDown = pendingTouches;
+            pendingTouches = 0;
         }
     }
 

@@ -56,6 +56,11 @@ namespace UnityEngine
             {
                 get { return ""; }
             }
+
+            public string id
+            {
+                get { return ""; }
+            }
         }
     }
 
@@ -122,5 +127,8 @@ namespace UnityEngine.SocialPlatforms
 
         /// <summary>The user's display name.</summary>
         string userName { get; }
+
+        /// <summary>The user's id on the platform.</summary>
+        string id { get; }
     }
 }

@@ -34,7 +34,7 @@ namespace UnityEngine
         /// objects), drops pending Start, Destroy and coroutine work, registered assets, recorded
         /// URLs and platform calls, the download cache records, and resets time (frame 0, time 0,
         /// 1/30 s frames), the random seed, the screen (1080x1920 portrait), the device orientation,
-        /// pressed keys, the persistent data path and the quality and application settings.
+        /// pressed keys and touches, the persistent data path and the quality and application settings.
         /// </summary>
         public static void Reset()
         {
@@ -120,6 +120,12 @@ namespace UnityEngine
         public static void PressKey(KeyCode key)
         {
             Input.pressedKeys.Add(key);
+        }
+
+        /// <summary>Touches the screen with one finger: Input.touchCount is 1 during the next frame.</summary>
+        public static void Touch()
+        {
+            Input.pendingTouches = 1;
         }
 
         /// <summary>Sets Application.persistentDataPath (the folder is created if missing).</summary>

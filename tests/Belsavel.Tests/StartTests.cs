@@ -60,7 +60,7 @@ namespace Belsavel.Tests
             new GameObject("GameLoader").AddComponent<GameLoader>();
             StandIn.RunFrames(2);
 
-            Assert.Equal(2UL, Assert.IsType<SellCellChangeEventMessage>(GameServer.ReceivedChangeEvents.Last()).CellChangeEventMessage.cellId);
+            Assert.Equal(2UL, GameServer.ReceivedChangeEvents.Skip(sent).OfType<SellCellChangeEventMessage>().Single().CellChangeEventMessage.cellId);
         }
 
         [Fact]

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Belsavel.Core;
 using Belsavel.Core.GameContext;
+using AppConstants = Belsavel.Core.AppConstants;
 
 namespace BugsnagUtils {
   class InitializeBugsnag : UnityEngine.MonoBehaviour {

@@ -12,7 +12,9 @@ namespace Belsavel.CameraTools
 		public enum CameraState
 		{
 			Idle,
-			CenterPosition
+			CenterPosition,
+			AnimateToPosition,
+			PlayAnimation
 		}
 
 		public virtual CameraState StateID

@@ -72,13 +72,14 @@ namespace Belsavel.CellBoard
 	}
 
 	/// <summary>
-	/// Shows a bouncing arrow over a target until dismissed.
+	/// Shows a bouncing arrow at a target until dismissed (see BouncingArrow).
 	/// </summary>
 	public class BouncingArrowViewController
 	{
 		private readonly Transform _target;
 		private readonly Direction _direction;
 		private readonly Vector3 _offset;
+		private readonly bool _destroyIfTargetLost;
 		private readonly Vector3 _worldSpaceOffset;
 		private GameObject _arrow;
 
@@ -87,16 +88,23 @@ namespace Belsavel.CellBoard
 			_target = target;
 			_direction = direction;
 			_offset = offset;
+			_destroyIfTargetLost = destroyIfTargetLost;
 			_worldSpaceOffset = worldSpaceOffset;
 		}
 
 		/// <summary>
-		/// Puts the arrow up over its target.
+		/// Puts the arrow up at its target.
 		/// </summary>
 		public static void Present(BouncingArrowViewController controller)
 		{
 			controller._arrow = new GameObject("BouncingArrow " + controller._direction);
-			controller._arrow.transform.position = controller._target.position + controller._worldSpaceOffset + controller._offset;
+			BouncingArrow arrow = controller._arrow.AddComponent<BouncingArrow>();
+			arrow.Target = controller._target;
+			arrow.Offset = controller._offset;
+			arrow.WorldSpaceOffset = controller._worldSpaceOffset;
+			arrow.DestroyIfTargetLost = controller._destroyIfTargetLost;
+			arrow.transform.rotation = Quaternion.Euler(0, 0, controller._direction == Direction.Right ? 90 : controller._direction == Direction.West ? -90 : 0);
+			arrow.Follow();
 		}
 
 		public void Dismiss()
@@ -106,6 +114,38 @@ namespace Belsavel.CellBoard
 				UnityEngine.Object.Destroy(_arrow);
 				_arrow = null;
 			}
+		}
+	}
+
+	/// <summary>
+	/// An arrow on the screen, turned the way it points (down unless to the right or west), kept
+	/// on the screen point of its target: the world offset is added before the target is seen
+	/// through the main camera, the offset after. Once the target is gone the arrow stays where it
+	/// was, or goes too when DestroyIfTargetLost.
+	/// </summary>
+	public class BouncingArrow : MonoBehaviour
+	{
+		public Transform Target { get; set; }
+		public Vector3 Offset { get; set; }
+		public Vector3 WorldSpaceOffset { get; set; }
+		public bool DestroyIfTargetLost { get; set; }
+
+		public void Follow()
+		{
+			if (Target == null)
+			{
+				if (DestroyIfTargetLost)
+				{
+					Destroy(gameObject);
+				}
+				return;
+			}
+			transform.position = Camera.main.WorldToScreenPoint(Target.position + WorldSpaceOffset) + Offset;
+		}
+
+		private void LateUpdate()
+		{
+			Follow();
 		}
 	}
 }

@@ -1,17 +1,13 @@
-using System.Collections.Generic;
-
 namespace Belsavel.Core
 {
 	/// <summary>
-	/// Collects what the crash reporter sends with a report.
+	/// Tells the crash reporter (Bugsnag) what the game was doing, for the reports it sends.
 	/// </summary>
 	public class CrashReporterController : Singleton<CrashReporterController>
 	{
-		private readonly List<string> _breadcrumbs = new List<string>();
-
 		public void LeaveBreadcrumb(string breadcrumb)
 		{
-			_breadcrumbs.Add(breadcrumb);
+			Bugsnag.LeaveBreadcrumb(breadcrumb);
 		}
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace Belsavel.Core
@@ -25,6 +26,33 @@ namespace Belsavel.Core
 		public static void SetNow(long now)
 		{
 			_offset = now - (long)Time.realtimeSinceStartup;
+		}
+
+		/// <summary>
+		/// Hours, minutes and seconds, as 1:02:03.
+		/// </summary>
+		public static string FormatInHMS(int seconds)
+		{
+			return string.Format("{0}:{1:00}:{2:00}", seconds / 3600, seconds / 60 % 60, seconds % 60);
+		}
+
+		/// <summary>
+		/// The time in words, in its two largest units that are not zero, as "1 day 2 hours" or
+		/// "30 minutes".
+		/// </summary>
+		public static string FormatLongTimeString(int seconds)
+		{
+			int[] amounts = { seconds / 86400, seconds / 3600 % 24, seconds / 60 % 60, seconds % 60 };
+			string[] units = { "day", "hour", "minute", "second" };
+			var parts = new List<string>();
+			for (int i = 0; i < amounts.Length && parts.Count < 2; i++)
+			{
+				if (amounts[i] > 0)
+				{
+					parts.Add(amounts[i] + " " + units[i] + (amounts[i] == 1 ? "" : "s"));
+				}
+			}
+			return parts.Count == 0 ? "0 seconds" : string.Join(" ", parts);
 		}
 	}
 }

@@ -38,6 +38,27 @@ namespace Belsavel.Core
 			}
 		}
 
+		public long Id
+		{
+			get { return Data.UserInfo.id; }
+		}
+
+		/// <summary>
+		/// When the user last bought from the store (Unix seconds); 0 if never.
+		/// </summary>
+		public int LastPurchaseTime
+		{
+			get { return Data.UserInfo.lastPurchaseTime; }
+		}
+
+		/// <summary>
+		/// A payer has bought from the store.
+		/// </summary>
+		public bool IsPayer
+		{
+			get { return LastPurchaseTime > 0; }
+		}
+
 		public int FavorAmount
 		{
 			get { return Data.UserInfo.favor; }

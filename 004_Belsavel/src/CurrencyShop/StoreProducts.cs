@@ -12,11 +12,12 @@ namespace Belsavel.CurrencyShop
 	}
 
 	/// <summary>
-	/// A product the store sells for real money.
+	/// A product the store sells for real money, at its price as the store shows it.
 	/// </summary>
 	public interface IStoreProduct
 	{
 		string ProductId { get; }
+		string PriceString { get; }
 	}
 
 	/// <summary>
@@ -139,7 +140,7 @@ namespace Belsavel.CurrencyShop
 		/// Asks the store to take payment: paid calls paidCallback, cancelled cancelCallback, and
 		/// anything else errorCallback.
 		/// </summary>
-		public void PurchaseProduct(StoreProduct product, Action paidCallback, Action<string> errorCallback, Action cancelCallback)
+		public void PurchaseProduct(IStoreProduct product, Action paidCallback, Action<string> errorCallback, Action cancelCallback)
 		{
 			switch (BillingService.Purchase(product.ProductId))
 			{

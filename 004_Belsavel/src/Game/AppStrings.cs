@@ -1,7 +1,7 @@
 using Belsavel.Core;
 using Belsavel.Core.GameContext;
 
-namespace Belsavel.Game
+namespace Belsavel.Core
 {
 	/// <summary>
 	/// The game's texts by key ("AppStrings").

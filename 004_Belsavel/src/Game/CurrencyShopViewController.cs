@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
 using Belsavel.Actions;
+using Belsavel.BundlePacks;
+using Belsavel.BundlePacks.UI;
 using Belsavel.CellBoard;
 using Belsavel.CurrencyShop;
 using Belsavel.Core;
@@ -52,8 +54,9 @@ namespace Belsavel.Game
 	}
 
 	/// <summary>
-	/// The currency shop: the coin packages, bought with gems, then the gem packages, bought from
-	/// the store. A package bought is confirmed; one the user cannot pay for gives nothing.
+	/// The currency shop: the bundle pack while one is on offer, the coin packages, bought with
+	/// gems, then the gem packages, bought from the store. A package bought is confirmed; one the
+	/// user cannot pay for gives nothing.
 	/// </summary>
 	public class CurrencyShopViewController : DialogViewController<CurrencyShopViewController>, ICurrencyShopDelegate, ICurrencyShopItemDataSource, IViewControllerPoolDelegate<CurrencyShopItemViewController>
 	{
@@ -64,6 +67,7 @@ namespace Belsavel.Game
 		private List<ICurrencyShopItem> _coinPackages = new List<ICurrencyShopItem>();
 		private List<ICurrencyShopItem> _favorPackages = new List<ICurrencyShopItem>();
 		private GameObject _itemContainer;
+		private CurrencyShopBundlePackViewController _bundlePackViewController;
 
 		public CurrencyShopViewController() : base("CurrencyShopDialog")
 		{
@@ -79,6 +83,11 @@ namespace Belsavel.Game
 		{
 			HUDStack.Instance.Push(HUDStack.State.Currency);
 			_itemContainer = dialog.GetComponent<CurrencyShopView>().ItemContainer;
+			if (BundlePacksManager.Instance.ShouldShowBundlePack())
+			{
+				_bundlePackViewController = new CurrencyShopBundlePackViewController(_itemContainer, this);
+				_bundlePackViewController.Present();
+			}
 			CurrencyPackageFactory.GetFactory().GetCoinPackages(0, packages => _coinPackages = packages);
 			CurrencyPackageFactory.GetFactory().GetFavorPackages(0, packages => _favorPackages = packages);
 			_itemViewControllerPool.Refresh();
@@ -87,6 +96,10 @@ namespace Belsavel.Game
 		public override void OnViewDismiss(GameObject view)
 		{
 			_itemViewControllerPool.Clear();
+			if (_bundlePackViewController != null)
+			{
+				_bundlePackViewController.Dismiss();
+			}
 			HUDStack.Instance.Remove(HUDStack.State.Currency);
 			base.OnViewDismiss(view);
 		}
@@ -99,6 +112,15 @@ namespace Belsavel.Game
 				var confirmation = new CurrencyShopConfirmationViewController(AppCurrencyShopUtil.GetCurrencyImagePath(item, index), item.RewardAmount, isFavor, () => { });
 				CurrencyShopConfirmationViewController.Present(confirmation, ViewPresentation.Immediate);
 			}, error => UnityEngine.Debug.Log("Currency shop purchase refused: " + error), () => { });
+		}
+
+		/// <summary>
+		/// The bundle pack's cell opens the pack's screen in place of the shop.
+		/// </summary>
+		public void OnBundlePackButtonPressed()
+		{
+			Dismiss();
+			new BundlePackViewController(null, true).Present(ViewPresentation.Immediate);
 		}
 
 		/// <summary>

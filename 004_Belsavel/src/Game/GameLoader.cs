@@ -2,6 +2,10 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using Belsavel.Ads;
+using Belsavel.Ads.UI;
+using Belsavel.BundlePacks;
+using Belsavel.BundlePacks.UI;
 using Belsavel.CellBoard;
 using Belsavel.CellBoard.PositionFinders;
 using Belsavel.Core;
@@ -10,6 +14,7 @@ using Belsavel.Core.AppConstants;
 using Belsavel.Core.GameContext;
 using Belsavel.Core.Initialization;
 using Belsavel.Core.Protobuf;
+using Belsavel.Core.SocialSignOn;
 using Belsavel.Crafting;
 using Belsavel.Currency;
 using Belsavel.Expansion;
@@ -26,6 +31,8 @@ using Belsavel.InputHandling;
 using Belsavel.Items;
 using Belsavel.QuestActions;
 using Belsavel.Quests;
+using Belsavel.Social;
+using BugsnagUtils;
 using TypeReferences;
 using UnityEngine;
 
@@ -44,6 +51,7 @@ namespace Belsavel.Game
 		public static string ContentFolder = Path.Combine(AppContext.BaseDirectory, "data", "content");
 
 		private static bool _questsRegistered;
+		private static bool _bundlePacksInitialized;
 		private HUDViewController _hud;
 
 		private void Awake()
@@ -93,6 +101,7 @@ namespace Belsavel.Game
 			CreateEconomy();
 			CreateQuests();
 			CreateViews();
+			CreateExtras();
 			CoreLoopTrackUtils.Initialize();
 			LoginController.OnLoginSuccess += HandleLoginSuccess;
 		}
@@ -338,6 +347,60 @@ namespace Belsavel.Game
 		}
 
 		/// <summary>
+		/// What the scene holds for the bundle packs (the pack screens and cells; the HUD's button
+		/// comes once logged in; the pack manager follows the game context, set up once), the
+		/// cross-promotion (the news icon, the promotion shown after login, the settings' logo button
+		/// and their dialogs), crash reporting (the notifier and its set-up), sign-in (Google Play
+		/// Games, signing in without the user asking, the processing dialog), the Facebook counters,
+		/// and the main camera's states for guides, with its animation (a pass over the board).
+		/// </summary>
+		private static void CreateExtras()
+		{
+			AddModel(new BundlePacksInfo(), "BundlePacksInfo", CacheDataType.User);
+			AddModel(new PromotionAds(), "PromotionAds", CacheDataType.System);
+			AddModel(new FacebookUserInfo(), "FacebookUserInfo", CacheDataType.User);
+			if (!_bundlePacksInitialized)
+			{
+				BundlePacksManager.Instance.Initialize();
+				_bundlePacksInitialized = true;
+			}
+			ViewPrefabs.Register("BundlePackButton", typeof(RectTransform), typeof(BundlePackButton));
+			GameObject bundlePack = ViewPrefabs.Register("BundlePackDialog", typeof(Dialog), typeof(BundlePackView));
+			SetSerializedField(bundlePack.GetComponent<BundlePackView>(), "_itemContainers", new GameObject[0]);
+			AddPrefabChild(bundlePack.transform.Find("_saleTag").gameObject, "Label").AddComponent<FontController>();
+			AddPrefabChild(bundlePack.transform.Find("_originalPriceTag").gameObject, "Label").AddComponent<FontController>();
+			GameObject purchased = ViewPrefabs.Register("BundlePackPurchasedDialog", typeof(ReusableDialog), typeof(BundlePackPurchasedView));
+			SetSerializedField(purchased.GetComponent<BundlePackPurchasedView>(), "_itemContainers", new GameObject[0]);
+			ViewPrefabs.Register("BundlePackItemCell", typeof(RectTransform), typeof(BundlePackItemView));
+			ViewPrefabs.Register("BundlePackFeaturedItemCell", typeof(RectTransform), typeof(BundlePackItemView));
+			ViewPrefabs.Register("CurrencyShopBundlePackCell", typeof(RectTransform), typeof(CurrencyShopBundlePackView));
+
+			Instantiate(ViewPrefabs.Register("XPromoButton", typeof(RectTransform), typeof(XPromoButton))).name = "XPromoButton";
+			new GameObject("PromotionAdInitialDialog").AddComponent<PromotionAdInitialDialog>();
+			ViewPrefabs.Register("PromotionAdDialog", typeof(Dialog), typeof(FullScreenPromotionAdsView));
+			SetSerializedField(ViewPrefabs.Register("PromotionAdMenuDialog", typeof(Dialog), typeof(PromotionAdMenuView)).GetComponent<PromotionAdMenuView>(), "_cellSize", new Vector2(600, 120));
+			ViewPrefabs.Register("PromotionAdMenuRow", typeof(RectTransform), typeof(PromotionAdMenuRowView));
+			GameObject logoButton = AddPrefabChild(Resources.Load<GameObject>("SettingsDialog"), "S8LogoButton");
+			AddPrefabChild(logoButton, "Logo").AddComponent<UnityEngine.UI.Image>();
+			logoButton.AddComponent<S8LogoButton>();
+
+			GameObject crashReporting = new GameObject("Bugsnag");
+			crashReporting.AddComponent<Bugsnag>();
+			crashReporting.AddComponent<InitializeBugsnag>();
+
+			new GameObject("SocialSignOnManager").AddComponent<SocialSignOnManager>();
+			ViewPrefabs.Register("ProcessingViewDialog", typeof(Dialog));
+			SocialPlatformUtils.Instance = new SocialPlatformUtilsAndroid();
+			SocialPlatformUtils.Instance.Initialize();
+			SocialPlatformUtils.Instance.Authenticate(true);
+
+			GameObject camera = Camera.main.gameObject;
+			camera.AddComponent<CameraStateAnimateTo>();
+			SetSerializedField(camera.AddComponent<CameraStatePlayAnimation>(), "_path", new[] { camera.transform.position, new Vector3(0, 20, 0), camera.transform.position });
+			camera.AddComponent<CameraBoundaryChecker>();
+		}
+
+		/// <summary>
 		/// The HUD's animator: one state for each HUDStack state, entered by the trigger of its
 		/// name.
 		/// </summary>
@@ -433,6 +496,7 @@ namespace Belsavel.Game
 		private void HandleLoginSuccess(IAPIRequest request, ResponseMessage response)
 		{
 			_hud.Present();
+			Instantiate(Resources.Load<GameObject>("BundlePackButton")).name = "BundlePackButton";
 			UnityEngine.Debug.Log(string.Format("Logged in: {0} coins, {1} gems, city hall level {2}, {3} cells on the board",
 				UserInfo.Instance.Cash, UserInfo.Instance.FavorAmount, AppUserInfo.Instance.CityHallLevel, SharedBoard.Instance.Cells.Count));
 		}

@@ -3,13 +3,17 @@ using Belsavel.Core;
 namespace Belsavel.Items
 {
 	/// <summary>
-	/// An item and how many of it, e.g. the coin packs of a purchase.
+	/// An item and how many of it, e.g. the coin packs of a purchase, and how a list of items shows
+	/// it: its icon and the text shown instead of its quantity (with the seconds of its bonus).
 	/// </summary>
 	public interface IItem
 	{
 		int ItemId { get; }
 		string Name { get; }
 		int Quantity { get; }
+		string Icon { get; }
+		string LabelReplacement { get; }
+		int BonusAmount { get; }
 	}
 
 	public interface IItemIdInfo

@@ -101,6 +101,24 @@ namespace Belsavel.Items
 			get { return IsValid() ? _item.thumbnail : null; }
 		}
 
+		/// <summary>
+		/// The icon is the item's thumbnail.
+		/// </summary>
+		public string Icon
+		{
+			get { return Thumbnail; }
+		}
+
+		public string LabelReplacement
+		{
+			get { return IsValid() ? _item.labelReplacement : null; }
+		}
+
+		public int BonusAmount
+		{
+			get { return IsValid() ? _item.bonusAmount : 0; }
+		}
+
 		public bool IsStorable
 		{
 			get { return IsValid() && _item.isStorable; }

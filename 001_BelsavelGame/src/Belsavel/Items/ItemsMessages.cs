@@ -88,6 +88,18 @@ namespace Belsavel.Items
 
         [ProtoMember(12)]
         public Belsavel.Currency.GameCurrencyAmountGroupMessage currencyCost;
+
+        /// <summary>
+        /// The text key shown instead of the item's quantity, formatted with BonusAmount as a time.
+        /// </summary>
+        [ProtoMember(13)]
+        public string labelReplacement;
+
+        /// <summary>
+        /// Seconds of the bonus the item gives.
+        /// </summary>
+        [ProtoMember(14)]
+        public int bonusAmount;
     }
 
     [ProtoContract]

@@ -366,9 +366,20 @@ namespace Belsavel.Core.ChangeEvents
     {
     }
 
+    /// <summary>
+    /// The user was shown the bundle pack packId at seenTime (Unix seconds).
+    /// </summary>
     [ProtoContract]
-    public class ShownPackChangeEventMessage : ProtobufMessage
+    public class ShownPackChangeEventMessage : ProtobufMessage, IChangeEvent
     {
+        [ProtoMember(1, Name = "changeEventMessage", IsRequired = true)]
+        public ChangeEventMessage ChangeEventMessage { get; set; } = new ChangeEventMessage();
+
+        [ProtoMember(2)]
+        public int packId;
+
+        [ProtoMember(3)]
+        public long seenTime;
     }
 
     /// <summary>

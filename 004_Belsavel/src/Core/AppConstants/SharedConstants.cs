@@ -23,6 +23,11 @@ namespace Belsavel.Core.AppConstants
 			get { return Data.SharedConstants.antiAliasing; }
 		}
 
+		public bool DisableBugsnag
+		{
+			get { return Data.SharedConstants.disableBugsnag; }
+		}
+
 		public Dictionary<string, string> QualityTieredAssets
 		{
 			get { return Data.SharedConstants.qualityTieredAssets.data; }

@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Belsavel.Core.API;
 using Belsavel.Core.Protobuf;
+using UnityEngine;
 
 namespace Belsavel.Core.GameContext
 {
@@ -102,6 +104,25 @@ namespace Belsavel.Core.GameContext
 				}
 			}
 			OnGameContextUpdated(updatedKeys);
+		}
+
+		/// <summary>
+		/// Writes the user's part of the game context, as its models now hold it, to the offline
+		/// cache: the message of each property a model caches per user, in a file of the
+		/// property's name under the persistent data folder.
+		/// </summary>
+		public static void SaveUserToOfflineCache()
+		{
+			GameContextController controller = Instance;
+			string folder = Path.Combine(Application.persistentDataPath, "OfflineCache");
+			Directory.CreateDirectory(folder);
+			foreach (KeyValuePair<string, ProtobufMessage> message in controller._messages)
+			{
+				if (controller._models.Any(model => model.PropertyName == message.Key && model.CacheType == CacheDataType.User))
+				{
+					File.WriteAllBytes(Path.Combine(folder, message.Key), message.Value.Serialize());
+				}
+			}
 		}
 
 		/// <summary>

@@ -22,6 +22,7 @@ namespace Belsavel.Core.GameContext
 	public interface IGameContextData
 	{
 		string PropertyName { get; }
+		CacheDataType CacheType { get; }
 		Type MessageType { get; }
 		bool HasData();
 		void UpdateData(object message);

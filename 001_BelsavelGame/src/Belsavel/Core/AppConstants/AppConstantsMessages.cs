@@ -29,5 +29,11 @@ namespace Belsavel.Core.AppConstants
         /// </summary>
         [ProtoMember(4)]
         public StringToStringDictionaryMessage qualityTieredAssets;
+
+        /// <summary>
+        /// Turns crash reporting off.
+        /// </summary>
+        [ProtoMember(5)]
+        public bool disableBugsnag;
     }
 }

@@ -14,5 +14,14 @@ namespace Belsavel.Core.GameContext
 
         [ProtoMember(4)]
         public int level;
+
+        [ProtoMember(5)]
+        public long id;
+
+        /// <summary>
+        /// When the user last bought from the store (Unix seconds); 0 if never.
+        /// </summary>
+        [ProtoMember(6)]
+        public int lastPurchaseTime;
     }
 }
