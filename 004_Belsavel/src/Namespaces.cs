@@ -56,7 +56,7 @@ namespace Belsavel.Library
 	}
 }
 
-namespace Belsavel.OrderEntityComponentSystem
+namespace Belsavel.CellBoard.Layout
 {
 	internal static class NamespaceMarker
 	{

@@ -1,6 +1,7 @@
 // Stand-in for the game's server, which is not rebuilt: it answers the requests the game's client
-// code sends, in process. Login answers with the game context read from the data folder; change
-// events are read back by their key, kept, and answered as accepted.
+// code sends, in process. Login answers with the game context read from the data folder; a request
+// for a model answers with that model as the data folder holds it; change events are read back by
+// their key, kept, and answered as accepted.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -23,6 +24,14 @@ namespace Belsavel.Stubs
         /// </summary>
         public static readonly List<ProtobufMessage> ReceivedChangeEvents = new List<ProtobufMessage>();
 
+        /// <summary>
+        /// The models each request method asks for, answered from models/ as at the login.
+        /// </summary>
+        private static readonly Dictionary<string, string[]> ModelsByMethod = new Dictionary<string, string[]>
+        {
+            { "getTimedOrderList", new[] { "TimedOrderSet" } }
+        };
+
         private static string _sessionToken;
         private static int _sessions;
 
@@ -44,6 +53,11 @@ namespace Belsavel.Stubs
             {
                 response.callResult.error = new ErrorMessage("Not logged in", 401, ErrorMessage.ErrorType.CallResultError);
                 return Write(response);
+            }
+            else if (ModelsByMethod.ContainsKey(header.method))
+            {
+                response.modelKeys = ModelsByMethod[header.method];
+                response.modelValues = response.modelKeys.Select(key => Write(DataReader.Read<ProtobufMessage>(Path.Combine(DataFolder, "models", key + ".json")))).ToArray();
             }
             foreach (SelfDescribingProtobufMessage wrapped in header.changeEvents ?? new SelfDescribingProtobufMessage[0])
             {

@@ -4,7 +4,7 @@ using Belsavel.Core.Protobuf;
 namespace Belsavel.RewardedVideoAds
 {
     [ProtoContractTemplate]
-    public class RewardedVideoAdsRewardPlacementToSequenceDictionaryMessage : ProtobufDictionary<string, RewardedVideoAdsRewardPlacementToSequenceMessage>
+    public class RewardedVideoAdsRewardPlacementToSequenceDictionaryMessage : ProtobufDictionary<int, RewardedVideoAdsRewardPlacementToSequenceMessage>
     {
     }
 
@@ -18,8 +18,17 @@ namespace Belsavel.RewardedVideoAds
     {
     }
 
+    /// <summary>
+    /// How far the user has come through a reward sequence: the index of the last entry given, and
+    /// when the sequence last started from its first entry.
+    /// </summary>
     [ProtoContract]
     public class UserRewardedVideoAdsRewardSequenceDataMessage : ProtobufMessage
     {
+        [ProtoMember(1)]
+        public int lastSequenceIndex;
+
+        [ProtoMember(2)]
+        public int startTimestamp;
     }
 }

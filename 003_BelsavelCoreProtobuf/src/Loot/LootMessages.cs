@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using ProtoBuf;
 using Belsavel.Core.Protobuf;
 
@@ -28,9 +29,17 @@ namespace Belsavel.Loot
     {
     }
 
+    /// <summary>
+    /// An item a loot drop gives, and how many.
+    /// </summary>
     [ProtoContract]
     public class LootDropItemRewardMessage : ProtobufMessage
     {
+        [ProtoMember(1)]
+        public int itemId;
+
+        [ProtoMember(2)]
+        public int quantity;
     }
 
     [ProtoContract]
@@ -38,9 +47,17 @@ namespace Belsavel.Loot
     {
     }
 
+    /// <summary>
+    /// A loot entry: the items a reward naming its key gives.
+    /// </summary>
     [ProtoContract]
     public class LootEntryMessage : ProtobufMessage
     {
+        [ProtoMember(1)]
+        public string key;
+
+        [ProtoMember(2)]
+        public List<LootDropItemRewardMessage> itemRewards;
     }
 
     [ProtoContract]

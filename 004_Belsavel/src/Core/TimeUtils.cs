@@ -26,5 +26,18 @@ namespace Belsavel.Core
 		{
 			_offset = now - (long)Time.realtimeSinceStartup;
 		}
+
+		/// <summary>
+		/// A duration in its two largest units, e.g. "2h 5m", "4m 10s" or "30s".
+		/// </summary>
+		public static string FormatInShortHMS(int seconds)
+		{
+			TimeSpan time = TimeSpan.FromSeconds(Math.Max(0, seconds));
+			if (time.TotalHours >= 1)
+			{
+				return string.Format("{0}h {1}m", (int)time.TotalHours, time.Minutes);
+			}
+			return time.Minutes > 0 ? string.Format("{0}m {1}s", time.Minutes, time.Seconds) : string.Format("{0}s", time.Seconds);
+		}
 	}
 }

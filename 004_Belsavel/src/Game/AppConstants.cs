@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Belsavel.Core;
+using UnityEngine;
 
 namespace Belsavel.Game
 {
@@ -109,6 +110,51 @@ namespace Belsavel.Game
 		public int TimedOrderSetRewardCurrencyId
 		{
 			get { return Data.timedOrderSetRewardCurrencyId; }
+		}
+
+		/// <summary>
+		/// The timed order set's building once repaired.
+		/// </summary>
+		public int TimedOrderSetItemId
+		{
+			get { return Data.timedOrderSetItemId; }
+		}
+
+		/// <summary>
+		/// Seconds a timed order set runs before it expires.
+		/// </summary>
+		public long TimedOrderSetTimeout
+		{
+			get { return Data.timedOrderSetTimeout; }
+		}
+
+		/// <summary>
+		/// Seconds between a completed timed order set and the next.
+		/// </summary>
+		public long TimedOrderSetCooldown
+		{
+			get { return Data.timedOrderSetCooldown; }
+		}
+
+		public int TimedOrderSetCooldownFavorCost
+		{
+			get { return Data.timedOrderSetCooldownFavorCost; }
+		}
+
+		/// <summary>
+		/// The reward currency a completed timed order set gives, by its reward tier.
+		/// </summary>
+		public Dictionary<int, int> TimedOrderSetBalloonSchedule
+		{
+			get { return Data.timedOrderSetBalloonSchedule == null ? new Dictionary<int, int>() : Data.timedOrderSetBalloonSchedule.data; }
+		}
+
+		/// <summary>
+		/// Where the timed order set's citizens come from, on the ground.
+		/// </summary>
+		public Vector3 TimedOrderSetCitizenSpawnPoint
+		{
+			get { return new Vector3(Data.timedOrderSetCitizenSpawnPointX, 0, Data.timedOrderSetCitizenSpawnPointZ); }
 		}
 
 		public string OrderBoardFeatureKey

@@ -21,11 +21,15 @@ using Belsavel.GlobalCraftQueue;
 using Belsavel.UI;
 using Belsavel.WorldEvent;
 using Belsavel.Game.CellBoard.PositionFinders;
+using Belsavel.Game.ChangeEvents;
 using Belsavel.Game.Items;
 using Belsavel.InputHandling;
 using Belsavel.Items;
+using Belsavel.JalneLio;
+using Belsavel.Loot;
 using Belsavel.QuestActions;
 using Belsavel.Quests;
+using Belsavel.RewardedVideoAds;
 using TypeReferences;
 using UnityEngine;
 
@@ -76,6 +80,10 @@ namespace Belsavel.Game
 			AddModel(new QuestList(), "Quests", CacheDataType.System);
 			AddModel(new QuestProgressList(), "QuestProgress", CacheDataType.User);
 			AddModel(new AppCategorySlotList(), "CategorySlots", CacheDataType.System);
+			AddModel(new AppTimedOrderset(), "TimedOrderSet", CacheDataType.User);
+			AddModel(new LootEntryList(), "LootEntries", CacheDataType.System);
+			AddModel(new RewardedVideoAdsConfig(), "RewardedVideoAdsConfig", CacheDataType.User);
+			AddModel(new RewardedVideoAdsUserViews(), "RewardedVideoAdsUserViews", CacheDataType.User);
 			UserSideShop.Instance.InitGameContextModel(Singleton<GameContextController>.Instance);
 			BoardPositionFinderMap.SetFinderTypeForCategory(AppCategory.ROAD, typeof(BoardPositionFinderSameCategoryCell));
 			SetUpCurrencies();
@@ -93,6 +101,7 @@ namespace Belsavel.Game
 			CreateEconomy();
 			CreateQuests();
 			CreateViews();
+			CreateOrders();
 			CoreLoopTrackUtils.Initialize();
 			LoginController.OnLoginSuccess += HandleLoginSuccess;
 		}
@@ -335,6 +344,61 @@ namespace Belsavel.Game
 			StandIn.RegisterAsset(BoardExpansionFeature.kSignPrefabName, sign);
 			BoardManager.Instance.gameObject.AddComponent<BoardExpansionFeature>();
 			Camera.main.LayerCullingHide(BoardGrid.kGridLayerName);
+		}
+
+		/// <summary>
+		/// The timed order sets, loot, rewarded videos and tracking: the change event wrappers, the
+		/// analytics trackers of each category and the tracking listeners, the video rewards, the
+		/// timed order set's manager and its building's animator, and the order set's dialogs,
+		/// progress bar and floating text (blank art).
+		/// </summary>
+		private static void CreateOrders()
+		{
+			AppChangeEventFactoryInit.Init();
+			CoinFlowTrackUtils.InitListeners();
+			S8Logger logger = S8Logger.Instance;
+			logger.RegisterTracker(CoinFlowTracker.CAT_COIN_FLOWS, new CoinFlowTracker());
+			logger.RegisterTracker(CoreLoopTracker.CAT_CORE_LOOP, new CoreLoopTracker());
+			logger.RegisterTracker(TimedOrderTracker.CAT_TIMED_ORDER, new TimedOrderTracker());
+			logger.RegisterTracker(JalneLioIAPTracker.CAT_IAP, new JalneLioIAPTracker());
+			logger.RegisterTracker(JalneLioRewardedVideoAdsTracker.kCatRewardedVideoAds, new JalneLioRewardedVideoAdsTracker());
+			var videoRewards = new AppRewardedVideoAdsRewards();
+			RewardedVideoAdsRewardsManagerFactory.SetRewardedVideoAdsGemsRewardsManager(videoRewards);
+			RewardedVideoAdsRewardsManagerFactory.SetRewardedVideoAdsItemRewardsManager(videoRewards);
+			new GameObject("AppTimedOrderSetManager").AddComponent<AppTimedOrderSetManager>();
+			StandIn.RegisterAsset(AppTimedOrderSetBehaviour.kAnimatorStateMachineName, TimedOrderSetStateMachine());
+			ViewPrefabs.Register("BoardwalkDialog", typeof(Dialog));
+			ViewPrefabs.Register("BoardwalkLockedDialog", typeof(ReusableDialog), typeof(TimedOrderSetLockedView));
+			ViewPrefabs.Register("BoardwalkUnlockedDialog", typeof(Dialog), typeof(TimedOrderSetRepairView));
+			ViewPrefabs.Register(ProgressBarViewController.kPrefabName, typeof(RectTransform), typeof(ProgressBarView));
+			ViewPrefabs.Register("FloatingText", typeof(RectTransform), typeof(FloatingTextView));
+		}
+
+		/// <summary>
+		/// The timed order set building's animator: one state for each
+		/// AppTimedOrderSetBehaviour.TimedOrderSetState, entered when the "State" parameter has its
+		/// value; the states with items to deliver show a bubble.
+		/// </summary>
+		private static RuntimeAnimatorController TimedOrderSetStateMachine()
+		{
+			var controller = new RuntimeAnimatorController(AppTimedOrderSetBehaviour.kAnimatorStateMachineName);
+			controller.AddParameter(AppTimedOrderSetBehaviour.kStateParameterName, AnimatorControllerParameterType.Int);
+			AddTimedOrderSetState<AppTimedOrderSetLoadingStateBehaviour>(controller, AppTimedOrderSetBehaviour.TimedOrderSetState.Loading, null);
+			AddTimedOrderSetState<AppTimedOrderSetLockedStateBehaviour>(controller, AppTimedOrderSetBehaviour.TimedOrderSetState.Locked, null);
+			AddTimedOrderSetState<AppTimedOrderSetIsUnderConstructionStateBehaviour>(controller, AppTimedOrderSetBehaviour.TimedOrderSetState.IsUnderConstruction, null);
+			AddTimedOrderSetState<AppTimedOrderSetReadyStateBehaviour>(controller, AppTimedOrderSetBehaviour.TimedOrderSetState.Ready, null);
+			AddTimedOrderSetState<AppTimedOrderSetReadyToDeliverStateBehaviour>(controller, AppTimedOrderSetBehaviour.TimedOrderSetState.ReadyToDeliver, "ReadyToDeliver");
+			AddTimedOrderSetState<AppTimedOrderSetReadyToDeliverPartialStateBehaviour>(controller, AppTimedOrderSetBehaviour.TimedOrderSetState.ReadyToDeliverPartial, "ReadyToDeliverPartial");
+			AddTimedOrderSetState<AppTimedOrderSetOnCooldownStateBehaviour>(controller, AppTimedOrderSetBehaviour.TimedOrderSetState.OnCooldown, null);
+			return controller;
+		}
+
+		private static void AddTimedOrderSetState<T>(RuntimeAnimatorController controller, AppTimedOrderSetBehaviour.TimedOrderSetState state, string ctaStateName) where T : AppTimedOrderSetStateMachineBehaviour
+		{
+			T behaviour = ScriptableObject.CreateInstance<T>();
+			behaviour.ctaStateName = ctaStateName;
+			controller.AddState(state.ToString(), 1f, behaviour);
+			controller.AddAnyStateTransition(state.ToString()).When(AppTimedOrderSetBehaviour.kStateParameterName, RuntimeAnimatorController.ConditionMode.Equal, (int)state);
 		}
 
 		/// <summary>

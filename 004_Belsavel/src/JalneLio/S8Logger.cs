@@ -1,19 +1,40 @@
 using System;
 using System.Collections.Generic;
+using Belsavel.Stubs;
 
 namespace Belsavel.JalneLio
 {
 	/// <summary>
-	/// The game's analytics logger: track data are taken by category, filled and sent. No
-	/// analytics service is reached from here, so what is sent is kept in memory.
+	/// The game's analytics logger: each category is registered with its tracker; track data are
+	/// taken by category, filled and sent to the JalneLio service as the row the tracker makes.
 	/// </summary>
 	public class S8Logger : Singleton<S8Logger>
 	{
-		public readonly List<JalneLioTrackData> SentTrackData = new List<JalneLioTrackData>();
+		private readonly Dictionary<string, JalneLioTracker> _trackers = new Dictionary<string, JalneLioTracker>();
 
+		public void RegisterTracker(string category, JalneLioTracker tracker)
+		{
+			_trackers[category] = tracker;
+		}
+
+		/// <summary>
+		/// New track data of the category; null, so that nothing is sent, when no tracker of that
+		/// data is registered for it.
+		/// </summary>
 		public T GetTrackDataWithCategory<T>(string category) where T : JalneLioTrackData, new()
 		{
+			JalneLioTracker tracker;
+			if (!_trackers.TryGetValue(category, out tracker) || tracker.TrackDataClass != typeof(T))
+			{
+				return null;
+			}
 			return new T { Category = category };
+		}
+
+		internal void Send(JalneLioTrackData trackData)
+		{
+			JalneLioTracker tracker = _trackers[trackData.Category];
+			JalneLioService.Track(trackData.Category, tracker.SchemaKeyArray, tracker.ConstructArrayWithTrackData(trackData));
 		}
 	}
 
@@ -44,7 +65,7 @@ namespace Belsavel.JalneLio
 
 		public void Send()
 		{
-			Singleton<S8Logger>.Instance.SentTrackData.Add(this);
+			Singleton<S8Logger>.Instance.Send(this);
 		}
 	}
 
@@ -65,5 +86,40 @@ namespace Belsavel.JalneLio
 		public string ErrorInfo { get; set; }
 		public int TargetItemId { get; set; }
 		public string ViewDetail { get; set; }
+	}
+
+	/// <summary>
+	/// Tracker for the purchase funnel category; the schema keys and the row built for each step
+	/// stay in the same order.
+	/// </summary>
+	public class JalneLioIAPTracker : JalneLioTracker
+	{
+		public const string CAT_IAP = "com.belsavel.prod.iapv2";
+
+		public override Type TrackDataClass
+		{
+			get { return typeof(JalneLioIAPTrackData); }
+		}
+
+		public override List<string> SchemaKeyArray
+		{
+			get
+			{
+				return new List<string> { "Channel", "ViewName", "Action", "Status", "IsFunnelStart", "PackagesSurfaced", "ItemId", "PackageName",
+					"CurrencyCost", "ErrorInfo", "TargetItemId", "ViewDetail" };
+			}
+		}
+
+		public override List<string> ConstructArrayWithTrackData(JalneLioTrackData trackingData)
+		{
+			var data = (JalneLioIAPTrackData)trackingData;
+			return new List<string>
+			{
+				data.Channel ?? string.Empty, data.ViewName ?? string.Empty, data.Action ?? string.Empty, data.Status ?? string.Empty,
+				data.IsFunnelStart.ToString(), data.PackagesSurfaced == null ? string.Empty : string.Join(",", data.PackagesSurfaced),
+				data.ItemId.ToString(), data.PackageName ?? string.Empty, data.CurrencyCost.ToString(), data.ErrorInfo ?? string.Empty,
+				data.TargetItemId.ToString(), data.ViewDetail ?? string.Empty
+			};
+		}
 	}
 }

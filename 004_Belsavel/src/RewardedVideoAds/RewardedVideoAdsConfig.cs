@@ -4,6 +4,7 @@ namespace Belsavel.RewardedVideoAds
 	using System.Collections.Generic;
 	using Belsavel.Core;
 	using UnityEngine;
+	using Debug = UnityEngine.Debug;
 
 	public class NullRewardedVideoAdsConfig : IRewardedVideoAdsConfig
 	{
@@ -449,12 +450,9 @@ namespace Belsavel.RewardedVideoAds
 			LogRewardedVideoAds (null, funnelStep, action, null, 0, 0, 0, false);
 		}
 
-		/// <summary>
-		/// viewName is accepted but not passed on, so ViewName is never set through this overload.
-		/// </summary>
 		public static void LogRewardedVideoAds(int funnelStep, string action, string channelName, string viewName, bool watchAgain)
 		{
-			LogRewardedVideoAds (channelName, funnelStep, action, null, 0, 0, 0, watchAgain);
+			LogRewardedVideoAds (channelName, funnelStep, action, null, 0, 0, 0, watchAgain, viewName);
 		}
 
 		public static void LogRewardedVideoAds(int funnelStep, string action, string incentiveType, int incentiveItemId, int incentiveAmount, int incentiveLootId)
@@ -462,12 +460,11 @@ namespace Belsavel.RewardedVideoAds
 			LogRewardedVideoAds (null, funnelStep, action, incentiveType, incentiveItemId, incentiveAmount, incentiveLootId, false);
 		}
 
-		public static void LogRewardedVideoAds(string channelName, int funnelStep, string action, string incentiveType, int incentiveItemId, int incentiveAmount, int incentiveLootId, bool watchAgain)
+		public static void LogRewardedVideoAds(string channelName, int funnelStep, string action, string incentiveType, int incentiveItemId, int incentiveAmount, int incentiveLootId, bool watchAgain, string viewName = null)
 		{
-			// ViewName is not assigned here, so it is logged as whatever the fetched track data
-			// already holds.
 			var trackingData = Singleton<Belsavel.JalneLio.S8Logger>.Instance.GetTrackDataWithCategory<JalneLioRewardedVideoAdsTrackData>(kCatRewardedVideoAds);
 			trackingData.ChannelName = channelName;
+			trackingData.ViewName = viewName;
 			trackingData.FunnelStep = funnelStep;
 			trackingData.Action = action;
 

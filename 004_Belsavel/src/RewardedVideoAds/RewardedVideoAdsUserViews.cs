@@ -4,6 +4,7 @@ namespace Belsavel.RewardedVideoAds
 	using System.Collections.Generic;
 	using Belsavel.Core;
 	using UnityEngine;
+	using Debug = UnityEngine.Debug;
 
 	public class NullRewardedVideoAdsUserViews : IRewardedVideoAdsUserViews
 	{

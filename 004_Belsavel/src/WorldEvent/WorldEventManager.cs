@@ -4,6 +4,8 @@ using Belsavel.Core;
 using Belsavel.Core.ChangeEvents;
 using Belsavel.Core.GameContext;
 using Belsavel.Currency;
+using Belsavel.Loot;
+using Belsavel.Rewards;
 using Belsavel.WorldEvent.ChangeEvents;
 
 namespace Belsavel.WorldEvent
@@ -151,18 +153,41 @@ namespace Belsavel.WorldEvent
 		}
 
 		/// <summary>
-		/// Adds to the user's count and grants the reward of each threshold it passes.
+		/// Collects count of the event's resource, as loot gives it; false when no event is on,
+		/// the item is not its resource, or its last threshold is reached.
+		/// </summary>
+		public bool CollectWorldEventResource(int itemId, int count)
+		{
+			IWorldEventModel worldEvent = ActiveWorldEvent;
+			if (worldEvent == null || worldEvent.BaseWorldEvent.ItemId != itemId || count <= 0 || !GetNextThresholdIndex().HasValue)
+			{
+				return false;
+			}
+			IncrementWorldEventUserCount(count);
+			return true;
+		}
+
+		/// <summary>
+		/// Adds to the user's count and grants the reward of each threshold it passes; the server
+		/// hears of each reward.
 		/// </summary>
 		protected virtual void IncrementWorldEventUserCount(int increment)
 		{
 			UserWorldEvent userWorldEvent = UserWorldEvent;
 			int before = userWorldEvent.UserCount;
 			userWorldEvent.UserCount = before + increment;
-			int[] thresholds = ActiveWorldEvent.BaseWorldEvent.UserThresholds;
-			for (int i = 0; i < thresholds.Length; i++)
+			BaseWorldEvent baseWorldEvent = ActiveWorldEvent.BaseWorldEvent;
+			int[] thresholds = baseWorldEvent.UserThresholds;
+			WorldEventItemReward[] rewards = baseWorldEvent.UserRewards;
+			for (int i = 0; i < thresholds.Length && i < rewards.Length; i++)
 			{
 				if (before < thresholds[i] && thresholds[i] <= before + increment)
 				{
+					WorldEventItemReward reward = rewards[i];
+					IReward prize = reward.IsUnlock ? new UnlockItemReward(reward.ItemId) : LootDropManager.MakeReward(reward.ItemId, reward.ItemQuantity);
+					prize.Apply();
+					var rewardMessage = new WorldEventItemRewardMessage { itemId = reward.ItemId, itemQuantity = reward.ItemQuantity, isUnlock = reward.IsUnlock };
+					ChangeEventController.Instance.AddChangeEvent(new ReceiveWorldEventPrizeChangeEventMessage(baseWorldEvent.Id, rewardMessage, thresholds[i], before + increment, false));
 					HandleGainCompletedReward(i);
 				}
 			}

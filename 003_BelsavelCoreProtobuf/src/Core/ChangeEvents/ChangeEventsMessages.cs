@@ -145,9 +145,40 @@ namespace Belsavel.Core.ChangeEvents
     {
     }
 
+    /// <summary>
+    /// The reward of a rewarded video watched: the sequence entry given, for which placement and
+    /// test bucket.
+    /// </summary>
     [ProtoContract]
-    public class GrantRewardedVideoAdsRewardChangeEventMessage : ProtobufMessage
+    public class GrantRewardedVideoAdsRewardChangeEventMessage : ProtobufMessage, IChangeEvent
     {
+        public GrantRewardedVideoAdsRewardChangeEventMessage()
+        {
+        }
+
+        public GrantRewardedVideoAdsRewardChangeEventMessage(int sequenceId, int sequenceIndex, int placement, int bucketId) : this()
+        {
+            ChangeEventMessage = new ChangeEventMessage();
+            this.sequenceId = sequenceId;
+            this.sequenceIndex = sequenceIndex;
+            this.placement = placement;
+            this.bucketId = bucketId;
+        }
+
+        [ProtoMember(1, Name = "changeEventMessage", IsRequired = true)]
+        public ChangeEventMessage ChangeEventMessage { get; set; }
+
+        [ProtoMember(2)]
+        public int sequenceId;
+
+        [ProtoMember(3)]
+        public int sequenceIndex;
+
+        [ProtoMember(4)]
+        public int placement;
+
+        [ProtoMember(5)]
+        public int bucketId;
     }
 
     [ProtoContract]

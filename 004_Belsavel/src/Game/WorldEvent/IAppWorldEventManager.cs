@@ -12,6 +12,7 @@ namespace Belsavel.Game.WorldEvent
 		event Action OnUserCountChanged;
 		bool CanCollectDoobers { get; }
 		int CurrentProgress { get; }
+		bool CollectWorldEventResource(int itemId, int count);
 		bool IsRequiredForWorldEventLoot(string featureKey, int itemId, bool onlyNestedCrafts = false);
 	}
 
