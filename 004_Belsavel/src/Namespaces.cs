@@ -97,3 +97,24 @@ namespace Belsavel.CellBoard.Items
 	{
 	}
 }
+
+namespace Belsavel.Game.Sound
+{
+	internal static class NamespaceMarker
+	{
+	}
+}
+
+namespace Belsavel.UI.MessageBox
+{
+	internal static class NamespaceMarker
+	{
+	}
+}
+
+namespace Belsavel.Stats
+{
+	internal static class NamespaceMarker
+	{
+	}
+}

@@ -35,12 +35,15 @@ namespace Belsavel.GlobalCraftQueue
     }
 
     /// <summary>
-    /// A queued craft: the recipe's craft id.
+    /// A queued craft: the recipe's craft id and when its product is ready (Unix seconds).
     /// </summary>
     [ProtoContract]
     public class UserGlobalCraftStateMessage : ProtobufMessage
     {
         [ProtoMember(1)]
         public int craftId;
+
+        [ProtoMember(2)]
+        public long readyTime;
     }
 }

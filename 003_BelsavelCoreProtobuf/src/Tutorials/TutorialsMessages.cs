@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using ProtoBuf;
+using Belsavel.Core.ChangeEvents;
 using Belsavel.Core.Protobuf;
 
 namespace Belsavel.Tutorials
@@ -48,14 +50,40 @@ namespace Belsavel.Tutorials
     {
     }
 
+    /// <summary>
+    /// The user went through the last step of a tutorial.
+    /// </summary>
     [ProtoContract]
-    public class TutorialCompletedChangeEventMessage : ProtobufMessage
+    public class TutorialCompletedChangeEventMessage : ProtobufMessage, IChangeEvent
     {
+        public TutorialCompletedChangeEventMessage()
+        {
+        }
+
+        public TutorialCompletedChangeEventMessage(int tutorialId) : this()
+        {
+            ChangeEventMessage = new ChangeEventMessage();
+            this.tutorialId = tutorialId;
+        }
+
+        [ProtoMember(1, Name = "changeEventMessage", IsRequired = true)]
+        public ChangeEventMessage ChangeEventMessage { get; set; }
+
+        [ProtoMember(2)]
+        public int tutorialId;
     }
 
+    /// <summary>
+    /// A tutorial: its steps, in order.
+    /// </summary>
     [ProtoContract]
     public class TutorialMessage : ProtobufMessage
     {
+        [ProtoMember(1)]
+        public int id;
+
+        [ProtoMember(2)]
+        public List<TutorialStepMessage> steps;
     }
 
     [ProtoContract]
@@ -68,13 +96,33 @@ namespace Belsavel.Tutorials
     {
     }
 
+    /// <summary>
+    /// A step of a tutorial: what the guide (its image) says, and the name the view it points at
+    /// is registered under.
+    /// </summary>
     [ProtoContract]
     public class TutorialStepMessage : ProtobufMessage
     {
+        [ProtoMember(1)]
+        public string characterImage;
+
+        [ProtoMember(2)]
+        public string text;
+
+        [ProtoMember(3)]
+        public string target;
     }
 
+    /// <summary>
+    /// Whether the user went through a tutorial.
+    /// </summary>
     [ProtoContract]
     public class UserTutorialProgressMessage : ProtobufMessage
     {
+        [ProtoMember(1)]
+        public int tutorialId;
+
+        [ProtoMember(2)]
+        public bool isComplete;
     }
 }

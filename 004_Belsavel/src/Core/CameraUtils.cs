@@ -82,6 +82,21 @@ namespace Belsavel.Core
 				pool.Add(pooled);
 			}
 		}
+
+		/// <summary>
+		/// Destroys the pooled objects of the prefab beyond the first keep.
+		/// </summary>
+		public static void Trim(string prefabName, int keep)
+		{
+			List<GameObject> pool;
+			if (_pools.TryGetValue(prefabName ?? string.Empty, out pool))
+			{
+				pool.RemoveAll(pooled => pooled == null);
+				int extra = Math.Max(0, pool.Count - keep);
+				pool.GetRange(pool.Count - extra, extra).ForEach(Object.Destroy);
+				pool.RemoveRange(pool.Count - extra, extra);
+			}
+		}
 	}
 
 	/// <summary>

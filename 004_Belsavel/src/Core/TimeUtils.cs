@@ -56,6 +56,30 @@ namespace Belsavel.Core
 		}
 
 		/// <summary>
+		/// A duration in its largest unit, rounded up, e.g. "3h", "5m" or "30s".
+		/// </summary>
+		public static string FormatShortTimeString(int seconds)
+		{
+			seconds = Math.Max(0, seconds);
+			if (seconds >= 3600)
+			{
+				return string.Format("{0}h", (seconds + 3599) / 3600);
+			}
+			return seconds >= 60 ? string.Format("{0}m", (seconds + 59) / 60) : string.Format("{0}s", seconds);
+		}
+
+		/// <summary>
+		/// Days, hours, minutes and seconds in two digits each, as 01:02:03:04; without days,
+		/// 02:03:04.
+		/// </summary>
+		public static string FormatTwoDigitDHMSString(int seconds)
+		{
+			TimeSpan time = TimeSpan.FromSeconds(Math.Max(0, seconds));
+			string hms = string.Format("{0:00}:{1:00}:{2:00}", time.Hours, time.Minutes, time.Seconds);
+			return time.Days > 0 ? string.Format("{0:00}:{1}", time.Days, hms) : hms;
+		}
+
+		/// <summary>
 		/// A duration in its two largest units, e.g. "2h 5m", "4m 10s" or "30s".
 		/// </summary>
 		public static string FormatInShortHMS(int seconds)

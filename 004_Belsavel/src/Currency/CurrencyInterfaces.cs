@@ -121,6 +121,14 @@ namespace Belsavel.Currency
 			return cost.CurrencyAmounts.Length > 0;
 		}
 
+		/// <summary>
+		/// The cost's one amount (the first, when it names several).
+		/// </summary>
+		public static ICurrencyAmount GetSingularCurrencyAmount(this ICurrencyCost cost)
+		{
+			return cost.CurrencyAmounts[0];
+		}
+
 		public static bool ContainsCurrency(this ICurrencyCost cost, int currencyId)
 		{
 			return cost.GetCurrencyAmount(currencyId).IsValid();

@@ -113,6 +113,14 @@ namespace Belsavel.Game
 		}
 
 		/// <summary>
+		/// The tutorial that shows the first permit earned.
+		/// </summary>
+		public int PermitTutorialId
+		{
+			get { return Data.permitTutorialId; }
+		}
+
+		/// <summary>
 		/// The timed order set's building once repaired.
 		/// </summary>
 		public int TimedOrderSetItemId

@@ -7,6 +7,7 @@ using Belsavel.Currency;
 using Belsavel.Game.Items;
 using Belsavel.InputHandling;
 using Belsavel.Items;
+using Belsavel.UI;
 using UnityEngine;
 
 namespace Belsavel.Game
@@ -205,6 +206,18 @@ namespace Belsavel.Game
 			foreach (AppTimedOrderSetStateMachineBehaviour state in _animator.GetBehaviours<AppTimedOrderSetStateMachineBehaviour>())
 			{
 				state.TimedOrderSetBehaviour = this;
+				state.StateEntered += HandleStateEntered;
+			}
+		}
+
+		/// <summary>
+		/// Once every order left can be delivered, a reminder slides in, after the views shown.
+		/// </summary>
+		private void HandleStateEntered(Type state)
+		{
+			if (state == typeof(AppTimedOrderSetReadyToDeliverStateBehaviour))
+			{
+				TimedOrderSetReminderViewController.Present(new TimedOrderSetReminderViewController(this), ViewPresentation.Background);
 			}
 		}
 

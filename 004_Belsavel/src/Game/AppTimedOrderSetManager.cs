@@ -145,7 +145,7 @@ namespace Belsavel.Game
 	/// goes on cooldown. Once the cooldown is over (or sped up with gems), or the set expired, the
 	/// server is asked for the next set. The server hears of each step.
 	/// </summary>
-	public class AppTimedOrderSetManager : Singleton<AppTimedOrderSetManager>
+	public class AppTimedOrderSetManager : Singleton<AppTimedOrderSetManager>, ITimedOrderSetViewDelegate
 	{
 		private const string kOrderSetPropertyName = "TimedOrderSet";
 
@@ -158,6 +158,12 @@ namespace Belsavel.Game
 		public static event Action OnOrderSetRefreshed = delegate { };
 
 		private AppTimedOrdersetEntity _replacedEntity;
+
+		/// <summary>
+		/// What the last set completed gave besides its loot: the tickets of its reward tier (none
+		/// for a tier without tickets).
+		/// </summary>
+		public List<IReward> CompletedOrderSetRewards { get; private set; }
 
 		private static AppTimedOrdersetEntity Entity
 		{
@@ -295,9 +301,9 @@ namespace Belsavel.Game
 			return CurrencyConverterFactory.GetFactory().ProratedFertilizeCost((int)CooldownTotalTime(), Constants.TimedOrderSetCooldownFavorCost, (int)CooldownTimeLeft());
 		}
 
-		public long GetRefreshTime()
+		public int GetRefreshTime()
 		{
-			return CooldownTimeLeft();
+			return (int)CooldownTimeLeft();
 		}
 
 		/// <summary>
@@ -417,9 +423,11 @@ namespace Belsavel.Game
 		private void CompleteOrderSet()
 		{
 			int tickets;
-			if (Constants.TimedOrderSetBalloonSchedule.TryGetValue(RewardTier, out tickets) && tickets > 0)
+			Constants.TimedOrderSetBalloonSchedule.TryGetValue(RewardTier, out tickets);
+			CompletedOrderSetRewards = new List<IReward> { new CurrencyReward(Constants.TimedOrderSetRewardCurrencyId, tickets) };
+			if (tickets > 0)
 			{
-				new CurrencyReward(Constants.TimedOrderSetRewardCurrencyId, tickets).Apply();
+				CompletedOrderSetRewards[0].Apply();
 			}
 			LootEntryList lootEntries = LootEntryList.Instance;
 			Dictionary<int, int> loot = lootEntries == null ? new Dictionary<int, int>() : lootEntries.ItemsForEntry(Entity.LootEntryKey);

@@ -95,10 +95,13 @@ namespace Belsavel.Game
 	}
 
 	/// <summary>
-	/// The city hall's dialog: its level, upgrade and revenue.
+	/// The city hall's dialog: its level, upgrade and revenue; its info buttons show what the
+	/// population and the mastery stars are for, in a tooltip beside the button.
 	/// </summary>
 	public class CityHallViewController : DialogViewController<CityHallViewController>
 	{
+		private CityHallInfoTooltipViewController _tooltip;
+
 		public CityHallViewController(CityHallCellBehaviour cityHall) : base("CityHallDialog")
 		{
 			CityHall = cityHall;
@@ -109,6 +112,58 @@ namespace Belsavel.Game
 		public static void Present(CityHallViewController controller, ViewPresentation presentation)
 		{
 			PresentDialog(controller, presentation);
+		}
+
+		/// <summary>
+		/// Shows the population's or the mastery stars' tooltip beside the button, in place of the
+		/// one shown.
+		/// </summary>
+		public void ShowInfoTooltip(RectTransform button, bool isPopulation)
+		{
+			DismissInfoTooltip();
+			_tooltip = new CityHallInfoTooltipViewController(button, isPopulation);
+			CityHallInfoTooltipViewController.Present(_tooltip);
+		}
+
+		public override void OnViewDismiss(GameObject view)
+		{
+			DismissInfoTooltip();
+			base.OnViewDismiss(view);
+		}
+
+		private void DismissInfoTooltip()
+		{
+			if (_tooltip != null)
+			{
+				_tooltip.Dismiss();
+				_tooltip = null;
+			}
+		}
+	}
+
+	/// <summary>
+	/// The city hall dialog's info buttons.
+	/// </summary>
+	public class CityHallView : MonoBehaviour, IConfigurable<CityHallViewController>
+	{
+		[SerializeField] private RectTransform _populationInfoButton;
+		[SerializeField] private RectTransform _masteryInfoButton;
+
+		private CityHallViewController _controller;
+
+		public void Configure(CityHallViewController controller)
+		{
+			_controller = controller;
+		}
+
+		public void OnPopulationInfoPressed()
+		{
+			_controller.ShowInfoTooltip(_populationInfoButton, true);
+		}
+
+		public void OnMasteryInfoPressed()
+		{
+			_controller.ShowInfoTooltip(_masteryInfoButton, false);
 		}
 	}
 

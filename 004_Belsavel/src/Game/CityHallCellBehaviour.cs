@@ -4,6 +4,7 @@ using Belsavel.Core.ChangeEvents;
 using Belsavel.Events;
 using Belsavel.Game.ChangeEvents;
 using Belsavel.InputHandling;
+using Belsavel.UI;
 using UnityEngine;
 
 namespace Belsavel.Game
@@ -96,9 +97,17 @@ namespace Belsavel.Game
 			_model.UpgradeSpedUp(TimeUtils.Now, _cell);
 		}
 
+		/// <summary>
+		/// A new level shows what it unlocks.
+		/// </summary>
 		public void UpgradeComplete()
 		{
+			int level = AppUserInfo.Instance.CityHallLevel;
 			_model.UpgradeCompleted(TimeUtils.Now, _cell);
+			if (AppUserInfo.Instance.CityHallLevel > level)
+			{
+				CityHallLevelUpViewController.Present(new CityHallLevelUpViewController(AppUserInfo.Instance.CityHallLevel), ViewPresentation.Immediate);
+			}
 		}
 
 		/// <summary>

@@ -16,6 +16,7 @@ using Belsavel.Core.Initialization;
 using Belsavel.Core.Protobuf;
 using Belsavel.Core.SocialSignOn;
 using Belsavel.Crafting;
+using Belsavel.DisplayNotice;
 using Belsavel.Currency;
 using Belsavel.Expansion;
 using Belsavel.CurrencyShop;
@@ -27,6 +28,7 @@ using Belsavel.UI;
 using Belsavel.WorldEvent;
 using Belsavel.Game.CellBoard.PositionFinders;
 using Belsavel.Game.ChangeEvents;
+using Belsavel.Game.DisplayNotice;
 using Belsavel.Game.Items;
 using Belsavel.InputHandling;
 using Belsavel.Items;
@@ -37,6 +39,8 @@ using Belsavel.Quests;
 using Belsavel.Social;
 using BugsnagUtils;
 using Belsavel.RewardedVideoAds;
+using Belsavel.Rewards.FlyingObject;
+using Belsavel.Tutorials;
 using TypeReferences;
 using UnityEngine;
 
@@ -56,7 +60,9 @@ namespace Belsavel.Game
 
 		private static bool _questsRegistered;
 		private static bool _bundlePacksInitialized;
+		private static bool _masteryRewardsRegistered;
 		private HUDViewController _hud;
+		private IDisposable _questScreens;
 
 		private void Awake()
 		{
@@ -111,6 +117,7 @@ namespace Belsavel.Game
 			CreateViews();
 			CreateExtras();
 			CreateOrders();
+			CreateScreens();
 			CoreLoopTrackUtils.Initialize();
 			LoginController.OnLoginSuccess += HandleLoginSuccess;
 		}
@@ -124,6 +131,7 @@ namespace Belsavel.Game
 		{
 			LoginController.OnLoginSuccess -= HandleLoginSuccess;
 			_hud.Dismiss();
+			_questScreens.Dispose();
 		}
 
 		private static void AddModel<TMsg>(GameContextModel<TMsg> model, string propertyName, CacheDataType cacheType) where TMsg : class
@@ -277,7 +285,7 @@ namespace Belsavel.Game
 			}
 			StandIn.RegisterAsset("DooberCarousel", StandIn.CreatePrefab("DooberCarousel").AddComponent<DooberCarouselView>().gameObject);
 			ViewPrefabs.Register(CraftDoober.kPrefabName, typeof(BoxCollider), typeof(TappableObject), typeof(CraftDooberView));
-			foreach (string dialog in new[] { "NotEnoughGemsDialog", "NotEnoughCoinsDialog", "MessageDialog", "CityHallDialog", "TradingDialog", "TradingLockedDialog", "WorldEventRewardDialog" })
+			foreach (string dialog in new[] { "NotEnoughGemsDialog", "NotEnoughCoinsDialog", "TradingDialog", "TradingLockedDialog", "WorldEventRewardDialog" })
 			{
 				ViewPrefabs.Register(dialog, typeof(Dialog));
 			}
@@ -290,8 +298,7 @@ namespace Belsavel.Game
 
 		/// <summary>
 		/// The quests: the unlock criteria, the quest task kinds and the "GO" actions are registered
-		/// (once, as the criteria add up), and the quest manager waits for the user's quests; the
-		/// quest dialog is a blank placeholder.
+		/// (once, as the criteria add up), and the quest manager waits for the user's quests.
 		/// </summary>
 		private static void CreateQuests()
 		{
@@ -305,7 +312,6 @@ namespace Belsavel.Game
 				_questsRegistered = true;
 			}
 			new GameObject("QuestManager").AddComponent<QuestManager>();
-			ViewPrefabs.Register("QuestDialog", typeof(ReusableDialog));
 		}
 
 		/// <summary>
@@ -430,11 +436,91 @@ namespace Belsavel.Game
 			RewardedVideoAdsRewardsManagerFactory.SetRewardedVideoAdsItemRewardsManager(videoRewards);
 			new GameObject("AppTimedOrderSetManager").AddComponent<AppTimedOrderSetManager>();
 			StandIn.RegisterAsset(AppTimedOrderSetBehaviour.kAnimatorStateMachineName, TimedOrderSetStateMachine());
-			ViewPrefabs.Register("BoardwalkDialog", typeof(Dialog));
 			ViewPrefabs.Register("BoardwalkLockedDialog", typeof(ReusableDialog), typeof(TimedOrderSetLockedView));
 			ViewPrefabs.Register("BoardwalkUnlockedDialog", typeof(Dialog), typeof(TimedOrderSetRepairView));
 			ViewPrefabs.Register(ProgressBarViewController.kPrefabName, typeof(RectTransform), typeof(ProgressBarView));
 			ViewPrefabs.Register("FloatingText", typeof(RectTransform), typeof(FloatingTextView));
+		}
+
+		/// <summary>
+		/// The quest, timed order set, reward, city hall, notice and tutorial screens: the models
+		/// they read, the quest screens following the quests (until the loader goes), the quest
+		/// tracker, rewards flying to the HUD, the mastered businesses' crates, and the screens'
+		/// prefabs (blank art; collection views on the objects their views sit on).
+		/// </summary>
+		private void CreateScreens()
+		{
+			AddModel(new AppCraftList(), "Crafts", CacheDataType.System);
+			AddModel(new DisplayNoticeList(), "DisplayNotices", CacheDataType.User);
+			AddModel(new TutorialList(), "Tutorials", CacheDataType.System);
+			AddModel(new UserTutorialProgressList(), "TutorialProgress", CacheDataType.User);
+			S8Logger.Instance.RegisterTracker(QuestTracker.CAT_QUEST, new QuestTracker());
+			FlyingUIObjectConfigFactoryManager.SetFactory(new FlyingUIObjectConfigFactory());
+			FlyingUIObjectTargetFactoryManager.SetFactory(new AppFlyingUIObjectTargetFactory());
+			if (!_masteryRewardsRegistered)
+			{
+				BusinessCellBehaviour.BusinessMastered += BusinessMasteryLootDrops.PresentMasteryRewards;
+				_masteryRewardsRegistered = true;
+			}
+			_questScreens = QuestUIManager.Instance.Initialize();
+
+			GameObject questDialog = ViewPrefabs.Register("QuestDialog", typeof(ReusableDialog), typeof(QuestView));
+			questDialog.transform.Find("_listCollectionView").gameObject.AddComponent<CollectionView>();
+			questDialog.transform.Find("_taskCollectionView").gameObject.AddComponent<CollectionView>();
+			ViewPrefabs.Register("QuestItemCell", typeof(RectTransform), typeof(QuestListItemView));
+			ViewPrefabs.Register("QuestTaskCell", typeof(RectTransform), typeof(QuestTaskItemView));
+			ViewPrefabs.Register("QuestRewardView", typeof(RectTransform), typeof(RewardView));
+			ViewPrefabs.Register("QuestIntroDialog", typeof(ReusableDialog), typeof(QuestIntroView));
+			ViewPrefabs.Register("QuestConversationDialog", typeof(ReusableDialog), typeof(QuestConversationView))
+				.transform.Find("_animator").GetComponent<Animator>().runtimeAnimatorController = TriggeredStates("QuestConversation", "LeftTalking", "RightTalking");
+			ViewPrefabs.Register("QuestCompleteSlider", typeof(ReusableView), typeof(QuestCompleteView)).transform.Find("_collectionView").gameObject.AddComponent<CollectionView>();
+			ViewPrefabs.Register("QuestCompleteSliderRewardElement", typeof(RectTransform), typeof(RewardView));
+
+			GameObject boardwalk = ViewPrefabs.Register("BoardwalkDialog", typeof(Dialog), typeof(TimedOrderSetView));
+			boardwalk.transform.Find("_orderCollectionView").gameObject.AddComponent<CollectionView>();
+			boardwalk.transform.Find("_cooldownCollectionView").gameObject.AddComponent<CollectionView>();
+			ViewPrefabs.Register("BoardwalkOrderCell", typeof(RectTransform), typeof(TimedOrderSetItemView));
+			ViewPrefabs.Register("BoardwalkCooldownCell", typeof(RectTransform), typeof(TimedOrderSetCooldownItemView));
+			ViewPrefabs.Register("BoardwalkDeleteConfirmDialog", typeof(ReusableDialog), typeof(TimedOrderSetRefreshConfirmView));
+			ViewPrefabs.Register("BoardwalkReminderSlider", typeof(Popup), typeof(TimedOrderSetReminderView));
+			ViewPrefabs.Register("BoardwalkOrderCompleteDialog", typeof(Dialog));
+			GameObject rewardInfo = ViewPrefabs.Register("BoardwalkRewardInfoDialog", typeof(ReusableDialog), typeof(TimedOrderSetRewardInfoView), typeof(TimedOrderSetRewardInfoDebugView));
+			SetSerializedField(rewardInfo.GetComponent<TimedOrderSetRewardInfoView>(), "_quantityLabels", new[] { "Tier1", "Tier2" }.Select(tier => AddPrefabChild(rewardInfo, tier + "Label").AddComponent<FontController>()).ToArray());
+			SetSerializedField(rewardInfo.GetComponent<TimedOrderSetRewardInfoView>(), "_nodes", new[] { AddPrefabChild(rewardInfo, "Tier1Node"), AddPrefabChild(rewardInfo, "Tier2Node") });
+			SetSerializedField(ViewPrefabs.Register("BoardwalkRewardDialog", typeof(Dialog), typeof(TimedOrderSetRewardView)).GetComponent<TimedOrderSetRewardView>(), "_balloonColors", new[] { Color.red, Color.green, Color.white });
+			ViewPrefabs.Register("BoardwalkRewardCell", typeof(RectTransform), typeof(TimedOrderSetRewardItemView))
+				.transform.Find("_adapter").GetComponent<Animator>().runtimeAnimatorController = TriggeredStates("BoardwalkRewardCell", "Open", "OpenEmpty");
+			ViewPrefabs.Register("HUDFlyingObject", typeof(RectTransform));
+
+			ViewPrefabs.Register("MasteredBusinessRewardDialog", typeof(Dialog), typeof(MasteredBusinessRewardView), typeof(PermitTutorialTrigger));
+			ViewPrefabs.Register(MysteryBoxRewardCellViewController.kMysteryBoxRewardCellPrefabName, typeof(RectTransform), typeof(MysteryBoxRewardCellView));
+			ViewPrefabs.Register("MessageDialog", typeof(Dialog), typeof(MessageView));
+			ViewPrefabs.Register("CityHallDialog", typeof(Dialog), typeof(CityHallView));
+			ViewPrefabs.Register("CityHallTooltip", typeof(Tooltip), typeof(CityHallInfoTooltipView));
+			ViewPrefabs.Register("RawGoodsTooltip", typeof(Tooltip), typeof(RawGoodsTooltipView));
+			ViewPrefabs.Register("CityHallLevelUpDialog", typeof(Dialog), typeof(CityHallLevelUpView));
+			ViewPrefabs.Register("CityHallLevelUpItemCell", typeof(RectTransform), typeof(CityHallLevelUpItemView));
+			ViewPrefabs.Register("GiftNoticeDialog", typeof(Dialog), typeof(AppDynamicSingleGiftNoticeView));
+			ViewPrefabs.Register("WorldEventNoticeDialog", typeof(Dialog), typeof(AppDynamicWorldEventNoticeView));
+			ViewPrefabs.Register(TutorialManager.kSpeechBubblePrefabName, typeof(RectTransform), typeof(TutorialGuideSpeechBubbleView));
+			ViewPrefabs.Register(PointingArrowViewController.kPrefabName, typeof(RectTransform), typeof(PointingArrowView));
+		}
+
+		/// <summary>
+		/// An animator with a state for each trigger, entered by it from any state; entering one is
+		/// relayed to the object's AnimatorStateMachineAdapter.
+		/// </summary>
+		private static RuntimeAnimatorController TriggeredStates(string name, params string[] triggers)
+		{
+			var controller = new RuntimeAnimatorController(name);
+			controller.AddState("Idle", 1f);
+			foreach (string trigger in triggers)
+			{
+				controller.AddParameter(trigger, AnimatorControllerParameterType.Trigger);
+				controller.AddState(trigger, 1f, ScriptableObject.CreateInstance<StateEnterEventRelayStateMachineBehaviour>());
+				controller.AddAnyStateTransition(trigger).When(trigger, RuntimeAnimatorController.ConditionMode.If);
+			}
+			return controller;
 		}
 
 		/// <summary>

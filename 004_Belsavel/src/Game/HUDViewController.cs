@@ -285,12 +285,14 @@ namespace Belsavel.Game
 		}
 
 		/// <summary>
-		/// Opening the quests clears what the quest indicator showed.
+		/// Opens the quest screen; opening the quests clears what the quest indicator showed.
 		/// </summary>
 		public void OpenQuestDialog()
 		{
 			_questStatusIndicatorModel.Clear();
 			_view.RefreshQuestStatusIndicator();
+			AppQuestUtils.EntryChannel = "HUD";
+			QuestUIManager.Instance.ShowQuestUI();
 		}
 
 		public void OnBaseGoodsPressed()

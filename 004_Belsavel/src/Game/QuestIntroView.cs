@@ -26,7 +26,7 @@ namespace Belsavel.Game
 		{
 			_controller = config.controller;
 
-			Debug.Log("config.message.image = " + config.message.image);
+			UnityEngine.Debug.Log("config.message.image = " + config.message.image);
 			// The sprite loads asynchronously, so the image may appear after the dialog is already
 			// visible.
 			_guideImage.AsyncLoadSprite(config.message.image);

@@ -177,7 +177,7 @@ namespace Belsavel.Game
             {
                 // The gem upsell appears only when a failed skip was unaffordable; other failures
                 // show nothing.
-                if(!CurrencyManager.Instance.CheckIfUserCanAfford(task.SkipCost))
+                if(!CurrencyManager.Instance.CheckIfUserCanAfford(task.SkipCost, CurrencyType.Gems))
                 {
                     AppUpsellManager.Instance.DisplayGemUpsell(task.SkipCost);
                 }

@@ -1,5 +1,6 @@
 using System.Collections;
 using Belsavel.Core;
+using Belsavel.Currency;
 using Belsavel.UI;
 using UnityEngine;
 using UnityEngine.UI;

@@ -81,7 +81,7 @@ namespace Belsavel.Game
 			{
 				// On retry the upsell calls ConfirmRefresh again, which checks affordability once
 				// more before refreshing.
-				Singleton<AppUpsellManager>.Instance.DisplayGemUpsell(this._delegateGetter.TimedOrderSetViewDelegate.GetFavorSpeedupCostForOrderSet(), null, new Action(this.ConfirmRefresh));
+				Singleton<AppUpsellManager>.Instance.DisplayGemUpsell(this._delegateGetter.TimedOrderSetViewDelegate.GetFavorSpeedupCostRefreshOrderset(), null, new Action(this.ConfirmRefresh));
 			}
 		}
 

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Belsavel.Core;
@@ -12,6 +13,7 @@ namespace Belsavel.GlobalCraftQueue
 	{
 		List<IGlobalCraftQueueMessage> GlobalCraftQueueIdForProductItemId(int itemId);
 		int CraftsQueuedWithProductItemId(int itemId);
+		long TimeRemainingUntilItemCrafted(int itemId);
 	}
 
 	/// <summary>
@@ -67,6 +69,23 @@ namespace Belsavel.GlobalCraftQueue
 			}
 			HashSet<int> craftIds = new HashSet<int>(crafts.GetCraftsWithResult(itemId).Select(craft => craft.BaseCraft.craftId));
 			return userQueues.QueuedCrafts.Count(craft => craftIds.Contains(craft.craftId));
+		}
+
+		/// <summary>
+		/// Seconds until the first of the user's queued crafts that make the item is ready (0 when
+		/// it is ready to collect); -1 when none is queued.
+		/// </summary>
+		public long TimeRemainingUntilItemCrafted(int itemId)
+		{
+			CraftList crafts = CraftList.Instance;
+			UserGlobalCraftQueueList userQueues = UserGlobalCraftQueueList.Instance;
+			if (crafts == null || userQueues == null)
+			{
+				return -1;
+			}
+			HashSet<int> craftIds = new HashSet<int>(crafts.GetCraftsWithResult(itemId).Select(craft => craft.BaseCraft.craftId));
+			List<long> readyTimes = userQueues.QueuedCrafts.Where(craft => craftIds.Contains(craft.craftId)).Select(craft => craft.readyTime).ToList();
+			return readyTimes.Count == 0 ? -1 : Math.Max(0, readyTimes.Min() - TimeUtils.Now);
 		}
 	}
 

@@ -11,14 +11,25 @@ using Belsavel.Rewards;
 namespace Belsavel.Quests
 {
 	/// <summary>
-	/// A quest the user has: its id and what completing it gives.
+	/// A quest the user has: its id, its tasks, what completing it gives, what its screens show
+	/// (GetData) and what the user has seen of it.
 	/// </summary>
 	public interface IQuest
 	{
 		int Id { get; }
 		List<IReward> Rewards { get; }
+		List<IQuestTask> Tasks { get; }
 		bool IsVisible { get; }
-		bool IsNew { get; }
+		bool IsNew { get; set; }
+		bool HasSeenIntro { get; }
+		bool SeenComplete { get; set; }
+		bool IsComplete { get; }
+		bool IsTimeDependent { get; }
+		bool IsFeatured { get; }
+		bool IsRecurring { get; }
+		bool IsCrossPromoQuest { get; }
+		long GetTimeRemaining();
+		QuestMessage GetData();
 		bool CanComplete();
 	}
 
@@ -117,12 +128,60 @@ namespace Belsavel.Quests
 		public bool IsNew
 		{
 			get { return _progress.isNew; }
+			set { _progress.isNew = value; }
+		}
+
+		/// <summary>
+		/// The quest was shown to the user once (its intro, conversation or screen).
+		/// </summary>
+		public bool HasSeenIntro
+		{
+			get { return !_progress.isNew; }
+		}
+
+		public bool SeenComplete
+		{
+			get { return _progress.seenComplete; }
+			set { _progress.seenComplete = value; }
 		}
 
 		public bool IsComplete
 		{
 			get { return _progress.isComplete; }
 			set { _progress.isComplete = value; }
+		}
+
+		public bool IsTimeDependent
+		{
+			get { return _message.endTime > 0; }
+		}
+
+		public bool IsFeatured
+		{
+			get { return _message.isFeatured; }
+		}
+
+		public bool IsRecurring
+		{
+			get { return _message.isRecurring; }
+		}
+
+		public bool IsCrossPromoQuest
+		{
+			get { return _message.isCrossPromo; }
+		}
+
+		/// <summary>
+		/// Seconds until a quest limited in time ends.
+		/// </summary>
+		public long GetTimeRemaining()
+		{
+			return Math.Max(0, _message.endTime - TimeUtils.Now);
+		}
+
+		public QuestMessage GetData()
+		{
+			return _message;
 		}
 
 		public List<IQuestTask> Tasks { get; private set; }
@@ -171,6 +230,11 @@ namespace Belsavel.Quests
 		public static event Action<IQuest> OnQuestComplete = delegate { };
 		public static event Action<IQuestTask> OnQuestTaskProgress = delegate { };
 
+		/// <summary>
+		/// Raised for each quest that becomes active: at login, and as the server starts new ones.
+		/// </summary>
+		public static event Action<IQuest> OnQuestStarted = delegate { };
+
 		private readonly List<Quest> _activeQuests = new List<Quest>();
 
 		/// <summary>
@@ -199,6 +263,27 @@ namespace Belsavel.Quests
 		}
 
 		/// <summary>
+		/// The quests the user has completed, by quest id.
+		/// </summary>
+		public Dictionary<int, IQuest> GetCompletedQuests()
+		{
+			var completed = new Dictionary<int, IQuest>();
+			if (QuestList.Instance == null || QuestProgressList.Instance == null)
+			{
+				return completed;
+			}
+			foreach (QuestProgressMessage progress in QuestProgressList.Instance.Progress.Where(progress => progress.isComplete))
+			{
+				QuestMessage message = QuestList.Instance.GetQuest(progress.questId);
+				if (message != null)
+				{
+					completed[progress.questId] = new Quest(message, progress);
+				}
+			}
+			return completed;
+		}
+
+		/// <summary>
 		/// The active quest with the id; null when there is none.
 		/// </summary>
 		public IQuest LoadQuestById(int questId)
@@ -215,11 +300,12 @@ namespace Belsavel.Quests
 		}
 
 		/// <summary>
-		/// Starts the tasks of every started quest not yet complete, then completes those whose
-		/// tasks are already done.
+		/// Starts the tasks of every started quest not yet complete, tells of the quests that were
+		/// not active before, then completes those whose tasks are already done.
 		/// </summary>
 		private void LoadQuests()
 		{
+			HashSet<int> wereActive = new HashSet<int>(_activeQuests.Select(quest => quest.Id));
 			StopQuests();
 			if (QuestList.Instance == null || QuestProgressList.Instance == null)
 			{
@@ -234,6 +320,10 @@ namespace Belsavel.Quests
 					_activeQuests.Add(quest);
 					quest.StartTasks();
 				}
+			}
+			foreach (Quest quest in _activeQuests.Where(quest => !wereActive.Contains(quest.Id)).ToList())
+			{
+				OnQuestStarted(quest);
 			}
 			foreach (Quest quest in _activeQuests.Where(quest => quest.CanComplete()).ToList())
 			{
@@ -279,11 +369,15 @@ namespace Belsavel.Quests
 	}
 
 	/// <summary>
-	/// The active quests the quest list shows.
+	/// The active quests the quest list shows: new quests first, then the others, each in quest id
+	/// order. The order is kept while the list is on screen, so a quest seen there keeps its
+	/// place, until SortCurrentQuestList sorts it again (or a quest not yet listed comes).
 	/// </summary>
 	public class VisibleQuestList
 	{
 		private static readonly VisibleQuestList _instance = new VisibleQuestList();
+
+		private List<int> _order = new List<int>();
 
 		public static VisibleQuestList Instance
 		{
@@ -292,12 +386,30 @@ namespace Belsavel.Quests
 
 		public List<IQuest> QuestList
 		{
-			get { return QuestManager.Instance.ActiveQuests.Where(quest => quest.IsVisible).ToList(); }
+			get
+			{
+				List<IQuest> visible = QuestManager.Instance.ActiveQuests.Where(quest => quest.IsVisible).ToList();
+				if (visible.Any(quest => !_order.Contains(quest.Id)))
+				{
+					Sort(visible);
+				}
+				return visible.OrderBy(quest => _order.IndexOf(quest.Id)).ToList();
+			}
 		}
 
 		public int NewVisibleQuestCount()
 		{
 			return QuestList.Count(quest => quest.IsNew);
+		}
+
+		public void SortCurrentQuestList()
+		{
+			Sort(QuestManager.Instance.ActiveQuests.Where(quest => quest.IsVisible).ToList());
+		}
+
+		private void Sort(List<IQuest> visible)
+		{
+			_order = visible.OrderBy(quest => quest.IsNew ? 0 : 1).ThenBy(quest => quest.Id).Select(quest => quest.Id).ToList();
 		}
 	}
 }

@@ -47,6 +47,7 @@ namespace Belsavel.Quests
 	{
 		int QuestId { get; }
 		int SkipCost { get; }
+		bool IsCrossPromoQuestTask { get; }
 		QuestTaskMessage GetData();
 		int GetProgress();
 		int GetTarget();
@@ -100,6 +101,14 @@ namespace Belsavel.Quests
 		public int SkipCost
 		{
 			get { return _taskMessage.skipCost; }
+		}
+
+		/// <summary>
+		/// A task of a quest that promotes another game.
+		/// </summary>
+		public bool IsCrossPromoQuestTask
+		{
+			get { return _quest.IsCrossPromoQuest; }
 		}
 
 		public QuestTaskMessage GetData()

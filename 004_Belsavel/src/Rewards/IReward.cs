@@ -12,6 +12,7 @@ namespace Belsavel
 		int Count();
 		string DisplayText();
 		string DisplayPrefabName();
+		string DisplaySpriteName();
 		string DisplayValueKey();
 	}
 }

@@ -17,6 +17,15 @@ namespace Belsavel.Rewards
 		public abstract string DisplayPrefabName();
 		public abstract string DisplayValueKey();
 
+		/// <summary>
+		/// The image of the reward, where its prefab is not shown; the same icon unless a reward
+		/// says otherwise.
+		/// </summary>
+		public virtual string DisplaySpriteName()
+		{
+			return DisplayPrefabName();
+		}
+
 		public void RemoveFromDisplayValue()
 		{
 			DisplayValueManager.AdjustDisplayValue(DisplayValueKey(), -Count());
@@ -150,6 +159,11 @@ namespace Belsavel.Rewards
 		}
 
 		public override string DisplayPrefabName()
+		{
+			return ItemFactory.LoadById<ICellBoardItem>(ItemId).Thumbnail;
+		}
+
+		public override string DisplaySpriteName()
 		{
 			return ItemFactory.LoadById<ICellBoardItem>(ItemId).Thumbnail;
 		}

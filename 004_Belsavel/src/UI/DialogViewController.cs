@@ -1,3 +1,4 @@
+using System;
 using Belsavel.Core;
 using UnityEngine;
 
@@ -65,23 +66,117 @@ namespace Belsavel.UI
 	}
 
 	/// <summary>
-	/// A message to the user: a title and a text, in the dialog prefab named.
+	/// A message to the user: a title and a text, in the dialog prefab named, with the buttons
+	/// asked for: confirm (its text, and its callback once the dialog closes), cancel (likewise)
+	/// and close. The plain form shows confirm and close.
 	/// </summary>
 	public class MessageViewController : DialogViewController<MessageViewController>
 	{
-		public MessageViewController(string title, string body, string prefabName) : base(prefabName)
+		private readonly Action _confirmCallback;
+		private readonly Action _cancelCallback;
+
+		public MessageViewController(string title, string body, string prefabName) : this(title, body, prefabName, null, null, null, null, false, true, true)
+		{
+		}
+
+		public MessageViewController(string title, string body, string prefabName, string confirmText, string cancelText, Action confirmCallback, Action cancelCallback,
+			bool showCancelButton, bool showConfirmButton, bool showCloseButton) : base(prefabName)
 		{
 			Title = title;
 			Body = body;
+			ConfirmText = confirmText;
+			CancelText = cancelText;
+			_confirmCallback = confirmCallback;
+			_cancelCallback = cancelCallback;
+			ShowCancelButton = showCancelButton;
+			ShowConfirmButton = showConfirmButton;
+			ShowCloseButton = showCloseButton;
 		}
 
 		public string Title { get; private set; }
 
 		public string Body { get; private set; }
 
+		public string ConfirmText { get; private set; }
+
+		public string CancelText { get; private set; }
+
+		public bool ShowCancelButton { get; private set; }
+
+		public bool ShowConfirmButton { get; private set; }
+
+		public bool ShowCloseButton { get; private set; }
+
 		public static void Present(MessageViewController controller, ViewPresentation presentation)
 		{
 			PresentDialog(controller, presentation);
+		}
+
+		public void Confirm()
+		{
+			Dismiss();
+			if (_confirmCallback != null)
+			{
+				_confirmCallback();
+			}
+		}
+
+		public void Cancel()
+		{
+			Dismiss();
+			if (_cancelCallback != null)
+			{
+				_cancelCallback();
+			}
+		}
+	}
+
+	/// <summary>
+	/// The message dialog's view: its texts and the buttons its controller asks for.
+	/// </summary>
+	public class MessageView : MonoBehaviour, IConfigurable<MessageViewController>
+	{
+		[SerializeField] private FontController _titleLabel;
+		[SerializeField] private FontController _bodyLabel;
+		[SerializeField] private FontController _confirmLabel;
+		[SerializeField] private FontController _cancelLabel;
+		[SerializeField] private GameObject _confirmButton;
+		[SerializeField] private GameObject _cancelButton;
+		[SerializeField] private GameObject _closeButton;
+
+		private MessageViewController _controller;
+
+		public void Configure(MessageViewController controller)
+		{
+			_controller = controller;
+			_titleLabel.text = controller.Title;
+			_bodyLabel.text = controller.Body;
+			if (controller.ConfirmText != null)
+			{
+				_confirmLabel.text = controller.ConfirmText;
+			}
+			if (controller.CancelText != null)
+			{
+				_cancelLabel.text = controller.CancelText;
+			}
+			_confirmButton.SetActive(controller.ShowConfirmButton);
+			_cancelButton.SetActive(controller.ShowCancelButton);
+			_closeButton.SetActive(controller.ShowCloseButton);
+		}
+
+		public void OnConfirmPressed()
+		{
+			_controller.Confirm();
+		}
+
+		public void OnCancelPressed()
+		{
+			_controller.Cancel();
+		}
+
+		public void OnClosePressed()
+		{
+			_controller.Dismiss();
 		}
 	}
 }

@@ -26,6 +26,9 @@ namespace Belsavel.Crafting
         [ProtoMember(4)]
         public int globalCraftQueueId;
 
+        [ProtoMember(5)]
+        public string name;
+
         /// <summary>
         /// Crafts sort by id.
         /// </summary>

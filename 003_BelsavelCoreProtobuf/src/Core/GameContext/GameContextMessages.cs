@@ -50,8 +50,9 @@ namespace Belsavel.Core.GameContext
     }
 
     /// <summary>
-    /// A quest of the catalogue: its tasks, what completing it gives, and whether the quest list
-    /// shows it.
+    /// A quest of the catalogue: its tasks, what completing it gives, whether the quest list
+    /// shows it, and what its screens show (title, icon, intro, conversation, details, reward);
+    /// a quest with an end time (Unix seconds) is limited in time.
     /// </summary>
     [ProtoContract]
     public class QuestMessage : ProtobufMessage
@@ -67,10 +68,41 @@ namespace Belsavel.Core.GameContext
 
         [ProtoMember(4)]
         public bool isVisible;
+
+        [ProtoMember(5)]
+        public string title;
+
+        [ProtoMember(6)]
+        public string icon;
+
+        [ProtoMember(7)]
+        public IntroViewMessage introView;
+
+        [ProtoMember(8)]
+        public IllustrationViewMessage[] illustrationViews;
+
+        [ProtoMember(9)]
+        public DetailsViewMessage detailsView;
+
+        [ProtoMember(10)]
+        public RewardViewMessage rewardView;
+
+        [ProtoMember(11)]
+        public long endTime;
+
+        [ProtoMember(12)]
+        public bool isFeatured;
+
+        [ProtoMember(13)]
+        public bool isRecurring;
+
+        [ProtoMember(14)]
+        public bool isCrossPromo;
     }
 
     /// <summary>
-    /// The user's progress on a started quest: the count reached on each task, by task index.
+    /// The user's progress on a started quest: the count reached on each task, by task index,
+    /// whether it is new to the user, and whether its completion was shown.
     /// </summary>
     [ProtoContract]
     public class QuestProgressMessage : ProtobufMessage
@@ -86,6 +118,9 @@ namespace Belsavel.Core.GameContext
 
         [ProtoMember(4)]
         public bool isNew;
+
+        [ProtoMember(5)]
+        public bool seenComplete;
 
         public int GetProgressForTaskIndex(int taskIndex)
         {
@@ -121,7 +156,7 @@ namespace Belsavel.Core.GameContext
 
     /// <summary>
     /// A task of a quest: its kind (a QuestTaskType value), the count to reach, the items that
-    /// count, the gems that skip it and the command of its "GO" button.
+    /// count, the gems that skip it, the command of its "GO" button, and what its row shows.
     /// </summary>
     [ProtoContract]
     public class QuestTaskMessage : ProtobufMessage
@@ -143,6 +178,21 @@ namespace Belsavel.Core.GameContext
 
         [ProtoMember(6)]
         public string action;
+
+        [ProtoMember(7)]
+        public string text;
+
+        [ProtoMember(8)]
+        public string hint;
+
+        [ProtoMember(9)]
+        public string image;
+
+        [ProtoMember(10)]
+        public string prefabName;
+
+        [ProtoMember(11)]
+        public string actionButtonText;
     }
 
     [ProtoContract]

@@ -31,6 +31,7 @@ namespace Belsavel.Game.Items
 		bool IsPermit { get; }
 		bool IsCraft { get; }
 		string UIImagePrefabName { get; }
+		int Population { get; }
 	}
 
 	/// <summary>
