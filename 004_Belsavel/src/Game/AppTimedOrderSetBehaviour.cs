@@ -48,6 +48,7 @@ namespace Belsavel.Game
 		private AppCell _cell;
 		private Animator _animator;
 		private ICTATap _ctaTap;
+		private TimedOrderSetReminderViewController _reminder;
 
 		private static AppTimedOrderSetManager Manager
 		{
@@ -211,13 +212,20 @@ namespace Belsavel.Game
 		}
 
 		/// <summary>
-		/// Once every order left can be delivered, a reminder slides in, after the views shown.
+		/// Once every order left can be delivered, a reminder slides in for a while; it goes when
+		/// that is no longer so.
 		/// </summary>
 		private void HandleStateEntered(Type state)
 		{
+			if (_reminder != null)
+			{
+				_reminder.Dismiss();
+				_reminder = null;
+			}
 			if (state == typeof(AppTimedOrderSetReadyToDeliverStateBehaviour))
 			{
-				TimedOrderSetReminderViewController.Present(new TimedOrderSetReminderViewController(this), ViewPresentation.Background);
+				_reminder = new TimedOrderSetReminderViewController(this);
+				TimedOrderSetReminderViewController.Present(_reminder, ViewPresentation.Immediate);
 			}
 		}
 

@@ -473,7 +473,9 @@ namespace Belsavel.Game
 			ViewPrefabs.Register("QuestIntroDialog", typeof(ReusableDialog), typeof(QuestIntroView));
 			ViewPrefabs.Register("QuestConversationDialog", typeof(ReusableDialog), typeof(QuestConversationView))
 				.transform.Find("_animator").GetComponent<Animator>().runtimeAnimatorController = TriggeredStates("QuestConversation", "LeftTalking", "RightTalking");
-			ViewPrefabs.Register("QuestCompleteSlider", typeof(ReusableView), typeof(QuestCompleteView)).transform.Find("_collectionView").gameObject.AddComponent<CollectionView>();
+			GameObject questComplete = ViewPrefabs.Register("QuestCompleteSlider", typeof(ReusableView), typeof(QuestCompleteView));
+			questComplete.transform.Find("_collectionView").gameObject.AddComponent<CollectionView>();
+			SetSerializedField(questComplete.GetComponent<QuestCompleteView>(), "_dismissDelay", 3f);
 			ViewPrefabs.Register("QuestCompleteSliderRewardElement", typeof(RectTransform), typeof(RewardView));
 
 			GameObject boardwalk = ViewPrefabs.Register("BoardwalkDialog", typeof(Dialog), typeof(TimedOrderSetView));

@@ -1,0 +1,401 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Belsavel.CellBoard;
+using Belsavel.Core;
+using Belsavel.Core.API;
+using Belsavel.Core.ChangeEvents;
+using Belsavel.Core.GameContext;
+using Belsavel.Core.Protobuf;
+using Belsavel.Currency;
+using Belsavel.Game;
+using Belsavel.Game.DisplayNotice;
+using Belsavel.InputHandling;
+using Belsavel.Items;
+using Belsavel.Quests;
+using Belsavel.Stubs;
+using Belsavel.Tutorials;
+using Belsavel.UI;
+using UnityEngine;
+using Xunit;
+
+namespace Belsavel.Tests
+{
+    public class ScreensTests
+    {
+        /// <summary>
+        /// Keeps the gem upsell last shown.
+        /// </summary>
+        private class GemUpsell : MonoBehaviour, IConfigurable<NotEnoughGemsViewController>
+        {
+            public static readonly List<int> GemsNeeded = new List<int>();
+
+            public void Configure(NotEnoughGemsViewController controller)
+            {
+                GemsNeeded.Add(controller.GemsNeeded);
+            }
+        }
+
+        private static HUDView Hud
+        {
+            get { return Object.FindObjectOfType<HUDView>(); }
+        }
+
+        /// <summary>
+        /// The texts of the labels in the field (the prefab's child of that name) of the views.
+        /// </summary>
+        private static string[] Labels<T>(string field) where T : Component
+        {
+            return Object.FindObjectsOfType<T>().Where(view => view.gameObject.activeInHierarchy).OrderBy(view => view.transform.localPosition.x)
+                .Select(view => view.transform.Find(field).GetComponent<FontController>().text).ToArray();
+        }
+
+        private static string[] Dialogs()
+        {
+            return ViewManagerRegistry.MainViewManager.GetAttachedViews().Select(view => view.name).ToArray();
+        }
+
+        private static T Shown<T>() where T : Component
+        {
+            StandIn.RunFrames(1);
+            return Object.FindObjectsOfType<T>().Single(view => view.gameObject.activeInHierarchy);
+        }
+
+        /// <summary>
+        /// The collection view's cell at the index, once the cells reloaded before have gone.
+        /// </summary>
+        private static T Cell<T>(int index) where T : Component, ICollectionViewElement
+        {
+            StandIn.RunFrames(1);
+            return Object.FindObjectsOfType<T>().Single(cell => cell.Index == index);
+        }
+
+        private static void StartBoard()
+        {
+            StartTests.StartGame();
+            StandIn.RunFrames(3);
+        }
+
+        /// <summary>
+        /// The boardwalk placed, unlocked, repaired and built, its set started.
+        /// </summary>
+        private static Cell ReadyBoardwalk()
+        {
+            StartBoard();
+            Cell cell = null;
+            BoardCellFactory.Instance.CreateCell(140, created => cell = created);
+            Assert.True(cell.AddItem());
+            AppUserInfo.Instance.CityHallLevel = 4;
+            StandIn.RunFrames(2);
+            Assert.True(cell.GetComponent<AppTimedOrderSetBehaviour>().RepairItem());
+            StandIn.RunFrames(1);
+            TimeUtils.SetNow(TimeUtils.Now + 601);
+            StandIn.RunFrames(4);
+            return cell;
+        }
+
+        /// <summary>
+        /// The server's answer brings the user's quests: quest 1, and the new ones.
+        /// </summary>
+        private static void ServerStartsQuests(params int[] newQuests)
+        {
+            var progress = new SharedQuestProgressMapMessage();
+            progress.data[1] = new QuestProgressMessage { questId = 1 };
+            foreach (int quest in newQuests)
+            {
+                progress.data[quest] = new QuestProgressMessage { questId = quest, isNew = true };
+            }
+            ServerSends("QuestProgress", progress);
+        }
+
+        private static void ServerSends(string key, ProtobufMessage message)
+        {
+            GameContextController.Instance.ApplyResponse(new ResponseMessage { modelKeys = new[] { key }, modelValues = new[] { message.Serialize() } });
+        }
+
+        [Fact]
+        public void TheQuestScreenListsQuestsTasksAndRewardsActsSkipsAndAStartedQuestTalksFirstThenACompletedOneSlidesIn()
+        {
+            StartBoard();
+            Hud.OnQuestButtonPressed();
+            Shown<QuestView>();
+            string[] quests = Labels<QuestTaskItemView>("_titleLabel");
+            string[] progress = Labels<QuestTaskItemView>("_progressLabel");
+            string[] rewards = Labels<RewardView>("_amountLabel");
+            Cell<QuestTaskItemView>(1).OnActionButtonPressed();
+            string[] afterAction = Dialogs();
+            Shown<ShopView>().OnCloseButtonPressed();
+            Hud.OnQuestButtonPressed();
+            Cell<QuestListItemView>(1).OnToggleValueChanged(true);
+            Cell<QuestTaskItemView>(0).OnSkipButtonPressed();
+            StandIn.RunFrames(1);
+            string[] skipped = Labels<QuestTaskItemView>("_progressLabel");
+            Shown<QuestView>().OnCloseButtonTapped();
+
+            ServerStartsQuests(3);
+            QuestConversationView conversation = Shown<QuestConversationView>();
+            string said = conversation.transform.Find("_leftCharacterText").GetComponent<FontController>().text;
+            conversation.NextTapped();
+            string answered = conversation.transform.Find("_rightCharacterText").GetComponent<FontController>().text;
+            conversation.NextTapped();
+            string[] afterTalk = Dialogs();
+            int cash = UserInfo.Instance.Cash;
+            Shown<QuestView>().OnCloseButtonTapped();
+            QuestManager.Instance.LoadQuestById(1).Tasks.ForEach(task => task.Skip());
+            QuestCompleteView slider = Shown<QuestCompleteView>();
+            string[] sliderRewards = Labels<RewardView>("_amountLabel");
+            StandIn.RunFrames(100);
+
+            Assert.Equal(new[] { "Collect revenue", "Have planks" }, quests);
+            Assert.Equal(new[] { "0/1", "0/1" }, progress);
+            Assert.Equal(new[] { "100", "1" }, rewards);
+            Assert.Equal(new[] { "ShopSlider" }, afterAction);
+            Assert.Equal(new[] { "2/2", "3/4" }, skipped);
+            Assert.Equal(new[] { "The old boardwalk could bring us visitors.", "Leave it to me, mayor!" }, new[] { said, answered });
+            Assert.Equal(new[] { "QuestDialog" }, afterTalk);
+            Assert.Equal(new[] { "100", "1" }, sliderRewards);
+            Assert.Equal(cash + 100, UserInfo.Instance.Cash);
+            Assert.Empty(Dialogs().Where(name => name.StartsWith("Quest")));
+        }
+
+        [Fact]
+        public void TheBoardwalkRemindsOpensDeliversAndBuysOrdersPopsTheSetsBalloonsShowsItsTiersAndRefreshesForGems()
+        {
+            Cell boardwalk = ReadyBoardwalk();
+            BoardStorageManager.Instance.StoreBoardItem(90);
+            BoardStorageManager.Instance.StoreBoardItem(90);
+            StandIn.RunFrames(2);
+            Shown<TimedOrderSetReminderView>().ActionButtonPressed();
+            StandIn.RunFrames(60);
+            string[] reminded = Dialogs();
+            BoardStorageManager.Instance.RemoveItem(90, 2);
+            int coins = UserInfo.Instance.Cash, gems = UserInfo.Instance.FavorAmount, buyGems = AppTimedOrderSetManager.Instance.GetFavorSpeedupCostForOrder(1);
+            int tickets = (int)CurrencyManager.Instance.GetUserCurrency(1).Amount, ticketsHeldBack = DisplayValueManager.GetDisplayValue<int>(AppDisplayValueManager.kBoardwalkTicketsKey) - tickets;
+            Cell<TimedOrderSetItemView>(0).DeliverButtonPressed();
+            StandIn.RunFrames(40);
+            Cell<TimedOrderSetItemView>(1).OnBuyButtonPressed();
+            StandIn.RunFrames(40);
+            Cell<TimedOrderSetItemView>(2).DeliverButtonPressed();
+            StandIn.RunFrames(40);
+            string[] completed = Dialogs();
+            ViewManagerRegistry.MainViewManager.GetAttachedViews().Single().GetComponent<Dialog>().Hide();
+            Shown<TimedOrderSetRewardItemView>().OnRewardTapped();
+            StandIn.RunFrames(90);
+            string[] popping = Dialogs();
+            StandIn.RunFrames(100);
+            string[] popped = Dialogs();
+            boardwalk.GetComponent<TappableObject>().TapEnded();
+            Shown<TimedOrderSetView>().OnRewardInfoPressed();
+            TimedOrderSetRewardInfoView info = Shown<TimedOrderSetRewardInfoView>();
+            string[] tiers = new[] { "Tier1Label", "Tier2Label" }.Select(label => info.transform.Find(label).GetComponent<FontController>().text).ToArray();
+            info.OnClosePressed();
+            int refreshGems = AppTimedOrderSetManager.Instance.GetFavorSpeedupCostRefreshOrderset();
+            Shown<TimedOrderSetView>().OnRefreshPressed();
+            Shown<TimedOrderSetRefreshConfirmView>().OnConfirmRefreshPressed();
+
+            Assert.Equal(new[] { "BoardwalkDialog" }, reminded);
+            Assert.Equal(new[] { "BoardwalkOrderCompleteDialog" }, completed);
+            Assert.Equal(new[] { "BoardwalkRewardDialog" }, popping);
+            Assert.Empty(popped);
+            Assert.Equal(new[] { "x5", "x10" }, tiers);
+            Assert.Equal(coins + 100 + 120 + 150, UserInfo.Instance.Cash);
+            Assert.Equal(gems - buyGems - refreshGems, UserInfo.Instance.FavorAmount);
+            Assert.True(buyGems > 0 && refreshGems > 0);
+            Assert.Equal(tickets + 5, CurrencyManager.Instance.GetUserCurrency(1).Amount);
+            Assert.Equal(tickets + 5 + ticketsHeldBack, DisplayValueManager.GetDisplayValue<int>(AppDisplayValueManager.kBoardwalkTicketsKey));
+            Assert.Empty(Dialogs());
+        }
+
+        [Fact]
+        public void AMasteredBusinessCratePopsItsPrizesThatFlyToTheHudThenItsPermitGoesToTheMarket()
+        {
+            StartBoard();
+            Cell bakery = null;
+            BoardCellFactory.Instance.CreateCell(30, created => bakery = created);
+            Assert.True(bakery.AddItem());
+            TimeUtils.SetNow(TimeUtils.Now + ItemFactory.LoadById<ICellBoardItem>(30).BuildMaturity + 1);
+            StandIn.RunFrames(3);
+            Assert.True(bakery.GetComponent<BusinessCellBehaviour>().DeliverOrder());
+            ((AppCell)bakery).AppCellInfo.completedOrders = 14;
+            TimeUtils.SetNow(TimeUtils.Now + 301);
+            StandIn.RunFrames(1);
+            Assert.True(bakery.GetComponent<BusinessCellBehaviour>().DeliverOrder());
+            MasteredBusinessRewardView crate = Shown<MasteredBusinessRewardView>();
+            Dictionary<int, int> stored = new[] { 61, 70, 130 }.ToDictionary(item => item, item => BoardStorageManager.Instance.GetNumberInStorage(item));
+            crate.OnCrateTapped();
+            string[] prizes = Labels<MysteryBoxRewardCellView>("quantityLabel");
+            crate.OnCollectTapped();
+            StandIn.RunFrames(40);
+            bool permitShown = crate.transform.Find("_permitContainer").gameObject.activeSelf;
+            crate.OnPermitCollectTapped();
+            StandIn.RunFrames(2);
+
+            Assert.Equal(new[] { "x2", "x3" }, prizes);
+            Assert.True(permitShown);
+            Assert.Equal(new[] { 2, 3, 1 }, new[] { 61, 70, 130 }.Select(item => BoardStorageManager.Instance.GetNumberInStorage(item) - stored[item]));
+            Assert.Empty(Object.FindObjectsOfType<MysteryBoxRewardCellView>());
+            Assert.Equal(new[] { "ShopSlider" }, Dialogs());
+        }
+
+        [Fact]
+        public void ANewCityHallLevelListsWhatItUnlocksWithTheRawGoodsTooltipAndTheCityHallShowsItsInfoTooltips()
+        {
+            StartBoard();
+            var cityHall = CellRegistry.Instance.GetCellById(1).GetComponent<CityHallCellBehaviour>();
+            Assert.True(cityHall.UpgradeBuilding());
+            TimeUtils.SetNow(TimeUtils.Now + 3601);
+            StandIn.RunFrames(2);
+            cityHall.UpgradeComplete();
+            CityHallLevelUpView levelUp = Shown<CityHallLevelUpView>();
+            string level = levelUp.transform.Find("_cityHallLevelText").GetComponent<FontController>().text;
+            string[] unlocked = Labels<CityHallLevelUpItemView>("_nameText");
+            Cell<CityHallLevelUpItemView>(4).OnCellTapped();
+            RawGoodsTooltipView rawGood = Shown<RawGoodsTooltipView>();
+            string[] rawGoodTexts = new[] { "_itemName", "_lockedText" }.Select(field => rawGood.transform.Find(field).GetComponent<FontController>().text).ToArray();
+            levelUp.OnClosePressed();
+            StandIn.RunFrames(1);
+            bool tooltipLeft = Object.FindObjectsOfType<RawGoodsTooltipView>().Any();
+            Hud.OnCityHallButtonPressed();
+            CityHallView info = Shown<CityHallView>();
+            info.OnPopulationInfoPressed();
+            bool population = Shown<CityHallInfoTooltipView>().transform.Find("_populationView").gameObject.activeSelf;
+            info.OnMasteryInfoPressed();
+            CityHallInfoTooltipView mastery = Shown<CityHallInfoTooltipView>();
+
+            Assert.Equal("4", level);
+            Assert.Equal(new[] { "Trading Post", "Big Sawmill", "Broken Boardwalk", "Boardwalk", "Fountain Kit" }, unlocked);
+            Assert.Equal(new[] { "Fountain Kit", "4" }, rawGoodTexts);
+            Assert.False(tooltipLeft);
+            Assert.True(population);
+            Assert.True(mastery.transform.Find("_masteryView").gameObject.activeSelf);
+            Assert.Equal(new[] { "CityHallDialog", "CityHallTooltip" }, Dialogs());
+        }
+
+        [Fact]
+        public void TheServersNoticesShowInTurnAndTheGiftIsGrantedAndToldOnceWhateverClosesIt()
+        {
+            StartBoard();
+            int received = GameServer.ReceivedChangeEvents.Count, tickets = (int)CurrencyManager.Instance.GetUserCurrency(1).Amount;
+            ServerSends("DisplayNotices", DataReader.Read<ProtobufMessage>(Path.Combine(GameServer.DataFolder, "notices", "DisplayNotices.json")));
+            AppDynamicSingleGiftNoticeView gift = Shown<AppDynamicSingleGiftNoticeView>();
+            string[] shown = new[] { "_headerLabel", "_quantityLabel" }.Select(field => gift.transform.Find(field).GetComponent<FontController>().text).ToArray();
+            string[] first = Dialogs();
+            gift.OnClosePressed();
+            gift.OnActionPressed();
+            StandIn.RunFrames(40);
+            gift.OnClosePressed();
+
+            Assert.Equal(new[] { "A gift for you", "x10" }, shown);
+            Assert.Equal(new[] { "GiftNoticeDialog" }, first);
+            Assert.Equal(new[] { "WorldEventNoticeDialog" }, Dialogs());
+            Assert.Equal(tickets + 10, CurrencyManager.Instance.GetUserCurrency(1).Amount);
+            Assert.Equal(7, GameServer.ReceivedChangeEvents.Skip(received).OfType<DynamicNoticeGiftChangeEventMessage>().Single().giftId);
+        }
+
+        [Fact]
+        public void TheTutorialsGuideSpeaksAndPointsAtEachStepsTargetUntilItsLastStepIsDoneAndItDoesNotRunAgain()
+        {
+            StartBoard();
+            int received = GameServer.ReceivedChangeEvents.Count;
+            TutorialManager.Instance.StartTutorial(AppConstants.Instance.PermitTutorialId);
+            string said = Labels<TutorialGuideSpeechBubbleView>("_dialogText").Single();
+            PointingArrowView arrow = Shown<PointingArrowView>();
+            Transform pointedAt = arrow.transform.parent;
+            TutorialManager.Instance.CompleteStep();
+            StandIn.RunFrames(30);
+            string[] saidNext = Labels<TutorialGuideSpeechBubbleView>("_dialogText");
+            bool arrowLeft = Object.FindObjectsOfType<PointingArrowView>().Any();
+            TutorialManager.Instance.CompleteStep();
+            StandIn.RunFrames(2);
+            TutorialManager.Instance.StartTutorial(AppConstants.Instance.PermitTutorialId);
+
+            Assert.Equal("A permit! It lets you build a business of its kind.", said);
+            Assert.Same(Registry<RectTransform>.Instance.NamedObject("HUD_MASTERY_STAR_IMAGE").transform, pointedAt);
+            Assert.Equal(new[] { "Find the business it allows in the market." }, saidNext);
+            Assert.False(arrowLeft);
+            Assert.Empty(Object.FindObjectsOfType<TutorialGuideSpeechBubbleView>());
+            Assert.False(TutorialManager.Instance.IsUserInTutorial());
+            Assert.Equal(1, GameServer.ReceivedChangeEvents.Skip(received).OfType<TutorialCompletedChangeEventMessage>().Single().tutorialId);
+        }
+
+        [Fact]
+        public void GemBuysTheUserCannotPayAreRefusedAndTheUpsellAsksForTheGemsTheyLack()
+        {
+            Cell boardwalk = ReadyBoardwalk();
+            GemUpsell.GemsNeeded.Clear();
+            Resources.Load<GameObject>("NotEnoughGemsDialog").AddComponent<GemUpsell>();
+            CurrencyManager.Instance.SpendCurrency(UserInfo.Instance.FavorAmount - 1, CurrencyType.Favor);
+            int orderGems = AppTimedOrderSetManager.Instance.GetFavorSpeedupCostForOrder(1);
+            boardwalk.GetComponent<TappableObject>().TapEnded();
+            Cell<TimedOrderSetItemView>(1).OnBuyButtonPressed();
+            bool bought = AppTimedOrderSetManager.Instance.GetCurrentOrders()[1].IsFulfilled;
+            Shown<TimedOrderSetView>().OnClosePressed();
+            Hud.OnQuestButtonPressed();
+            Cell<QuestListItemView>(1).OnToggleValueChanged(true);
+            Cell<QuestTaskItemView>(1).OnSkipButtonPressed();
+            int skippedTo = QuestManager.Instance.LoadQuestById(2).Tasks[1].GetProgress();
+            Shown<QuestView>().OnCloseButtonTapped();
+            BoardStorageManager.Instance.StoreBoardItem(90);
+            BoardStorageManager.Instance.StoreBoardItem(90);
+            Assert.True(new[] { 0, 1, 2 }.All(AppTimedOrderSetManager.Instance.CompleteOrder));
+            StandIn.RunFrames(2);
+            boardwalk.GetComponent<TappableObject>().TapEnded();
+            Shown<TimedOrderSetView>().OnRefreshPressed();
+            Shown<TimedOrderSetRefreshConfirmView>().OnConfirmRefreshPressed();
+
+            Assert.False(bought);
+            Assert.Equal(3, skippedTo);
+            Assert.True(AppTimedOrderSetManager.Instance.IsOnCooldown());
+            Assert.Equal(1, UserInfo.Instance.FavorAmount);
+            Assert.Equal(new[] { orderGems - 1, 500 - 1, AppTimedOrderSetManager.Instance.GetFavorSpeedupCostRefreshOrderset() - 1 }, GemUpsell.GemsNeeded);
+        }
+
+        [Fact]
+        public void AStartedQuestsIntroWaitsForTheViewsShownAndItsDelayAndAQuestGoneMeanwhileShowsNothing()
+        {
+            StartBoard();
+            Hud.OnQuestButtonPressed();
+            ServerStartsQuests(3);
+            ServerStartsQuests();
+            ServerStartsQuests(4);
+            StandIn.RunFrames(40);
+            bool waited = Object.FindObjectsOfType<QuestIntroView>().Any(view => view.gameObject.activeInHierarchy);
+            Shown<QuestView>().OnCloseButtonTapped();
+            StandIn.RunFrames(10);
+            bool delayed = Object.FindObjectsOfType<QuestIntroView>().Any(view => view.gameObject.activeInHierarchy);
+            StandIn.RunFrames(30);
+            QuestIntroView intro = Shown<QuestIntroView>();
+            string said = intro.transform.Find("_questDescriptionLabel").GetComponent<FontController>().text;
+            intro.OnClosePressed();
+            string[] after = Dialogs();
+            QuestView quest = Shown<QuestView>();
+            string selected = quest.transform.Find("_questNameLabel").GetComponent<FontController>().text;
+            quest.OnCloseButtonTapped();
+
+            Assert.False(waited);
+            Assert.False(delayed);
+            Assert.Equal("Visitors are coming to town!", said);
+            Assert.Equal("Visitors", selected);
+            Assert.Empty(Object.FindObjectsOfType<QuestConversationView>());
+            Assert.Equal(new[] { "QuestDialog" }, after);
+        }
+
+        [Fact]
+        public void BuyingAnOrderOfAnExpiredSetTellsItHasExpiredAndConfirmingClosesTheBoardwalk()
+        {
+            Cell boardwalk = ReadyBoardwalk();
+            boardwalk.GetComponent<TappableObject>().TapEnded();
+            TimedOrderSetItemView order = Cell<TimedOrderSetItemView>(1);
+            TimeUtils.SetNow(TimeUtils.Now + 86400);
+            int gems = UserInfo.Instance.FavorAmount;
+            order.OnBuyButtonPressed();
+            string[] told = Dialogs();
+            Shown<MessageView>().OnConfirmPressed();
+            StandIn.RunFrames(2);
+
+            Assert.Equal(new[] { "BoardwalkDialog", "MessageDialog" }, told);
+            Assert.Empty(Dialogs());
+            Assert.Equal(gems, UserInfo.Instance.FavorAmount);
+        }
+    }
+}
