@@ -131,7 +131,10 @@ namespace Belsavel.Game
 		{
 			LoginController.OnLoginSuccess -= HandleLoginSuccess;
 			_hud.Dismiss();
-			_questScreens.Dispose();
+			if (_questScreens != null)
+			{
+				_questScreens.Dispose();
+			}
 		}
 
 		private static void AddModel<TMsg>(GameContextModel<TMsg> model, string propertyName, CacheDataType cacheType) where TMsg : class
@@ -444,9 +447,9 @@ namespace Belsavel.Game
 
 		/// <summary>
 		/// The quest, timed order set, reward, city hall, notice and tutorial screens: the models
-		/// they read, the quest screens following the quests (until the loader goes), the quest
-		/// tracker, rewards flying to the HUD, the mastered businesses' crates, and the screens'
-		/// prefabs (blank art; collection views on the objects their views sit on).
+		/// they read, the quest tracker, rewards flying to the HUD, the mastered businesses' crates,
+		/// and the screens' prefabs (blank art; collection views on the objects their views sit
+		/// on). The quest screens follow the quests once logged in, until the loader goes.
 		/// </summary>
 		private void CreateScreens()
 		{
@@ -462,7 +465,6 @@ namespace Belsavel.Game
 				BusinessCellBehaviour.BusinessMastered += BusinessMasteryLootDrops.PresentMasteryRewards;
 				_masteryRewardsRegistered = true;
 			}
-			_questScreens = QuestUIManager.Instance.Initialize();
 
 			GameObject questDialog = ViewPrefabs.Register("QuestDialog", typeof(ReusableDialog), typeof(QuestView));
 			questDialog.transform.Find("_listCollectionView").gameObject.AddComponent<CollectionView>();
@@ -648,6 +650,10 @@ namespace Belsavel.Game
 		private void HandleLoginSuccess(IAPIRequest request, ResponseMessage response)
 		{
 			_hud.Present();
+			if (_questScreens == null)
+			{
+				_questScreens = QuestUIManager.Instance.Initialize();
+			}
 			Instantiate(Resources.Load<GameObject>("BundlePackButton")).name = "BundlePackButton";
 			UnityEngine.Debug.Log(string.Format("Logged in: {0} coins, {1} gems, city hall level {2}, {3} cells on the board",
 				UserInfo.Instance.Cash, UserInfo.Instance.FavorAmount, AppUserInfo.Instance.CityHallLevel, SharedBoard.Instance.Cells.Count));
