@@ -10,6 +10,7 @@ using Belsavel.GameModes;
 using Belsavel.Stubs;
 using UnityEngine;
 using Xunit;
+using static Belsavel.Tests.StartTests;
 
 namespace Belsavel.Tests
 {
@@ -57,12 +58,6 @@ namespace Belsavel.Tests
             Cell cell = null;
             BoardCellFactory.Instance.CreateCell(itemId, created => cell = created);
             return cell;
-        }
-
-        private static void StartBoard()
-        {
-            StartTests.StartGame();
-            StandIn.RunFrames(3);
         }
 
         [Fact]

@@ -14,6 +14,7 @@ using Belsavel.Stubs;
 using Belsavel.UI;
 using UnityEngine;
 using Xunit;
+using static Belsavel.Tests.StartTests;
 
 namespace Belsavel.Tests
 {
@@ -51,31 +52,6 @@ namespace Belsavel.Tests
         private static long Balance(int currencyId)
         {
             return CurrencyManager.Instance.GetUserCurrency(currencyId).Amount;
-        }
-
-        /// <summary>
-        /// The change events of kind T the server received after the first received ones.
-        /// </summary>
-        private static List<T> SentAfter<T>(int received)
-        {
-            StandIn.RunFrames(2);
-            return GameServer.ReceivedChangeEvents.Skip(received).OfType<T>().ToList();
-        }
-
-        private static Cell Built(int itemId)
-        {
-            Cell cell = null;
-            BoardCellFactory.Instance.CreateCell(itemId, created => cell = created);
-            Assert.True(cell.AddItem());
-            TimeUtils.SetNow(TimeUtils.Now + ItemFactory.LoadById<ICellBoardItem>(itemId).BuildMaturity + 1);
-            StandIn.RunFrames(3);
-            return cell;
-        }
-
-        private static void StartBoard()
-        {
-            StartTests.StartGame();
-            StandIn.RunFrames(3);
         }
 
         [Fact]

@@ -20,6 +20,7 @@ using Belsavel.UI;
 using Belsavel.WorldEvent.ChangeEvents;
 using UnityEngine;
 using Xunit;
+using static Belsavel.Tests.StartTests;
 
 namespace Belsavel.Tests
 {
@@ -33,12 +34,6 @@ namespace Belsavel.Tests
         private static AppWorldEventManager WorldEvent
         {
             get { return (AppWorldEventManager)AppWorldEventManagerFactory.GetAppWorldEventManager(); }
-        }
-
-        private static List<T> SentAfter<T>(int received)
-        {
-            StandIn.RunFrames(2);
-            return GameServer.ReceivedChangeEvents.Skip(received).OfType<T>().ToList();
         }
 
         private static Dictionary<string, string> Tracked(string category, string field, string value)

@@ -16,6 +16,7 @@ using Belsavel.Stubs;
 using Belsavel.UI;
 using UnityEngine;
 using Xunit;
+using static Belsavel.Tests.StartTests;
 
 namespace Belsavel.Tests
 {
@@ -29,26 +30,6 @@ namespace Belsavel.Tests
             public int CitizenType { get; set; }
 
             public long LastSeenTime { get; set; }
-        }
-
-        private static List<T> SentAfter<T>(int received)
-        {
-            StandIn.RunFrames(2);
-            return GameServer.ReceivedChangeEvents.Skip(received).OfType<T>().ToList();
-        }
-
-        private static void StartBoard()
-        {
-            StartTests.StartGame();
-            StandIn.RunFrames(3);
-        }
-
-        private static Cell Bought(int itemId)
-        {
-            Cell cell = null;
-            BoardCellFactory.Instance.CreateCell(itemId, created => cell = created);
-            Assert.True(cell.AddItem());
-            return cell;
         }
 
         private static QuestTaskMessage Task(int index, QuestTaskType type, int target, params QuestCriterionMessage[] criteria)

@@ -18,6 +18,7 @@ using Belsavel.Tutorials;
 using Belsavel.UI;
 using UnityEngine;
 using Xunit;
+using static Belsavel.Tests.StartTests;
 
 namespace Belsavel.Tests
 {
@@ -68,12 +69,6 @@ namespace Belsavel.Tests
         {
             StandIn.RunFrames(1);
             return Object.FindObjectsOfType<T>().Single(cell => cell.Index == index);
-        }
-
-        private static void StartBoard()
-        {
-            StartTests.StartGame();
-            StandIn.RunFrames(3);
         }
 
         /// <summary>

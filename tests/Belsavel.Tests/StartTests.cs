@@ -1,8 +1,10 @@
+using System.Collections.Generic;
 using System.Linq;
 using Belsavel.CellBoard;
 using Belsavel.Core;
 using Belsavel.Core.ChangeEvents;
 using Belsavel.Game;
+using Belsavel.Items;
 using Belsavel.Stubs;
 using Belsavel.UI;
 using UnityEngine;
@@ -22,6 +24,46 @@ namespace Belsavel.Tests
             StandIn.Reset();
             new GameObject("GameLoader").AddComponent<GameLoader>();
             StandIn.RunFrames(2);
+        }
+
+        /// <summary>
+        /// The game started, with the board's art loaded.
+        /// </summary>
+        internal static void StartBoard()
+        {
+            StartGame();
+            StandIn.RunFrames(3);
+        }
+
+        /// <summary>
+        /// The change events of kind T the server received after the first received ones.
+        /// </summary>
+        internal static List<T> SentAfter<T>(int received)
+        {
+            StandIn.RunFrames(2);
+            return GameServer.ReceivedChangeEvents.Skip(received).OfType<T>().ToList();
+        }
+
+        /// <summary>
+        /// A new building of the item, bought and placed at its recommended spot.
+        /// </summary>
+        internal static Cell Bought(int itemId)
+        {
+            Cell cell = null;
+            BoardCellFactory.Instance.CreateCell(itemId, created => cell = created);
+            Assert.True(cell.AddItem());
+            return cell;
+        }
+
+        /// <summary>
+        /// A new building of the item, bought, placed and finished building.
+        /// </summary>
+        internal static Cell Built(int itemId)
+        {
+            Cell cell = Bought(itemId);
+            TimeUtils.SetNow(TimeUtils.Now + ItemFactory.LoadById<ICellBoardItem>(itemId).BuildMaturity + 1);
+            StandIn.RunFrames(3);
+            return cell;
         }
 
         [Fact]

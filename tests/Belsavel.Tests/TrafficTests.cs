@@ -7,17 +7,12 @@ using Belsavel.GameModes;
 using Belsavel.Stubs;
 using UnityEngine;
 using Xunit;
+using static Belsavel.Tests.StartTests;
 
 namespace Belsavel.Tests
 {
     public class TrafficTests
     {
-        private static void StartBoard()
-        {
-            StartTests.StartGame();
-            StandIn.RunFrames(3);
-        }
-
         private static Cell Place(int itemId, Vector3 position)
         {
             Cell cell = null;

@@ -14,6 +14,7 @@ using Belsavel.Stubs;
 using Belsavel.UI;
 using UnityEngine;
 using Xunit;
+using static Belsavel.Tests.StartTests;
 
 namespace Belsavel.Tests
 {
@@ -62,28 +63,6 @@ namespace Belsavel.Tests
             StandIn.RunFrames(2);
             AnimatorStateInfo state = Hud.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0);
             return HUDStack.State.AllStates.Select(s => s.ToString()).FirstOrDefault(state.IsName);
-        }
-
-        private static List<T> SentAfter<T>(int received)
-        {
-            StandIn.RunFrames(2);
-            return GameServer.ReceivedChangeEvents.Skip(received).OfType<T>().ToList();
-        }
-
-        private static Cell Built(int itemId)
-        {
-            Cell cell = null;
-            BoardCellFactory.Instance.CreateCell(itemId, created => cell = created);
-            Assert.True(cell.AddItem());
-            TimeUtils.SetNow(TimeUtils.Now + ItemFactory.LoadById<ICellBoardItem>(itemId).BuildMaturity + 1);
-            StandIn.RunFrames(3);
-            return cell;
-        }
-
-        private static void StartBoard()
-        {
-            StartTests.StartGame();
-            StandIn.RunFrames(3);
         }
 
         [Fact]
