@@ -66,7 +66,7 @@ namespace Belsavel.Tests
             StartBoard();
 
             Cell house = CellWithId(3);
-            Assert.Equal(10, CellRegistry.Instance.Cells.Count());
+            Assert.Equal(12, CellRegistry.Instance.Cells.Count());
             Assert.Equal(new Vector3(0, 0, 5), house.transform.localPosition);
             Assert.NotNull(house.item.LoadedItem);
             Assert.Equal(new Vector3(2, 2, 2), house.GetComponent<BoxCollider>().size);
@@ -105,7 +105,8 @@ namespace Belsavel.Tests
             Assert.Equal(new[] { 20, 10 }, gained.Events.Select(e => e.ItemId));
             Assert.Equal(100, spent.Events.First().Cost);
             Assert.Equal(new[] { 20, 10, 40 }, placed.Events.Select(e => e.ItemId));
-            Assert.Equal(13, SharedBoard.Instance.Cells.Count);
+            Assert.Equal(15, SharedBoard.Instance.Cells.Count);
+            Assert.All(new[] { house, fountain }, cell => Assert.Equal(cell.transform.localPosition, SharedBoard.Instance.GetCellById(cell.CellId).BaseCell.GetPosition()));
             gained.DetachFromEvents();
             spent.DetachFromEvents();
             placed.DetachFromEvents();
@@ -164,8 +165,8 @@ namespace Belsavel.Tests
             Assert.Equal(1, BoardStorageManager.Instance.UserItems[20].count);
             Assert.Equal(1, BoardStorageManager.Instance.UserItems[40].count);
             Assert.Equal(new IEditableGridItem[] { road }, removed);
-            Assert.Equal(new ulong[] { 1, 4, 6, 7, 8, 9, 10 }, SharedBoard.Instance.Cells.Select(cell => cell.BaseCell.cellId));
-            Assert.Equal(7, CellRegistry.Instance.Cells.Count(cell => cell != null));
+            Assert.Equal(new ulong[] { 1, 4, 6, 7, 8, 9, 10, 11, 12 }, SharedBoard.Instance.Cells.Select(cell => cell.BaseCell.cellId));
+            Assert.Equal(9, CellRegistry.Instance.Cells.Count(cell => cell != null));
             Assert.True(BoardManager.Instance.IsPositionValid(new Vector3(0, 0, 5)));
         }
 
@@ -305,8 +306,8 @@ namespace Belsavel.Tests
             BoardStorageDataSource storage = BoardStorageManager.Instance.DataSource;
 
             Assert.IsType<AppCellBoardUtils>(utils);
-            Assert.Equal(new Dictionary<int, int> { { 1, 1 }, { 10, 12 }, { 20, 3 }, { 30, 1 }, { 40, 3 }, { 50, 1 }, { 61, 1 }, { 80, 1 } }, utils.GetOnAndOffBoardItemCounts());
-            Assert.Equal(new[] { 100, 1000000, 0 }, new[] { storage.GetCapacityForStorageType(1), storage.GetCapacityForStorageType(0), storage.GetCapacityForStorageType(2) });
+            Assert.Equal(new Dictionary<int, int> { { 1, 1 }, { 10, 12 }, { 20, 3 }, { 30, 1 }, { 40, 3 }, { 50, 1 }, { 51, 1 }, { 52, 1 }, { 61, 1 }, { 80, 1 } }, utils.GetOnAndOffBoardItemCounts());
+            Assert.Equal(new[] { 50, 1000000, 50 }, new[] { storage.GetCapacityForStorageType(1), storage.GetCapacityForStorageType(0), storage.GetCapacityForStorageType(2) });
             Assert.Equal(1, CellWithId(5).item.StorageType);
         }
 
@@ -332,7 +333,7 @@ namespace Belsavel.Tests
             StandIn.RunFrames(2);
             Assert.Equal(sent, GameServer.ReceivedChangeEvents.Count);
             Assert.Equal(5, UserInfo.Instance.Cash);
-            Assert.Equal(10, SharedBoard.Instance.Cells.Count);
+            Assert.Equal(12, SharedBoard.Instance.Cells.Count);
         }
 
         [Fact]

@@ -266,8 +266,6 @@ namespace Belsavel.Tests
         public void RewardsAreGrantedAndTheDisplayValuesHoldThemBackUntilTheyLand()
         {
             StartBoard();
-            Built(51);
-            Built(52);
             var rewards = new IReward[] { new CashReward(50), new AppItemReward(90, 2), new AppStarsReward(2), new AppUnlockItemReward(100), new CurrencyReward(1, 5) };
 
             foreach (IReward reward in rewards)

@@ -75,7 +75,7 @@ namespace Belsavel.Tests
             Assert.Equal(2500, UserInfo.Instance.Cash);
             Assert.Equal(40, UserInfo.Instance.FavorAmount);
             Assert.Equal(3, AppUserInfo.Instance.CityHallLevel);
-            Assert.Equal(10, SharedBoard.Instance.Cells.Count);
+            Assert.Equal(12, SharedBoard.Instance.Cells.Count);
         }
 
         [Fact]

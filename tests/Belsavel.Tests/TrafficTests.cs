@@ -64,7 +64,7 @@ namespace Belsavel.Tests
             Agent(new Vector3(3, 0, 0)).RequestPathToPosition(new Vector3(3, 0, 3), found => { }, () => notFound = true);
             StandIn.RunFrames(1);
             var open = new List<bool> { OpenFromCorner() };
-            Assert.True(north.UpdatePosition(new Vector3(5, 0, 3), north.transform.rotation));
+            Assert.True(north.UpdatePosition(new Vector3(7, 0, 2), north.transform.rotation));
             StandIn.RunFrames(1);
             open.Add(OpenFromCorner());
             Assert.True(north.UpdatePosition(new Vector3(3, 0, 1), north.transform.rotation));

@@ -75,7 +75,6 @@ namespace Belsavel.Tests
             UserInfo.Instance.Cash = 1234;
             UserInfo.Instance.FavorAmount = 7;
             AppUserInfo.Instance.CityHallLevel = 4;
-            Built(52);
             BoardStorageManager.Instance.StoreItem(52, 2);
             Hud.ShopButtonContainer.OnShopButtonPressed();
             string inMarket = HudState();
@@ -85,7 +84,7 @@ namespace Belsavel.Tests
             Hud.OnCoinButtonPressed();
             Hud.OnCityHallButtonPressed();
 
-            Assert.Equal(new[] { (2500 + coinsHeldBack).ToString("n0"), "40", "3", "30 / 20", "3 / 3", "0/0" }, shownAtStart);
+            Assert.Equal(new[] { (2500 + coinsHeldBack).ToString("n0"), "40", "3", "30 / 20", "3 / 3", "0/50" }, shownAtStart);
             Assert.Equal(new[] { (1234 + coinsHeldBack).ToString("n0"), "7", "4", "30 / 60", "3 / 6", "2/50" }, new[] { Label(Hud, "_coinLabel"), Label(Hud, "_gemLabel"), Label(Hud, "_cityHallLevelText"), Label(Hud, "_populationLabel"), Label(Hud, "_masteryLabel"), Label(Hud, "_goodsStorageLabel") });
             Assert.Equal("Market", inMarket);
             Assert.Equal(new[] { HUDStack.State.Market, HUDStack.State.Idle }, states);
@@ -157,7 +156,7 @@ namespace Belsavel.Tests
         public void StorageOpensFromTheHudBuysItsMissingPartsWithGemsUpgradesAndDiscardsGoods()
         {
             StartBoard();
-            Cell storage = Built(51);
+            Cell storage = CellRegistry.Instance.GetCellById(11);
             BoardStorageManager.Instance.StoreItem(90, 4);
             int received = GameServer.ReceivedChangeEvents.Count;
 
@@ -338,7 +337,7 @@ namespace Belsavel.Tests
         {
             StartBoard();
             var sign = BoardExpansionFeature.GetActiveExpansionWithExpansionId(3).GetComponent<AppExpansionSignBehaviour>();
-            Cell storage = Built(51);
+            Cell storage = CellRegistry.Instance.GetCellById(11);
             Cell sawmill = Built(110);
             var industry = sawmill.GetComponent<IndustryCellBehaviour>();
             int received = GameServer.ReceivedChangeEvents.Count;

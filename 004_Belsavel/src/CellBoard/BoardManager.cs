@@ -666,6 +666,8 @@ namespace Belsavel.CellBoard
 
             // Model, grid and id counter are updated before any change event so listeners see the
             // cell as placed.
+            cell.CellInfo.BaseCell.SetPosition(cellPosition);
+            cell.CellInfo.BaseCell.SetRotation(cell.transform.localRotation);
             Model.AddCell(cell.CellInfo);
             Grid.ObjectPlacedOnGrid(cell);
             if (cell.CellId > _highestCellId)
