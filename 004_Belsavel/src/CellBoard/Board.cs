@@ -88,14 +88,14 @@ namespace Belsavel.CellBoard
 		}
 
 		/// <summary>
-		/// The middle tile of the bounding rectangle.
+		/// The middle of the bounding rectangle, e.g. (4, 4) for an 8 by 8 board at the origin.
 		/// </summary>
 		public Vector2 Center
 		{
 			get
 			{
 				IntRect rect = BoundingRect;
-				return new Vector2(rect.x + (rect.width - 1) / 2f, rect.y + (rect.height - 1) / 2f);
+				return new Vector2(rect.x + rect.width / 2f, rect.y + rect.height / 2f);
 			}
 		}
 

@@ -141,11 +141,26 @@ namespace Belsavel.CellBoard
         void Start()
         {
             BoardExpansionFeatureModel.OnExpansionAdded += HandleOnExpansionAdded;
+            CellEventManager.OnCellDragEnded += HandleOnCellDragEnded;
         }
 
         protected override void HandleOnDestroy()
         {
             BoardExpansionFeatureModel.OnExpansionAdded -= HandleOnExpansionAdded;
+            CellEventManager.OnCellDragEnded -= HandleOnCellDragEnded;
+        }
+
+        /// <summary>
+        /// Letting go of a placed cell commits where it was dropped; a cell not yet placed waits
+        /// to be added.
+        /// </summary>
+        private void HandleOnCellDragEnded(IEditableGridItem item, Vector3 position)
+        {
+            Cell cell = item as Cell;
+            if (cell != null && cell.IsPlacedInWorld())
+            {
+                cell.CommitPosition();
+            }
         }
 
         /// <summary>

@@ -79,9 +79,9 @@ namespace Belsavel.CellBoard
       var boardRect = Model.BoundingRect;
       var center = Model.Center;
 
-      // The model's centre is the middle tile, so node centres already sit on the cells'
-      // integer origins.
-      var offset = Vector3.zero;
+      // The half-tile offset aligns node centres with cells whose origins sit on integer
+      // coordinates.
+      var offset = new Vector3( -0.5f, 0, -0.5f );
 
       _graph.center = new Vector3( center.x, 0, center.y ) + offset;
       // Board width and height are in cells. Multiplying by the node size gives one node per cell.

@@ -105,6 +105,7 @@ namespace Belsavel.CellBoard
 		public void AttachToEvents()
 		{
 			BoardExpansionFeatureModel.OnExpansionAdded += HandleOnExpansionAdded;
+			WallDecoEventManager.OnWallDecoDragEnded += HandleOnWallDecoDragEnded;
 			EventManager.AttachListener<InstantiateWallDecoItemEvent>(this);
 			EventManager.AttachListener<EnterWallEditModeEvent>(this);
 		}
@@ -119,9 +120,22 @@ namespace Belsavel.CellBoard
 			EnterWallEditMode(evt.ItemId);
 		}
 
+		/// <summary>
+		/// Letting go of a hung decoration commits the wall it was dropped at.
+		/// </summary>
+		private void HandleOnWallDecoDragEnded(IEditableGridItem item, Vector3 position)
+		{
+			WallDecoBlock deco = item as WallDecoBlock;
+			if (deco != null && deco.IsPlacedInWorld())
+			{
+				deco.CommitPosition();
+			}
+		}
+
 		public void DetachFromEvents()
 		{
 			BoardExpansionFeatureModel.OnExpansionAdded -= HandleOnExpansionAdded;
+			WallDecoEventManager.OnWallDecoDragEnded -= HandleOnWallDecoDragEnded;
 			EventManager.DetachListener<InstantiateWallDecoItemEvent>(this);
 			EventManager.DetachListener<EnterWallEditModeEvent>(this);
 		}

@@ -43,5 +43,13 @@ namespace Belsavel.CellBoard
 		{
 			SendMessage("UpdateMaterials", false, SendMessageOptions.DontRequireReceiver);
 		}
+
+		/// <summary>
+		/// Once let go the item stands where it was committed, or back where it was.
+		/// </summary>
+		private void OnDragEnded(DraggableObject draggableObject)
+		{
+			SendMessage("UpdateMaterials", false, SendMessageOptions.DontRequireReceiver);
+		}
 	}
 }
