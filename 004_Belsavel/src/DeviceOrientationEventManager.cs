@@ -27,9 +27,7 @@ public class DeviceOrientationEventManager : Singleton<DeviceOrientationEventMan
 			_extraRotationDelay = 0f;
 			if (DeviceUtils.IsGamePortraitOrientation() != _isPortrait)
 			{
-				// The trigger compares game orientation but stores the raw device reading. If the
-				// two disagree, the next check may fire again.
-				_isPortrait = DeviceUtils.IsDeviceRawDataPortraitOrientation();
+				_isPortrait = DeviceUtils.IsGamePortraitOrientation();
 				CrashReporterController.Instance.LeaveBreadcrumb("Rotating");
 				_extraRotationDelay = 3.0f;
 				DeviceOrientationChanged();

@@ -122,18 +122,6 @@ namespace UnityEngine
         AutoRotation = 5
     }
 
-    /// <summary>How the device is held, as its sensor reads.</summary>
-    public enum DeviceOrientation
-    {
-        Unknown = 0,
-        Portrait = 1,
-        PortraitUpsideDown = 2,
-        LandscapeLeft = 3,
-        LandscapeRight = 4,
-        FaceUp = 5,
-        FaceDown = 6
-    }
-
     /// <summary>Keys of a keyboard; Escape is the Android back button.</summary>
     public enum KeyCode
     {
@@ -141,20 +129,12 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Device input: the orientation sensor (set it with <see cref="StandIn.SetDeviceOrientation"/>),
-    /// key presses (made with <see cref="StandIn.PressKey"/>) and touches (<see cref="StandIn.Touch"/>).
+    /// Device input: key presses (made with <see cref="StandIn.PressKey"/>) and touches (<see cref="StandIn.Touch"/>).
     /// </summary>
     public static class Input
     {
-        internal static DeviceOrientation deviceOrientationValue = DeviceOrientation.Portrait;
         internal static readonly List<KeyCode> pressedKeys = new List<KeyCode>();
         private static readonly List<KeyCode> keysDown = new List<KeyCode>();
-
-        /// <summary>How the device is held (Portrait unless set).</summary>
-        public static DeviceOrientation deviceOrientation
-        {
-            get { return deviceOrientationValue; }
-        }
 
         internal static int pendingTouches;
         private static int touchesDown;
@@ -170,7 +150,6 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            deviceOrientationValue = DeviceOrientation.Portrait;
             pressedKeys.Clear();
             keysDown.Clear();
             pendingTouches = 0;

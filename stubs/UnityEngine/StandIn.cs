@@ -33,7 +33,7 @@ namespace UnityEngine
         /// Starts clean: destroys every object at once (OnDisable/OnDestroy are sent to live scene
         /// objects), drops pending Start, Destroy and coroutine work, registered assets, recorded
         /// URLs and platform calls, the download cache records, and resets time (frame 0, time 0,
-        /// 1/30 s frames), the random seed, the screen (1080x1920 portrait), the device orientation,
+        /// 1/30 s frames), the random seed, the screen (1080x1920 portrait),
         /// pressed keys and touches, the persistent data path and the quality and application settings.
         /// </summary>
         public static void Reset()
@@ -108,12 +108,6 @@ namespace UnityEngine
             Screen.widthValue = width;
             Screen.heightValue = height;
             Screen.orientationValue = width > height ? ScreenOrientation.LandscapeLeft : ScreenOrientation.Portrait;
-        }
-
-        /// <summary>Sets Input.deviceOrientation, how the device is held (default Portrait).</summary>
-        public static void SetDeviceOrientation(DeviceOrientation orientation)
-        {
-            Input.deviceOrientationValue = orientation;
         }
 
         /// <summary>Presses a key: Input.GetKeyDown(key) is true during the next frame.</summary>

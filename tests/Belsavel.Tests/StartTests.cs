@@ -106,15 +106,15 @@ namespace Belsavel.Tests
         }
 
         [Fact]
-        public void TurningTheScreenRaisesDeviceOrientationChanged()
+        public void TurningTheScreenRaisesDeviceOrientationChangedOnceWhileTheSensorStillReadsPortrait()
         {
+            StartGame();
             int changes = 0;
             DeviceOrientationEventManager.Instance.DeviceOrientationChanged += () => changes++;
             StandIn.RunFrames(30);
 
             Screen.orientation = ScreenOrientation.LandscapeLeft;
-            StandIn.SetDeviceOrientation(DeviceOrientation.LandscapeLeft);
-            StandIn.RunFrames(30);
+            StandIn.RunFrames(300);
 
             Assert.Equal(1, changes);
         }

@@ -30,13 +30,5 @@ namespace Belsavel.Core
 		{
 			return Screen.orientation == ScreenOrientation.Portrait || Screen.orientation == ScreenOrientation.PortraitUpsideDown;
 		}
-
-		/// <summary>
-		/// Whether the device itself is held in portrait, as its sensor reads.
-		/// </summary>
-		public static bool IsDeviceRawDataPortraitOrientation()
-		{
-			return Input.deviceOrientation == DeviceOrientation.Portrait || Input.deviceOrientation == DeviceOrientation.PortraitUpsideDown;
-		}
 	}
 }
