@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Belsavel.CellBoard;
 using Belsavel.Core;
 using Belsavel.Core.API;
 using Belsavel.Core.AppConstants;
@@ -9,6 +10,7 @@ using Belsavel.Core.Initialization;
 using Belsavel.Core.Protobuf;
 using Belsavel.Game;
 using Belsavel.Protobuf;
+using Belsavel.Stubs;
 using UnityEngine;
 using Xunit;
 
@@ -129,6 +131,11 @@ namespace Belsavel.Tests
             Assert.Equal("Error: Canceled before delayed load request started", canceled.Error);
 
             Assert.True(AssetManager.Instance.UnloadAsset("item_1.prefab"));
+            // The board's art comes from the same bundle, which goes once none of its assets is left.
+            foreach (string asset in DataReader.Read<AssetMetaInfoDictionaryMessage>(Path.Combine(GameServer.DataFolder, "models", "AssetManifest.json")).data.Keys)
+            {
+                AssetManager.Instance.UnloadAsset(asset);
+            }
             DownloadManager.Instance.PauseDownloading();
             var request = AssetManager.Instance.LoadAsset("item_1.prefab");
             StandIn.RunFrames(2);
@@ -150,26 +157,26 @@ namespace Belsavel.Tests
         }
 
         [Fact]
-        public void PrefabsNoLongerUsedAreUnloadedWhilePrefabGCIsOn()
+        public void TheArtOfABuildingWhoseCopiesAreAllStoredIsUnloadedWhilePrefabGCIsOn()
         {
-            StartTests.StartGame();
-            var item = InstantiateTrackedItem();
-            StandIn.RunFrames(3);
-            Assert.Equal("items", AssetManager.Instance.AssetLoaderNameFromAssetKey("item_1.prefab"));
+            StartTests.StartBoard();
+            Assert.Equal("items", AssetManager.Instance.AssetLoaderNameFromAssetKey("item_20.prefab"));
 
-            Object.Destroy(item);
-            StandIn.RunFrames(3);
-            Assert.Null(AssetManager.Instance.AssetLoaderNameFromAssetKey("item_1.prefab"));
+            Assert.True(CellRegistry.Instance.GetCellById(3).StoreEditableItem());
+            StandIn.RunFrames(30);
+
+            Assert.Null(AssetManager.Instance.AssetLoaderNameFromAssetKey("item_20.prefab"));
+            Assert.Equal("items", AssetManager.Instance.AssetLoaderNameFromAssetKey("item_10.prefab"));
         }
 
         [Fact]
         public void PrefabsStayLoadedWhenTheServerTurnsPrefabGCOff()
         {
-            StartTests.StartGame();
+            StartTests.StartBoard();
             ServerSends("AppVersions", new AppVersionsMessage { supportedFeatures = new[] { "Other" } });
-            Object.Destroy(InstantiateTrackedItem());
-            StandIn.RunFrames(3);
-            Assert.Equal("items", AssetManager.Instance.AssetLoaderNameFromAssetKey("item_1.prefab"));
+            CellRegistry.Instance.GetCellById(5).SellEditableItem();
+            StandIn.RunFrames(30);
+            Assert.Equal("items", AssetManager.Instance.AssetLoaderNameFromAssetKey("item_40.prefab"));
         }
 
         [Fact]
@@ -210,16 +217,6 @@ namespace Belsavel.Tests
             StandIn.RunFrames(1);
             Assert.True(request.IsFinished);
             Assert.Equal("This request was canceled", request.Error);
-        }
-
-        private static GameObject InstantiateTrackedItem()
-        {
-            StandIn.RegisterAsset("item_1", StandIn.CreatePrefab("item_1"));
-            var request = AssetManager.Instance.LoadAsset("item_1.prefab");
-            StandIn.RunFrames(2);
-            var item = Object.Instantiate(request.Asset<GameObject>());
-            AssetManager.Instance.PrefabGC.Track("item_1", item);
-            return item;
         }
 
         private static void ServerSends(string key, ProtobufMessage message)

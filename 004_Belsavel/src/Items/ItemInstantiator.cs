@@ -1,15 +1,20 @@
 using System;
 using System.Collections;
+using Belsavel.Core;
 using UnityEngine;
+using Debug = UnityEngine.Debug;
 
 namespace Belsavel.Items
 {
 	/// <summary>
-	/// Loads item art by prefab name and puts a copy under this object, a frame after the request,
-	/// as an asset load would.
+	/// Loads item art by prefab name through AssetManager (the asset manifest names its bundle and
+	/// its quality-tier variant) and puts a copy under this object. Each copy is tracked by the
+	/// manager's PrefabGC, which unloads the prefab once every copy is gone.
 	/// </summary>
 	public class ItemInstantiator : MonoBehaviour
 	{
+		private const string kPrefabExtension = ".prefab";
+
 		/// <summary>
 		/// The art of the item: its prefab name, else "item_" and its id.
 		/// </summary>
@@ -34,11 +39,14 @@ namespace Belsavel.Items
 
 		private IEnumerator Load(string prefabName, Action<GameObject> onLoad, Action onFail)
 		{
+			// The art comes a frame after the request at the soonest, as an asset load would.
 			yield return null;
-			GameObject prefab = string.IsNullOrEmpty(prefabName) ? null : Resources.Load<GameObject>(prefabName);
+			AssetLoadRequest request = string.IsNullOrEmpty(prefabName) ? null : AssetManager.Instance.LoadAsset(prefabName + kPrefabExtension);
+			yield return request;
+			GameObject prefab = request == null ? null : request.Asset<GameObject>();
 			if (prefab == null)
 			{
-				Debug.LogWarning("No item art named " + prefabName);
+				Debug.LogWarning("No item art named " + prefabName + (request == null ? "" : ": " + request.Error));
 				if (onFail != null)
 				{
 					onFail();
@@ -48,6 +56,7 @@ namespace Belsavel.Items
 			GameObject item = Instantiate(prefab);
 			item.name = prefabName;
 			item.transform.SetParent(transform, false);
+			AssetManager.Instance.PrefabGC.Track(prefabName, item);
 			onLoad(item);
 		}
 	}
