@@ -3,9 +3,7 @@ using System.IO;
 using System.Linq;
 using Belsavel.CellBoard;
 using Belsavel.Core;
-using Belsavel.Core.API;
 using Belsavel.Core.AppConstants;
-using Belsavel.Core.GameContext;
 using Belsavel.Core.Initialization;
 using Belsavel.Core.Protobuf;
 using Belsavel.Game;
@@ -173,7 +171,7 @@ namespace Belsavel.Tests
         public void PrefabsStayLoadedWhenTheServerTurnsPrefabGCOff()
         {
             StartTests.StartBoard();
-            ServerSends("AppVersions", new AppVersionsMessage { supportedFeatures = new[] { "Other" } });
+            StartTests.ServerSends("AppVersions", new AppVersionsMessage { supportedFeatures = new[] { "Other" } });
             CellRegistry.Instance.GetCellById(5).SellEditableItem();
             StandIn.RunFrames(30);
             Assert.Equal("items", AssetManager.Instance.AssetLoaderNameFromAssetKey("item_40.prefab"));
@@ -183,17 +181,17 @@ namespace Belsavel.Tests
         public void FrameRateVSyncAntiAliasingAndTierFollowTheSharedConstants()
         {
             StartTests.StartGame();
-            ServerSends("AppConstants", Constants(0, AssetQuality.Low, 4, "item_1.prefab", "item_1_low.prefab"));
+            StartTests.ServerSends("AppConstants", Constants(0, AssetQuality.Low, 4, "item_1.prefab", "item_1_low.prefab"));
             Assert.Equal(30, Application.targetFrameRate);
             Assert.Equal(0, QualitySettings.vSyncCount);
             Assert.Equal(4, QualitySettings.antiAliasing);
             Assert.Equal("The asset manifest has no asset item_1_low.prefab", AssetManager.Instance.LoadAsset("item_1.prefab").Error);
 
-            ServerSends("AppConstants", Constants(0, AssetQuality.High, 2));
+            StartTests.ServerSends("AppConstants", Constants(0, AssetQuality.High, 2));
             Assert.Equal(60, Application.targetFrameRate);
             Assert.Equal(1, QualitySettings.vSyncCount);
 
-            ServerSends("AppConstants", Constants(45, AssetQuality.High, 2));
+            StartTests.ServerSends("AppConstants", Constants(45, AssetQuality.High, 2));
             Assert.Equal(45, Application.targetFrameRate);
             Assert.Equal(0, QualitySettings.vSyncCount);
         }
@@ -202,8 +200,8 @@ namespace Belsavel.Tests
         public void AnUnknownTierKeepsThePreviousOne()
         {
             StartTests.StartGame();
-            ServerSends("AppConstants", Constants(0, AssetQuality.Medium, 0));
-            ServerSends("AppConstants", Constants(0, (AssetQuality)7, 0));
+            StartTests.ServerSends("AppConstants", Constants(0, AssetQuality.Medium, 0));
+            StartTests.ServerSends("AppConstants", Constants(0, (AssetQuality)7, 0));
             Assert.Equal(30, Application.targetFrameRate);
         }
 
@@ -217,11 +215,6 @@ namespace Belsavel.Tests
             StandIn.RunFrames(1);
             Assert.True(request.IsFinished);
             Assert.Equal("This request was canceled", request.Error);
-        }
-
-        private static void ServerSends(string key, ProtobufMessage message)
-        {
-            GameContextController.Instance.ApplyResponse(new ResponseMessage { modelKeys = new[] { key }, modelValues = new[] { message.Serialize() } });
         }
 
         private static AppConstantsMessage Constants(int frameRate, AssetQuality tier, int antiAliasing, params string[] tieredAssetNames)

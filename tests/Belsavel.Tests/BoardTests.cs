@@ -1,9 +1,11 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Belsavel.CellBoard;
 using Belsavel.Core;
 using Belsavel.Core.ChangeEvents;
 using Belsavel.Core.Initialization;
+using Belsavel.DecorationNodes;
 using Belsavel.Events;
 using Belsavel.Game;
 using Belsavel.GameModes;
@@ -334,6 +336,33 @@ namespace Belsavel.Tests
             Assert.Equal(sent, GameServer.ReceivedChangeEvents.Count);
             Assert.Equal(5, UserInfo.Instance.Cash);
             Assert.Equal(12, SharedBoard.Instance.Cells.Count);
+        }
+
+        [Fact]
+        public void DecorationNodesOfABuildingTakeArtFromTheDataOrTheUsersChoiceAndCarsTakeCarArt()
+        {
+            StartBoard();
+            System.Func<string> fountainFigure = () => CellWithId(5).item.LoadedItem.transform.Find("Figure").GetChild(0).name;
+            string picked = fountainFigure();
+            var board = DataReader.Read<BoardMessage>(Path.Combine(GameServer.DataFolder, "models", "Board.json"));
+            board.cells.Single(cell => cell.BaseCell.cellId == 5).userDefinedNodesMessage = new UserDefinedNodesMessage
+            {
+                values = new[] { new UserDefinedNodeMessage { nodeIndex = 0, nodeId = picked.StartsWith("fountain_swan") ? 4 : 3 } }
+            };
+            ServerSends("Board", board);
+            StandIn.RunFrames(2);
+            string chosen = fountainFigure();
+            Vehicle car = null;
+            for (int frame = 0; car == null && frame < 300; frame++)
+            {
+                StandIn.RunFrames(1);
+                car = Object.FindObjectOfType<Vehicle>();
+            }
+            StandIn.RunFrames(1);
+
+            Assert.StartsWith("fountain_", picked);
+            Assert.StartsWith(picked.StartsWith("fountain_swan") ? "fountain_fish" : "fountain_swan", chosen);
+            Assert.StartsWith("car_", car.GetComponent<VehicleArtLoader>().ArtNode.GetChild(0).name);
         }
 
         [Fact]

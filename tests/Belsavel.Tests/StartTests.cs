@@ -2,7 +2,10 @@ using System.Collections.Generic;
 using System.Linq;
 using Belsavel.CellBoard;
 using Belsavel.Core;
+using Belsavel.Core.API;
 using Belsavel.Core.ChangeEvents;
+using Belsavel.Core.GameContext;
+using Belsavel.Core.Protobuf;
 using Belsavel.Game;
 using Belsavel.Items;
 using Belsavel.Stubs;
@@ -64,6 +67,14 @@ namespace Belsavel.Tests
             TimeUtils.SetNow(TimeUtils.Now + ItemFactory.LoadById<ICellBoardItem>(itemId).BuildMaturity + 1);
             StandIn.RunFrames(3);
             return cell;
+        }
+
+        /// <summary>
+        /// The server sends this part of the game context, as it does in a response.
+        /// </summary>
+        internal static void ServerSends(string key, ProtobufMessage message)
+        {
+            GameContextController.Instance.ApplyResponse(new ResponseMessage { modelKeys = new[] { key }, modelValues = new[] { message.Serialize() } });
         }
 
         [Fact]

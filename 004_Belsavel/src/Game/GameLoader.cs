@@ -18,6 +18,7 @@ using Belsavel.Core.SocialSignOn;
 using Belsavel.Crafting;
 using Belsavel.DisplayNotice;
 using Belsavel.Currency;
+using Belsavel.DecorationNodes;
 using Belsavel.Expansion;
 using Belsavel.CurrencyShop;
 using Belsavel.CameraTools;
@@ -98,6 +99,7 @@ namespace Belsavel.Game
 			AddModel(new LootEntryList(), "LootEntries", CacheDataType.System);
 			AddModel(new RewardedVideoAdsConfig(), "RewardedVideoAdsConfig", CacheDataType.User);
 			AddModel(new RewardedVideoAdsUserViews(), "RewardedVideoAdsUserViews", CacheDataType.User);
+			AddModel(new DecorationNodeTypeList(), "DecorationNodeTypes", CacheDataType.System);
 			UserSideShop.Instance.InitGameContextModel(Singleton<GameContextController>.Instance);
 			BoardPositionFinderMap.SetFinderTypeForCategory(AppCategory.ROAD, typeof(BoardPositionFinderSameCategoryCell));
 			SetUpCurrencies();
@@ -178,7 +180,8 @@ namespace Belsavel.Game
 		/// The board as the game scene holds it: the board manager with its ground, walls and grid
 		/// highlights, the pathfinder (the cells' colliders are its obstacles; roads lie on their own
 		/// layer) and the road connectivity check, the cell and wall decoration prefabs, the item art
-		/// (blank placeholders), the building animator and the edit mode materials.
+		/// (blank placeholders; the fountain's holds a decoration node of type 1) and the decoration
+		/// node art, the building animator and the edit mode materials.
 		/// </summary>
 		private static void CreateBoard()
 		{
@@ -195,6 +198,7 @@ namespace Belsavel.Game
 			cell.AddComponent<DraggableObject>();
 			cell.AddComponent<TappableObject>();
 			cell.AddComponent<RotatableCell>();
+			cell.AddComponent<AppDecorationNodeBehaviour>();
 
 			GameObject wallDeco = StandIn.CreatePrefab("WallDeco");
 			wallDeco.AddComponent<BoxCollider>();
@@ -207,6 +211,11 @@ namespace Belsavel.Game
 				AddPrefabChild(prefab, "Body").AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Mobile/Diffuse"));
 				AddPrefabChild(prefab, "Glow").AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Unlit/Texture"));
 				StandIn.RegisterAsset(art, prefab);
+			}
+			AddPrefabChild(Resources.Load<GameObject>("item_40"), "Figure").AddComponent<DecorationNode>().nodeType = 1;
+			foreach (string art in new[] { "car_sedan", "car_truck", "fountain_swan", "fountain_fish" })
+			{
+				StandIn.RegisterAsset(art, StandIn.CreatePrefab(art));
 			}
 			foreach (string groundTile in new[] { "item_60", "item_61" })
 			{
@@ -246,8 +255,8 @@ namespace Belsavel.Game
 
 		/// <summary>
 		/// The traffic as the game scene holds it: the surface of the road art that cars drive on, the
-		/// car prefab (blank art, its body on the traffic layer in the right-hand lane) and the
-		/// traffic manager.
+		/// car prefab (its art node a decoration node of type 0, its body on the traffic layer in the
+		/// right-hand lane) and the traffic manager.
 		/// </summary>
 		private static void CreateTraffic()
 		{
@@ -261,7 +270,9 @@ namespace Belsavel.Game
 			body.center = new Vector3(0.125f, 0.1f, 0);
 			body.size = new Vector3(0.15f, 0.2f, 0.4f);
 			car.AddComponent<Vehicle>();
-			SetSerializedField(car.AddComponent<VehicleArtLoader>(), "_artNode", AddPrefabChild(car, "Art").transform);
+			GameObject art = AddPrefabChild(car, "Art");
+			art.AddComponent<DecorationNode>().nodeType = 0;
+			SetSerializedField(car.AddComponent<VehicleArtLoader>(), "_artNode", art.transform);
 			car.AddComponent<VehicleHeight>();
 			StandIn.RegisterAsset("Car", car);
 

@@ -13,8 +13,16 @@ namespace Belsavel.DecorationNodes
     {
     }
 
+    /// <summary>
+    /// The art a user chose for a node of a cell's art: the node's index and the chosen node id.
+    /// </summary>
     [ProtoContract]
     public class UserDefinedNodeMessage : ProtobufMessage
     {
+        [ProtoMember(1)]
+        public int nodeIndex;
+
+        [ProtoMember(2)]
+        public int nodeId;
     }
 }
