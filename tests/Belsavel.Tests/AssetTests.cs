@@ -1,14 +1,14 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Belsavel.CellBoard;
 using Belsavel.Core;
-using Belsavel.Core.API;
 using Belsavel.Core.AppConstants;
-using Belsavel.Core.GameContext;
 using Belsavel.Core.Initialization;
 using Belsavel.Core.Protobuf;
 using Belsavel.Game;
 using Belsavel.Protobuf;
+using Belsavel.Stubs;
 using UnityEngine;
 using Xunit;
 
@@ -129,6 +129,11 @@ namespace Belsavel.Tests
             Assert.Equal("Error: Canceled before delayed load request started", canceled.Error);
 
             Assert.True(AssetManager.Instance.UnloadAsset("item_1.prefab"));
+            // The board's art comes from the same bundle, which goes once none of its assets is left.
+            foreach (string asset in DataReader.Read<AssetMetaInfoDictionaryMessage>(Path.Combine(GameServer.DataFolder, "models", "AssetManifest.json")).data.Keys)
+            {
+                AssetManager.Instance.UnloadAsset(asset);
+            }
             DownloadManager.Instance.PauseDownloading();
             var request = AssetManager.Instance.LoadAsset("item_1.prefab");
             StandIn.RunFrames(2);
@@ -150,43 +155,43 @@ namespace Belsavel.Tests
         }
 
         [Fact]
-        public void PrefabsNoLongerUsedAreUnloadedWhilePrefabGCIsOn()
+        public void TheArtOfABuildingWhoseCopiesAreAllStoredIsUnloadedWhilePrefabGCIsOn()
         {
-            StartTests.StartGame();
-            var item = InstantiateTrackedItem();
-            StandIn.RunFrames(3);
-            Assert.Equal("items", AssetManager.Instance.AssetLoaderNameFromAssetKey("item_1.prefab"));
+            StartTests.StartBoard();
+            Assert.Equal("items", AssetManager.Instance.AssetLoaderNameFromAssetKey("item_20.prefab"));
 
-            Object.Destroy(item);
-            StandIn.RunFrames(3);
-            Assert.Null(AssetManager.Instance.AssetLoaderNameFromAssetKey("item_1.prefab"));
+            Assert.True(CellRegistry.Instance.GetCellById(3).StoreEditableItem());
+            StandIn.RunFrames(30);
+
+            Assert.Null(AssetManager.Instance.AssetLoaderNameFromAssetKey("item_20.prefab"));
+            Assert.Equal("items", AssetManager.Instance.AssetLoaderNameFromAssetKey("item_10.prefab"));
         }
 
         [Fact]
         public void PrefabsStayLoadedWhenTheServerTurnsPrefabGCOff()
         {
-            StartTests.StartGame();
-            ServerSends("AppVersions", new AppVersionsMessage { supportedFeatures = new[] { "Other" } });
-            Object.Destroy(InstantiateTrackedItem());
-            StandIn.RunFrames(3);
-            Assert.Equal("items", AssetManager.Instance.AssetLoaderNameFromAssetKey("item_1.prefab"));
+            StartTests.StartBoard();
+            StartTests.ServerSends("AppVersions", new AppVersionsMessage { supportedFeatures = new[] { "Other" } });
+            CellRegistry.Instance.GetCellById(5).SellEditableItem();
+            StandIn.RunFrames(30);
+            Assert.Equal("items", AssetManager.Instance.AssetLoaderNameFromAssetKey("item_40.prefab"));
         }
 
         [Fact]
         public void FrameRateVSyncAntiAliasingAndTierFollowTheSharedConstants()
         {
             StartTests.StartGame();
-            ServerSends("AppConstants", Constants(0, AssetQuality.Low, 4, "item_1.prefab", "item_1_low.prefab"));
+            StartTests.ServerSends("AppConstants", Constants(0, AssetQuality.Low, 4, "item_1.prefab", "item_1_low.prefab"));
             Assert.Equal(30, Application.targetFrameRate);
             Assert.Equal(0, QualitySettings.vSyncCount);
             Assert.Equal(4, QualitySettings.antiAliasing);
             Assert.Equal("The asset manifest has no asset item_1_low.prefab", AssetManager.Instance.LoadAsset("item_1.prefab").Error);
 
-            ServerSends("AppConstants", Constants(0, AssetQuality.High, 2));
+            StartTests.ServerSends("AppConstants", Constants(0, AssetQuality.High, 2));
             Assert.Equal(60, Application.targetFrameRate);
             Assert.Equal(1, QualitySettings.vSyncCount);
 
-            ServerSends("AppConstants", Constants(45, AssetQuality.High, 2));
+            StartTests.ServerSends("AppConstants", Constants(45, AssetQuality.High, 2));
             Assert.Equal(45, Application.targetFrameRate);
             Assert.Equal(0, QualitySettings.vSyncCount);
         }
@@ -195,8 +200,8 @@ namespace Belsavel.Tests
         public void AnUnknownTierKeepsThePreviousOne()
         {
             StartTests.StartGame();
-            ServerSends("AppConstants", Constants(0, AssetQuality.Medium, 0));
-            ServerSends("AppConstants", Constants(0, (AssetQuality)7, 0));
+            StartTests.ServerSends("AppConstants", Constants(0, AssetQuality.Medium, 0));
+            StartTests.ServerSends("AppConstants", Constants(0, (AssetQuality)7, 0));
             Assert.Equal(30, Application.targetFrameRate);
         }
 
@@ -210,21 +215,6 @@ namespace Belsavel.Tests
             StandIn.RunFrames(1);
             Assert.True(request.IsFinished);
             Assert.Equal("This request was canceled", request.Error);
-        }
-
-        private static GameObject InstantiateTrackedItem()
-        {
-            StandIn.RegisterAsset("item_1", StandIn.CreatePrefab("item_1"));
-            var request = AssetManager.Instance.LoadAsset("item_1.prefab");
-            StandIn.RunFrames(2);
-            var item = Object.Instantiate(request.Asset<GameObject>());
-            AssetManager.Instance.PrefabGC.Track("item_1", item);
-            return item;
-        }
-
-        private static void ServerSends(string key, ProtobufMessage message)
-        {
-            GameContextController.Instance.ApplyResponse(new ResponseMessage { modelKeys = new[] { key }, modelValues = new[] { message.Serialize() } });
         }
 
         private static AppConstantsMessage Constants(int frameRate, AssetQuality tier, int antiAliasing, params string[] tieredAssetNames)

@@ -2,7 +2,10 @@ using System.Collections.Generic;
 using System.Linq;
 using Belsavel.CellBoard;
 using Belsavel.Core;
+using Belsavel.Core.API;
 using Belsavel.Core.ChangeEvents;
+using Belsavel.Core.GameContext;
+using Belsavel.Core.Protobuf;
 using Belsavel.Game;
 using Belsavel.Items;
 using Belsavel.Stubs;
@@ -66,6 +69,14 @@ namespace Belsavel.Tests
             return cell;
         }
 
+        /// <summary>
+        /// The server sends this part of the game context, as it does in a response.
+        /// </summary>
+        internal static void ServerSends(string key, ProtobufMessage message)
+        {
+            GameContextController.Instance.ApplyResponse(new ResponseMessage { modelKeys = new[] { key }, modelValues = new[] { message.Serialize() } });
+        }
+
         [Fact]
         public void StartLogsInAndFillsTheModelsFromTheData()
         {
@@ -106,15 +117,15 @@ namespace Belsavel.Tests
         }
 
         [Fact]
-        public void TurningTheScreenRaisesDeviceOrientationChanged()
+        public void TurningTheScreenRaisesDeviceOrientationChangedOnceWhileTheSensorStillReadsPortrait()
         {
+            StartGame();
             int changes = 0;
             DeviceOrientationEventManager.Instance.DeviceOrientationChanged += () => changes++;
             StandIn.RunFrames(30);
 
             Screen.orientation = ScreenOrientation.LandscapeLeft;
-            StandIn.SetDeviceOrientation(DeviceOrientation.LandscapeLeft);
-            StandIn.RunFrames(30);
+            StandIn.RunFrames(300);
 
             Assert.Equal(1, changes);
         }
