@@ -12,6 +12,7 @@ using Belsavel.Game;
 using Belsavel.Game.DisplayNotice;
 using Belsavel.InputHandling;
 using Belsavel.Items;
+using Belsavel.JalneLio;
 using Belsavel.Quests;
 using Belsavel.Stubs;
 using Belsavel.Tutorials;
@@ -151,6 +152,26 @@ namespace Belsavel.Tests
             Assert.Equal(new[] { "100", "1" }, sliderRewards);
             Assert.Equal(cash + 100, UserInfo.Instance.Cash);
             Assert.Empty(Dialogs().Where(name => name.StartsWith("Quest")));
+        }
+
+        [Fact]
+        public void SkippingTheLastOpenTaskOfTheLastQuestListedCompletesItAndLogsTheSkipForIt()
+        {
+            StartBoard();
+            UserInfo.Instance.FavorAmount = 505;
+            int received = GameServer.ReceivedChangeEvents.Count;
+            Hud.OnQuestButtonPressed();
+            Cell<QuestListItemView>(1).OnToggleValueChanged(true);
+            Cell<QuestTaskItemView>(0).OnSkipButtonPressed();
+            Cell<QuestTaskItemView>(1).OnSkipButtonPressed();
+            var sent = SentAfter<IChangeEvent>(received);
+            var logged = JalneLioService.TrackedEvents.Last(e => e.Category == QuestTracker.CAT_QUEST).Fields;
+
+            Assert.Equal(0, UserInfo.Instance.FavorAmount);
+            Assert.Equal(new[] { 0, 1 }, sent.OfType<SkipQuestTaskChangeEventMessage>().Select(e => e.taskIndex));
+            Assert.Equal(2, sent.OfType<QuestCompleteChangeEventMessage>().Single().questId);
+            Assert.Equal(new[] { "SkipQuest", "Success", "2", "1", "500" }, new[] { logged["Action"], logged["Result"], logged["QuestId"], logged["Position"], logged["GemsSpent"] });
+            Assert.DoesNotContain("QuestDialog", Dialogs());
         }
 
         [Fact]

@@ -19,6 +19,7 @@ namespace Belsavel.Game
         private QuestView                             _questView;
         private ViewControllerPool<RewardViewController>    _rewardViewControllerPool;
         private int                                         _selectedQuestIndex;
+        private IQuest                                      _selectedQuest;
         private bool                                        _shouldRefreshQuestListOnDismiss;
         private GameObject                                  _rewardsParent;
         
@@ -27,6 +28,7 @@ namespace Belsavel.Game
         {
             // A quest that isn't active, or none, selects index 0.
             _selectedQuestIndex = FindIndex( selectedQuest );
+            _selectedQuest = ActiveQuests.Count > 0 ? ActiveQuests[_selectedQuestIndex] : null;
             _rewardViewControllerPool = new ViewControllerPool<RewardViewController>(this);
         }
         #endregion
@@ -102,9 +104,9 @@ namespace Belsavel.Game
         {
             get
             {
-                // Assumes the active list is not empty and the index is in range; an empty list
-                // throws here.
-                return ActiveQuests[_selectedQuestIndex].Id;
+                // The quest selected keeps its id when it completes (its last task skipped) and
+                // leaves the active list.
+                return _selectedQuest.Id;
             }
         }
 
@@ -112,7 +114,8 @@ namespace Belsavel.Game
         {
             // The quest is looked up by id each time, so properties always reflect the quest
             // manager's current copy.
-            get { return QuestManager.Instance.LoadQuestById(SelectedQuestId); }
+            // A completed quest has no copy there, and keeps the copy last read.
+            get { return _selectedQuest = QuestManager.Instance.LoadQuestById(SelectedQuestId) ?? _selectedQuest; }
         }
         #endregion
         #region Analytics
@@ -137,6 +140,7 @@ namespace Belsavel.Game
         public void OnActiveQuestSelected( int index )
         {
             _selectedQuestIndex = index;
+            _selectedQuest = ActiveQuests[index];
 
             // The id is read after the index changes so the click is logged for the new quest.
             int currentQuestId = SelectedQuestId;
