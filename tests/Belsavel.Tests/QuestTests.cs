@@ -6,9 +6,11 @@ using Belsavel.Core.API;
 using Belsavel.Core.ChangeEvents;
 using Belsavel.Core.GameContext;
 using Belsavel.Events;
+using Belsavel.Expansion;
 using Belsavel.Game;
 using Belsavel.Game.Items;
 using Belsavel.GameModes;
+using Belsavel.InputHandling;
 using Belsavel.Items;
 using Belsavel.QuestActions;
 using Belsavel.Quests;
@@ -88,6 +90,24 @@ namespace Belsavel.Tests
         }
 
         [Fact]
+        public void PlanksBoughtAsMissingPartsAndSpentOnAnExpansionMoveTheHavePlanksTask()
+        {
+            StartBoard();
+            IQuestTask planks = ((Quest)QuestManager.Instance.LoadQuestById(1)).Tasks[1];
+            AppUserInfo.Instance.CityHallLevel = 4;
+            GameObject sign = BoardExpansionFeature.GetActiveExpansionWithExpansionId(3);
+            sign.GetComponent<TappableObject>().TapEnded();
+            StandIn.RunFrames(1);
+            AppExpansionView view = Object.FindObjectsOfType<AppExpansionView>().Single(shown => shown.gameObject.activeInHierarchy);
+            view.OnBuyAllTapped();
+            int bought = planks.GetProgress();
+            view.OnExpandTapped();
+
+            Assert.Equal(3, bought);
+            Assert.Equal(0, planks.GetProgress());
+        }
+
+        [Fact]
         public void CriteriaDecideOnTheUserTheBoardItemsAndCitizensAloneAndInGroups()
         {
             StartBoard();
@@ -137,10 +157,14 @@ namespace Belsavel.Tests
         }
 
         [Fact]
-        public void SkippingATaskSpendsItsGemsAndIsRefusedWhenTheUserCannotAffordIt()
+        public void QuestTwoCountsOrdersAndStarsAndSkippingATaskSpendsItsGemsAndIsRefusedWhenTheUserCannotAffordIt()
         {
             StartBoard();
             List<IQuestTask> tasks = ((Quest)QuestManager.Instance.LoadQuestById(2)).Tasks;
+            Cell bakery = Built(30);
+            ((AppCell)bakery).AppCellInfo.completedOrders = 2;
+            Assert.True(bakery.GetComponent<BusinessCellBehaviour>().DeliverOrder());
+            int[] afterFirstStar = Progress(tasks);
             int received = GameServer.ReceivedChangeEvents.Count;
 
             bool skipped = tasks[0].Skip();
@@ -149,7 +173,8 @@ namespace Belsavel.Tests
 
             Assert.Equal(new[] { true, false, false }, new[] { skipped, skippedAgain, skippedUnaffordable });
             Assert.Equal(40 - 5, UserInfo.Instance.FavorAmount);
-            Assert.Equal(new[] { 2, 3 }, Progress(tasks));
+            Assert.Equal(new[] { 1, 1 }, afterFirstStar);
+            Assert.Equal(new[] { 2, 1 }, Progress(tasks));
             var skip = Assert.Single(SentAfter<SkipQuestTaskChangeEventMessage>(received));
             Assert.Equal(new[] { 2, 0, 5 }, new[] { skip.questId, skip.taskIndex, skip.favorCost });
             Assert.True(QuestManager.Instance.IsActiveQuest(2));

@@ -146,7 +146,7 @@ namespace Belsavel.Tests
             Assert.Equal(new[] { "0/1", "0/1" }, progress);
             Assert.Equal(new[] { "100", "1" }, rewards);
             Assert.Equal(new[] { "ShopSlider" }, afterAction);
-            Assert.Equal(new[] { "2/2", "3/4" }, skipped);
+            Assert.Equal(new[] { "2/2", "0/4" }, skipped);
             Assert.Equal(new[] { "The old boardwalk could bring us visitors.", "Leave it to me, mayor!" }, new[] { said, answered });
             Assert.Equal(new[] { "QuestDialog" }, afterTalk);
             Assert.Equal(new[] { "100", "1" }, sliderRewards);
@@ -360,7 +360,7 @@ namespace Belsavel.Tests
             Shown<TimedOrderSetRefreshConfirmView>().OnConfirmRefreshPressed();
 
             Assert.False(bought);
-            Assert.Equal(3, skippedTo);
+            Assert.Equal(0, skippedTo);
             Assert.True(AppTimedOrderSetManager.Instance.IsOnCooldown());
             Assert.Equal(1, UserInfo.Instance.FavorAmount);
             Assert.Equal(new[] { orderGems - 1, 500 - 1, AppTimedOrderSetManager.Instance.GetFavorSpeedupCostRefreshOrderset() - 1 }, GemUpsell.GemsNeeded);

@@ -74,6 +74,7 @@ namespace Belsavel.CellBoard
 			}
 			userItem.count += count;
 			OnStorageChanged();
+			EventManager.Broadcast(new UpdateHaveItemEvent(itemId));
 		}
 
 		/// <summary>
@@ -91,6 +92,7 @@ namespace Belsavel.CellBoard
 				UserItems.Remove(itemId);
 			}
 			OnStorageChanged();
+			EventManager.Broadcast(new UpdateHaveItemEvent(itemId));
 			return true;
 		}
 
@@ -131,14 +133,7 @@ namespace Belsavel.CellBoard
 
 		public void StoreBoardItem(int itemId)
 		{
-			UserItemMessage userItem;
-			if (!UserItems.TryGetValue(itemId, out userItem))
-			{
-				UserItems[itemId] = userItem = new UserItemMessage { itemId = itemId };
-			}
-			userItem.count++;
-			OnStorageChanged();
-			EventManager.Broadcast(new UpdateHaveItemEvent(itemId));
+			StoreItem(itemId, 1);
 		}
 	}
 
