@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Belsavel.CellBoard;
 using Belsavel.Core;
@@ -42,14 +43,30 @@ namespace Belsavel.Tests
         }
 
         /// <summary>
-        /// The broken boardwalk placed on the board.
+        /// The broken boardwalk bought in the market, once the city hall has reached its level.
         /// </summary>
         private static Cell Boardwalk()
         {
-            Cell cell = null;
-            BoardCellFactory.Instance.CreateCell(140, created => cell = created);
-            Assert.True(cell.AddItem());
-            return cell;
+            AppUserInfo.Instance.CityHallLevel = 4;
+            return BoughtInMarket(6, 140);
+        }
+
+        /// <summary>
+        /// The server's answer brings the user's board again, holding the broken boardwalk, as a
+        /// board saved below the city hall level it needs may hold it.
+        /// </summary>
+        private static AppTimedOrderSetBehaviour SavedBoardwalk()
+        {
+            var board = DataReader.Read<BoardMessage>(Path.Combine(GameServer.DataFolder, "models", "Board.json"));
+            var boardwalk = new AppCellMessage();
+            boardwalk.BaseCell.cellId = 13;
+            boardwalk.BaseCell.itemId = 140;
+            boardwalk.BaseCell.x = 4;
+            boardwalk.BaseCell.z = 2;
+            board.cells.Add(boardwalk);
+            GameContextController.Instance.ApplyResponse(new ResponseMessage { modelKeys = new[] { "Board" }, modelValues = new[] { board.Serialize() } });
+            StandIn.RunFrames(3);
+            return CellRegistry.Instance.GetCellById(13).GetComponent<AppTimedOrderSetBehaviour>();
         }
 
         /// <summary>
@@ -77,7 +94,6 @@ namespace Belsavel.Tests
             StartTests.StartGame();
             StandIn.RunFrames(3);
             Cell boardwalk = Boardwalk();
-            AppUserInfo.Instance.CityHallLevel = 4;
             StandIn.RunFrames(2);
             Assert.True(boardwalk.GetComponent<AppTimedOrderSetBehaviour>().RepairItem());
             StandIn.RunFrames(1);
@@ -87,16 +103,13 @@ namespace Belsavel.Tests
         }
 
         [Fact]
-        public void TheBoardwalkUnlocksAtItsLevelIsRepairedAndItsSetIsDeliveredUntilItCoolsDown()
+        public void TheBoardwalkBoughtInTheMarketIsRepairedAndItsSetIsDeliveredUntilItCoolsDown()
         {
             StartTests.StartGame();
             StandIn.RunFrames(3);
             var entered = new List<string>();
             Cell boardwalk = Boardwalk();
             RecordStates(boardwalk, entered);
-            StandIn.RunFrames(2);
-            Tap(boardwalk);
-            AppUserInfo.Instance.CityHallLevel = 4;
             StandIn.RunFrames(2);
             Tap(boardwalk);
             Object.FindObjectsOfType<TimedOrderSetRepairView>().Single().BuildPressed();
@@ -119,7 +132,7 @@ namespace Belsavel.Tests
             StandIn.RunFrames(2);
             var sent = SentAfter<IChangeEvent>(received);
 
-            Assert.Equal(new[] { "Loading", "Locked", "IsUnderConstruction", "ReadyToDeliver", "OnCooldown", "ReadyToDeliverPartial" }, entered);
+            Assert.Equal(new[] { "Loading", "IsUnderConstruction", "ReadyToDeliver", "OnCooldown", "ReadyToDeliverPartial" }, entered);
             Assert.True(partial);
             Assert.Equal(new[] { true, false, true }, delivered);
             Assert.Equal(coins + 100 + 120 + 150, UserInfo.Instance.Cash);
@@ -134,7 +147,7 @@ namespace Belsavel.Tests
             Assert.Equal(5, WorldEvent.CurrentProgress);
             Assert.Equal(0f, cooldownBar, 2);
             Assert.Empty(Object.FindObjectsOfType<ProgressBarView>());
-            Assert.Equal(new[] { "BoardwalkLockedDialog", "BoardwalkDialog" }, ViewManagerRegistry.MainViewManager.GetAttachedViews().Select(view => view.name));
+            Assert.Equal(new[] { "BoardwalkDialog" }, ViewManagerRegistry.MainViewManager.GetAttachedViews().Select(view => view.name));
         }
 
         [Fact]
@@ -142,12 +155,14 @@ namespace Belsavel.Tests
         {
             StartTests.StartGame();
             StandIn.RunFrames(3);
-            var boardwalk = Boardwalk().GetComponent<AppTimedOrderSetBehaviour>();
-            StandIn.RunFrames(2);
+            AppTimedOrderSetBehaviour boardwalk = SavedBoardwalk();
+            Tap(boardwalk.GetComponent<Cell>());
+            string locked = Object.FindObjectsOfType<TimedOrderSetLockedView>().Single().transform.Find("_unlockLabel").GetComponent<FontController>().text;
             bool repairedLocked = boardwalk.RepairItem();
             AppUserInfo.Instance.CityHallLevel = 4;
             UserInfo.Instance.Cash = 499;
             bool repairedUnpaid = boardwalk.RepairItem();
+            Assert.Equal("Unlocks at city hall level 4", locked);
             Assert.Equal(new[] { false, false }, new[] { repairedLocked, repairedUnpaid });
             Assert.Equal(499, UserInfo.Instance.Cash);
             Assert.Equal(140, boardwalk.GetComponent<Cell>().ItemId);

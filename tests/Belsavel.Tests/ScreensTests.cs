@@ -78,10 +78,8 @@ namespace Belsavel.Tests
         private static Cell ReadyBoardwalk()
         {
             StartBoard();
-            Cell cell = null;
-            BoardCellFactory.Instance.CreateCell(140, created => cell = created);
-            Assert.True(cell.AddItem());
             AppUserInfo.Instance.CityHallLevel = 4;
+            Cell cell = BoughtInMarket(6, 140);
             StandIn.RunFrames(2);
             Assert.True(cell.GetComponent<AppTimedOrderSetBehaviour>().RepairItem());
             StandIn.RunFrames(1);
@@ -288,6 +286,30 @@ namespace Belsavel.Tests
         }
 
         [Fact]
+        public void AnItemANewCityHallLevelUnlocksOpensTheMarketPointingAtItAndTheMarketListsEachOfThem()
+        {
+            StartBoard();
+            var cityHall = CellRegistry.Instance.GetCellById(1).GetComponent<CityHallCellBehaviour>();
+            Assert.True(cityHall.UpgradeBuilding());
+            TimeUtils.SetNow(TimeUtils.Now + 3601);
+            StandIn.RunFrames(2);
+            cityHall.UpgradeComplete();
+            Shown<CityHallLevelUpView>();
+            Cell<CityHallLevelUpItemView>(2).OnCellTapped();
+            ShopView market = Shown<ShopView>();
+            string[] pointedAt = Object.FindObjectsOfType<ShopItemView>().Where(cell => cell.transform.Find("_highlightArrow").gameObject.activeSelf)
+                .Select(cell => cell.transform.Find("_nameText").GetComponent<FontController>().text).ToArray();
+            string[] landmarks = Labels<ShopItemView>("_nameText");
+            market.OnCategoryTapped(4);
+            StandIn.RunFrames(1);
+
+            Assert.Equal(new[] { "Broken Boardwalk" }, pointedAt);
+            Assert.Equal(new[] { "Trading Post", "Broken Boardwalk", "Boardwalk" }, landmarks);
+            Assert.Equal(new[] { "Sawmill", "Big Sawmill" }, Labels<ShopItemView>("_nameText"));
+            Assert.Equal(new[] { "ShopSlider" }, Dialogs());
+        }
+
+        [Fact]
         public void TheServersNoticesShowInTurnAndTheGiftIsGrantedAndToldOnceWhateverClosesIt()
         {
             StartBoard();
@@ -406,10 +428,13 @@ namespace Belsavel.Tests
             int gems = UserInfo.Instance.FavorAmount;
             order.OnBuyButtonPressed();
             string[] told = Dialogs();
-            Shown<MessageView>().OnConfirmPressed();
+            MessageView message = Shown<MessageView>();
+            string[] texts = new[] { "_titleLabel", "_bodyLabel" }.Select(field => message.transform.Find(field).GetComponent<FontController>().text).ToArray();
+            message.OnConfirmPressed();
             StandIn.RunFrames(2);
 
             Assert.Equal(new[] { "BoardwalkDialog", "MessageDialog" }, told);
+            Assert.Equal(new[] { "Orders expired", "These orders ran out of time. New ones are on their way." }, texts);
             Assert.Empty(Dialogs());
             Assert.Equal(gems, UserInfo.Instance.FavorAmount);
         }

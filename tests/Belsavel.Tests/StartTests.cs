@@ -66,6 +66,21 @@ namespace Belsavel.Tests
             return cell;
         }
 
+        /// <summary>
+        /// The item bought as the user buys it (the HUD's market button, the tab of its category,
+        /// its cell) and placed at its recommended spot; then the market is closed.
+        /// </summary>
+        internal static Cell BoughtInMarket(int category, int itemId)
+        {
+            Object.FindObjectOfType<HUDView>().ShopButtonContainer.OnShopButtonPressed();
+            Object.FindObjectOfType<ShopView>().OnCategoryTapped(category);
+            StandIn.RunFrames(1);
+            Object.FindObjectsOfType<ShopItemView>().Single(item => item.gameObject.activeInHierarchy
+                && item.transform.Find("_nameText").GetComponent<FontController>().text == ItemFactory.LoadById<IItem>(itemId).Name).OnItemTapped();
+            Object.FindObjectOfType<ShopView>().OnCloseButtonPressed();
+            return CellRegistry.Instance.Cells.Last(cell => cell.ItemId == itemId);
+        }
+
         [Fact]
         public void StartLogsInAndFillsTheModelsFromTheData()
         {
