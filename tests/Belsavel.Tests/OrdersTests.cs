@@ -151,6 +151,31 @@ namespace Belsavel.Tests
         }
 
         [Fact]
+        public void BuyingAndRepairingTheBoardwalkLogsNoMissingAnimatorParameter()
+        {
+            StartTests.StartGame();
+            StandIn.RunFrames(3);
+            var log = new StringWriter();
+            TextWriter console = System.Console.Out;
+            System.Console.SetOut(log);
+            try
+            {
+                Cell boardwalk = Boardwalk();
+                StandIn.RunFrames(2);
+                Tap(boardwalk);
+                Object.FindObjectsOfType<TimedOrderSetRepairView>().Single().BuildPressed();
+                StandIn.RunFrames(3);
+            }
+            finally
+            {
+                System.Console.SetOut(console);
+            }
+
+            Assert.Contains("UpgradeCellChangeEventMessage", log.ToString());
+            Assert.DoesNotContain("does not exist", log.ToString());
+        }
+
+        [Fact]
         public void ALockedOrUnpaidRepairAndAnExpiredSetAreRefusedAndTheExpiredSetIsReplaced()
         {
             StartTests.StartGame();

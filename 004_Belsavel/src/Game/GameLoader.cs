@@ -608,13 +608,15 @@ namespace Belsavel.Game
 
 		/// <summary>
 		/// A building cell's animator: it waits for the art, shows the building while the timer runs
-		/// and is built once it has run out.
+		/// and is built once it has run out. It holds the boardwalk's "State" too, which its
+		/// behaviour still sets in the frame its repair starts building.
 		/// </summary>
 		private static RuntimeAnimatorController BuildingStateMachine()
 		{
 			var controller = new RuntimeAnimatorController("CellBuildingStateMachine");
 			controller.AddParameter("BuildingLoadDone", AnimatorControllerParameterType.Bool);
 			controller.AddParameter("BuildingTimerFinished", AnimatorControllerParameterType.Bool);
+			controller.AddParameter(AppTimedOrderSetBehaviour.kStateParameterName, AnimatorControllerParameterType.Int);
 			controller.AddState("Loading", 1f);
 			controller.AddState("Building", 1f, ScriptableObject.CreateInstance<CellBuildingTimerStateBehaviour>());
 			controller.AddState("Built", 1f);
