@@ -202,7 +202,7 @@ namespace Belsavel.Tests
             CellRegistry.Instance.GetCellById(1).GetComponent<CityHallCellBehaviour>().CollectRevenue(TimeUtils.Now);
             BusinessModel.OnBusinessMasteryStarsIncreased -= heardStars;
 
-            Assert.Equal("BusinessOrderReadyToDeliver", readyState);
+            Assert.Equal("WorldEventBusinessOrderReadyToDeliver", readyState);
             Assert.Null(refreshingState);
             Assert.Equal(1, fulfilled);
             Assert.Equal(new[] { 1 }, starsGained);
@@ -385,7 +385,7 @@ namespace Belsavel.Tests
             Assert.True(business.DiscardOrder());
             StandIn.RunFrames(1);
 
-            Assert.Equal("BusinessOrderActive", shortState);
+            Assert.Equal("WorldEventBusinessOrderActive", shortState);
             Assert.False(deliveredShort);
             Assert.Equal(2500 - 300, cashWhenRefused);
             Assert.Equal(2500 - 300 + 150, UserInfo.Instance.Cash);
@@ -393,7 +393,7 @@ namespace Belsavel.Tests
             Assert.False(discardedWaiting);
             Assert.Equal(1, business.NumberOfOrdersCompleted);
             Assert.Equal("order-3", business.ActiveOrderHash);
-            Assert.Equal("BusinessOrderRefreshing", bubble.State);
+            Assert.Equal("WorldEventBusinessOrderRefreshing", bubble.State);
         }
 
         [Fact]

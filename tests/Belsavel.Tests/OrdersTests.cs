@@ -247,7 +247,8 @@ namespace Belsavel.Tests
         public void WorldEventProgressBuysAndRewardsFollowItsThresholdsAndTheBadgesEndWithIt()
         {
             StartTests.StartGame();
-            WorldEvent.IsVisible = true;
+            StandIn.RunFrames(1);
+            HUDStack.WorldEventState shownAtStart = HUDStack.Instance.GetCurrentState<HUDStack.WorldEventState>();
             int rewardsShown = 0;
             System.Action rewardShown = () => rewardsShown++;
             WorldEvent.OnRewardReceived += rewardShown;
@@ -263,8 +264,10 @@ namespace Belsavel.Tests
             var sent = SentAfter<IChangeEvent>(received);
             WorldEvent.OnRewardReceived -= rewardShown;
             bool badgedAtTheEnd = WorldEvent.IsRequiredForWorldEventLoot("OrderBoard", 30);
-            WorldEvent.IsVisible = false;
 
+            Assert.Same(HUDStack.WorldEventState.Visible, shownAtStart);
+            Assert.Same(HUDStack.WorldEventState.Hidden, HUDStack.Instance.GetCurrentState<HUDStack.WorldEventState>());
+            Assert.False(WorldEvent.IsVisible);
             Assert.True(collected && badged);
             Assert.Equal(new[] { 10, 2 }, new[] { bundleGems, thresholdGems });
             Assert.Equal(40 - 12, UserInfo.Instance.FavorAmount);

@@ -1,4 +1,5 @@
 using Belsavel.Core;
+using Belsavel.Game.WorldEvent;
 using Belsavel.UI;
 using UnityEngine;
 
@@ -29,10 +30,43 @@ namespace Belsavel.Game
 	}
 
 	/// <summary>
-	/// The world event's part of the HUD, shown and hidden through the HUD's world event states.
+	/// The world event's part of the HUD, shown and hidden through the HUD's world event states:
+	/// it shows while the world event runs (from its start until its last threshold is reached or
+	/// it ends), and the event's manager hears whether it shows, as its badges show only then.
 	/// </summary>
 	public class WorldEventHUDContainer : MonoBehaviour
 	{
+		private bool _isShown;
+
+		private void Update()
+		{
+			if (AppWorldEventManagerFactory.GetAppWorldEventManager().CanCollectDoobers != _isShown)
+			{
+				Show(!_isShown);
+			}
+		}
+
+		private void OnDestroy()
+		{
+			if (_isShown)
+			{
+				Show(false);
+			}
+		}
+
+		private void Show(bool show)
+		{
+			_isShown = show;
+			AppWorldEventManagerFactory.GetAppWorldEventManager().IsVisible = show;
+			if (show)
+			{
+				HUDStack.Instance.Push(HUDStack.WorldEventState.Visible);
+			}
+			else if (HUDStack.IsInstantiated())
+			{
+				HUDStack.Instance.Remove(HUDStack.WorldEventState.Visible);
+			}
+		}
 	}
 
 	/// <summary>

@@ -11,6 +11,7 @@ namespace Belsavel.Game.WorldEvent
 		event Action OnRewardReceived;
 		event Action OnUserCountChanged;
 		bool CanCollectDoobers { get; }
+		bool IsVisible { get; set; }
 		int CurrentProgress { get; }
 		bool CollectWorldEventResource(int itemId, int count);
 		bool IsRequiredForWorldEventLoot(string featureKey, int itemId, bool onlyNestedCrafts = false);
