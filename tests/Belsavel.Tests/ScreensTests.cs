@@ -220,21 +220,25 @@ namespace Belsavel.Tests
             Assert.Empty(Dialogs());
         }
 
-        [Fact]
-        public void AMasteredBusinessCratePopsItsPrizesThatFlyToTheHudThenItsPermitGoesToTheMarket()
+        /// <summary>
+        /// A new bakery built and mastered by its fifteenth order: its crate shows.
+        /// </summary>
+        private static MasteredBusinessRewardView MasteredBakeryCrate()
         {
             StartBoard();
-            Cell bakery = null;
-            BoardCellFactory.Instance.CreateCell(30, created => bakery = created);
-            Assert.True(bakery.AddItem());
-            TimeUtils.SetNow(TimeUtils.Now + ItemFactory.LoadById<ICellBoardItem>(30).BuildMaturity + 1);
-            StandIn.RunFrames(3);
+            Cell bakery = Built(30);
             Assert.True(bakery.GetComponent<BusinessCellBehaviour>().DeliverOrder());
             ((AppCell)bakery).AppCellInfo.completedOrders = 14;
             TimeUtils.SetNow(TimeUtils.Now + 301);
             StandIn.RunFrames(1);
             Assert.True(bakery.GetComponent<BusinessCellBehaviour>().DeliverOrder());
-            MasteredBusinessRewardView crate = Shown<MasteredBusinessRewardView>();
+            return Shown<MasteredBusinessRewardView>();
+        }
+
+        [Fact]
+        public void AMasteredBusinessCratePopsItsPrizesThatFlyToTheHudThenItsPermitGoesToTheMarket()
+        {
+            MasteredBusinessRewardView crate = MasteredBakeryCrate();
             Dictionary<int, int> stored = new[] { 61, 70, 130 }.ToDictionary(item => item, item => BoardStorageManager.Instance.GetNumberInStorage(item));
             crate.OnCrateTapped();
             string[] prizes = Labels<MysteryBoxRewardCellView>("quantityLabel");
@@ -331,24 +335,28 @@ namespace Belsavel.Tests
         }
 
         [Fact]
-        public void TheTutorialsGuideSpeaksAndPointsAtEachStepsTargetUntilItsLastStepIsDoneAndItDoesNotRunAgain()
+        public void TheFirstPermitsTutorialPointsAtItAndEachStepIsDoneByATapOnWhatItPointsAtUntilTheLast()
         {
-            StartBoard();
+            MasteredBusinessRewardView crate = MasteredBakeryCrate();
             int received = GameServer.ReceivedChangeEvents.Count;
-            TutorialManager.Instance.StartTutorial(AppConstants.Instance.PermitTutorialId);
+            crate.OnCrateTapped();
+            crate.OnCollectTapped();
+            StandIn.RunFrames(40);
             string said = Labels<TutorialGuideSpeechBubbleView>("_dialogText").Single();
-            PointingArrowView arrow = Shown<PointingArrowView>();
-            Transform pointedAt = arrow.transform.parent;
-            TutorialManager.Instance.CompleteStep();
+            Transform pointedAt = Shown<PointingArrowView>().transform.parent;
+            Transform permit = crate.transform.Find("_permitImage");
+            Shown<TutorialGuideSpeechBubbleView>().OnTapped();
+            bool stayedOnOtherTap = TutorialManager.Instance.IsUserInTutorial() && Labels<TutorialGuideSpeechBubbleView>("_dialogText").Single() == said;
+            crate.OnPermitCollectTapped();
             StandIn.RunFrames(30);
             string[] saidNext = Labels<TutorialGuideSpeechBubbleView>("_dialogText");
             bool arrowLeft = Object.FindObjectsOfType<PointingArrowView>().Any();
-            TutorialManager.Instance.CompleteStep();
+            Shown<TutorialGuideSpeechBubbleView>().OnTapped();
             StandIn.RunFrames(2);
-            TutorialManager.Instance.StartTutorial(AppConstants.Instance.PermitTutorialId);
 
             Assert.Equal("A permit! It lets you build a business of its kind.", said);
-            Assert.Same(Registry<RectTransform>.Instance.NamedObject("HUD_MASTERY_STAR_IMAGE").transform, pointedAt);
+            Assert.Same(permit, pointedAt);
+            Assert.True(stayedOnOtherTap);
             Assert.Equal(new[] { "Find the business it allows in the market." }, saidNext);
             Assert.False(arrowLeft);
             Assert.Empty(Object.FindObjectsOfType<TutorialGuideSpeechBubbleView>());

@@ -3,6 +3,7 @@ using Belsavel.Core;
 using Belsavel.Game.Items;
 using Belsavel.Items;
 using Belsavel.Loot;
+using Belsavel.Tutorials;
 using Belsavel.UI;
 using UnityEngine;
 using UnityEngine.UI;
@@ -81,6 +82,8 @@ namespace Belsavel.Game
 	/// </summary>
 	public class MasteredBusinessRewardView : MonoBehaviour, IConfigurable<IMasteredBusinessRewardViewDelegate>
 	{
+		public const string kPermitTransform = "MASTERED_BUSINESS_PERMIT";
+
 		[SerializeField] private RectTransform _crate;
 		[SerializeField] private GameObject _upperPrizeRow;
 		[SerializeField] private GameObject _lowerPrizeRow;
@@ -90,6 +93,19 @@ namespace Belsavel.Game
 
 		private IMasteredBusinessRewardViewDelegate _delegate;
 		private int _crateIndex;
+
+		/// <summary>
+		/// The permit earned is registered for the permit tutorial's arrow to point at.
+		/// </summary>
+		private void Awake()
+		{
+			Registry<RectTransform>.Instance.Register(kPermitTransform, _permitImage.rectTransform);
+		}
+
+		private void OnDestroy()
+		{
+			Registry<RectTransform>.Instance.Unregister(kPermitTransform, _permitImage.rectTransform);
+		}
 
 		public void Configure(IMasteredBusinessRewardViewDelegate rewardDelegate)
 		{
@@ -134,6 +150,7 @@ namespace Belsavel.Game
 
 		public void OnPermitCollectTapped()
 		{
+			TutorialManager.Instance.OnViewTapped(_permitImage.transform);
 			_delegate.ShowFlyingPermit(_permitImage.rectTransform);
 			_delegate.OnPermitCollectButtonTapped();
 		}

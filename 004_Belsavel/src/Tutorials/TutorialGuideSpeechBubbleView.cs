@@ -23,5 +23,10 @@ namespace Belsavel.Tutorials
             _characterImage.AsyncLoadSprite(data.CharacterImageName);
             _dialogText.text = data.DialogText;
 		}
+
+		public void OnTapped()
+		{
+			TutorialManager.Instance.OnViewTapped(transform);
+		}
     }
 }

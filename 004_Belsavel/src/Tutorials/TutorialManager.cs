@@ -47,9 +47,9 @@ namespace Belsavel.Tutorials
 	/// <summary>
 	/// Runs a tutorial one step at a time: the guide's speech bubble says the step's text over the
 	/// main views, and an arrow points at the view the step names (as it is registered with
-	/// Registry of RectTransform). Once the user has done what the step asks (CompleteStep), both
-	/// go and the next step shows; after the last, the server hears the tutorial is done and it
-	/// does not run again.
+	/// Registry of RectTransform). Once the user has done what the step asks, tapping what the
+	/// arrow points at (or the bubble, for a step with no arrow), both go and the next step shows;
+	/// after the last, the server hears the tutorial is done and it does not run again.
 	/// </summary>
 	public class TutorialManager : Singleton<TutorialManager>
 	{
@@ -84,6 +84,7 @@ namespace Belsavel.Tutorials
 		private int _stepIndex;
 		private GameObject _speechBubble;
 		private PointingArrowViewController _arrow;
+		private Transform _arrowTarget;
 
 		public bool IsUserInTutorial()
 		{
@@ -104,6 +105,19 @@ namespace Belsavel.Tutorials
 			_tutorial = tutorial;
 			_stepIndex = 0;
 			ShowStep();
+		}
+
+		/// <summary>
+		/// The user tapped the view: the step is done when the view is what its arrow points at,
+		/// or the guide's bubble for a step with no arrow.
+		/// </summary>
+		public void OnViewTapped(Transform view)
+		{
+			Transform pointedAt = _arrowTarget != null ? _arrowTarget : (_speechBubble != null ? _speechBubble.transform : null);
+			if (pointedAt != null && pointedAt == view)
+			{
+				CompleteStep();
+			}
 		}
 
 		/// <summary>
@@ -141,6 +155,7 @@ namespace Belsavel.Tutorials
 			RectTransform target = string.IsNullOrEmpty(step.Target) ? null : Registry<RectTransform>.Instance.NamedObject(step.Target);
 			if (target != null)
 			{
+				_arrowTarget = target;
 				_arrow = new PointingArrowViewController(target.gameObject, target);
 				PointingArrowViewController.Present(_arrow);
 			}
@@ -158,6 +173,7 @@ namespace Belsavel.Tutorials
 				_arrow.Dismiss();
 				_arrow = null;
 			}
+			_arrowTarget = null;
 		}
 	}
 }
