@@ -255,8 +255,10 @@ namespace Belsavel.Tests
             Assert.Equal(new[] { "ShopSlider" }, Dialogs());
         }
 
-        [Fact]
-        public void ANewCityHallLevelListsWhatItUnlocksWithTheRawGoodsTooltipAndTheCityHallShowsItsInfoTooltips()
+        /// <summary>
+        /// The city hall upgraded to level 4 and its upgrade completed: the level-up dialog shows.
+        /// </summary>
+        private static CityHallLevelUpView NewCityHallLevel()
         {
             StartBoard();
             var cityHall = CellRegistry.Instance.GetCellById(1).GetComponent<CityHallCellBehaviour>();
@@ -264,7 +266,13 @@ namespace Belsavel.Tests
             TimeUtils.SetNow(TimeUtils.Now + 3601);
             StandIn.RunFrames(2);
             cityHall.UpgradeComplete();
-            CityHallLevelUpView levelUp = Shown<CityHallLevelUpView>();
+            return Shown<CityHallLevelUpView>();
+        }
+
+        [Fact]
+        public void ANewCityHallLevelListsWhatItUnlocksWithTheRawGoodsTooltipAndTheCityHallShowsItsInfoTooltips()
+        {
+            CityHallLevelUpView levelUp = NewCityHallLevel();
             string level = levelUp.transform.Find("_cityHallLevelText").GetComponent<FontController>().text;
             string[] unlocked = Labels<CityHallLevelUpItemView>("_nameText");
             Cell<CityHallLevelUpItemView>(4).OnCellTapped();
@@ -292,13 +300,7 @@ namespace Belsavel.Tests
         [Fact]
         public void AnItemANewCityHallLevelUnlocksOpensTheMarketPointingAtItAndTheMarketListsEachOfThem()
         {
-            StartBoard();
-            var cityHall = CellRegistry.Instance.GetCellById(1).GetComponent<CityHallCellBehaviour>();
-            Assert.True(cityHall.UpgradeBuilding());
-            TimeUtils.SetNow(TimeUtils.Now + 3601);
-            StandIn.RunFrames(2);
-            cityHall.UpgradeComplete();
-            Shown<CityHallLevelUpView>();
+            NewCityHallLevel();
             Cell<CityHallLevelUpItemView>(2).OnCellTapped();
             ShopView market = Shown<ShopView>();
             string[] pointedAt = Object.FindObjectsOfType<ShopItemView>().Where(cell => cell.transform.Find("_highlightArrow").gameObject.activeSelf)
