@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Belsavel.CellBoard;
 using Belsavel.Core;
@@ -42,14 +43,30 @@ namespace Belsavel.Tests
         }
 
         /// <summary>
-        /// The broken boardwalk placed on the board.
+        /// The broken boardwalk bought in the market, once the city hall has reached its level.
         /// </summary>
         private static Cell Boardwalk()
         {
-            Cell cell = null;
-            BoardCellFactory.Instance.CreateCell(140, created => cell = created);
-            Assert.True(cell.AddItem());
-            return cell;
+            AppUserInfo.Instance.CityHallLevel = 4;
+            return BoughtInMarket(6, 140);
+        }
+
+        /// <summary>
+        /// The server's answer brings the user's board again, holding the broken boardwalk, as a
+        /// board saved below the city hall level it needs may hold it.
+        /// </summary>
+        private static AppTimedOrderSetBehaviour SavedBoardwalk()
+        {
+            var board = DataReader.Read<BoardMessage>(Path.Combine(GameServer.DataFolder, "models", "Board.json"));
+            var boardwalk = new AppCellMessage();
+            boardwalk.BaseCell.cellId = 13;
+            boardwalk.BaseCell.itemId = 140;
+            boardwalk.BaseCell.x = 4;
+            boardwalk.BaseCell.z = 2;
+            board.cells.Add(boardwalk);
+            GameContextController.Instance.ApplyResponse(new ResponseMessage { modelKeys = new[] { "Board" }, modelValues = new[] { board.Serialize() } });
+            StandIn.RunFrames(3);
+            return CellRegistry.Instance.GetCellById(13).GetComponent<AppTimedOrderSetBehaviour>();
         }
 
         /// <summary>
@@ -77,7 +94,6 @@ namespace Belsavel.Tests
             StartTests.StartGame();
             StandIn.RunFrames(3);
             Cell boardwalk = Boardwalk();
-            AppUserInfo.Instance.CityHallLevel = 4;
             StandIn.RunFrames(2);
             Assert.True(boardwalk.GetComponent<AppTimedOrderSetBehaviour>().RepairItem());
             StandIn.RunFrames(1);
@@ -87,16 +103,13 @@ namespace Belsavel.Tests
         }
 
         [Fact]
-        public void TheBoardwalkUnlocksAtItsLevelIsRepairedAndItsSetIsDeliveredUntilItCoolsDown()
+        public void TheBoardwalkBoughtInTheMarketIsRepairedAndItsSetIsDeliveredUntilItCoolsDown()
         {
             StartTests.StartGame();
             StandIn.RunFrames(3);
             var entered = new List<string>();
             Cell boardwalk = Boardwalk();
             RecordStates(boardwalk, entered);
-            StandIn.RunFrames(2);
-            Tap(boardwalk);
-            AppUserInfo.Instance.CityHallLevel = 4;
             StandIn.RunFrames(2);
             Tap(boardwalk);
             Object.FindObjectsOfType<TimedOrderSetRepairView>().Single().BuildPressed();
@@ -119,7 +132,7 @@ namespace Belsavel.Tests
             StandIn.RunFrames(2);
             var sent = SentAfter<IChangeEvent>(received);
 
-            Assert.Equal(new[] { "Loading", "Locked", "IsUnderConstruction", "ReadyToDeliver", "OnCooldown", "ReadyToDeliverPartial" }, entered);
+            Assert.Equal(new[] { "Loading", "IsUnderConstruction", "ReadyToDeliver", "OnCooldown", "ReadyToDeliverPartial" }, entered);
             Assert.True(partial);
             Assert.Equal(new[] { true, false, true }, delivered);
             Assert.Equal(coins + 100 + 120 + 150, UserInfo.Instance.Cash);
@@ -134,7 +147,32 @@ namespace Belsavel.Tests
             Assert.Equal(5, WorldEvent.CurrentProgress);
             Assert.Equal(0f, cooldownBar, 2);
             Assert.Empty(Object.FindObjectsOfType<ProgressBarView>());
-            Assert.Equal(new[] { "BoardwalkLockedDialog", "BoardwalkDialog" }, ViewManagerRegistry.MainViewManager.GetAttachedViews().Select(view => view.name));
+            Assert.Equal(new[] { "BoardwalkDialog" }, ViewManagerRegistry.MainViewManager.GetAttachedViews().Select(view => view.name));
+        }
+
+        [Fact]
+        public void BuyingAndRepairingTheBoardwalkLogsNoMissingAnimatorParameter()
+        {
+            StartTests.StartGame();
+            StandIn.RunFrames(3);
+            var log = new StringWriter();
+            TextWriter console = System.Console.Out;
+            System.Console.SetOut(log);
+            try
+            {
+                Cell boardwalk = Boardwalk();
+                StandIn.RunFrames(2);
+                Tap(boardwalk);
+                Object.FindObjectsOfType<TimedOrderSetRepairView>().Single().BuildPressed();
+                StandIn.RunFrames(3);
+            }
+            finally
+            {
+                System.Console.SetOut(console);
+            }
+
+            Assert.Contains("UpgradeCellChangeEventMessage", log.ToString());
+            Assert.DoesNotContain("does not exist", log.ToString());
         }
 
         [Fact]
@@ -142,12 +180,14 @@ namespace Belsavel.Tests
         {
             StartTests.StartGame();
             StandIn.RunFrames(3);
-            var boardwalk = Boardwalk().GetComponent<AppTimedOrderSetBehaviour>();
-            StandIn.RunFrames(2);
+            AppTimedOrderSetBehaviour boardwalk = SavedBoardwalk();
+            Tap(boardwalk.GetComponent<Cell>());
+            string locked = Object.FindObjectsOfType<TimedOrderSetLockedView>().Single().transform.Find("_unlockLabel").GetComponent<FontController>().text;
             bool repairedLocked = boardwalk.RepairItem();
             AppUserInfo.Instance.CityHallLevel = 4;
             UserInfo.Instance.Cash = 499;
             bool repairedUnpaid = boardwalk.RepairItem();
+            Assert.Equal("Unlocks at city hall level 4", locked);
             Assert.Equal(new[] { false, false }, new[] { repairedLocked, repairedUnpaid });
             Assert.Equal(499, UserInfo.Instance.Cash);
             Assert.Equal(140, boardwalk.GetComponent<Cell>().ItemId);
@@ -207,7 +247,8 @@ namespace Belsavel.Tests
         public void WorldEventProgressBuysAndRewardsFollowItsThresholdsAndTheBadgesEndWithIt()
         {
             StartTests.StartGame();
-            WorldEvent.IsVisible = true;
+            StandIn.RunFrames(1);
+            HUDStack.WorldEventState shownAtStart = HUDStack.Instance.GetCurrentState<HUDStack.WorldEventState>();
             int rewardsShown = 0;
             System.Action rewardShown = () => rewardsShown++;
             WorldEvent.OnRewardReceived += rewardShown;
@@ -223,8 +264,10 @@ namespace Belsavel.Tests
             var sent = SentAfter<IChangeEvent>(received);
             WorldEvent.OnRewardReceived -= rewardShown;
             bool badgedAtTheEnd = WorldEvent.IsRequiredForWorldEventLoot("OrderBoard", 30);
-            WorldEvent.IsVisible = false;
 
+            Assert.Same(HUDStack.WorldEventState.Visible, shownAtStart);
+            Assert.Same(HUDStack.WorldEventState.Hidden, HUDStack.Instance.GetCurrentState<HUDStack.WorldEventState>());
+            Assert.False(WorldEvent.IsVisible);
             Assert.True(collected && badged);
             Assert.Equal(new[] { 10, 2 }, new[] { bundleGems, thresholdGems });
             Assert.Equal(40 - 12, UserInfo.Instance.FavorAmount);

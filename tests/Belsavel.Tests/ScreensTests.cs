@@ -12,6 +12,7 @@ using Belsavel.Game;
 using Belsavel.Game.DisplayNotice;
 using Belsavel.InputHandling;
 using Belsavel.Items;
+using Belsavel.JalneLio;
 using Belsavel.Quests;
 using Belsavel.Stubs;
 using Belsavel.Tutorials;
@@ -77,10 +78,8 @@ namespace Belsavel.Tests
         private static Cell ReadyBoardwalk()
         {
             StartBoard();
-            Cell cell = null;
-            BoardCellFactory.Instance.CreateCell(140, created => cell = created);
-            Assert.True(cell.AddItem());
             AppUserInfo.Instance.CityHallLevel = 4;
+            Cell cell = BoughtInMarket(6, 140);
             StandIn.RunFrames(2);
             Assert.True(cell.GetComponent<AppTimedOrderSetBehaviour>().RepairItem());
             StandIn.RunFrames(1);
@@ -145,12 +144,32 @@ namespace Belsavel.Tests
             Assert.Equal(new[] { "0/1", "0/1" }, progress);
             Assert.Equal(new[] { "100", "1" }, rewards);
             Assert.Equal(new[] { "ShopSlider" }, afterAction);
-            Assert.Equal(new[] { "2/2", "3/4" }, skipped);
+            Assert.Equal(new[] { "2/2", "0/4" }, skipped);
             Assert.Equal(new[] { "The old boardwalk could bring us visitors.", "Leave it to me, mayor!" }, new[] { said, answered });
             Assert.Equal(new[] { "QuestDialog" }, afterTalk);
             Assert.Equal(new[] { "100", "1" }, sliderRewards);
             Assert.Equal(cash + 100, UserInfo.Instance.Cash);
             Assert.Empty(Dialogs().Where(name => name.StartsWith("Quest")));
+        }
+
+        [Fact]
+        public void SkippingTheLastOpenTaskOfTheLastQuestListedCompletesItAndLogsTheSkipForIt()
+        {
+            StartBoard();
+            UserInfo.Instance.FavorAmount = 505;
+            int received = GameServer.ReceivedChangeEvents.Count;
+            Hud.OnQuestButtonPressed();
+            Cell<QuestListItemView>(1).OnToggleValueChanged(true);
+            Cell<QuestTaskItemView>(0).OnSkipButtonPressed();
+            Cell<QuestTaskItemView>(1).OnSkipButtonPressed();
+            var sent = SentAfter<IChangeEvent>(received);
+            var logged = JalneLioService.TrackedEvents.Last(e => e.Category == QuestTracker.CAT_QUEST).Fields;
+
+            Assert.Equal(0, UserInfo.Instance.FavorAmount);
+            Assert.Equal(new[] { 0, 1 }, sent.OfType<SkipQuestTaskChangeEventMessage>().Select(e => e.taskIndex));
+            Assert.Equal(2, sent.OfType<QuestCompleteChangeEventMessage>().Single().questId);
+            Assert.Equal(new[] { "SkipQuest", "Success", "2", "1", "500" }, new[] { logged["Action"], logged["Result"], logged["QuestId"], logged["Position"], logged["GemsSpent"] });
+            Assert.DoesNotContain("QuestDialog", Dialogs());
         }
 
         [Fact]
@@ -201,21 +220,25 @@ namespace Belsavel.Tests
             Assert.Empty(Dialogs());
         }
 
-        [Fact]
-        public void AMasteredBusinessCratePopsItsPrizesThatFlyToTheHudThenItsPermitGoesToTheMarket()
+        /// <summary>
+        /// A new bakery built and mastered by its fifteenth order: its crate shows.
+        /// </summary>
+        private static MasteredBusinessRewardView MasteredBakeryCrate()
         {
             StartBoard();
-            Cell bakery = null;
-            BoardCellFactory.Instance.CreateCell(30, created => bakery = created);
-            Assert.True(bakery.AddItem());
-            TimeUtils.SetNow(TimeUtils.Now + ItemFactory.LoadById<ICellBoardItem>(30).BuildMaturity + 1);
-            StandIn.RunFrames(3);
+            Cell bakery = Built(30);
             Assert.True(bakery.GetComponent<BusinessCellBehaviour>().DeliverOrder());
             ((AppCell)bakery).AppCellInfo.completedOrders = 14;
             TimeUtils.SetNow(TimeUtils.Now + 301);
             StandIn.RunFrames(1);
             Assert.True(bakery.GetComponent<BusinessCellBehaviour>().DeliverOrder());
-            MasteredBusinessRewardView crate = Shown<MasteredBusinessRewardView>();
+            return Shown<MasteredBusinessRewardView>();
+        }
+
+        [Fact]
+        public void AMasteredBusinessCratePopsItsPrizesThatFlyToTheHudThenItsPermitGoesToTheMarket()
+        {
+            MasteredBusinessRewardView crate = MasteredBakeryCrate();
             Dictionary<int, int> stored = new[] { 61, 70, 130 }.ToDictionary(item => item, item => BoardStorageManager.Instance.GetNumberInStorage(item));
             crate.OnCrateTapped();
             string[] prizes = Labels<MysteryBoxRewardCellView>("quantityLabel");
@@ -232,8 +255,10 @@ namespace Belsavel.Tests
             Assert.Equal(new[] { "ShopSlider" }, Dialogs());
         }
 
-        [Fact]
-        public void ANewCityHallLevelListsWhatItUnlocksWithTheRawGoodsTooltipAndTheCityHallShowsItsInfoTooltips()
+        /// <summary>
+        /// The city hall upgraded to level 4 and its upgrade completed: the level-up dialog shows.
+        /// </summary>
+        private static CityHallLevelUpView NewCityHallLevel()
         {
             StartBoard();
             var cityHall = CellRegistry.Instance.GetCellById(1).GetComponent<CityHallCellBehaviour>();
@@ -241,7 +266,13 @@ namespace Belsavel.Tests
             TimeUtils.SetNow(TimeUtils.Now + 3601);
             StandIn.RunFrames(2);
             cityHall.UpgradeComplete();
-            CityHallLevelUpView levelUp = Shown<CityHallLevelUpView>();
+            return Shown<CityHallLevelUpView>();
+        }
+
+        [Fact]
+        public void ANewCityHallLevelListsWhatItUnlocksWithTheRawGoodsTooltipAndTheCityHallShowsItsInfoTooltips()
+        {
+            CityHallLevelUpView levelUp = NewCityHallLevel();
             string level = levelUp.transform.Find("_cityHallLevelText").GetComponent<FontController>().text;
             string[] unlocked = Labels<CityHallLevelUpItemView>("_nameText");
             Cell<CityHallLevelUpItemView>(4).OnCellTapped();
@@ -267,6 +298,24 @@ namespace Belsavel.Tests
         }
 
         [Fact]
+        public void AnItemANewCityHallLevelUnlocksOpensTheMarketPointingAtItAndTheMarketListsEachOfThem()
+        {
+            NewCityHallLevel();
+            Cell<CityHallLevelUpItemView>(2).OnCellTapped();
+            ShopView market = Shown<ShopView>();
+            string[] pointedAt = Object.FindObjectsOfType<ShopItemView>().Where(cell => cell.transform.Find("_highlightArrow").gameObject.activeSelf)
+                .Select(cell => cell.transform.Find("_nameText").GetComponent<FontController>().text).ToArray();
+            string[] landmarks = Labels<ShopItemView>("_nameText");
+            market.OnCategoryTapped(4);
+            StandIn.RunFrames(1);
+
+            Assert.Equal(new[] { "Broken Boardwalk" }, pointedAt);
+            Assert.Equal(new[] { "Trading Post", "Broken Boardwalk", "Boardwalk" }, landmarks);
+            Assert.Equal(new[] { "Sawmill", "Big Sawmill" }, Labels<ShopItemView>("_nameText"));
+            Assert.Equal(new[] { "ShopSlider" }, Dialogs());
+        }
+
+        [Fact]
         public void TheServersNoticesShowInTurnAndTheGiftIsGrantedAndToldOnceWhateverClosesIt()
         {
             StartBoard();
@@ -288,24 +337,28 @@ namespace Belsavel.Tests
         }
 
         [Fact]
-        public void TheTutorialsGuideSpeaksAndPointsAtEachStepsTargetUntilItsLastStepIsDoneAndItDoesNotRunAgain()
+        public void TheFirstPermitsTutorialPointsAtItAndEachStepIsDoneByATapOnWhatItPointsAtUntilTheLast()
         {
-            StartBoard();
+            MasteredBusinessRewardView crate = MasteredBakeryCrate();
             int received = GameServer.ReceivedChangeEvents.Count;
-            TutorialManager.Instance.StartTutorial(AppConstants.Instance.PermitTutorialId);
+            crate.OnCrateTapped();
+            crate.OnCollectTapped();
+            StandIn.RunFrames(40);
             string said = Labels<TutorialGuideSpeechBubbleView>("_dialogText").Single();
-            PointingArrowView arrow = Shown<PointingArrowView>();
-            Transform pointedAt = arrow.transform.parent;
-            TutorialManager.Instance.CompleteStep();
+            Transform pointedAt = Shown<PointingArrowView>().transform.parent;
+            Transform permit = crate.transform.Find("_permitImage");
+            Shown<TutorialGuideSpeechBubbleView>().OnTapped();
+            bool stayedOnOtherTap = TutorialManager.Instance.IsUserInTutorial() && Labels<TutorialGuideSpeechBubbleView>("_dialogText").Single() == said;
+            crate.OnPermitCollectTapped();
             StandIn.RunFrames(30);
             string[] saidNext = Labels<TutorialGuideSpeechBubbleView>("_dialogText");
             bool arrowLeft = Object.FindObjectsOfType<PointingArrowView>().Any();
-            TutorialManager.Instance.CompleteStep();
+            Shown<TutorialGuideSpeechBubbleView>().OnTapped();
             StandIn.RunFrames(2);
-            TutorialManager.Instance.StartTutorial(AppConstants.Instance.PermitTutorialId);
 
             Assert.Equal("A permit! It lets you build a business of its kind.", said);
-            Assert.Same(Registry<RectTransform>.Instance.NamedObject("HUD_MASTERY_STAR_IMAGE").transform, pointedAt);
+            Assert.Same(permit, pointedAt);
+            Assert.True(stayedOnOtherTap);
             Assert.Equal(new[] { "Find the business it allows in the market." }, saidNext);
             Assert.False(arrowLeft);
             Assert.Empty(Object.FindObjectsOfType<TutorialGuideSpeechBubbleView>());
@@ -339,7 +392,7 @@ namespace Belsavel.Tests
             Shown<TimedOrderSetRefreshConfirmView>().OnConfirmRefreshPressed();
 
             Assert.False(bought);
-            Assert.Equal(3, skippedTo);
+            Assert.Equal(0, skippedTo);
             Assert.True(AppTimedOrderSetManager.Instance.IsOnCooldown());
             Assert.Equal(1, UserInfo.Instance.FavorAmount);
             Assert.Equal(new[] { orderGems - 1, 500 - 1, AppTimedOrderSetManager.Instance.GetFavorSpeedupCostRefreshOrderset() - 1 }, GemUpsell.GemsNeeded);
@@ -385,10 +438,13 @@ namespace Belsavel.Tests
             int gems = UserInfo.Instance.FavorAmount;
             order.OnBuyButtonPressed();
             string[] told = Dialogs();
-            Shown<MessageView>().OnConfirmPressed();
+            MessageView message = Shown<MessageView>();
+            string[] texts = new[] { "_titleLabel", "_bodyLabel" }.Select(field => message.transform.Find(field).GetComponent<FontController>().text).ToArray();
+            message.OnConfirmPressed();
             StandIn.RunFrames(2);
 
             Assert.Equal(new[] { "BoardwalkDialog", "MessageDialog" }, told);
+            Assert.Equal(new[] { "Orders expired", "These orders ran out of time. New ones are on their way." }, texts);
             Assert.Empty(Dialogs());
             Assert.Equal(gems, UserInfo.Instance.FavorAmount);
         }
