@@ -367,6 +367,26 @@ namespace Belsavel.Tests
         }
 
         [Fact]
+        public void BuyingABusinessInTheMarketTakesAPermitOfItsKindThenAUniversalOne()
+        {
+            StartBoard();
+            BoardStorageManager.Instance.StoreItem(130, 1);
+            BoardStorageManager.Instance.StoreItem(131, 1);
+            int received = GameServer.ReceivedChangeEvents.Count;
+
+            OpenMarket(2);
+            TapItem(30);
+            bool universalKept = BoardStorageManager.Instance.HasItem(131) && !BoardStorageManager.Instance.HasItem(130);
+            TapItem(30);
+            TapItem(30);
+
+            Assert.True(universalKept);
+            Assert.False(BoardStorageManager.Instance.HasItem(131));
+            Assert.Equal(new[] { 30, 30 }, SentAfter<AddCellChangeEventMessage>(received).Select(e => e.itemId));
+            Assert.Equal(new[] { "ShopSlider", "PermitNeededDialog" }, Dialogs());
+        }
+
+        [Fact]
         public void ABusinessTakesAPermitOfItsKindOrAUniversalOneWhereThoseCount()
         {
             StartTests.StartGame();

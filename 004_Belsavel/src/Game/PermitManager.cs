@@ -42,7 +42,7 @@ namespace Belsavel.Game
 
 	/// <summary>
 	/// The catalogue's permits and how many of each kind the user keeps in storage. Buying a
-	/// business takes a permit of its subcategory, or a universal one.
+	/// business takes a permit of its subcategory, or a universal one (the board manager takes it).
 	/// </summary>
 	public class PermitManager
 	{
@@ -71,6 +71,30 @@ namespace Belsavel.Game
 		public IAppItem GetPermitItemForSubCategory(int subcategory)
 		{
 			return GameContextModel<AppItemListMessage, AppItemList>.Instance.Items.FirstOrDefault(item => item.IsPermit && item.SubCategory == subcategory);
+		}
+
+		/// <summary>
+		/// Takes from storage the permit that buying the item takes, as CanBuyItem with universal
+		/// permits counting allows it: one of the business's subcategory, else a universal one.
+		/// False, taking none, for an item that is no business or when no permit is held.
+		/// </summary>
+		public bool TakePermitForItem(int itemId)
+		{
+			IAppItem item = ItemFactory.LoadById<IAppItem>(itemId);
+			if (!item.IsBusiness)
+			{
+				return false;
+			}
+			foreach (int subcategory in new[] { item.SubCategory, Permit.kUniversalSubCategory })
+			{
+				IAppItem permit = GameContextModel<AppItemListMessage, AppItemList>.Instance.Items
+					.FirstOrDefault(candidate => candidate.IsPermit && candidate.SubCategory == subcategory && BoardStorageManager.Instance.HasItem(candidate.ItemId));
+				if (permit != null)
+				{
+					return BoardStorageManager.Instance.UnstoreItem(permit.ItemId);
+				}
+			}
+			return false;
 		}
 
 		/// <summary>
