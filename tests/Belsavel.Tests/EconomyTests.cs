@@ -273,16 +273,17 @@ namespace Belsavel.Tests
                 reward.RemoveFromDisplayValue();
                 reward.Apply();
             }
-            var shownInFlight = new[] { DisplayValueManager.kCashKey, AppDisplayValueManager.kMaterialStorageKey, AppDisplayValueManager.kBoardwalkTicketsKey }.Select(DisplayValueManager.GetDisplayValue<int>).ToArray();
+            var shownInFlight = new[] { DisplayValueManager.kCashKey, AppDisplayValueManager.kMaterialStorageKey, AppDisplayValueManager.kBoardwalkTicketsKey, AppDisplayValueManager.kMasteryStarsKey }.Select(DisplayValueManager.GetDisplayValue<int>).ToArray();
             foreach (IReward reward in rewards)
             {
                 reward.AddToDisplayValue();
             }
 
-            Assert.Equal(new[] { 2500, 3, 30 }, shownInFlight);
+            Assert.Equal(new[] { 2500, 3, 30, 3 }, shownInFlight);
             Assert.Equal(2550, DisplayValueManager.GetDisplayValue<int>(DisplayValueManager.kCashKey));
             Assert.Equal(5, DisplayValueManager.GetDisplayValue<int>(AppDisplayValueManager.kMaterialStorageKey));
             Assert.Equal(35, DisplayValueManager.GetDisplayValue<int>(AppDisplayValueManager.kBoardwalkTicketsKey));
+            Assert.Equal(5, DisplayValueManager.GetDisplayValue<int>(AppDisplayValueManager.kMasteryStarsKey));
             Assert.Equal(AppDisplayValueManager.kMaterialStorageKey, rewards[1].DisplayValueKey());
             Assert.Equal(new[] { "50", "2 Planks", "2 Mastery Stars", "Trading Post", "5 Tickets" }, rewards.Select(reward => reward.DisplayText()));
             Assert.Equal(new[] { "item_90", "item_100" }, new[] { rewards[1].DisplayPrefabName(), rewards[3].DisplayPrefabName() });

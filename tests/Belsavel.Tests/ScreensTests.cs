@@ -10,12 +10,14 @@ using Belsavel.Core.Protobuf;
 using Belsavel.Currency;
 using Belsavel.Game;
 using Belsavel.Game.DisplayNotice;
+using Belsavel.Game.WorldEvent;
 using Belsavel.InputHandling;
 using Belsavel.Items;
 using Belsavel.Quests;
 using Belsavel.Stubs;
 using Belsavel.Tutorials;
 using Belsavel.UI;
+using Belsavel.WorldEvent;
 using UnityEngine;
 using Xunit;
 using static Belsavel.Tests.StartTests;
@@ -264,6 +266,36 @@ namespace Belsavel.Tests
             Assert.True(population);
             Assert.True(mastery.transform.Find("_masteryView").gameObject.activeSelf);
             Assert.Equal(new[] { "CityHallDialog", "CityHallTooltip" }, Dialogs());
+        }
+
+        /// <summary>
+        /// The market's cell of the item named, in the category of the market opened from the HUD.
+        /// </summary>
+        private static ShopItemView MarketCell(int category, string name)
+        {
+            Hud.ShopButtonContainer.OnShopButtonPressed();
+            Object.FindObjectOfType<ShopView>().OnCategoryTapped(category);
+            StandIn.RunFrames(1);
+            return Object.FindObjectsOfType<ShopItemView>().Single(cell => cell.gameObject.activeInHierarchy && cell.transform.Find("_nameText").GetComponent<FontController>().text == name);
+        }
+
+        [Fact]
+        public void AWorldEventPrizeUnlocksItsItemOnceAndTheMarketSellsIt()
+        {
+            StartBoard();
+            ServerSends("WorldEvent", new AppWorldEventMessage { baseWorldEvent = new WorldEventMessage { id = 2, itemId = 150, userThresholds = new[] { 5, 10 }, endRewardTime = 4000000000,
+                userRewards = new[] { new WorldEventItemRewardMessage { itemId = 41, isUnlock = true }, new WorldEventItemRewardMessage { itemId = 41, isUnlock = true } } } });
+            ServerSends("UserWorldEvent", new UserWorldEventMessage { worldEventId = 2 });
+            int received = GameServer.ReceivedChangeEvents.Count;
+
+            bool lockedBefore = MarketCell(3, "Lamp Post").transform.Find("_lockedView").gameObject.activeSelf;
+            ShopViewController.Instance.Dismiss();
+            AppWorldEventManagerFactory.GetAppWorldEventManager().CollectWorldEventResource(150, 10);
+            MarketCell(3, "Lamp Post").OnItemTapped();
+
+            Assert.True(lockedBefore);
+            Assert.Single(AppBoard.Instance.UserUnlockedItems, 41);
+            Assert.Equal(41, SentAfter<AddCellChangeEventMessage>(received).Single().itemId);
         }
 
         [Fact]

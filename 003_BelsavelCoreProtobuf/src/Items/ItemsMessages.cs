@@ -71,6 +71,9 @@ namespace Belsavel.Items
     {
         [ProtoMember(1)]
         public IntToIntDictionaryMessage otherBoardsItemCount;
+
+        [ProtoMember(2)]
+        public int rewardedMasteryStars;
     }
 
     [ProtoContract]

@@ -110,13 +110,24 @@ namespace Belsavel.Game
 
 		static AppItemSummaries()
 		{
-			BusinessModel.OnBusinessMasteryStarsIncreased += (starsGained, cell) =>
-			{
-				OnMasteryStarsChanged();
-				EventManager.BroadcastEvent(new GainMasteryStarEvent(starsGained));
-				EventManager.BroadcastEvent(HaveMasteryStarEvent.GetSharedEvent());
-			};
+			BusinessModel.OnBusinessMasteryStarsIncreased += (starsGained, cell) => HandleMasteryStarsGained(starsGained);
 			_populationListener.AttachToEvents();
+		}
+
+		private static void HandleMasteryStarsGained(int starsGained)
+		{
+			OnMasteryStarsChanged();
+			EventManager.BroadcastEvent(new GainMasteryStarEvent(starsGained));
+			EventManager.BroadcastEvent(HaveMasteryStarEvent.GetSharedEvent());
+		}
+
+		/// <summary>
+		/// Adds the mastery stars a reward gives; they count in the total as the businesses' do.
+		/// </summary>
+		public void AddRewardedMasteryStars(int stars)
+		{
+			Data.rewardedMasteryStars += stars;
+			HandleMasteryStarsGained(stars);
 		}
 
 		public float PopulationProgress()
@@ -171,11 +182,16 @@ namespace Belsavel.Game
 		}
 
 		/// <summary>
-		/// The businesses' mastery levels plus the items' bonus stars.
+		/// The businesses' mastery levels plus the items' bonus stars; the total adds the stars
+		/// rewards gave.
 		/// </summary>
 		public ItemSummary MasteryStars
 		{
-			get { return Summarize((cell, item) => cell.GetMasteryLevel() + item.BonusMasteryStars, item => item.BonusMasteryStars); }
+			get
+			{
+				ItemSummary stars = Summarize((cell, item) => cell.GetMasteryLevel() + item.BonusMasteryStars, item => item.BonusMasteryStars);
+				return new ItemSummary(stars.TotalValue + Data.rewardedMasteryStars, stars.CurrentBoardValue);
+			}
 		}
 
 		public ItemSummary Population

@@ -1,6 +1,8 @@
+using System.Collections.Generic;
 using Belsavel.CellBoard;
 using Belsavel.Core;
 using Belsavel.Currency;
+using Belsavel.Game;
 using Belsavel.Items;
 
 namespace Belsavel.Rewards
@@ -183,8 +185,7 @@ namespace Belsavel.Rewards
 	}
 
 	/// <summary>
-	/// Mastery stars. They are counted from the businesses' orders, which the server holds, so
-	/// applying the reward changes nothing held here; it is shown.
+	/// Mastery stars, added to the user's stars beside those the businesses' orders earn.
 	/// </summary>
 	public class StarsReward : Reward
 	{
@@ -197,6 +198,7 @@ namespace Belsavel.Rewards
 
 		public override void Apply()
 		{
+			GameContextModel<ItemSummariesMessage, AppItemSummaries>.Instance.AddRewardedMasteryStars(_stars);
 		}
 
 		public override int Count()
@@ -221,8 +223,8 @@ namespace Belsavel.Rewards
 	}
 
 	/// <summary>
-	/// An item unlocked for purchase before its city hall level; the server records the unlock,
-	/// so applying it changes nothing held here.
+	/// An item unlocked for the user: it joins the board's unlocked items, once, which the
+	/// item's unlock rules read (see AppCriteria).
 	/// </summary>
 	public class UnlockItemReward : Reward
 	{
@@ -235,6 +237,11 @@ namespace Belsavel.Rewards
 
 		public override void Apply()
 		{
+			List<int> unlockedItems = GameContextModel<BoardMessage, AppBoard>.Instance.UserUnlockedItems;
+			if (!unlockedItems.Contains(_itemId))
+			{
+				unlockedItems.Add(_itemId);
+			}
 		}
 
 		public override int Count()

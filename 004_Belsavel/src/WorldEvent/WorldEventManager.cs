@@ -4,6 +4,7 @@ using Belsavel.Core;
 using Belsavel.Core.ChangeEvents;
 using Belsavel.Core.GameContext;
 using Belsavel.Currency;
+using Belsavel.Game;
 using Belsavel.Loot;
 using Belsavel.Rewards;
 using Belsavel.WorldEvent.ChangeEvents;
@@ -184,7 +185,7 @@ namespace Belsavel.WorldEvent
 				if (before < thresholds[i] && thresholds[i] <= before + increment)
 				{
 					WorldEventItemReward reward = rewards[i];
-					IReward prize = reward.IsUnlock ? new UnlockItemReward(reward.ItemId) : LootDropManager.MakeReward(reward.ItemId, reward.ItemQuantity);
+					IReward prize = reward.IsUnlock ? new AppUnlockItemReward(reward.ItemId) : LootDropManager.MakeReward(reward.ItemId, reward.ItemQuantity);
 					prize.Apply();
 					var rewardMessage = new WorldEventItemRewardMessage { itemId = reward.ItemId, itemQuantity = reward.ItemQuantity, isUnlock = reward.IsUnlock };
 					ChangeEventController.Instance.AddChangeEvent(new ReceiveWorldEventPrizeChangeEventMessage(baseWorldEvent.Id, rewardMessage, thresholds[i], before + increment, false));

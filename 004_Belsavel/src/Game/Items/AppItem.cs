@@ -75,11 +75,13 @@ namespace Belsavel.Game.Items
 		}
 
 		/// <summary>
-		/// Whether the user's city hall has reached the item's level.
+		/// Whether the item's unlock rules, as the start registers them (AppCriteria), are met: the
+		/// user's city hall has reached the item's level and an item with an unlock price has been
+		/// unlocked for the user.
 		/// </summary>
 		public bool IsUnlocked
 		{
-			get { return AppUserInfo.Instance == null || RequiredCityHallLevel <= AppUserInfo.Instance.CityHallLevel; }
+			get { return AppUserInfo.Instance == null || CellBoardItemCriteria.isUnlockedCriteria.IsCriterionMet(this); }
 		}
 
 		/// <summary>
