@@ -402,15 +402,14 @@ namespace Belsavel.Tests
         {
             StartTests.StartGame();
             Watch<MessageViewController>("MessageDialog");
-            Watch<NotEnoughGemsViewController>("NotEnoughGemsDialog");
             List<ICurrencyShopItem> coinPacks = null;
             string refused = null;
             int reloads = 0;
 
             AppUpsellManager.Instance.DisplayGemUpsell(100, null, () => reloads++);
-            var gems = Shown<NotEnoughGemsViewController>.Last;
-            gems.Purchase(gems.Packages.Single());
-            gems.Dismiss();
+            StandIn.RunFrames(1);
+            Object.FindObjectOfType<CurrencyShopItemView>().OnBuyButtonPressed();
+            Object.FindObjectOfType<CurrencyUpsellView>().OnCloseTapped();
             UserInfo.Instance.FavorAmount = 19;
             CurrencyPackageFactory.GetFactory().GetCoinPackages(400, packs => coinPacks = packs);
             coinPacks.Single().Purchase(message => reloads++, error => refused = error, null);

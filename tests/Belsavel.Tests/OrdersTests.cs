@@ -306,18 +306,19 @@ namespace Belsavel.Tests
             StandIn.RunFrames(2);
 
             Assert.True(sawmill.GetComponent<IndustryCellBehaviour>().UpgradeBuilding());
+            UserInfo.Instance.FavorAmount = 0;
             Object.FindObjectOfType<HUDView>().ShopButtonContainer.OnShopButtonPressed();
+            StandIn.RunFrames(1);
+            Object.FindObjectsOfType<ShopItemView>().Single(cell => cell.transform.Find("_nameText").GetComponent<FontController>().text == "Statue").OnItemTapped();
+            StandIn.RunFrames(1);
+            Object.FindObjectOfType<CurrencyShopItemView>().OnBuyButtonPressed();
             ShopViewController.Instance.Dismiss();
-            var upsell = new NotEnoughGemsViewController(60);
-            NotEnoughGemsViewController.Present(upsell, ViewPresentation.Immediate);
-            upsell.Purchase(upsell.Packages.Single());
-            upsell.Dismiss();
 
             var coinFlow = Tracked(CoinFlowTracker.CAT_COIN_FLOWS, "Action", CoinFlowTrackUtils.kActionUpgradeItem);
             Assert.Equal(new[] { "CoinOutflow", "110", "400" }, new[] { coinFlow["Channel"], coinFlow["ItemId"], coinFlow["Coins"] });
             Assert.Equal("Market", Tracked(CoreLoopTracker.CAT_CORE_LOOP, "Action", "Open")["Group1"]);
             var funnel = Tracked(JalneLioIAPTracker.CAT_IAP, "Action", IAPTrackUtils.kActionResponseReceived);
-            Assert.Equal(new[] { "GemUpsellIAP", "Failed", upsell.Packages.Single().ProductId, StoreProductManager.kUnpaidError },
+            Assert.Equal(new[] { "GemUpsellIAP", "Failed", "com.belsavel.gems.large", StoreProductManager.kUnpaidError },
                 new[] { funnel["Channel"], funnel["Status"], funnel["PackageName"], funnel["ErrorInfo"] });
         }
 

@@ -9,6 +9,7 @@ using Belsavel.Game;
 using Belsavel.GameModes;
 using Belsavel.InputHandling;
 using Belsavel.Items;
+using Belsavel.JalneLio;
 using Belsavel.Rewards;
 using Belsavel.Stubs;
 using Belsavel.UI;
@@ -135,10 +136,10 @@ namespace Belsavel.Tests
         }
     
         [Fact]
-        public void TheCurrencyShopListsCoinAndGemPackagesSellsCoinsForGemsAndGrantsNothingForAnUnpaidGemPack()
+        public void TheCurrencyShopListsCoinAndGemPackagesSellsCoinsForGemsAndGrantsNothingForAnUnpaidGemPackWhichItTracks()
         {
             StartTests.StartGame();
-            int received = GameServer.ReceivedChangeEvents.Count;
+            int received = GameServer.ReceivedChangeEvents.Count, tracked = JalneLioService.TrackedEvents.Count;
 
             Hud.OnGemButtonPressed();
             var cells = Object.FindObjectsOfType<CurrencyShopItemView>().OrderBy(cell => cell.transform.GetSiblingIndex()).ToList();
@@ -150,6 +151,45 @@ namespace Belsavel.Tests
             Assert.Equal(new[] { 2600, 35 }, new[] { UserInfo.Instance.Cash, UserInfo.Instance.FavorAmount });
             Assert.Equal(new[] { "CurrencyShopDialog", "CurrencyShopConfirmationDialog" }, Dialogs());
             Assert.Equal(new[] { 201 }, SentAfter<BuyAllItemsChangeEventMessage>(received).Single().itemIds);
+            Assert.Equal(new[] { "Viewed Success True com.belsavel.gems.small,com.belsavel.gems.large ", "BuyClicked Success False  com.belsavel.gems.large", "ResponseReceived Failed False  com.belsavel.gems.large" },
+                JalneLioService.TrackedEvents.Skip(tracked).Where(e => e.Fields["Channel"] == IAPTrackUtils.kChannelCurrencyShop)
+                    .Select(e => string.Join(" ", e.Fields["Action"], e.Fields["Status"], e.Fields["IsFunnelStart"], e.Fields["PackagesSurfaced"], e.Fields["PackageName"])));
+        }
+
+        /// <summary>
+        /// The names of the package cells shown, in order.
+        /// </summary>
+        private static IEnumerable<string> PackagesShown()
+        {
+            return Object.FindObjectsOfType<CurrencyShopItemView>().OrderBy(cell => cell.transform.GetSiblingIndex()).Select(cell => Label(cell, "_nameText"));
+        }
+
+        [Fact]
+        public void TheUpsellsShowTheAmountNeededAndTheirPackagesWhoseBuyButtonsBuyThem()
+        {
+            StartBoard();
+            int received = GameServer.ReceivedChangeEvents.Count;
+            UserInfo.Instance.FavorAmount = 10;
+
+            OpenMarket(0);
+            TapItem(120);
+            CurrencyUpsellView gems = Shown<CurrencyUpsellView>();
+            string[] gemsShown = new[] { Label(gems, "_amountNeededLabel") }.Concat(PackagesShown()).ToArray();
+            Object.FindObjectOfType<CurrencyShopItemView>().OnBuyButtonPressed();
+            string[] afterUnpaid = Dialogs();
+            gems.OnCloseTapped();
+            UserInfo.Instance.Cash = 50;
+            TapItem(20);
+            CurrencyUpsellView coins = Shown<CurrencyUpsellView>();
+            string[] coinsShown = new[] { Label(coins, "_amountNeededLabel") }.Concat(PackagesShown()).ToArray();
+            Object.FindObjectsOfType<CurrencyShopItemView>().Single(cell => Label(cell, "_nameText") == "Bag of Coins").OnBuyButtonPressed();
+
+            Assert.Equal(new[] { "20", "Pile of Gems", "Chest of Gems" }, gemsShown);
+            Assert.Equal(new[] { "ShopSlider", "NotEnoughGemsDialog" }, afterUnpaid);
+            Assert.Equal(new[] { "50", "Bag of Coins", "Chest of Coins" }, coinsShown);
+            Assert.Equal(new[] { 50 + 100 - 100, 10 - 5 }, new[] { UserInfo.Instance.Cash, UserInfo.Instance.FavorAmount });
+            Assert.Equal(new[] { 20 }, SentAfter<AddCellChangeEventMessage>(received).Select(e => e.itemId));
+            Assert.Equal(new[] { "ShopSlider" }, Dialogs());
         }
 
         [Fact]

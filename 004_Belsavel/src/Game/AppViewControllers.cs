@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Belsavel.Core;
+using Belsavel.Currency;
 using Belsavel.CurrencyShop;
 using Belsavel.Game.Items;
 using Belsavel.InputHandling;
@@ -10,10 +11,75 @@ using UnityEngine;
 namespace Belsavel.Game
 {
 	/// <summary>
+	/// An upsell: the amount of a currency the user is short of, and the packages offered for it,
+	/// each in a cell of the currency shop with its buy button, which buys it the controller's way.
+	/// The dialog's view is a CurrencyUpsellView.
+	/// </summary>
+	public abstract class CurrencyUpsellViewController<TController> : DialogViewController<TController>, ICurrencyShopDelegate, ICurrencyShopItemDataSource,
+		IViewControllerPoolDelegate<CurrencyShopItemViewController> where TController : CurrencyUpsellViewController<TController>
+	{
+		private const string kItemPrefabName = "CurrencyShopItemCell";
+
+		private readonly ViewControllerPool<CurrencyShopItemViewController> _packageViewControllerPool;
+		private GameObject _packageContainer;
+
+		protected CurrencyUpsellViewController(string prefabName) : base(prefabName)
+		{
+			_packageViewControllerPool = new ViewControllerPool<CurrencyShopItemViewController>(this);
+		}
+
+		/// <summary>
+		/// The packages offered, once the store has listed them.
+		/// </summary>
+		public List<ICurrencyShopItem> Packages { get; protected set; }
+
+		public abstract void Purchase(ICurrencyShopItem package);
+
+		protected override void HandleDialogLoaded(Dialog dialog)
+		{
+			_packageContainer = dialog.GetComponent<CurrencyUpsellView>().PackageContainer;
+			_packageViewControllerPool.Refresh();
+		}
+
+		public override void OnViewDismiss(GameObject view)
+		{
+			_packageViewControllerPool.Clear();
+			base.OnViewDismiss(view);
+		}
+
+		public void OnPurchasePressed(ICurrencyShopItem item, int index)
+		{
+			Purchase(item);
+		}
+
+		public int BonusAmount(int index)
+		{
+			return CurrencyShopViewController.BonusAmount(Packages[index]);
+		}
+
+		public CurrencyShopItemViewController MakePoolableViewController(int index)
+		{
+			return new CurrencyShopItemViewController(_packageContainer, this, this, Packages[index], kItemPrefabName, Packages[index].RewardType == CurrencyType.Favor, index);
+		}
+
+		/// <summary>
+		/// A cell keeps its package: the packages stay the same while the dialog shows.
+		/// </summary>
+		public void ConfigurePoolableViewController(CurrencyShopItemViewController viewController, int index)
+		{
+		}
+
+		public int PoolCount
+		{
+			get { return Packages == null ? 0 : Packages.Count; }
+		}
+	}
+
+	/// <summary>
 	/// Offers the gem packages that cover the gems the user is short of. A paid purchase is
 	/// announced as OnPurchaseComplete, and the dialog's dismissal as OnPurchaseDismissed.
 	/// </summary>
-	public class NotEnoughGemsViewController : DialogViewController<NotEnoughGemsViewController>
+	public class NotEnoughGemsViewController : CurrencyUpsellViewController<NotEnoughGemsViewController>
 	{
 		public static event Action OnPurchaseComplete = delegate { };
 		public static event Action OnPurchaseDismissed = delegate { };
@@ -25,11 +91,6 @@ namespace Belsavel.Game
 
 		public int GemsNeeded { get; private set; }
 
-		/// <summary>
-		/// The packages offered, once the store has listed them.
-		/// </summary>
-		public List<ICurrencyShopItem> Packages { get; private set; }
-
 		public static void Present(NotEnoughGemsViewController controller, ViewPresentation presentation)
 		{
 			CurrencyPackageFactory.GetFactory().GetFavorPackages(controller.GemsNeeded, packages => controller.Packages = packages);
@@ -39,7 +100,7 @@ namespace Belsavel.Game
 		/// <summary>
 		/// Buys a package; once paid, the purchase is announced and the dialog closes.
 		/// </summary>
-		public void Purchase(ICurrencyShopItem package)
+		public override void Purchase(ICurrencyShopItem package)
 		{
 			package.Purchase(productId =>
 			{
@@ -58,7 +119,7 @@ namespace Belsavel.Game
 	/// <summary>
 	/// Offers coin packages, bought with gems, that cover the coins the user is short of.
 	/// </summary>
-	public class NotEnoughCoinsViewController : DialogViewController<NotEnoughCoinsViewController>
+	public class NotEnoughCoinsViewController : CurrencyUpsellViewController<NotEnoughCoinsViewController>
 	{
 		private readonly Action _purchaseCompleteCallback;
 
@@ -70,8 +131,6 @@ namespace Belsavel.Game
 
 		public int CoinsNeeded { get; private set; }
 
-		public List<ICurrencyShopItem> Packages { get; private set; }
-
 		public static void Present(NotEnoughCoinsViewController controller, ViewPresentation presentation)
 		{
 			CurrencyPackageFactory.GetFactory().GetCoinPackages(controller.CoinsNeeded, packages => controller.Packages = packages);
@@ -81,7 +140,7 @@ namespace Belsavel.Game
 		/// <summary>
 		/// Buys a package; once bought, the caller's callback runs and the dialog closes.
 		/// </summary>
-		public void Purchase(ICurrencyShopItem package)
+		public override void Purchase(ICurrencyShopItem package)
 		{
 			package.Purchase(message =>
 			{
@@ -91,6 +150,44 @@ namespace Belsavel.Game
 				}
 				Dismiss();
 			}, error => { }, () => { });
+		}
+	}
+
+	/// <summary>
+	/// The upsell dialogs' view: the amount the user is short of, the container the package cells
+	/// go in, and a close button.
+	/// </summary>
+	public class CurrencyUpsellView : MonoBehaviour, IConfigurable<NotEnoughGemsViewController>, IConfigurable<NotEnoughCoinsViewController>
+	{
+		[SerializeField] private FontController _amountNeededLabel;
+		[SerializeField] private GameObject _packageContainer;
+
+		private Action _close;
+
+		public GameObject PackageContainer
+		{
+			get { return _packageContainer; }
+		}
+
+		public void Configure(NotEnoughGemsViewController controller)
+		{
+			Show(controller.GemsNeeded, controller.Dismiss);
+		}
+
+		public void Configure(NotEnoughCoinsViewController controller)
+		{
+			Show(controller.CoinsNeeded, controller.Dismiss);
+		}
+
+		public void OnCloseTapped()
+		{
+			_close();
+		}
+
+		private void Show(int amountNeeded, Action close)
+		{
+			_amountNeededLabel.text = CurrencyManager.Instance.FormatCurrencyString(amountNeeded);
+			_close = close;
 		}
 	}
 

@@ -91,6 +91,7 @@ namespace Belsavel.Game
 			CurrencyPackageFactory.GetFactory().GetCoinPackages(0, packages => _coinPackages = packages);
 			CurrencyPackageFactory.GetFactory().GetFavorPackages(0, packages => _favorPackages = packages);
 			_itemViewControllerPool.Refresh();
+			IAPTrackUtils.LogCurrencyShopIAP(IAPTrackUtils.kActionViewed, IAPTrackUtils.kStatusSuccess, true, _favorPackages.Select(package => package.ProductId).ToList());
 		}
 
 		public override void OnViewDismiss(GameObject view)
@@ -104,14 +105,32 @@ namespace Belsavel.Game
 			base.OnViewDismiss(view);
 		}
 
+		/// <summary>
+		/// Buys the package. A gem package is bought from the store, an in-app purchase: its click
+		/// and the store's answer go to the purchase funnel.
+		/// </summary>
 		public void OnPurchasePressed(ICurrencyShopItem item, int index)
 		{
 			bool isFavor = item.RewardType == CurrencyType.Favor;
+			TrackPurchase(item, IAPTrackUtils.kActionBuyClicked, IAPTrackUtils.kStatusSuccess);
 			item.Purchase(message =>
 			{
+				TrackPurchase(item, IAPTrackUtils.kActionResponseReceived, IAPTrackUtils.kStatusSuccess);
 				var confirmation = new CurrencyShopConfirmationViewController(AppCurrencyShopUtil.GetCurrencyImagePath(item, index), item.RewardAmount, isFavor, () => { });
 				CurrencyShopConfirmationViewController.Present(confirmation, ViewPresentation.Immediate);
-			}, error => UnityEngine.Debug.Log("Currency shop purchase refused: " + error), () => { });
+			}, error =>
+			{
+				TrackPurchase(item, IAPTrackUtils.kActionResponseReceived, IAPTrackUtils.kStatusFailed);
+				UnityEngine.Debug.Log("Currency shop purchase refused: " + error);
+			}, () => TrackPurchase(item, IAPTrackUtils.kActionResponseReceived, IAPTrackUtils.kStatusCanceled));
+		}
+
+		private static void TrackPurchase(ICurrencyShopItem item, string action, string status)
+		{
+			if (item.RewardType == CurrencyType.Favor)
+			{
+				IAPTrackUtils.LogCurrencyShopIAP(action, status, false, null, item);
+			}
 		}
 
 		/// <summary>
@@ -123,12 +142,16 @@ namespace Belsavel.Game
 			new BundlePackViewController(null, true).Present(ViewPresentation.Immediate);
 		}
 
+		public int BonusAmount(int index)
+		{
+			return BonusAmount(_favorPackages[index]);
+		}
+
 		/// <summary>
 		/// The gems a package gives beyond its price, by its discount.
 		/// </summary>
-		public int BonusAmount(int index)
+		public static int BonusAmount(ICurrencyShopItem package)
 		{
-			ICurrencyShopItem package = _favorPackages[index];
 			return package.RewardAmount * package.Discount / 100;
 		}
 

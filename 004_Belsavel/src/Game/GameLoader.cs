@@ -288,7 +288,11 @@ namespace Belsavel.Game
 			}
 			StandIn.RegisterAsset("DooberCarousel", StandIn.CreatePrefab("DooberCarousel").AddComponent<DooberCarouselView>().gameObject);
 			ViewPrefabs.Register(CraftDoober.kPrefabName, typeof(BoxCollider), typeof(TappableObject), typeof(CraftDooberView));
-			foreach (string dialog in new[] { "NotEnoughGemsDialog", "NotEnoughCoinsDialog", "TradingDialog", "TradingLockedDialog", "WorldEventRewardDialog" })
+			foreach (string dialog in new[] { "NotEnoughGemsDialog", "NotEnoughCoinsDialog" })
+			{
+				ViewPrefabs.Register(dialog, typeof(Dialog), typeof(CurrencyUpsellView));
+			}
+			foreach (string dialog in new[] { "TradingDialog", "TradingLockedDialog", "WorldEventRewardDialog" })
 			{
 				ViewPrefabs.Register(dialog, typeof(Dialog));
 			}
