@@ -141,7 +141,7 @@ namespace Belsavel.Tests
         }
 
         [Fact]
-        public void TheCityHallCollectsRevenueGrownUpToItsCapAndLevelsUpOnlyOnceItsUpgradeIsComplete()
+        public void TheCityHallCollectsRevenueWhenTappedItsDialogStartsAndSpeedsUpItsUpgradeAndItLevelsUpOnceComplete()
         {
             StartBoard();
             Cell cell = CellRegistry.Instance.GetCellById(1);
@@ -149,15 +149,18 @@ namespace Belsavel.Tests
             long start = TimeUtils.Now;
             int received = GameServer.ReceivedChangeEvents.Count;
 
-            SelectionManager.Instance.SelectObject(cell.gameObject);
+            cell.GetComponent<TappableObject>().TapEnded();
             int afterFullRevenue = UserInfo.Instance.Cash;
             TimeUtils.SetNow(start + 1800);
             cityHall.CollectRevenue(TimeUtils.Now);
             int afterHalfRevenue = UserInfo.Instance.Cash;
             StandIn.RunFrames(1);
             Assert.Equal(CityHallCellBehaviour.CityHallState.UpgradeReady, cityHall.CurrentState);
-            Assert.True(cityHall.UpgradeBuilding());
-            cityHall.SpeedUpUpgrade();
+            cell.GetComponent<TappableObject>().TapEnded();
+            StandIn.RunFrames(1);
+            var dialog = Object.FindObjectOfType<CityHallView>();
+            dialog.OnUpgradePressed();
+            dialog.OnSpeedUpPressed();
             int levelBeforeComplete = AppUserInfo.Instance.CityHallLevel;
             StandIn.RunFrames(2);
             cityHall.GetComponent<CTATappableBehaviour>().CTATransform.GetComponent<TappableObject>().TapEnded();

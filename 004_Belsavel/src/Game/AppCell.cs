@@ -2,13 +2,15 @@ using System;
 using Belsavel.CellBoard;
 using Belsavel.Events;
 using Belsavel.Game.Items;
+using Belsavel.InputHandling;
 using Belsavel.Items;
 using UnityEngine;
 
 namespace Belsavel.Game
 {
 	/// <summary>
-	/// A cell of this game: it knows whether it is a road and whether it reaches one.
+	/// A cell of this game: it knows whether it is a road and whether it reaches one. A tap on the
+	/// building selects it (the selection then runs what its behaviours do for a selected cell).
 	/// </summary>
 	public class AppCell : Cell
 	{
@@ -60,6 +62,14 @@ namespace Belsavel.Game
 					AppCellInfo.isConnectedToRoad = value;
 					CellConnectivityChanged(this);
 				}
+			}
+		}
+
+		private void OnObjectTapEnded(TappableObject tappableObject)
+		{
+			if (tappableObject.gameObject == gameObject)
+			{
+				SelectionManager.Instance.SelectObject(gameObject);
 			}
 		}
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Belsavel.CellBoard;
 using Belsavel.Core;
 using Belsavel.Currency;
 using Belsavel.CurrencyShop;
@@ -7,6 +8,7 @@ using Belsavel.Game.Items;
 using Belsavel.InputHandling;
 using Belsavel.UI;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Belsavel.Game
 {
@@ -192,8 +194,9 @@ namespace Belsavel.Game
 	}
 
 	/// <summary>
-	/// The city hall's dialog: its level, upgrade and revenue; its info buttons show what the
-	/// population and the mastery stars are for, in a tooltip beside the button.
+	/// The city hall's dialog: its level, upgrade and revenue; its buttons start the upgrade and
+	/// speed it up with gems, and its info buttons show what the population and the mastery stars
+	/// are for, in a tooltip beside the button.
 	/// </summary>
 	public class CityHallViewController : DialogViewController<CityHallViewController>
 	{
@@ -209,6 +212,34 @@ namespace Belsavel.Game
 		public static void Present(CityHallViewController controller, ViewPresentation presentation)
 		{
 			PresentDialog(controller, presentation);
+		}
+
+		public bool CanUpgrade
+		{
+			get { return CityHall.Model.CanUpgrade(CityHall.GetComponent<Cell>()); }
+		}
+
+		public bool CanSpeedUpUpgrade
+		{
+			get { return CityHall.Model.CanSpeedUpUpgrade(TimeUtils.Now); }
+		}
+
+		/// <summary>
+		/// The gems the running upgrade's speed-up costs now.
+		/// </summary>
+		public int SpeedUpCost
+		{
+			get { return CityHall.Model.UpgradeFertilizeCost; }
+		}
+
+		public void Upgrade()
+		{
+			CityHall.UpgradeBuilding();
+		}
+
+		public void SpeedUpUpgrade()
+		{
+			CityHall.SpeedUpUpgrade();
 		}
 
 		/// <summary>
@@ -239,10 +270,14 @@ namespace Belsavel.Game
 	}
 
 	/// <summary>
-	/// The city hall dialog's info buttons.
+	/// The city hall dialog's buttons: the upgrade, usable while it can start, the speed-up with
+	/// its gems, usable while the upgrade runs, and the info buttons.
 	/// </summary>
 	public class CityHallView : MonoBehaviour, IConfigurable<CityHallViewController>
 	{
+		[SerializeField] private Button _upgradeButton;
+		[SerializeField] private Button _speedUpButton;
+		[SerializeField] private FontController _speedUpCostLabel;
 		[SerializeField] private RectTransform _populationInfoButton;
 		[SerializeField] private RectTransform _masteryInfoButton;
 
@@ -251,6 +286,19 @@ namespace Belsavel.Game
 		public void Configure(CityHallViewController controller)
 		{
 			_controller = controller;
+			Refresh();
+		}
+
+		public void OnUpgradePressed()
+		{
+			_controller.Upgrade();
+			Refresh();
+		}
+
+		public void OnSpeedUpPressed()
+		{
+			_controller.SpeedUpUpgrade();
+			Refresh();
 		}
 
 		public void OnPopulationInfoPressed()
@@ -261,6 +309,13 @@ namespace Belsavel.Game
 		public void OnMasteryInfoPressed()
 		{
 			_controller.ShowInfoTooltip(_masteryInfoButton, false);
+		}
+
+		private void Refresh()
+		{
+			_upgradeButton.interactable = _controller.CanUpgrade;
+			_speedUpButton.interactable = _controller.CanSpeedUpUpgrade;
+			_speedUpCostLabel.text = _speedUpButton.interactable ? CurrencyManager.Instance.FormatCurrencyString(_controller.SpeedUpCost) : string.Empty;
 		}
 	}
 
