@@ -119,25 +119,29 @@ namespace Belsavel.Tests
         }
 
         [Fact]
-        public void AUserShortOfCurrencyIsOfferedTheMatchingUpsellInsteadOfThePurchase()
+        public void ABusinessShortOfGemsForItsMissingItemsOffersGemsAndOncePaidIsSelectedAgainToDeliver()
         {
             StartBoard();
-            Watch<NotEnoughGemsViewController>("NotEnoughGemsDialog");
-            Watch<NotEnoughCoinsViewController>("NotEnoughCoinsDialog");
-            int reloads = 0;
+            Cell bakery = Built(30);
+            BoardStorageManager.Instance.UnstoreItem(40);
+            BoardStorageManager.Instance.UnstoreItem(40);
+            UserInfo.Instance.FavorAmount = 0;
+            int received = GameServer.ReceivedChangeEvents.Count;
 
-            AppUpsellManager.Instance.DisplayGemUpsellWithCellReselect(100, 4, 30, () => reloads++);
-            var gems = Shown<NotEnoughGemsViewController>.Last;
+            bakery.GetComponent<TappableObject>().TapEnded();
+            StandIn.RunFrames(1);
+            Object.FindObjectOfType<OrderBoardView>().OnBuyMissingTapped();
+            StandIn.RunFrames(1);
+            bool boardClosed = !SelectionManager.Instance.IsSelected(bakery.gameObject);
             BillingService.AnswerNextPurchase(PurchaseResult.Paid);
-            gems.Purchase(gems.Packages.Single());
-            AppUpsellManager.Instance.DisplayCoinUpsell(3000, null);
+            Object.FindObjectsOfType<CurrencyShopItemView>().Single(cell => cell.transform.Find("_nameText").GetComponent<FontController>().text == "Pile of Gems").OnBuyButtonPressed();
+            StandIn.RunFrames(2);
+            Object.FindObjectsOfType<OrderBoardView>().Single(view => view.gameObject.activeInHierarchy).OnBuyMissingTapped();
 
-            Assert.Equal(60, gems.GemsNeeded);
-            Assert.Null(gems.Dialog);
-            Assert.Equal(160, UserInfo.Instance.FavorAmount);
-            Assert.Equal(1, reloads);
-            Assert.True(SelectionManager.Instance.IsSelected(CellRegistry.Instance.GetCellById(4).gameObject));
-            Assert.Equal(500, Shown<NotEnoughCoinsViewController>.Last.CoinsNeeded);
+            Assert.True(boardClosed);
+            Assert.True(SelectionManager.Instance.IsSelected(bakery.gameObject));
+            Assert.Equal(new[] { 2500 - 300 + 150, 20 - 5 }, new[] { UserInfo.Instance.Cash, UserInfo.Instance.FavorAmount });
+            Assert.True(SentAfter<OrderManagerCompleteOrderChangeEventMessage>(received).Single().shouldBuyMissingItems);
         }
 
         [Fact]

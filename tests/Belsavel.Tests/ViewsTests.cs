@@ -6,6 +6,7 @@ using Belsavel.Core.ChangeEvents;
 using Belsavel.Currency;
 using Belsavel.Expansion;
 using Belsavel.Game;
+using Belsavel.Game.ChangeEvents;
 using Belsavel.GameModes;
 using Belsavel.InputHandling;
 using Belsavel.Items;
@@ -243,6 +244,36 @@ namespace Belsavel.Tests
             Assert.Equal(36, UserInfo.Instance.FavorAmount);
             Assert.Equal(new[] { 7, 110 }, new[] { sent.source, sent.targetItemId });
             Assert.Empty(Dialogs());
+        }
+
+        [Fact]
+        public void ATappedBusinessShowsItsOrderBoardWhichDeliversSpeedsUpDiscardsAndGoesToTheNextAndAMasteredOneItsRevenue()
+        {
+            StartBoard();
+            Cell first = Built(30), second = Built(30);
+            int received = GameServer.ReceivedChangeEvents.Count;
+
+            first.GetComponent<TappableObject>().TapEnded();
+            OrderBoardView board = Shown<OrderBoardView>();
+            string[] firstOrder = { Label(board, "_orderText"), Label(board, "_rewardText") };
+            board.OnDeliverTapped();
+            string speedUpCost = Label(board, "_speedUpCostText");
+            board.OnSpeedUpTapped();
+            string[] nextOrder = { Label(board, "_orderText"), Label(board, "_buyMissingCostText") };
+            board.OnDiscardTapped();
+            board.OnNextBusinessTapped();
+            string secondOrder = Label(Shown<OrderBoardView>(), "_orderText");
+            CellRegistry.Instance.GetCellById(4).GetComponent<TappableObject>().TapEnded();
+            string masteredRevenue = Label(Shown<MasteredBusinessView>(), "_dailyRevenueText");
+            var sent = SentAfter<IChangeEvent>(received);
+
+            Assert.Equal(new[] { "Fountain 2/1", "150" }, firstOrder);
+            Assert.Equal(new[] { "Fountain 1/5", "10" }, nextOrder);
+            Assert.Equal("Wall Clock 1/1", secondOrder);
+            Assert.Equal(new[] { "order-1", "order-3" }, sent.OfType<OrderManagerCompleteOrderChangeEventMessage>().Select(e => e.orderHash));
+            Assert.Equal(speedUpCost, sent.OfType<OrderManagerFertilizeCooldownOnOrderChangeEventMessage>().Single().clientFavorCost.ToString());
+            Assert.True(SelectionManager.Instance.IsSelected(CellRegistry.Instance.GetCellById(4).gameObject));
+            Assert.Equal("20", masteredRevenue);
         }
 
         [Fact]

@@ -353,20 +353,6 @@ namespace Belsavel.Game
 	}
 
 	/// <summary>
-	/// The cell view controller a business opens while it takes orders; the views present it.
-	/// </summary>
-	public class OrderBoardViewController
-	{
-	}
-
-	/// <summary>
-	/// The cell view controller a mastered business opens; the views present it.
-	/// </summary>
-	public class MasteredBusinessViewController
-	{
-	}
-
-	/// <summary>
 	/// A view controller that a selected cell opens, and that closes as the cell is deselected;
 	/// it is given the cell's behaviour that chose it (IConfigurable of MonoBehaviour).
 	/// </summary>

@@ -324,7 +324,7 @@ namespace Belsavel.Game
 		/// <summary>
 		/// What the scene holds for the views: the HUD (its view manager named as the sliders look
 		/// it up, its animator playing the HUDStack states), the prefabs of the market, the currency
-		/// shop, storage, parts, permits, upgrades, expansions and the HUD's dialogs (blank art),
+		/// shop, storage, parts, permits, upgrades, expansions, businesses and the HUD's dialogs (blank art),
 		/// the expansion signs on the board, and the grid layer hidden until the board is edited.
 		/// </summary>
 		private void CreateViews()
@@ -346,6 +346,8 @@ namespace Belsavel.Game
 			ViewPrefabs.Register("UpgradeBuildingDialog", typeof(Dialog), typeof(UpgradeBuildingView));
 			ViewPrefabs.Register("ExpansionSlider", typeof(ReusableView), typeof(AppExpansionView)).transform.Find("_buyAllButton").gameObject.AddComponent<TweenController>();
 			ViewPrefabs.Register("ExpansionProgressSlider", typeof(ReusableView), typeof(AppExpansionProgressView));
+			ViewPrefabs.Register("OrderBoardSlider", typeof(ReusableView), typeof(OrderBoardView));
+			ViewPrefabs.Register("MasteredBusinessSlider", typeof(ReusableView), typeof(MasteredBusinessView));
 			foreach (string dialog in new[] { "PartsInfoDialog", "RoadEditInfoDialog", "SocialGiftDialog", "NeighborDialog", "SettingsDialog" })
 			{
 				ViewPrefabs.Register(dialog, typeof(Dialog));
