@@ -225,24 +225,27 @@ namespace Belsavel.Tests
         }
     
         [Fact]
-        public void NeedPartsBuysEveryMissingPartForGemsThenRunsTheWaitingAction()
+        public void AnUpgradeShortOfPartsOpensNeedPartsWhichBuysThemForGemsThenUpgrades()
         {
-            StartTests.StartGame();
+            StartBoard();
+            Cell sawmill = Built(111);
             BoardStorageManager.Instance.StoreItem(90, 1);
-            var parts = new List<ConstructablePart> { new ConstructablePart(90, 3), new ConstructablePart(200, 2000) };
-            int ran = 0, received = GameServer.ReceivedChangeEvents.Count;
+            int received = GameServer.ReceivedChangeEvents.Count;
 
-            NeedPartsViewController.Present(new NeedPartsViewController(parts, 110, 7, () => ran++, "Build"), ViewPresentation.Immediate);
+            sawmill.GetComponent<TappableObject>().TapEnded();
+            Shown<UpgradeBuildingView>().OnUpgradeTapped();
             NeedPartsView view = Shown<NeedPartsView>();
-            var shown = new[] { Label(view, "_buyAllCostText") }.Concat(Object.FindObjectsOfType<PartsNeededItemView>().Select(cell => Label(cell, "_quantityText"))).ToArray();
+            var shown = new[] { Label(view, "_buyAllButtonText"), Label(view, "_buyAllCostText") }.Concat(Object.FindObjectsOfType<PartsNeededItemView>().Select(cell => Label(cell, "_quantityText"))).ToArray();
             view.OnBuyAllTapped();
-            var sent = SentAfter<BuyAllItemsChangeEventMessage>(received).Single();
+            var sent = SentAfter<IChangeEvent>(received);
 
-            Assert.Equal(new[] { "4", "1/3", "2,500/2,000" }, shown);
-            Assert.Equal(1, ran);
-            Assert.Equal(3, BoardStorageManager.Instance.UserItems[90].count);
-            Assert.Equal(36, UserInfo.Instance.FavorAmount);
-            Assert.Equal(new[] { 7, 110 }, new[] { sent.source, sent.targetItemId });
+            Assert.Equal(new[] { "Upgrade Big Sawmill", "2", "1/2", "2,500/300" }, shown);
+            Assert.Equal(112, sawmill.ItemId);
+            Assert.False(BoardStorageManager.Instance.HasItem(90));
+            Assert.Equal(new[] { 2500 - 300, 40 - 2 }, new[] { UserInfo.Instance.Cash, UserInfo.Instance.FavorAmount });
+            var bought = sent.OfType<BuyAllItemsChangeEventMessage>().Single();
+            Assert.Equal(new[] { 90, 1, AppBuyAllItemsChangeEventSource.INDUSTRY_UPGRADE, 112 }, new[] { bought.itemIds.Single(), bought.quantities.Single(), bought.source, bought.targetItemId });
+            Assert.Equal(112, sent.OfType<UpgradeCellChangeEventMessage>().Single().newItemId);
             Assert.Empty(Dialogs());
         }
 

@@ -24,5 +24,6 @@ namespace Belsavel.Game
 		public const int COIN_UPSELL = 1;
 		public const int STORAGE_UPGRADE = 2;
 		public const int EXPANSION = 3;
+		public const int INDUSTRY_UPGRADE = 4;
 	}
 }

@@ -1,5 +1,6 @@
 using System.Linq;
 using Belsavel.CellBoard;
+using Belsavel.Core;
 using Belsavel.Core.ChangeEvents;
 using Belsavel.Currency;
 using Belsavel.Game.Items;
@@ -38,13 +39,25 @@ namespace Belsavel.Game
 
 		/// <summary>
 		/// Upgrades the building to its next level, taking the parts; false, taking nothing, when
-		/// there is no next level, the city hall is below its level or a part is missing.
+		/// there is no next level, the city hall is below its level or a part is missing. Missing
+		/// parts that are not only currencies (whose shortfall the upgrade dialog shows) open the
+		/// need-parts dialog, whose purchase upgrades the building.
 		/// </summary>
 		public bool UpgradeBuilding()
 		{
 			IAppItem upgradedItem = ItemFactory.LoadById<IAppItem>(UpgradedItemId);
-			if (!upgradedItem.IsValid() || !upgradedItem.IsUnlocked || !new ItemUpgradeModel(ItemId).PartsForUpgrade.Consume())
+			ConstructablePartList parts = new ItemUpgradeModel(ItemId).PartsForUpgrade;
+			if (!upgradedItem.IsValid() || !upgradedItem.IsUnlocked)
 			{
+				return false;
+			}
+			if (!parts.Consume())
+			{
+				if (!parts.NeedsOnlyCurrency)
+				{
+					string action = string.Format(AppSharedStrings.UpgradeIndustryHeader, ItemFactory.LoadById<IItem>(ItemId).Name);
+					NeedPartsViewController.Present(new NeedPartsViewController(parts, UpgradedItemId, AppBuyAllItemsChangeEventSource.INDUSTRY_UPGRADE, () => UpgradeBuilding(), action, null, _cell.CellId), ViewPresentation.Immediate);
+				}
 				return false;
 			}
 			ChangeEventController.Instance.AddChangeEvent(new UpgradeCellChangeEventMessage { cellChangeEventMessage = new CellChangeEventMessage(_cell.CellId), newItemId = UpgradedItemId });
