@@ -29,6 +29,11 @@ namespace Belsavel.Game
 
 		public BusinessCellBehaviour Business { get; private set; }
 
+		public string BusinessName
+		{
+			get { return ItemFactory.LoadById<IItem>(Business.AppCell.ItemId).Name; }
+		}
+
 		public void Configure(MonoBehaviour business)
 		{
 			Business = (BusinessCellBehaviour)business;
@@ -178,7 +183,7 @@ namespace Belsavel.Game
 			_controller = controller;
 			AppOrder order = controller.Order;
 			bool ready = order != null && order.IsReady;
-			_nameText.text = ItemFactory.LoadById<IItem>(controller.Business.AppCell.ItemId).Name;
+			_nameText.text = controller.BusinessName;
 			_orderText.text = order == null ? string.Empty : string.Join(", ", order.BaseOrder.requirements.Select(requirement =>
 				string.Format("{0} {1}/{2}", ItemFactory.LoadById<IItem>(requirement.itemId).Name, BoardStorageManager.Instance.GetNumberInStorage(requirement.itemId), requirement.quantity)));
 			_rewardText.text = order == null ? string.Empty : CurrencyManager.Instance.FormatCurrencyString(order.BaseOrder.coinReward);
@@ -232,6 +237,9 @@ namespace Belsavel.Game
 		}
 	}
 
+	/// <summary>
+	/// The mastered business's view: its name and its daily revenue.
+	/// </summary>
 	public class MasteredBusinessView : MonoBehaviour, IConfigurable<MasteredBusinessViewController>
 	{
 		[SerializeField] private FontController _nameText;
@@ -239,7 +247,7 @@ namespace Belsavel.Game
 
 		public void Configure(MasteredBusinessViewController controller)
 		{
-			_nameText.text = ItemFactory.LoadById<IItem>(controller.Business.AppCell.ItemId).Name;
+			_nameText.text = controller.BusinessName;
 			_dailyRevenueText.text = CurrencyManager.Instance.FormatCurrencyString(controller.Business.DailyRevenueWhenMastered);
 		}
 	}
