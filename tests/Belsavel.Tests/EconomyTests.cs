@@ -119,29 +119,33 @@ namespace Belsavel.Tests
         }
 
         [Fact]
-        public void AUserShortOfCurrencyIsOfferedTheMatchingUpsellInsteadOfThePurchase()
+        public void ABusinessShortOfGemsForItsMissingItemsOffersGemsAndOncePaidIsSelectedAgainToDeliver()
         {
             StartBoard();
-            Watch<NotEnoughGemsViewController>("NotEnoughGemsDialog");
-            Watch<NotEnoughCoinsViewController>("NotEnoughCoinsDialog");
-            int reloads = 0;
+            Cell bakery = Built(30);
+            BoardStorageManager.Instance.UnstoreItem(40);
+            BoardStorageManager.Instance.UnstoreItem(40);
+            UserInfo.Instance.FavorAmount = 0;
+            int received = GameServer.ReceivedChangeEvents.Count;
 
-            AppUpsellManager.Instance.DisplayGemUpsellWithCellReselect(100, 4, 30, () => reloads++);
-            var gems = Shown<NotEnoughGemsViewController>.Last;
+            bakery.GetComponent<TappableObject>().TapEnded();
+            StandIn.RunFrames(1);
+            Object.FindObjectOfType<OrderBoardView>().OnBuyMissingTapped();
+            StandIn.RunFrames(1);
+            bool boardClosed = !SelectionManager.Instance.IsSelected(bakery.gameObject);
             BillingService.AnswerNextPurchase(PurchaseResult.Paid);
-            gems.Purchase(gems.Packages.Single());
-            AppUpsellManager.Instance.DisplayCoinUpsell(3000, null);
+            Object.FindObjectsOfType<CurrencyShopItemView>().Single(cell => cell.transform.Find("_nameText").GetComponent<FontController>().text == "Pile of Gems").OnBuyButtonPressed();
+            StandIn.RunFrames(2);
+            Object.FindObjectsOfType<OrderBoardView>().Single(view => view.gameObject.activeInHierarchy).OnBuyMissingTapped();
 
-            Assert.Equal(60, gems.GemsNeeded);
-            Assert.Null(gems.Dialog);
-            Assert.Equal(160, UserInfo.Instance.FavorAmount);
-            Assert.Equal(1, reloads);
-            Assert.True(SelectionManager.Instance.IsSelected(CellRegistry.Instance.GetCellById(4).gameObject));
-            Assert.Equal(500, Shown<NotEnoughCoinsViewController>.Last.CoinsNeeded);
+            Assert.True(boardClosed);
+            Assert.True(SelectionManager.Instance.IsSelected(bakery.gameObject));
+            Assert.Equal(new[] { 2500 - 300 + 150, 20 - 5 }, new[] { UserInfo.Instance.Cash, UserInfo.Instance.FavorAmount });
+            Assert.True(SentAfter<OrderManagerCompleteOrderChangeEventMessage>(received).Single().shouldBuyMissingItems);
         }
 
         [Fact]
-        public void TheCityHallCollectsRevenueGrownUpToItsCapAndLevelsUpOnlyOnceItsUpgradeIsComplete()
+        public void TheCityHallCollectsRevenueWhenTappedItsDialogStartsAndSpeedsUpItsUpgradeAndItLevelsUpOnceComplete()
         {
             StartBoard();
             Cell cell = CellRegistry.Instance.GetCellById(1);
@@ -149,15 +153,18 @@ namespace Belsavel.Tests
             long start = TimeUtils.Now;
             int received = GameServer.ReceivedChangeEvents.Count;
 
-            SelectionManager.Instance.SelectObject(cell.gameObject);
+            cell.GetComponent<TappableObject>().TapEnded();
             int afterFullRevenue = UserInfo.Instance.Cash;
             TimeUtils.SetNow(start + 1800);
             cityHall.CollectRevenue(TimeUtils.Now);
             int afterHalfRevenue = UserInfo.Instance.Cash;
             StandIn.RunFrames(1);
             Assert.Equal(CityHallCellBehaviour.CityHallState.UpgradeReady, cityHall.CurrentState);
-            Assert.True(cityHall.UpgradeBuilding());
-            cityHall.SpeedUpUpgrade();
+            cell.GetComponent<TappableObject>().TapEnded();
+            StandIn.RunFrames(1);
+            var dialog = Object.FindObjectOfType<CityHallView>();
+            dialog.OnUpgradePressed();
+            dialog.OnSpeedUpPressed();
             int levelBeforeComplete = AppUserInfo.Instance.CityHallLevel;
             StandIn.RunFrames(2);
             cityHall.GetComponent<CTATappableBehaviour>().CTATransform.GetComponent<TappableObject>().TapEnded();
@@ -273,16 +280,17 @@ namespace Belsavel.Tests
                 reward.RemoveFromDisplayValue();
                 reward.Apply();
             }
-            var shownInFlight = new[] { DisplayValueManager.kCashKey, AppDisplayValueManager.kMaterialStorageKey, AppDisplayValueManager.kBoardwalkTicketsKey }.Select(DisplayValueManager.GetDisplayValue<int>).ToArray();
+            var shownInFlight = new[] { DisplayValueManager.kCashKey, AppDisplayValueManager.kMaterialStorageKey, AppDisplayValueManager.kBoardwalkTicketsKey, AppDisplayValueManager.kMasteryStarsKey }.Select(DisplayValueManager.GetDisplayValue<int>).ToArray();
             foreach (IReward reward in rewards)
             {
                 reward.AddToDisplayValue();
             }
 
-            Assert.Equal(new[] { 2500, 3, 30 }, shownInFlight);
+            Assert.Equal(new[] { 2500, 3, 30, 3 }, shownInFlight);
             Assert.Equal(2550, DisplayValueManager.GetDisplayValue<int>(DisplayValueManager.kCashKey));
             Assert.Equal(5, DisplayValueManager.GetDisplayValue<int>(AppDisplayValueManager.kMaterialStorageKey));
             Assert.Equal(35, DisplayValueManager.GetDisplayValue<int>(AppDisplayValueManager.kBoardwalkTicketsKey));
+            Assert.Equal(5, DisplayValueManager.GetDisplayValue<int>(AppDisplayValueManager.kMasteryStarsKey));
             Assert.Equal(AppDisplayValueManager.kMaterialStorageKey, rewards[1].DisplayValueKey());
             Assert.Equal(new[] { "50", "2 Planks", "2 Mastery Stars", "Trading Post", "5 Tickets" }, rewards.Select(reward => reward.DisplayText()));
             Assert.Equal(new[] { "item_90", "item_100" }, new[] { rewards[1].DisplayPrefabName(), rewards[3].DisplayPrefabName() });
@@ -401,15 +409,14 @@ namespace Belsavel.Tests
         {
             StartTests.StartGame();
             Watch<MessageViewController>("MessageDialog");
-            Watch<NotEnoughGemsViewController>("NotEnoughGemsDialog");
             List<ICurrencyShopItem> coinPacks = null;
             string refused = null;
             int reloads = 0;
 
             AppUpsellManager.Instance.DisplayGemUpsell(100, null, () => reloads++);
-            var gems = Shown<NotEnoughGemsViewController>.Last;
-            gems.Purchase(gems.Packages.Single());
-            gems.Dismiss();
+            StandIn.RunFrames(1);
+            Object.FindObjectOfType<CurrencyShopItemView>().OnBuyButtonPressed();
+            Object.FindObjectOfType<CurrencyUpsellView>().OnCloseTapped();
             UserInfo.Instance.FavorAmount = 19;
             CurrencyPackageFactory.GetFactory().GetCoinPackages(400, packs => coinPacks = packs);
             coinPacks.Single().Purchase(message => reloads++, error => refused = error, null);

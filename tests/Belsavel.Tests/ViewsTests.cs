@@ -6,9 +6,11 @@ using Belsavel.Core.ChangeEvents;
 using Belsavel.Currency;
 using Belsavel.Expansion;
 using Belsavel.Game;
+using Belsavel.Game.ChangeEvents;
 using Belsavel.GameModes;
 using Belsavel.InputHandling;
 using Belsavel.Items;
+using Belsavel.JalneLio;
 using Belsavel.Rewards;
 using Belsavel.Stubs;
 using Belsavel.UI;
@@ -135,10 +137,10 @@ namespace Belsavel.Tests
         }
     
         [Fact]
-        public void TheCurrencyShopListsCoinAndGemPackagesSellsCoinsForGemsAndGrantsNothingForAnUnpaidGemPack()
+        public void TheCurrencyShopListsCoinAndGemPackagesSellsCoinsForGemsAndGrantsNothingForAnUnpaidGemPackWhichItTracks()
         {
             StartTests.StartGame();
-            int received = GameServer.ReceivedChangeEvents.Count;
+            int received = GameServer.ReceivedChangeEvents.Count, tracked = JalneLioService.TrackedEvents.Count;
 
             Hud.OnGemButtonPressed();
             var cells = Object.FindObjectsOfType<CurrencyShopItemView>().OrderBy(cell => cell.transform.GetSiblingIndex()).ToList();
@@ -150,6 +152,45 @@ namespace Belsavel.Tests
             Assert.Equal(new[] { 2600, 35 }, new[] { UserInfo.Instance.Cash, UserInfo.Instance.FavorAmount });
             Assert.Equal(new[] { "CurrencyShopDialog", "CurrencyShopConfirmationDialog" }, Dialogs());
             Assert.Equal(new[] { 201 }, SentAfter<BuyAllItemsChangeEventMessage>(received).Single().itemIds);
+            Assert.Equal(new[] { "Viewed Success True com.belsavel.gems.small,com.belsavel.gems.large ", "BuyClicked Success False  com.belsavel.gems.large", "ResponseReceived Failed False  com.belsavel.gems.large" },
+                JalneLioService.TrackedEvents.Skip(tracked).Where(e => e.Fields["Channel"] == IAPTrackUtils.kChannelCurrencyShop)
+                    .Select(e => string.Join(" ", e.Fields["Action"], e.Fields["Status"], e.Fields["IsFunnelStart"], e.Fields["PackagesSurfaced"], e.Fields["PackageName"])));
+        }
+
+        /// <summary>
+        /// The names of the package cells shown, in order.
+        /// </summary>
+        private static IEnumerable<string> PackagesShown()
+        {
+            return Object.FindObjectsOfType<CurrencyShopItemView>().OrderBy(cell => cell.transform.GetSiblingIndex()).Select(cell => Label(cell, "_nameText"));
+        }
+
+        [Fact]
+        public void TheUpsellsShowTheAmountNeededAndTheirPackagesWhoseBuyButtonsBuyThem()
+        {
+            StartBoard();
+            int received = GameServer.ReceivedChangeEvents.Count;
+            UserInfo.Instance.FavorAmount = 10;
+
+            OpenMarket(0);
+            TapItem(120);
+            CurrencyUpsellView gems = Shown<CurrencyUpsellView>();
+            string[] gemsShown = new[] { Label(gems, "_amountNeededLabel") }.Concat(PackagesShown()).ToArray();
+            Object.FindObjectOfType<CurrencyShopItemView>().OnBuyButtonPressed();
+            string[] afterUnpaid = Dialogs();
+            gems.OnCloseTapped();
+            UserInfo.Instance.Cash = 50;
+            TapItem(20);
+            CurrencyUpsellView coins = Shown<CurrencyUpsellView>();
+            string[] coinsShown = new[] { Label(coins, "_amountNeededLabel") }.Concat(PackagesShown()).ToArray();
+            Object.FindObjectsOfType<CurrencyShopItemView>().Single(cell => Label(cell, "_nameText") == "Bag of Coins").OnBuyButtonPressed();
+
+            Assert.Equal(new[] { "20", "Pile of Gems", "Chest of Gems" }, gemsShown);
+            Assert.Equal(new[] { "ShopSlider", "NotEnoughGemsDialog" }, afterUnpaid);
+            Assert.Equal(new[] { "50", "Bag of Coins", "Chest of Coins" }, coinsShown);
+            Assert.Equal(new[] { 50 + 100 - 100, 10 - 5 }, new[] { UserInfo.Instance.Cash, UserInfo.Instance.FavorAmount });
+            Assert.Equal(new[] { 20 }, SentAfter<AddCellChangeEventMessage>(received).Select(e => e.itemId));
+            Assert.Equal(new[] { "ShopSlider" }, Dialogs());
         }
 
         [Fact]
@@ -184,25 +225,58 @@ namespace Belsavel.Tests
         }
     
         [Fact]
-        public void NeedPartsBuysEveryMissingPartForGemsThenRunsTheWaitingAction()
+        public void AnUpgradeShortOfPartsOpensNeedPartsWhichBuysThemForGemsThenUpgrades()
         {
-            StartTests.StartGame();
+            StartBoard();
+            Cell sawmill = Built(111);
             BoardStorageManager.Instance.StoreItem(90, 1);
-            var parts = new List<ConstructablePart> { new ConstructablePart(90, 3), new ConstructablePart(200, 2000) };
-            int ran = 0, received = GameServer.ReceivedChangeEvents.Count;
+            int received = GameServer.ReceivedChangeEvents.Count;
 
-            NeedPartsViewController.Present(new NeedPartsViewController(parts, 110, 7, () => ran++, "Build"), ViewPresentation.Immediate);
+            sawmill.GetComponent<TappableObject>().TapEnded();
+            Shown<UpgradeBuildingView>().OnUpgradeTapped();
             NeedPartsView view = Shown<NeedPartsView>();
-            var shown = new[] { Label(view, "_buyAllCostText") }.Concat(Object.FindObjectsOfType<PartsNeededItemView>().Select(cell => Label(cell, "_quantityText"))).ToArray();
+            var shown = new[] { Label(view, "_buyAllButtonText"), Label(view, "_buyAllCostText") }.Concat(Object.FindObjectsOfType<PartsNeededItemView>().Select(cell => Label(cell, "_quantityText"))).ToArray();
             view.OnBuyAllTapped();
-            var sent = SentAfter<BuyAllItemsChangeEventMessage>(received).Single();
+            var sent = SentAfter<IChangeEvent>(received);
 
-            Assert.Equal(new[] { "4", "1/3", "2,500/2,000" }, shown);
-            Assert.Equal(1, ran);
-            Assert.Equal(3, BoardStorageManager.Instance.UserItems[90].count);
-            Assert.Equal(36, UserInfo.Instance.FavorAmount);
-            Assert.Equal(new[] { 7, 110 }, new[] { sent.source, sent.targetItemId });
+            Assert.Equal(new[] { "Upgrade Big Sawmill", "2", "1/2", "2,500/300" }, shown);
+            Assert.Equal(112, sawmill.ItemId);
+            Assert.False(BoardStorageManager.Instance.HasItem(90));
+            Assert.Equal(new[] { 2500 - 300, 40 - 2 }, new[] { UserInfo.Instance.Cash, UserInfo.Instance.FavorAmount });
+            var bought = sent.OfType<BuyAllItemsChangeEventMessage>().Single();
+            Assert.Equal(new[] { 90, 1, AppBuyAllItemsChangeEventSource.INDUSTRY_UPGRADE, 112 }, new[] { bought.itemIds.Single(), bought.quantities.Single(), bought.source, bought.targetItemId });
+            Assert.Equal(112, sent.OfType<UpgradeCellChangeEventMessage>().Single().newItemId);
             Assert.Empty(Dialogs());
+        }
+
+        [Fact]
+        public void ATappedBusinessShowsItsOrderBoardWhichDeliversSpeedsUpDiscardsAndGoesToTheNextAndAMasteredOneItsRevenue()
+        {
+            StartBoard();
+            Cell first = Built(30), second = Built(30);
+            int received = GameServer.ReceivedChangeEvents.Count;
+
+            first.GetComponent<TappableObject>().TapEnded();
+            OrderBoardView board = Shown<OrderBoardView>();
+            string[] firstOrder = { Label(board, "_orderText"), Label(board, "_rewardText") };
+            board.OnDeliverTapped();
+            string speedUpCost = Label(board, "_speedUpCostText");
+            board.OnSpeedUpTapped();
+            string[] nextOrder = { Label(board, "_orderText"), Label(board, "_buyMissingCostText") };
+            board.OnDiscardTapped();
+            board.OnNextBusinessTapped();
+            string secondOrder = Label(Shown<OrderBoardView>(), "_orderText");
+            CellRegistry.Instance.GetCellById(4).GetComponent<TappableObject>().TapEnded();
+            string masteredRevenue = Label(Shown<MasteredBusinessView>(), "_dailyRevenueText");
+            var sent = SentAfter<IChangeEvent>(received);
+
+            Assert.Equal(new[] { "Fountain 2/1", "150" }, firstOrder);
+            Assert.Equal(new[] { "Fountain 1/5", "10" }, nextOrder);
+            Assert.Equal("Wall Clock 1/1", secondOrder);
+            Assert.Equal(new[] { "order-1", "order-3" }, sent.OfType<OrderManagerCompleteOrderChangeEventMessage>().Select(e => e.orderHash));
+            Assert.Equal(speedUpCost, sent.OfType<OrderManagerFertilizeCooldownOnOrderChangeEventMessage>().Single().clientFavorCost.ToString());
+            Assert.True(SelectionManager.Instance.IsSelected(CellRegistry.Instance.GetCellById(4).gameObject));
+            Assert.Equal("20", masteredRevenue);
         }
 
         [Fact]
@@ -364,6 +438,26 @@ namespace Belsavel.Tests
             Assert.Equal(new[] { "StorageDialog", "NotEnoughGemsDialog" }, Dialogs());
             Assert.Empty(SentAfter<IChangeEvent>(received));
             Shown<StorageView>().OnCloseTapped();
+        }
+
+        [Fact]
+        public void BuyingABusinessInTheMarketTakesAPermitOfItsKindThenAUniversalOne()
+        {
+            StartBoard();
+            BoardStorageManager.Instance.StoreItem(130, 1);
+            BoardStorageManager.Instance.StoreItem(131, 1);
+            int received = GameServer.ReceivedChangeEvents.Count;
+
+            OpenMarket(2);
+            TapItem(30);
+            bool universalKept = BoardStorageManager.Instance.HasItem(131) && !BoardStorageManager.Instance.HasItem(130);
+            TapItem(30);
+            TapItem(30);
+
+            Assert.True(universalKept);
+            Assert.False(BoardStorageManager.Instance.HasItem(131));
+            Assert.Equal(new[] { 30, 30 }, SentAfter<AddCellChangeEventMessage>(received).Select(e => e.itemId));
+            Assert.Equal(new[] { "ShopSlider", "PermitNeededDialog" }, Dialogs());
         }
 
         [Fact]

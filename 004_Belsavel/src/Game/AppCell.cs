@@ -2,13 +2,15 @@ using System;
 using Belsavel.CellBoard;
 using Belsavel.Events;
 using Belsavel.Game.Items;
+using Belsavel.InputHandling;
 using Belsavel.Items;
 using UnityEngine;
 
 namespace Belsavel.Game
 {
 	/// <summary>
-	/// A cell of this game: it knows whether it is a road and whether it reaches one.
+	/// A cell of this game: it knows whether it is a road and whether it reaches one. A tap on the
+	/// building selects it (the selection then runs what its behaviours do for a selected cell).
 	/// </summary>
 	public class AppCell : Cell
 	{
@@ -63,6 +65,14 @@ namespace Belsavel.Game
 			}
 		}
 
+		private void OnObjectTapEnded(TappableObject tappableObject)
+		{
+			if (tappableObject.gameObject == gameObject)
+			{
+				SelectionManager.Instance.SelectObject(gameObject);
+			}
+		}
+
 		/// <summary>
 		/// Roads lie on the roads layer, where cars look for them.
 		/// </summary>
@@ -110,13 +120,24 @@ namespace Belsavel.Game
 
 		static AppItemSummaries()
 		{
-			BusinessModel.OnBusinessMasteryStarsIncreased += (starsGained, cell) =>
-			{
-				OnMasteryStarsChanged();
-				EventManager.BroadcastEvent(new GainMasteryStarEvent(starsGained));
-				EventManager.BroadcastEvent(HaveMasteryStarEvent.GetSharedEvent());
-			};
+			BusinessModel.OnBusinessMasteryStarsIncreased += (starsGained, cell) => HandleMasteryStarsGained(starsGained);
 			_populationListener.AttachToEvents();
+		}
+
+		private static void HandleMasteryStarsGained(int starsGained)
+		{
+			OnMasteryStarsChanged();
+			EventManager.BroadcastEvent(new GainMasteryStarEvent(starsGained));
+			EventManager.BroadcastEvent(HaveMasteryStarEvent.GetSharedEvent());
+		}
+
+		/// <summary>
+		/// Adds the mastery stars a reward gives; they count in the total as the businesses' do.
+		/// </summary>
+		public void AddRewardedMasteryStars(int stars)
+		{
+			Data.rewardedMasteryStars += stars;
+			HandleMasteryStarsGained(stars);
 		}
 
 		public float PopulationProgress()
@@ -171,11 +192,16 @@ namespace Belsavel.Game
 		}
 
 		/// <summary>
-		/// The businesses' mastery levels plus the items' bonus stars.
+		/// The businesses' mastery levels plus the items' bonus stars; the total adds the stars
+		/// rewards gave.
 		/// </summary>
 		public ItemSummary MasteryStars
 		{
-			get { return Summarize((cell, item) => cell.GetMasteryLevel() + item.BonusMasteryStars, item => item.BonusMasteryStars); }
+			get
+			{
+				ItemSummary stars = Summarize((cell, item) => cell.GetMasteryLevel() + item.BonusMasteryStars, item => item.BonusMasteryStars);
+				return new ItemSummary(stars.TotalValue + Data.rewardedMasteryStars, stars.CurrentBoardValue);
+			}
 		}
 
 		public ItemSummary Population
