@@ -22,6 +22,7 @@ using GooglePlayGames;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Belsavel.Tests.StartTests;
 
 namespace Belsavel.Tests
 {
@@ -42,11 +43,6 @@ namespace Belsavel.Tests
         {
             StandIn.RunFrames(1);
             return Object.FindObjectsOfType<T>().Single(view => view.gameObject.activeInHierarchy);
-        }
-
-        private static void ServerSends(string key, ProtobufMessage message)
-        {
-            GameContextController.Instance.ApplyResponse(new ResponseMessage { modelKeys = new[] { key }, modelValues = new[] { message.Serialize() } });
         }
 
         private static string[] Quantities(Component view)

@@ -64,7 +64,7 @@ namespace Belsavel.Tests
             boardwalk.BaseCell.x = 4;
             boardwalk.BaseCell.z = 2;
             board.cells.Add(boardwalk);
-            GameContextController.Instance.ApplyResponse(new ResponseMessage { modelKeys = new[] { "Board" }, modelValues = new[] { board.Serialize() } });
+            ServerSends("Board", board);
             StandIn.RunFrames(3);
             return CellRegistry.Instance.GetCellById(13).GetComponent<AppTimedOrderSetBehaviour>();
         }

@@ -104,11 +104,6 @@ namespace Belsavel.Tests
             ServerSends("QuestProgress", progress);
         }
 
-        private static void ServerSends(string key, ProtobufMessage message)
-        {
-            GameContextController.Instance.ApplyResponse(new ResponseMessage { modelKeys = new[] { key }, modelValues = new[] { message.Serialize() } });
-        }
-
         [Fact]
         public void TheQuestScreenListsQuestsTasksAndRewardsActsSkipsAndAStartedQuestTalksFirstThenACompletedOneSlidesIn()
         {
