@@ -160,7 +160,7 @@ namespace Belsavel.Tests
             StartTests.StartBoard();
             Assert.Equal("items", AssetManager.Instance.AssetLoaderNameFromAssetKey("item_20.prefab"));
 
-            Assert.True(CellRegistry.Instance.GetCellById(3).StoreEditableItem());
+            StartTests.EditedInMarket(CellRegistry.Instance.GetCellById(3)).OnStoreButtonPressed();
             StandIn.RunFrames(30);
 
             Assert.Null(AssetManager.Instance.AssetLoaderNameFromAssetKey("item_20.prefab"));
@@ -172,7 +172,7 @@ namespace Belsavel.Tests
         {
             StartTests.StartBoard();
             StartTests.ServerSends("AppVersions", new AppVersionsMessage { supportedFeatures = new[] { "Other" } });
-            CellRegistry.Instance.GetCellById(5).SellEditableItem();
+            StartTests.EditedInMarket(CellRegistry.Instance.GetCellById(5)).OnSellButtonPressed();
             StandIn.RunFrames(30);
             Assert.Equal("items", AssetManager.Instance.AssetLoaderNameFromAssetKey("item_40.prefab"));
         }

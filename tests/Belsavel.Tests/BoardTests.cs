@@ -125,9 +125,7 @@ namespace Belsavel.Tests
             drag.DragTo(new Vector3(2, 0, 6));
             drag.EndDrag();
             var moved = Sent<MoveCellChangeEventMessage>();
-            house.RotateEditableItem();
-            drag.BeginDrag();
-            drag.EndDrag();
+            EditedInMarket(house).OnRotateButtonPressed();
             var turned = Sent<MoveCellChangeEventMessage>();
             drag.BeginDrag();
             drag.DragTo(new Vector3(1, 0, 1));
@@ -136,9 +134,11 @@ namespace Belsavel.Tests
 
             Assert.Null(ontoTheCityHall);
             Assert.Equal(new Vector3(2, 0, 6), house.transform.localPosition);
+            Assert.Equal(90, Mathf.RoundToInt(house.transform.localEulerAngles.y));
             Assert.Equal(new[] { 6, 2, 0 }, new[] { moved.x, moved.z, moved.rotation });
-            Assert.Equal(90, turned.rotation);
+            Assert.Equal(new[] { 6, 2, 90 }, new[] { turned.x, turned.z, turned.rotation });
             Assert.Equal(new Vector3(2, 0, 6), house.CellInfo.BaseCell.GetPosition());
+            Assert.Equal(90, Mathf.RoundToInt(house.CellInfo.BaseCell.GetRotation().eulerAngles.y));
             Assert.False(BoardManager.Instance.IsPositionValid(new Vector3(3, 0, 7)));
             Assert.True(BoardManager.Instance.IsPositionValid(new Vector3(0, 0, 5)));
         }
@@ -149,20 +149,26 @@ namespace Belsavel.Tests
             StartBoard();
             var removed = new List<IEditableGridItem>();
             CellEventManager.OnCellRemoved += removed.Add;
+            System.Func<ShopView, string> usable = shop => string.Join(" ", new[] { "_rotateButton", "_storeButton", "_sellButton" }
+                .Select(button => shop.transform.Find(button).GetComponent<UnityEngine.UI.Button>().interactable));
 
-            Assert.True(CellWithId(3).StoreEditableItem());
+            EditedInMarket(CellWithId(3)).OnStoreButtonPressed();
             var stored = Sent<StoreCellChangeEventMessage>();
-            CellWithId(5).SellEditableItem();
+            ShopView shop = EditedInMarket(CellWithId(5));
+            bool panelShown = shop.transform.Find("_editItemView").gameObject.activeSelf && !shop.transform.Find("_itemListView").gameObject.activeSelf;
+            shop.OnSellButtonPressed();
             var sold = Sent<SellCellChangeEventMessage>();
+            bool listBack = shop.transform.Find("_itemListView").gameObject.activeSelf && !shop.transform.Find("_editItemView").gameObject.activeSelf;
             NewCell(40).SellItemFromStorage();
             var soldFromStorage = Sent<SellItemFromStorageChangeEventMessage>();
             Cell road = CellWithId(2);
             road.RemoveItem();
             CellEventManager.OnCellRemoved -= removed.Add;
-            Assert.False(CellWithId(4).StoreEditableItem());
-            CellWithId(4).SellEditableItem();
-            CellWithId(1).SellEditableItem();
+            string[] refused = { usable(EditedInMarket(CellWithId(4))), usable(EditedInMarket(CellWithId(11))) };
             StandIn.RunFrames(1);
+
+            Assert.True(panelShown && listBack);
+            Assert.Equal(new[] { "True False False", "True False False" }, refused);
 
             Assert.Equal(3UL, stored.CellChangeEventMessage.cellId);
             Assert.Equal(5UL, sold.CellChangeEventMessage.cellId);
@@ -228,36 +234,45 @@ namespace Belsavel.Tests
         }
 
         [Fact]
-        public void GroundAndWallTilesAreSwappedAndWallDecorationsAddedMovedAndStored()
+        public void TheMarketLaysGroundAndWallTilesWhereTappedAndHangsANewWallDecorationWhereItIsLetGo()
         {
             StartBoard();
-            BoardManager.Instance.EnterGroundEditMode(61);
+            MarketCell(7, "Paving").OnItemTapped();
             Object.FindObjectsOfType<GroundBlock>().Single(tile => tile.GridX == 2 && tile.GridZ == 3).GetComponent<Belsavel.InputHandling.TappableObject>().TapEnded();
             var groundTile = Sent<PlaceGroundTileChangeEventMessage>();
-            EventManager.Broadcast(new EnterWallEditModeEvent(71));
+            MarketCell(7, "Stone Wall").OnItemTapped();
             WallBlock[] walls = Object.FindObjectsOfType<WallBlock>();
             WallDecoBlock clock = walls.Single(wall => wall.HasDecoration()).GetDecoration();
             walls.Single(wall => wall.transform.localPosition == new Vector3(3, 0, -0.5f)).GetComponent<Belsavel.InputHandling.TappableObject>().TapEnded();
             var wallTile = Sent<Belsavel.Game.ChangeEvents.PlaceWallTileChangeEventMessage>();
 
-            WallDecoBlock banner = null;
-            EventManager.Broadcast(new InstantiateWallDecoItemEvent(81, deco => banner = deco));
-            StandIn.RunFrames(1);
-            banner.transform.position = new Vector3(5.5f, 0, -0.5f);
-            Assert.True(banner.AddItem());
+            System.Func<Vector3, WallDecoBlock> bannerLetGoAt = spot =>
+            {
+                MarketCell(7, "Banner").OnItemTapped();
+                StandIn.RunFrames(1);
+                WallDecoBlock banner = Object.FindObjectsOfType<WallDecoBlock>().Single(deco => !deco.IsPlacedInWorld());
+                var drag = banner.GetComponent<Belsavel.InputHandling.DraggableObject>();
+                drag.BeginDrag();
+                drag.DragTo(spot);
+                drag.EndDrag();
+                return banner;
+            };
+            WallDecoBlock hung = bannerLetGoAt(new Vector3(5.5f, 0, -0.5f));
             var added = Sent<AddWallDecoChangeEventMessage>();
+            WallDecoBlock ontoTheClock = bannerLetGoAt(new Vector3(2.5f, 0, -0.5f));
+            Assert.Null(Sent<AddWallDecoChangeEventMessage>());
             var clockDrag = clock.GetComponent<Belsavel.InputHandling.DraggableObject>();
-            Vector3 hung = clock.transform.position;
+            Vector3 clockAt = clock.transform.position;
             clockDrag.BeginDrag();
             clockDrag.DragTo(new Vector3(5, 0, -0.5f));
             clockDrag.EndDrag();
             Assert.Null(Sent<MoveWallDecoChangeEventMessage>());
-            Assert.Equal(hung, clock.transform.position);
+            Assert.Equal(clockAt, clock.transform.position);
             clockDrag.BeginDrag();
             clockDrag.DragTo(new Vector3(4, 0, -0.5f));
             clockDrag.EndDrag();
             var moved = Sent<MoveWallDecoChangeEventMessage>();
-            Assert.True(banner.StoreEditableItem());
+            EditedInMarket(hung).OnStoreButtonPressed();
             var stored = Sent<StoreWallDecoChangeEventMessage>();
 
             Assert.Equal(new[] { 61, 2, 3 }, new[] { groundTile.tileId, groundTile.x, groundTile.z });
@@ -268,11 +283,31 @@ namespace Belsavel.Tests
             Assert.Equal(new[] { 1, 1 }, new[] { BoardStorageManager.Instance.UserItems[60].count, BoardStorageManager.Instance.UserItems[70].count });
             Assert.Equal(2500 - 12 - 40, UserInfo.Instance.Cash);
             Assert.Equal(new[] { 0, 5, 81 }, new[] { added.x, added.z, added.itemId });
+            Assert.True(ontoTheClock == null);
             Assert.Equal(new[] { 2, 4 }, new[] { moved.z, moved.newZ });
             Assert.Equal(80, SharedBoard.Instance.Walls.walls[4].decoration.itemId);
             Assert.Null(SharedBoard.Instance.Walls.walls[2].decoration);
             Assert.Equal(5, stored.z);
             Assert.Equal(1, BoardStorageManager.Instance.UserItems[81].count);
+        }
+
+        [Fact]
+        public void PickingARoadLaysItInRoadEditingUntilTheHUDConfirms()
+        {
+            StartBoard();
+            MarketCell(7, "Road").OnItemTapped();
+            var laid = Sent<AddCellChangeEventMessage>();
+            bool editing = GameMode.IsActive(typeof(RoadEditMode)) && HUDStack.Instance.GetCurrentState<HUDStack.State>() == HUDStack.State.RoadEditMode;
+            MarketCell(7, "Road").OnItemTapped();
+            Object.FindObjectOfType<HUDView>().OnRoadEditModeConfirmButtonPressed();
+            StandIn.RunFrames(1);
+
+            Assert.True(editing);
+            Assert.Equal(10, laid.itemId);
+            Assert.True(CellRegistry.Instance.GetCellById(laid.CellChangeEventMessage.cellId).IsAdjacentToCell(CellWithId(2)));
+            Assert.True(GameMode.IsActive(typeof(LocalBoardMode)));
+            Assert.DoesNotContain(HUDStack.State.RoadEditMode, HUDStack.Instance.GetStateList<HUDStack.State>());
+            Assert.False(ShopViewController.Instance.IsShowing);
         }
 
         [Fact]
@@ -283,7 +318,7 @@ namespace Belsavel.Tests
             var house = (AppCell)CellWithId(3);
             System.Func<int, int, string> tint = (x, z) => grid.GetSlot(IntVector2.Of(x, z)).IsHighlighted ? grid.GetSlot(IntVector2.Of(x, z)).HighlightColor.ToString() : "none";
 
-            GameModeManager.Instance.EnableGameMode(new IGameModeListener<RoadEditMode>[0]);
+            MarketCell(7, "Road").OnItemTapped();
             string disconnected = tint(1, 6);
             house.IsRoadConnected = true;
             string[] roadEdit = { disconnected, tint(1, 6), tint(4, 4) };
@@ -330,15 +365,10 @@ namespace Belsavel.Tests
             UserInfo.Instance.Cash = 5;
             int sent = GameServer.ReceivedChangeEvents.Count;
             SharedBoard.Instance.UserExpansion(2).matureTime = TimeUtils.Now + 100;
-            WallDecoBlock banner = null;
-            EventManager.Broadcast(new InstantiateWallDecoItemEvent(81, deco => banner = deco));
-            StandIn.RunFrames(1);
-            banner.transform.position = new Vector3(2.5f, 0, -0.5f);
 
             Assert.False(NewCell(30).AddItem());
             Assert.False(BoardExpansionFeatureModel.CompleteExpansion(2));
             Assert.False(BoardExpansionFeatureModel.CompleteExpansion(3));
-            Assert.False(banner.AddItem());
             Assert.False(BoardManager.Instance.GetComponent<BoardGround>().CanSwitchGroundTile(60, 60));
             Assert.True(BoardManager.Instance.GetComponent<BoardGround>().CanSwitchGroundTile(61, 60));
             Assert.False(BoardManager.Instance.GetComponent<BoardWallFeature>().CanSwitchWallTile(71, 70));

@@ -149,7 +149,7 @@ namespace Belsavel.Tests
             StartBoard();
             System.Func<int, bool> unlocked = itemId => CellBoardItemCriteria.isUnlockedCriteria.IsCriterionMet(ItemFactory.LoadById<ICellBoardItem>(itemId));
 
-            bool[] atLevel3 = { unlocked(40), unlocked(100), unlocked(71), unlocked(81) };
+            bool[] atLevel3 = { unlocked(40), unlocked(100), unlocked(41), unlocked(81) };
             AppUserInfo.Instance.CityHallLevel = 4;
 
             Assert.Equal(new[] { true, false, false, true }, atLevel3);
@@ -252,10 +252,10 @@ namespace Belsavel.Tests
             int[] atStart = Progress(tasks);
             AppUserInfo.Instance.CityHallLevel = 4;
             EventManager.BroadcastEvent(new CityHallLevelUpEvent());
-            GameModeManager.Instance.EnableGameMode(new IGameModeListener<RoadEditMode>[0]);
+            MarketCell(7, "Road").OnItemTapped();
             Bought(21);
             int duringRoadEdit = tasks[2].GetProgress();
-            GameModeManager.Instance.EnableInitialGameMode();
+            Object.FindObjectOfType<HUDView>().OnRoadEditModeConfirmButtonPressed();
 
             Assert.Equal(new[] { 3, 3, 30 }, atStart);
             Assert.Equal(30, duringRoadEdit);

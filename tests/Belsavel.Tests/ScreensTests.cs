@@ -294,17 +294,6 @@ namespace Belsavel.Tests
             Assert.Equal(new[] { "CityHallDialog", "CityHallTooltip" }, Dialogs());
         }
 
-        /// <summary>
-        /// The market's cell of the item named, in the category of the market opened from the HUD.
-        /// </summary>
-        private static ShopItemView MarketCell(int category, string name)
-        {
-            Hud.ShopButtonContainer.OnShopButtonPressed();
-            Object.FindObjectOfType<ShopView>().OnCategoryTapped(category);
-            StandIn.RunFrames(1);
-            return Object.FindObjectsOfType<ShopItemView>().Single(cell => cell.gameObject.activeInHierarchy && cell.transform.Find("_nameText").GetComponent<FontController>().text == name);
-        }
-
         [Fact]
         public void AWorldEventPrizeUnlocksItsItemOnceAndTheMarketSellsIt()
         {

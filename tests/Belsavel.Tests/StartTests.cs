@@ -24,6 +24,11 @@ namespace Belsavel.Tests
 
         internal static void StartGame()
         {
+            // The market's controller outlives the scene: one the last test left open is closed.
+            if (ShopViewController.Instance.IsShowing)
+            {
+                ShopViewController.Instance.Dismiss();
+            }
             StandIn.Reset();
             new GameObject("GameLoader").AddComponent<GameLoader>();
             StandIn.RunFrames(2);
@@ -90,6 +95,32 @@ namespace Belsavel.Tests
                 && item.transform.Find("_nameText").GetComponent<FontController>().text == ItemFactory.LoadById<IItem>(itemId).Name).OnItemTapped();
             Object.FindObjectOfType<ShopView>().OnCloseButtonPressed();
             return CellRegistry.Instance.Cells.Last(cell => cell.ItemId == itemId);
+        }
+
+        /// <summary>
+        /// The market's cell of the item named, in the category of the market opened from the HUD.
+        /// </summary>
+        internal static ShopItemView MarketCell(int category, string name)
+        {
+            Object.FindObjectOfType<HUDView>().ShopButtonContainer.OnShopButtonPressed();
+            Object.FindObjectOfType<ShopView>().OnCategoryTapped(category);
+            StandIn.RunFrames(1);
+            return Object.FindObjectsOfType<ShopItemView>().Single(cell => cell.gameObject.activeInHierarchy && cell.transform.Find("_nameText").GetComponent<FontController>().text == name);
+        }
+
+        /// <summary>
+        /// The market's view once the user, with the market open, has tapped the item on the board
+        /// to edit it.
+        /// </summary>
+        internal static ShopView EditedInMarket(Component item)
+        {
+            if (!ShopViewController.Instance.IsShowing)
+            {
+                Object.FindObjectOfType<HUDView>().ShopButtonContainer.OnShopButtonPressed();
+                StandIn.RunFrames(1);
+            }
+            item.GetComponent<Belsavel.InputHandling.TappableObject>().TapEnded();
+            return Object.FindObjectOfType<ShopView>();
         }
 
         [Fact]

@@ -68,7 +68,7 @@ namespace Belsavel.Tests
             StandIn.RunFrames(1);
             open.Add(OpenFromCorner());
             Assert.True(north.UpdatePosition(new Vector3(3, 0, 1), north.transform.rotation));
-            Assert.True(east.StoreEditableItem());
+            EditedInMarket(east).OnStoreButtonPressed();
             StandIn.RunFrames(2);
             open.Add(OpenFromCorner());
             bool pastTheEdge = PathfindingAgent.PathExists(new Vector3(7, 0, 3), new Vector3(9, 0, 3));
@@ -108,10 +108,10 @@ namespace Belsavel.Tests
                 }
             }
             int driving = Object.FindObjectsOfType<Vehicle>().Length;
-            GameModeManager.Instance.EnableGameMode(new IGameModeListener<RoadEditMode>[0]);
+            MarketCell(7, "Road").OnItemTapped();
             StandIn.RunFrames(120);
             int whileEditing = Object.FindObjectsOfType<Vehicle>().Length;
-            GameModeManager.Instance.EnableInitialGameMode();
+            Object.FindObjectOfType<HUDView>().OnRoadEditModeConfirmButtonPressed();
             StandIn.RunFrames(120);
 
             Assert.Equal(3, driving);
@@ -167,7 +167,7 @@ namespace Belsavel.Tests
             StartBoard();
             int sent = GameServer.ReceivedChangeEvents.Count;
             AppCell edgeRoad = CellWithId(8);
-            Assert.True(edgeRoad.StoreEditableItem());
+            EditedInMarket(edgeRoad).OnStoreButtonPressed();
             StandIn.RunFrames(2);
             bool[] cutOff = new ulong[] { 2, 6, 7, 9, 10 }.Select(id => CellWithId(id).IsRoadConnected).ToArray();
             var events = GameServer.ReceivedChangeEvents.Skip(sent).ToList();

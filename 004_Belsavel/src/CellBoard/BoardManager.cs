@@ -142,12 +142,14 @@ namespace Belsavel.CellBoard
         {
             BoardExpansionFeatureModel.OnExpansionAdded += HandleOnExpansionAdded;
             CellEventManager.OnCellDragEnded += HandleOnCellDragEnded;
+            CellEventManager.OnCellRotated += HandleOnCellRotated;
         }
 
         protected override void HandleOnDestroy()
         {
             BoardExpansionFeatureModel.OnExpansionAdded -= HandleOnExpansionAdded;
             CellEventManager.OnCellDragEnded -= HandleOnCellDragEnded;
+            CellEventManager.OnCellRotated -= HandleOnCellRotated;
         }
 
         /// <summary>
@@ -161,6 +163,14 @@ namespace Belsavel.CellBoard
             {
                 cell.CommitPosition();
             }
+        }
+
+        /// <summary>
+        /// A placed cell's turn is committed as a let-go is.
+        /// </summary>
+        private void HandleOnCellRotated(IEditableGridItem item, Quaternion rotation)
+        {
+            HandleOnCellDragEnded(item, Vector3.zero);
         }
 
         /// <summary>

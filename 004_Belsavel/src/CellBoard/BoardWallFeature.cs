@@ -121,14 +121,23 @@ namespace Belsavel.CellBoard
 		}
 
 		/// <summary>
-		/// Letting go of a hung decoration commits the wall it was dropped at.
+		/// Letting go of a hung decoration commits the wall it was dropped at; a new one is added
+		/// there, or dropped where it does not fit.
 		/// </summary>
 		private void HandleOnWallDecoDragEnded(IEditableGridItem item, Vector3 position)
 		{
 			WallDecoBlock deco = item as WallDecoBlock;
-			if (deco != null && deco.IsPlacedInWorld())
+			if (deco == null)
+			{
+				return;
+			}
+			if (deco.IsPlacedInWorld())
 			{
 				deco.CommitPosition();
+			}
+			else if (!deco.AddItem())
+			{
+				deco.RemoveItem();
 			}
 		}
 

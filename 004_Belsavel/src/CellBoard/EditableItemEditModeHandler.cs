@@ -39,6 +39,19 @@ namespace Belsavel.CellBoard
 			}
 		}
 
+		/// <summary>
+		/// While the board is being designed, a tap on the item selects it for editing.
+		/// </summary>
+		private void BoardDesignModeOnObjectTapEnded(TappableObject tappableObject)
+		{
+			SelectionManager.Instance.SelectObject(gameObject);
+		}
+
+		private void EditableItemEditModeOnObjectTapEnded(TappableObject tappableObject)
+		{
+			SelectionManager.Instance.SelectObject(gameObject);
+		}
+
 		private void OnDragUpdated(DraggableObject draggableObject)
 		{
 			SendMessage("UpdateMaterials", false, SendMessageOptions.DontRequireReceiver);

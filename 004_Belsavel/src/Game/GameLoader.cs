@@ -203,7 +203,9 @@ namespace Belsavel.Game
 			GameObject wallDeco = StandIn.CreatePrefab("WallDeco");
 			wallDeco.AddComponent<BoxCollider>();
 			wallDeco.AddComponent<WallDecoEventManager>();
+			wallDeco.AddComponent<EditableItemEditModeHandler>();
 			wallDeco.AddComponent<DraggableObject>();
+			wallDeco.AddComponent<TappableObject>();
 
 			foreach (string art in new[] { "item_1", "item_10", "item_20", "item_21", "item_30", "item_31", "item_40", "item_41", "item_50", "item_51", "item_52", "item_53", "item_80", "item_81", "item_100", "item_110", "item_111", "item_112", "item_120", "item_121", "item_140", "item_141", "construction_2x2" })
 			{

@@ -44,6 +44,8 @@ namespace Belsavel.Game
 			BoardManager.OnCellAddedToBoard += HandleCellsChanged;
 			BoardManager.OnCellRemovedFromBoard += HandleCellsChanged;
 			ContainerEditMode.ContainerModeChanged += HandleContainerModeChanged;
+			GameMode.DidEnterGameModeEvent += HandleDidEnterGameMode;
+			GameMode.DidLeaveGameModeEvent += HandleDidLeaveGameMode;
 			AttachToEvents();
 			_view.Configure(this);
 			HandleStateStackChanged(ListenerStackActionType.Push, 0);
@@ -66,6 +68,8 @@ namespace Belsavel.Game
 			BoardManager.OnCellAddedToBoard -= HandleCellsChanged;
 			BoardManager.OnCellRemovedFromBoard -= HandleCellsChanged;
 			ContainerEditMode.ContainerModeChanged -= HandleContainerModeChanged;
+			GameMode.DidEnterGameModeEvent -= HandleDidEnterGameMode;
+			GameMode.DidLeaveGameModeEvent -= HandleDidLeaveGameMode;
 			DetachFromEvents();
 		}
 
@@ -378,6 +382,25 @@ namespace Belsavel.Game
 		private void HandleContainerModeChanged(ContainerEditMode.ContainerMode mode)
 		{
 			_view.RefreshContainerCapacity();
+		}
+
+		/// <summary>
+		/// The HUD shows road edit mode's state while the mode is on.
+		/// </summary>
+		private void HandleDidEnterGameMode(Type modeType)
+		{
+			if (modeType == typeof(RoadEditMode))
+			{
+				HUDStack.Instance.Push(HUDStack.State.RoadEditMode);
+			}
+		}
+
+		private void HandleDidLeaveGameMode(Type modeType)
+		{
+			if (modeType == typeof(RoadEditMode))
+			{
+				HUDStack.Instance.Remove(HUDStack.State.RoadEditMode);
+			}
 		}
 
 		/// <summary>

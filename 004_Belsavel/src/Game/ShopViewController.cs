@@ -5,6 +5,7 @@ using Belsavel.CellBoard;
 using Belsavel.CellBoard.Items;
 using Belsavel.Core;
 using Belsavel.GameModes;
+using Belsavel.InputHandling;
 using Belsavel.Market;
 using Belsavel.UI;
 using UnityEngine;
@@ -834,6 +835,40 @@ namespace Belsavel.Game
 		}
 
 		#endregion
+
+		/// <summary>
+		/// The item the user has selected to edit, while it is edited.
+		/// </summary>
+		public IEditableGridItem EditedItem
+		{
+			get
+			{
+				GameObject selected = SelectionManager.Instance.SelectedObject;
+				return GameMode.IsActive(typeof(EditableItemEditMode)) && selected != null ? selected.GetComponent<IEditableGridItem>() : null;
+			}
+		}
+
+		public void RotateEditedItem()
+		{
+			EditedItem.RotateEditableItem();
+		}
+
+		/// <summary>
+		/// The item is let go before it leaves the board.
+		/// </summary>
+		public void StoreEditedItem()
+		{
+			IEditableGridItem item = EditedItem;
+			SelectionManager.Instance.Deselect();
+			item.StoreEditableItem();
+		}
+
+		public void SellEditedItem()
+		{
+			IEditableGridItem item = EditedItem;
+			SelectionManager.Instance.Deselect();
+			item.SellEditableItem();
+		}
 
 		public void OpenPermitInfoDialog()
 		{

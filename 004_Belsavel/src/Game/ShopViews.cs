@@ -3,6 +3,8 @@ using System.Linq;
 using Belsavel.CellBoard;
 using Belsavel.Core;
 using Belsavel.Currency;
+using Belsavel.Events;
+using Belsavel.GameModes;
 using Belsavel.Game.Items;
 using Belsavel.Items;
 using Belsavel.UI;
@@ -32,6 +34,10 @@ namespace Belsavel.Game
 		[SerializeField] private GameObject _permitView;
 		[SerializeField] private GameObject _noPermitLabel;
 		[SerializeField] private GameObject _editingView;
+		[SerializeField] private GameObject _editItemView;
+		[SerializeField] private Button _rotateButton;
+		[SerializeField] private Button _storeButton;
+		[SerializeField] private Button _sellButton;
 		[SerializeField] private FontController _infoText;
 		[SerializeField] private FontController _permitCountText;
 		[SerializeField] private Image _infoImage;
@@ -60,10 +66,37 @@ namespace Belsavel.Game
 			_noPermitLabel.SetActive(_controller.ShouldShowNoPermitLabel);
 		}
 
+		/// <summary>
+		/// Shows the item list, or in its place the buttons for the item being edited, each usable
+		/// where the item allows it.
+		/// </summary>
 		public void ShowItemList(bool isVisible)
 		{
 			_itemListView.SetActive(isVisible);
 			_noPermitLabel.SetActive(_controller.ShouldShowNoPermitLabel);
+			IEditableGridItem item = _controller.EditedItem;
+			_editItemView.SetActive(!isVisible && item != null);
+			if (item != null)
+			{
+				_rotateButton.interactable = item.CanRotateEditableItem();
+				_storeButton.interactable = item.CanStoreEditableItem();
+				_sellButton.interactable = item.CanSellEditableItem();
+			}
+		}
+
+		public void OnRotateButtonPressed()
+		{
+			_controller.RotateEditedItem();
+		}
+
+		public void OnStoreButtonPressed()
+		{
+			_controller.StoreEditedItem();
+		}
+
+		public void OnSellButtonPressed()
+		{
+			_controller.SellEditedItem();
 		}
 
 		/// <summary>
@@ -513,13 +546,36 @@ namespace Belsavel.Game
 	}
 
 	/// <summary>
-	/// Buys the picked item (or takes it out of storage) and places it on the board at the spot
-	/// its position finder recommends; an item with no valid spot is not placed.
+	/// Hands the picked item to the board: a ground tile or a wall to the edit mode that lays it
+	/// where the user taps, a wall decoration as a new one the user puts on a wall. Any other item
+	/// is bought (or taken out of storage) and placed on the board at the spot its position finder
+	/// recommends; an item with no valid spot is not placed. A road first enters road edit mode.
 	/// </summary>
 	public class ShopInputDelegate : IShopInputDelegate
 	{
 		public void OnItemTapped(int itemId)
 		{
+			IAppItem item = ItemFactory.LoadById<IAppItem>(itemId);
+			if (item.Category == AppCategory.GROUND)
+			{
+				BoardManager.Instance.EnterGroundEditMode(itemId);
+				return;
+			}
+			if (item.Category == AppCategory.WALL)
+			{
+				EventManager.Broadcast(new EnterWallEditModeEvent(itemId));
+				return;
+			}
+			if (item.Category == AppCategory.WALL_DECORATION)
+			{
+				// The user drags the new decoration to a wall; letting go adds it there.
+				EventManager.Broadcast(new InstantiateWallDecoItemEvent(itemId, deco => { }));
+				return;
+			}
+			if (item.IsRoad)
+			{
+				GameModeManager.Instance.EnableGameMode<RoadEditMode>();
+			}
 			BoardCellFactory.Instance.CreateCell(itemId, cell =>
 			{
 				if (!cell.IsItemPlacementValid() || !cell.AddItem())
