@@ -20,7 +20,7 @@ namespace Belsavel.Tests
 
         public AssetTests()
         {
-            StandIn.Reset();
+            StartTests.ResetScene();
         }
 
         [Fact]

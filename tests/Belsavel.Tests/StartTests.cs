@@ -19,17 +19,25 @@ namespace Belsavel.Tests
     {
         public StartTests()
         {
-            StandIn.Reset();
+            ResetScene();
         }
 
-        internal static void StartGame()
+        /// <summary>
+        /// The last test's scene is gone. The market's controller outlives it, so a market left
+        /// open is closed first.
+        /// </summary>
+        internal static void ResetScene()
         {
-            // The market's controller outlives the scene: one the last test left open is closed.
             if (ShopViewController.Instance.IsShowing)
             {
                 ShopViewController.Instance.Dismiss();
             }
             StandIn.Reset();
+        }
+
+        internal static void StartGame()
+        {
+            ResetScene();
             new GameObject("GameLoader").AddComponent<GameLoader>();
             StandIn.RunFrames(2);
         }
