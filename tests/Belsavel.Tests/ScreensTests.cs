@@ -272,7 +272,7 @@ namespace Belsavel.Tests
             CityHallLevelUpView levelUp = NewCityHallLevel();
             string level = levelUp.transform.Find("_cityHallLevelText").GetComponent<FontController>().text;
             string[] unlocked = Labels<CityHallLevelUpItemView>("_nameText");
-            Cell<CityHallLevelUpItemView>(4).OnCellTapped();
+            Cell<CityHallLevelUpItemView>(3).OnCellTapped();
             RawGoodsTooltipView rawGood = Shown<RawGoodsTooltipView>();
             string[] rawGoodTexts = new[] { "_itemName", "_lockedText" }.Select(field => rawGood.transform.Find(field).GetComponent<FontController>().text).ToArray();
             levelUp.OnClosePressed();
@@ -286,7 +286,7 @@ namespace Belsavel.Tests
             CityHallInfoTooltipView mastery = Shown<CityHallInfoTooltipView>();
 
             Assert.Equal("4", level);
-            Assert.Equal(new[] { "Trading Post", "Big Sawmill", "Broken Boardwalk", "Boardwalk", "Fountain Kit" }, unlocked);
+            Assert.Equal(new[] { "Trading Post", "Big Sawmill", "Broken Boardwalk", "Fountain Kit" }, unlocked);
             Assert.Equal(new[] { "Fountain Kit", "4" }, rawGoodTexts);
             Assert.False(tooltipLeft);
             Assert.True(population);
@@ -325,7 +325,7 @@ namespace Belsavel.Tests
         }
 
         [Fact]
-        public void AnItemANewCityHallLevelUnlocksOpensTheMarketPointingAtItAndTheMarketListsEachOfThem()
+        public void AnItemANewCityHallLevelUnlocksOpensTheMarketPointingAtItAndTheMarketListsEachOfThemAndTakesItsPrice()
         {
             NewCityHallLevel();
             Cell<CityHallLevelUpItemView>(2).OnCellTapped();
@@ -335,10 +335,14 @@ namespace Belsavel.Tests
             string[] landmarks = Labels<ShopItemView>("_nameText");
             market.OnCategoryTapped(4);
             StandIn.RunFrames(1);
+            string[] industry = Labels<ShopItemView>("_nameText");
+            int coins = UserInfo.Instance.Cash;
+            Object.FindObjectsOfType<ShopItemView>().Single(cell => cell.gameObject.activeInHierarchy && cell.transform.Find("_nameText").GetComponent<FontController>().text == "Big Sawmill").OnItemTapped();
 
             Assert.Equal(new[] { "Broken Boardwalk" }, pointedAt);
-            Assert.Equal(new[] { "Trading Post", "Broken Boardwalk", "Boardwalk" }, landmarks);
-            Assert.Equal(new[] { "Sawmill", "Big Sawmill" }, Labels<ShopItemView>("_nameText"));
+            Assert.Equal(new[] { "Trading Post", "Broken Boardwalk" }, landmarks);
+            Assert.Equal(new[] { "Sawmill", "Big Sawmill" }, industry);
+            Assert.Equal(coins - 200 - 400, UserInfo.Instance.Cash);
             Assert.Equal(new[] { "ShopSlider" }, Dialogs());
         }
 

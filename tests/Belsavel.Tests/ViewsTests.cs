@@ -121,7 +121,6 @@ namespace Belsavel.Tests
             TapItem(120);
             OpenMarket(2);
             TapItem(30);
-            BoardStorageManager.Instance.StoreItem(130, 1);
             TapItem(30);
             OpenMarket(3);
             TapItem(121);
@@ -239,10 +238,10 @@ namespace Belsavel.Tests
             view.OnBuyAllTapped();
             var sent = SentAfter<IChangeEvent>(received);
 
-            Assert.Equal(new[] { "Upgrade Big Sawmill", "2", "1/2", "2,500/300" }, shown);
+            Assert.Equal(new[] { "Upgrade Big Sawmill", "2", "1/2", "1,900/300" }, shown);
             Assert.Equal(112, sawmill.ItemId);
             Assert.False(BoardStorageManager.Instance.HasItem(90));
-            Assert.Equal(new[] { 2500 - 300, 40 - 2 }, new[] { UserInfo.Instance.Cash, UserInfo.Instance.FavorAmount });
+            Assert.Equal(new[] { 2500 - 600 - 300, 40 - 2 }, new[] { UserInfo.Instance.Cash, UserInfo.Instance.FavorAmount });
             var bought = sent.OfType<BuyAllItemsChangeEventMessage>().Single();
             Assert.Equal(new[] { 90, 1, AppBuyAllItemsChangeEventSource.INDUSTRY_UPGRADE, 112 }, new[] { bought.itemIds.Single(), bought.quantities.Single(), bought.source, bought.targetItemId });
             Assert.Equal(112, sent.OfType<UpgradeCellChangeEventMessage>().Single().newItemId);
@@ -277,6 +276,31 @@ namespace Belsavel.Tests
             Assert.Equal(speedUpCost, sent.OfType<OrderManagerFertilizeCooldownOnOrderChangeEventMessage>().Single().clientFavorCost.ToString());
             Assert.True(SelectionManager.Instance.IsSelected(CellRegistry.Instance.GetCellById(4).gameObject));
             Assert.Equal("20", masteredRevenue);
+        }
+
+        [Fact]
+        public void ANewUsersBakeryBoughtWithTheSavedPermitDeliversThroughItsOrderBoardWhichTurnsDeliverOnWhenTheNextOrderArrives()
+        {
+            StartBoard();
+            Cell bakery = BoughtInMarket(2, 30);
+            TimeUtils.SetNow(TimeUtils.Now + 121);
+            StandIn.RunFrames(3);
+            int received = GameServer.ReceivedChangeEvents.Count;
+
+            bakery.GetComponent<TappableObject>().TapEnded();
+            OrderBoardView board = Shown<OrderBoardView>();
+            var deliver = Child(board, "_deliverButton").GetComponent<UnityEngine.UI.Button>();
+            bool ready = deliver.interactable;
+            board.OnDeliverTapped();
+            bool waiting = deliver.interactable;
+            TimeUtils.SetNow(TimeUtils.Now + 301);
+            StandIn.RunFrames(2);
+
+            Assert.Equal(new[] { true, false, true }, new[] { ready, waiting, deliver.interactable });
+            Assert.Equal("Wall Clock 1/1", Label(board, "_orderText"));
+            Assert.Equal(2500 - 300 + 150, UserInfo.Instance.Cash);
+            Assert.False(BoardStorageManager.Instance.HasItem(130));
+            Assert.Equal("order-1", SentAfter<OrderManagerCompleteOrderChangeEventMessage>(received).Single().orderHash);
         }
 
         [Fact]
@@ -341,9 +365,9 @@ namespace Belsavel.Tests
             string held = Label(Shown<PermitInfoCellView>(), "_positivePermitCountLabel");
 
             Assert.Equal("x2", earned);
-            Assert.Equal(new[] { 0, 0, 2 }, new[] { shownBeforeFlight, shownInFlight, DisplayValueManager.GetDisplayValue<int>(permitKey) });
-            Assert.Equal("2", marketPermits);
-            Assert.Equal("x2", held);
+            Assert.Equal(new[] { 1, 1, 3 }, new[] { shownBeforeFlight, shownInFlight, DisplayValueManager.GetDisplayValue<int>(permitKey) });
+            Assert.Equal("3", marketPermits);
+            Assert.Equal("x3", held);
             Assert.Equal(new[] { "ShopSlider", "PermitInfoDialog" }, Dialogs());
         }
 
@@ -444,7 +468,6 @@ namespace Belsavel.Tests
         public void BuyingABusinessInTheMarketTakesAPermitOfItsKindThenAUniversalOne()
         {
             StartBoard();
-            BoardStorageManager.Instance.StoreItem(130, 1);
             BoardStorageManager.Instance.StoreItem(131, 1);
             int received = GameServer.ReceivedChangeEvents.Count;
 
@@ -465,6 +488,7 @@ namespace Belsavel.Tests
         {
             StartTests.StartGame();
             var permits = PermitManager.Instance;
+            BoardStorageManager.Instance.UnstoreItem(130);
 
             bool withNone = permits.CanBuyItem(30, true);
             BoardStorageManager.Instance.StoreItem(131, 1);

@@ -55,7 +55,7 @@ namespace Belsavel.Game
             private set
             {
                 // Every state change goes through this setter so the call-to-action indicator
-                // stays in step; before Start creates it, the refresh is skipped.
+                // and an open slider stay in step; before Start creates it, the CTA refresh is skipped.
                 _orderState = value;
 
                 // Refresh CTA
@@ -63,8 +63,14 @@ namespace Belsavel.Game
                 {
                     RefreshCTA();
                 }
+                OrderStateChanged();
             }
         }
+
+        /// <summary>
+        /// Raised on each setting of the order state (the order, its readiness or storage changed).
+        /// </summary>
+        public event Action OrderStateChanged = delegate { };
         
         [SerializeField]
         Vector2 unmasteredSelectionScreenRatio = new Vector2(0.5f, 0.63f);

@@ -13,7 +13,8 @@ namespace Belsavel.Game
 	/// <summary>
 	/// The slider a selected business opens on the HUD, as its ContextualCellBehaviour presents it:
 	/// given the business, it shows the slider, whose views are configured with it again after
-	/// each action, and hides it once the business is deselected.
+	/// each action and each change of the business's order state, and hides it once the business
+	/// is deselected.
 	/// </summary>
 	public abstract class BusinessViewController<TController> : IContextualCellViewController, IConfigurable<MonoBehaviour>, IViewEventSubscriber, IViewDismissSubscriber
 		where TController : BusinessViewController<TController>
@@ -42,6 +43,7 @@ namespace Belsavel.Game
 
 		public void Present()
 		{
+			Business.OrderStateChanged += Refresh;
 			_viewLoadRequest = ViewManagerRegistry.NamedViewManager("HUDViewManager").ReuseOrCreate<ReusableView>(_prefabName, slider =>
 			{
 				_slider = slider;
@@ -54,6 +56,7 @@ namespace Belsavel.Game
 		public void Dismiss()
 		{
 			_viewLoadRequest.Cancel();
+			Business.OrderStateChanged -= Refresh;
 			if (_slider != null)
 			{
 				_slider.Hide();
