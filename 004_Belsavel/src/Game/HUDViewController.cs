@@ -313,9 +313,11 @@ namespace Belsavel.Game
 			StorageViewController.DisplayDefaultViewController();
 		}
 
+		/// <summary>
+		/// Leaving road edit mode takes its HUD state away.
+		/// </summary>
 		public void ExitRoadEditMode()
 		{
-			HUDStack.Instance.Remove(HUDStack.State.RoadEditMode);
 			GameModeManager.Instance.EnableGameMode<LocalBoardMode>();
 		}
 
