@@ -29,7 +29,8 @@ namespace Belsavel.Stubs
         /// </summary>
         private static readonly Dictionary<string, string[]> ModelsByMethod = new Dictionary<string, string[]>
         {
-            { "getTimedOrderList", new[] { "TimedOrderSet" } }
+            { "getTimedOrderList", new[] { "TimedOrderSet" } },
+            { "getOrderManagerRefilledBufferedOrders", new[] { "Orders" } }
         };
 
         private static string _sessionToken;

@@ -128,6 +128,7 @@ namespace UnityEngine
             internal State to;
             internal readonly List<(string parameter, int hash, ConditionMode mode, float threshold)> conditions = new List<(string, int, ConditionMode, float)>();
             internal float? exitTime;
+            internal bool toSelf;
 
             internal Transition()
             {
@@ -144,6 +145,13 @@ namespace UnityEngine
             public Transition WithExitTime(float normalizedTime)
             {
                 exitTime = normalizedTime;
+                return this;
+            }
+
+            /// <summary>An any-state transition that may also lead to the state it is in (Unity's canTransitionToSelf).</summary>
+            public Transition CanTransitionToSelf()
+            {
+                toSelf = true;
                 return this;
             }
         }
@@ -221,7 +229,7 @@ namespace UnityEngine
             return t;
         }
 
-        /// <summary>Adds a transition from any state (except the target itself) to a state; checked before the others.</summary>
+        /// <summary>Adds a transition from any state (except the target itself, unless CanTransitionToSelf) to a state; checked before the others.</summary>
         public Transition AddAnyStateTransition(string toState)
         {
             Transition t = new Transition { from = null, to = FindState(toState, true) };
@@ -546,7 +554,7 @@ namespace UnityEngine
             float normalized = rt.time / rt.current.length;
             foreach (RuntimeAnimatorController.Transition t in rt.controller.transitions)
             {
-                if (anyState ? t.from != null || t.to == rt.current : t.from != rt.current)
+                if (anyState ? t.from != null || (t.to == rt.current && !t.toSelf) : t.from != rt.current)
                 {
                     continue;
                 }

@@ -298,11 +298,14 @@ namespace Belsavel.Tests
             MarketCell(7, "Road").OnItemTapped();
             var laid = Sent<AddCellChangeEventMessage>();
             bool editing = GameMode.IsActive(typeof(RoadEditMode)) && HUDStack.Instance.GetCurrentState<HUDStack.State>() == HUDStack.State.RoadEditMode;
+            StandIn.RunFrames(5);
+            bool layout = Object.FindObjectOfType<HUDView>().GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("RoadEditMode");
             MarketCell(7, "Road").OnItemTapped();
             Object.FindObjectOfType<HUDView>().OnRoadEditModeConfirmButtonPressed();
             StandIn.RunFrames(1);
 
             Assert.True(editing);
+            Assert.True(layout);
             Assert.Equal(10, laid.itemId);
             Assert.True(CellRegistry.Instance.GetCellById(laid.CellChangeEventMessage.cellId).IsAdjacentToCell(CellWithId(2)));
             Assert.True(GameMode.IsActive(typeof(LocalBoardMode)));

@@ -97,6 +97,7 @@ namespace Belsavel.Tests
         internal static Cell BoughtInMarket(int category, int itemId)
         {
             Object.FindObjectOfType<HUDView>().ShopButtonContainer.OnShopButtonPressed();
+            StandIn.RunFrames(1);
             Object.FindObjectOfType<ShopView>().OnCategoryTapped(category);
             StandIn.RunFrames(1);
             Object.FindObjectsOfType<ShopItemView>().Single(item => item.gameObject.activeInHierarchy
@@ -111,6 +112,7 @@ namespace Belsavel.Tests
         internal static ShopItemView MarketCell(int category, string name)
         {
             Object.FindObjectOfType<HUDView>().ShopButtonContainer.OnShopButtonPressed();
+            StandIn.RunFrames(1);
             Object.FindObjectOfType<ShopView>().OnCategoryTapped(category);
             StandIn.RunFrames(1);
             return Object.FindObjectsOfType<ShopItemView>().Single(cell => cell.gameObject.activeInHierarchy && cell.transform.Find("_nameText").GetComponent<FontController>().text == name);

@@ -58,11 +58,11 @@ namespace Belsavel.Tests
         }
 
         /// <summary>
-        /// The HUDStack state the HUD's animator plays, once it has taken the trigger.
+        /// The HUDStack state the HUD's animator plays, some frames after the last change.
         /// </summary>
         private static string HudState()
         {
-            StandIn.RunFrames(2);
+            StandIn.RunFrames(5);
             AnimatorStateInfo state = Hud.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0);
             return HUDStack.State.AllStates.Select(s => s.ToString()).FirstOrDefault(state.IsName);
         }
@@ -79,6 +79,8 @@ namespace Belsavel.Tests
             AppUserInfo.Instance.CityHallLevel = 4;
             BoardStorageManager.Instance.StoreItem(52, 2);
             Hud.ShopButtonContainer.OnShopButtonPressed();
+            StandIn.RunFrames(1);
+            Object.FindObjectOfType<ShopView>().OnCategoryTapped(1);
             string inMarket = HudState();
             var states = HUDStack.Instance.GetStateList<HUDStack.State>();
             ShopViewController.Instance.Dismiss();
@@ -301,6 +303,35 @@ namespace Belsavel.Tests
             Assert.Equal(2500 - 300 + 150, UserInfo.Instance.Cash);
             Assert.False(BoardStorageManager.Instance.HasItem(130));
             Assert.Equal("order-1", SentAfter<OrderManagerCompleteOrderChangeEventMessage>(received).Single().orderHash);
+        }
+
+        [Fact]
+        public void ABusinessThatDeliveredEverySavedOrderHidesItsBubbleThenGetsTheRefilledOrdersNextOne()
+        {
+            StartBoard();
+            Cell bakery = BoughtInMarket(2, 30);
+            TimeUtils.SetNow(TimeUtils.Now + 121);
+            StandIn.RunFrames(3);
+            BoardStorageManager.Instance.StoreItem(40, 6);
+            BoardStorageManager.Instance.StoreItem(80, 1);
+            int received = GameServer.ReceivedChangeEvents.Count;
+            bakery.GetComponent<TappableObject>().TapEnded();
+            OrderBoardView board = Shown<OrderBoardView>();
+            for (int order = 0; order < 3; order++)
+            {
+                board.OnDeliverTapped();
+                TimeUtils.SetNow(TimeUtils.Now + 301);
+            }
+            var business = bakery.GetComponent<BusinessCellBehaviour>();
+            var leftWithout = new object[] { business.CurrentOrderState, bakery.GetComponent<CTADraggableBehaviour>().State };
+            StandIn.RunFrames(2);
+            string refilled = Label(board, "_orderText");
+            board.OnDeliverTapped();
+
+            Assert.Equal(new object[] { BusinessCellBehaviour.BusinessOrderState.BusinessOrderNoOrder, null }, leftWithout);
+            Assert.Equal("Fountain 2/1", refilled);
+            Assert.Equal(new[] { "order-1", "order-2", "order-3", "order-1" }, SentAfter<OrderManagerCompleteOrderChangeEventMessage>(received).Select(e => e.orderHash));
+            Assert.Equal(new[] { "order-2", "order-3", "order-1", "order-2" }, SentAfter<OrderManagerAssignCellWithOrderChangeEventMessage>(received).Select(e => e.orderHash));
         }
 
         [Fact]

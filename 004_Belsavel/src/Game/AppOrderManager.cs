@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using Belsavel.CellBoard;
 using Belsavel.Core;
+using Belsavel.Core.API;
 using Belsavel.Core.ChangeEvents;
+using Belsavel.Core.GameContext;
 using Belsavel.Currency;
 using Belsavel.Events;
 using Belsavel.Game.ChangeEvents;
@@ -27,8 +29,8 @@ namespace Belsavel.Game
 		/// <summary>Its order was delivered or discarded.</summary>
 		void SetOrderCompleted();
 		AppCell GetCell();
-		/// <summary>The hash of its order; null when it has none.</summary>
-		string ActiveOrderHash { get; }
+		/// <summary>The hash of its order; null when it has none. Setting it refreshes its state.</summary>
+		string ActiveOrderHash { get; set; }
 	}
 
 	/// <summary>
@@ -123,10 +125,14 @@ namespace Belsavel.Game
 	/// Hands the user's orders to the businesses: each registered business gets an order for its
 	/// industry, is told how it stands as time passes and storage changes, and gets the next one
 	/// once it is delivered or discarded. Delivering takes the items from storage and pays the
-	/// coins and items the order gives; the server hears of each step.
+	/// coins and items the order gives; the server hears of each step. When a business is left
+	/// with no order for its industry, the server is asked to refill the orders, and the
+	/// businesses without an order get the next ones.
 	/// </summary>
 	public class AppOrderManager : S8SystemManager<AppOrderManager>
 	{
+		private const string kOrdersPropertyName = "Orders";
+
 		/// <summary>
 		/// Raised when a business gets a new order.
 		/// </summary>
@@ -147,6 +153,18 @@ namespace Belsavel.Game
 
 		private readonly List<IOrderActionDelegate> _delegates = new List<IOrderActionDelegate>();
 		private readonly Dictionary<IOrderActionDelegate, OrderState> _toldStates = new Dictionary<IOrderActionDelegate, OrderState>();
+		private bool _refillWanted;
+
+		private void Awake()
+		{
+			GameContextController.OnGameContextUpdated += HandleGameContextUpdated;
+		}
+
+		protected override void OnDestroy()
+		{
+			GameContextController.OnGameContextUpdated -= HandleGameContextUpdated;
+			base.OnDestroy();
+		}
 
 		public void RegisterOrderActionDelegate(IOrderActionDelegate orderActionDelegate)
 		{
@@ -292,8 +310,25 @@ namespace Belsavel.Game
 			return true;
 		}
 
+		/// <summary>
+		/// Asks the server to refill the orders once a business was left without one, then tells
+		/// each business how its order stands.
+		/// </summary>
 		private void Update()
 		{
+			if (_refillWanted)
+			{
+				_refillWanted = false;
+				ServerConnection.Send(new OrderManagerRefillBufferedOrdersMessage(false), response =>
+				{
+					if (response.HasError)
+					{
+						Debug.LogError("Order refill refused: {0}", response.ErrorMessage.message);
+						return;
+					}
+					Singleton<GameContextController>.Instance.ApplyResponse(response);
+				});
+			}
 			foreach (IOrderActionDelegate orderActionDelegate in _delegates.ToList())
 			{
 				TellState(orderActionDelegate);
@@ -324,12 +359,16 @@ namespace Belsavel.Game
 			case OrderState.RequirementsMet:
 				orderActionDelegate.SetOrderRequirementsMet();
 				break;
+			default:
+				orderActionDelegate.ActiveOrderHash = null;
+				break;
 			}
 		}
 
 		/// <summary>
 		/// Gives the cell the first order for its industry that no cell has; a readyTime after 0
-		/// makes it wait until then. The hash given, or null when there is none.
+		/// makes it wait until then. The hash given, or null when there is none (the orders are
+		/// then to be refilled).
 		/// </summary>
 		private string AssignNextOrder(AppCell cell, long readyTime, bool afterDiscard)
 		{
@@ -339,6 +378,7 @@ namespace Belsavel.Game
 			AppOrderMessage next = orders == null ? null : orders.Orders.FirstOrDefault(order => order.industrySubCategory == industry && !assigned.Contains(order.baseOrder.hash));
 			if (next == null)
 			{
+				_refillWanted = true;
 				return null;
 			}
 			if (readyTime > 0)
@@ -387,6 +427,24 @@ namespace Belsavel.Game
 			int level = GameContextModel<AppUserInfoMessage, AppUserInfo>.Instance.CityHallLevel;
 			return GameContextModel<AppConstantsMessage, AppConstants>.Instance.OrderSubmitRefreshTimePerCityHallLevelSchedule
 				.Where(entry => entry.Key <= level).OrderBy(entry => entry.Key).Select(entry => (long)entry.Value).LastOrDefault();
+		}
+
+		/// <summary>
+		/// The refilled orders go to the registered businesses without one, as at registration;
+		/// those still without wait for the next business left without one.
+		/// </summary>
+		private void HandleGameContextUpdated(Dictionary<string, object> updatedKeys)
+		{
+			if (!updatedKeys.ContainsKey(kOrdersPropertyName))
+			{
+				return;
+			}
+			foreach (IOrderActionDelegate orderActionDelegate in _delegates.Where(registered => string.IsNullOrEmpty(registered.GetCell().AppCellInfo.activeOrderHash)).ToList())
+			{
+				AssignNextOrder(orderActionDelegate.GetCell(), 0, false);
+				TellState(orderActionDelegate);
+			}
+			_refillWanted = false;
 		}
 
 		private static AppOrderMessage FindOrder(string hash)

@@ -575,7 +575,7 @@ namespace Belsavel.Game
 
 		/// <summary>
 		/// The HUD's animator: one state for each HUDStack state, entered by the trigger of its
-		/// name.
+		/// name, also when it is the state shown (the trigger is used up).
 		/// </summary>
 		private static RuntimeAnimatorController HUDStateMachine()
 		{
@@ -584,7 +584,7 @@ namespace Belsavel.Game
 			{
 				controller.AddParameter(state.ToString(), AnimatorControllerParameterType.Trigger);
 				controller.AddState(state.ToString(), 1f);
-				controller.AddAnyStateTransition(state.ToString()).When(state.ToString(), RuntimeAnimatorController.ConditionMode.If);
+				controller.AddAnyStateTransition(state.ToString()).When(state.ToString(), RuntimeAnimatorController.ConditionMode.If).CanTransitionToSelf();
 			}
 			return controller;
 		}
