@@ -96,12 +96,7 @@ namespace Belsavel.Tests
         /// </summary>
         internal static Cell BoughtInMarket(int category, int itemId)
         {
-            Object.FindObjectOfType<HUDView>().ShopButtonContainer.OnShopButtonPressed();
-            StandIn.RunFrames(1);
-            Object.FindObjectOfType<ShopView>().OnCategoryTapped(category);
-            StandIn.RunFrames(1);
-            Object.FindObjectsOfType<ShopItemView>().Single(item => item.gameObject.activeInHierarchy
-                && item.transform.Find("_nameText").GetComponent<FontController>().text == ItemFactory.LoadById<IItem>(itemId).Name).OnItemTapped();
+            MarketCell(category, ItemFactory.LoadById<IItem>(itemId).Name).OnItemTapped();
             Object.FindObjectOfType<ShopView>().OnCloseButtonPressed();
             return CellRegistry.Instance.Cells.Last(cell => cell.ItemId == itemId);
         }
