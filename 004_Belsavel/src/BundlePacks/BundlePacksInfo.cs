@@ -30,9 +30,9 @@ namespace Belsavel.BundlePacks
 		{
 			get 
 			{
-				// The cache is filled only while a user pack exists and is replaced only by
-				// SetUserBundlePack. A new catalogue does not clear it.
-				if( _activeBundlePackMessage == null && HasUserBundlePack() )
+				// The cache is refilled from the current data on every read while a user pack
+				// exists, so a new catalogue or user pack replaces it.
+				if( HasUserBundlePack() )
 				{
 					_activeBundlePackMessage = Data.bundlePacks.data.GetValueOrDefault(Data.userBundlePack.bundleId);
 				}
