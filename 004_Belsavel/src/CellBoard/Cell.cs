@@ -134,6 +134,10 @@ namespace Belsavel.CellBoard
 		public static Cell GetCellWithCellId(ulong cellId)
 		{
 			var cellMessage = GameContextModel<BoardMessage, SharedBoard>.Instance.GetCellById(cellId);
+			if (cellMessage == null)
+			{
+				return null;
+			}
 			return GetFirstValidCell(new []{ cellMessage });
 		}
 
