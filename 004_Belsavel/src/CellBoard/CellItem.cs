@@ -40,8 +40,7 @@ namespace Belsavel.CellBoard
     private      string           _itemPrefabName;
 
     /// <summary>
-    /// True from the start of a request until its success callback clears the name; a failed load
-    /// leaves it set.
+    /// True from the start of a request until its success or failure callback clears the name.
     /// </summary>
     public bool IsLoadingItem
     {
@@ -94,6 +93,7 @@ namespace Belsavel.CellBoard
           ItemDidLoad();
         }, ()=>
         {
+          _requestedItemNameToLoad = null;
           CellItemLoadFailed();
         });
       }
