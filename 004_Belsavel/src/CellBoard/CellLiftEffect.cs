@@ -75,8 +75,8 @@ namespace Belsavel.CellBoard
     
     private void HandleLiftFinished()
     {
-      // Uses C# null checks, not Unity's, so a destroyed listener is still chosen.
-      GameObject target = listener ?? this.gameObject;
+      // Uses Unity's null check, so a destroyed listener falls back to this object.
+      GameObject target = listener != null ? listener : this.gameObject;
       target.SendMessage("OnCellLiftFinished", this, SendMessageOptions.DontRequireReceiver);
     }
     
