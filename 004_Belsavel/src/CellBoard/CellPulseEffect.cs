@@ -114,7 +114,10 @@ namespace Belsavel.CellBoard
         }
         
         // Saved so disabling returns to the state that was active before the pulse.
-        _stateKeyToRestoreTo = CellMaterialState.CurrentStateKey;
+        if(CellMaterialState.CurrentStateKey != "Pulsing")
+        {
+          _stateKeyToRestoreTo = CellMaterialState.CurrentStateKey;
+        }
         // Only renderers using shaderName switch, and each keeps its own main texture.
         CellMaterialState.ChangeMaterialAndSetState(pulseMaterial, "Pulsing", true, ShadersToInclude);
       }
