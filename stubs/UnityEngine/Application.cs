@@ -41,6 +41,18 @@ namespace UnityEngine
             get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); }
         }
 
+        /// <summary>False: the game runs as a player, not in the editor.</summary>
+        public static bool isEditor
+        {
+            get { return false; }
+        }
+
+        /// <summary>The platform the player runs on: Android.</summary>
+        public static RuntimePlatform platform
+        {
+            get { return RuntimePlatform.Android; }
+        }
+
         /// <summary>Requested frames per second (-1: platform default); plain state here.</summary>
         public static int targetFrameRate
         {
@@ -110,6 +122,13 @@ namespace UnityEngine
             heightValue = DefaultHeight;
             orientationValue = ScreenOrientation.Portrait;
         }
+    }
+
+    /// <summary>The platforms a player runs on.</summary>
+    public enum RuntimePlatform
+    {
+        IPhonePlayer = 8,
+        Android = 11
     }
 
     /// <summary>How the screen is turned.</summary>

@@ -66,6 +66,14 @@ namespace Belsavel.Core
 		{
 			if (bundleLocation.StartsWith(kStreamingAssetPathPrefix))
 			{
+				if (Application.isEditor)
+				{
+					return BundleLocationEditor(bundleLocation);
+				}
+				if (Application.platform == RuntimePlatform.IPhonePlayer)
+				{
+					return BundleLocationIOS(bundleLocation);
+				}
 				return BundleLocationAndroid(bundleLocation);
 			}
 			else
