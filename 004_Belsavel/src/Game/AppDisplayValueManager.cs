@@ -4,6 +4,7 @@ using Belsavel.CellBoard;
 using Belsavel.Currency;
 using Belsavel.Items;
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace Belsavel.Game
@@ -133,11 +134,13 @@ namespace Belsavel.Game
         public static int GetTotalPermitCountDisplayValue()
         {
             var value = 0;
+            var countedSubCategories = new HashSet<int>();
             var permits = PermitManager.Instance.GetAllPermits();
             for (int i = 0; i < permits.Count; ++i)
             {
                 var permit = permits[i];
-                value += DisplayValueManager.GetDisplayValue<int>(GetKeyForPermit(permit));
+                if (countedSubCategories.Add(permit.SubCategory))
+                    value += DisplayValueManager.GetDisplayValue<int>(GetKeyForPermit(permit));
             }
             return value;
         }
