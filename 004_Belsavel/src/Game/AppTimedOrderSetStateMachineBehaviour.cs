@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Belsavel.CellBoard;
 using Belsavel.InputHandling;
 using Belsavel.JalneLio;
@@ -21,6 +22,11 @@ namespace Belsavel.Game
         public AppTimedOrderSetBehaviour TimedOrderSetBehaviour { get; set; }
         public string ctaStateName = string.Empty;
 
+        // The state whose CTA is currently shown on each order set, so a late exit does not hide
+        // the CTA of the state that replaced it.
+        private static readonly Dictionary<AppTimedOrderSetBehaviour, AppTimedOrderSetStateMachineBehaviour> ctaOwners =
+            new Dictionary<AppTimedOrderSetBehaviour, AppTimedOrderSetStateMachineBehaviour>();
+
         /// <summary>
         /// Detaches if the behaviour is destroyed without an exit callback, so the tap event holds
         /// no dead handler.
@@ -41,6 +47,7 @@ namespace Belsavel.Game
             // An empty name means this state shows no CTA.
             if (string.IsNullOrEmpty(ctaStateName) == false)
             {
+                ctaOwners[TimedOrderSetBehaviour] = this;
                 TimedOrderSetBehaviour.ShowCTA(ctaStateName, this);
             }
         }
@@ -53,7 +60,12 @@ namespace Belsavel.Game
         protected virtual void Cleanup()
         {
             TimedOrderSetBehaviour.TimedOrderSetWasTapped -= HandleOrderBoardWasTapped;
-            TimedOrderSetBehaviour.HideCTA();
+            AppTimedOrderSetStateMachineBehaviour owner;
+            if (ctaOwners.TryGetValue(TimedOrderSetBehaviour, out owner) && ReferenceEquals(owner, this))
+            {
+                ctaOwners.Remove(TimedOrderSetBehaviour);
+                TimedOrderSetBehaviour.HideCTA();
+            }
         }
 
         /// <summary>
