@@ -148,7 +148,9 @@ namespace Belsavel.Game
             {
                 RefreshOrderState();
                 S8SystemManager<AppOrderManager>.Instance.RegisterOrderActionDelegate(this);
+                BoardStorageManager.OnStorageChanged -= HandleOnStorageChanged;
                 BoardStorageManager.OnStorageChanged += HandleOnStorageChanged;
+                AppWorldEventManagerFactory.GetAppWorldEventManager().OnRewardReceived -= HandleWorldEventRewardReceived;
                 AppWorldEventManagerFactory.GetAppWorldEventManager().OnRewardReceived += HandleWorldEventRewardReceived;
 
                 // Runs after RefreshOrderState so it sees the current Active or ReadyToDeliver
