@@ -74,7 +74,8 @@ namespace Belsavel.Game
         _doobers.Remove(doober);
 
         // Needs the loaded view. The carousel advances once per collected doober.
-        _view.AdvanceCarousel();
+        if (_view != null)
+          _view.AdvanceCarousel();
 
         RefreshVisibility();
       }
