@@ -290,7 +290,7 @@ namespace Belsavel.Game {
         }
 
         /// <summary>
-        /// Leaves the dismissal callback null, and OnViewDismiss calls it without a check.
+        /// Leaves the dismissal callback null, and OnViewDismiss skips it.
         /// </summary>
         public CurrencyShopConfirmationViewController()
         {
@@ -324,7 +324,8 @@ namespace Belsavel.Game {
         {
             // Must match the delegate pushed in Present for the queue entry to be removed.
             ViewPresentationManager.Instance.Remove(ShowView);
-            this._viewDismissedCallback();
+            if (this._viewDismissedCallback != null)
+                this._viewDismissedCallback();
 
             view.GetComponent<Dialog>().UnsubscribeToViewEvents(this);
         }
