@@ -201,9 +201,9 @@ public class AppDynamicSingleGiftNoticeViewController : IAppDynamicSingleGiftNot
                 reward.ItemId = item.itemId;
                 reward.ItemQuantity = item.quantity;
                 var appItem = ItemFactory.LoadById<IAppItem>(reward.ItemId);
-                // There is no null check here, unlike in SetNoticeMessage, so an item id that
-                // fails to load throws.
-                isBoardItem = appItem.IsBoardItem;
+                // As in SetNoticeMessage, an item id that fails to load is treated as not a board
+                // item.
+                isBoardItem = appItem != null && appItem.IsBoardItem;
             }
 
             var iReward = RewardFactoryManager.GetFactory().MakeRewardsWithDescriptor(reward).GetFirst();
