@@ -20,6 +20,7 @@ namespace Belsavel.Game
         private string _imageUrl;
         private int _itemQuantity;
         private Vector3 _lootDropStartPos;
+        private bool _collected;
 
         public static string kMysteryBoxRewardCellPrefabName = "MysteryBoxRewardCell";
 
@@ -89,6 +90,9 @@ namespace Belsavel.Game
             // Unsubscribes before flying the reward, so a tap followed by the collect event does
             // not fly it twice.
             _parentView.CollectRewardCallback -= CollectReward;
+            if (_collected)
+                return;
+            _collected = true;
             ShowFlyingReward ();
         }
 
