@@ -52,8 +52,8 @@ namespace Belsavel.Game
 		{
 			get
 			{
-				// Needs the cell prefab to have loaded; it throws while _view is still null.
-				return _view.PermitImage.transform as RectTransform;
+				// Null until the cell prefab has loaded.
+				return _view == null ? null : _view.PermitImage.transform as RectTransform;
 			}
 		}
 

@@ -131,12 +131,16 @@ namespace Belsavel.Game
 
 		public void OnViewHideBegin(GameObject view)
 		{
-			// Assumes the pool holds one controller per earned permit, in the same order, with
-			// views already loaded; PermitImageTransform needs a loaded view.
+			// Assumes the pool holds one controller per earned permit, in the same order; cells
+			// whose views have not loaded yet are skipped, as PermitImageTransform needs a loaded view.
 			for(int i = 0; i < _earnedPermits.Count; i++)
 			{
 				Permit permit = _earnedPermits[i];
 				PermitEarnedCellViewController permitController = _permitViewControllerPool[i];
+				if(permitController.PermitImageTransform == null)
+				{
+					continue;
+				}
 				// Uses DisplayAdjustment.NORMAL because nothing else updates the displayed value
 				// for these permits.
 				GameActionShowPermitEarnedFlyingObject flyingObj = new GameActionShowPermitEarnedFlyingObject(permit, permitController.PermitImageTransform, 1f, 0.5f, GameActionShowPermitEarnedFlyingObject.DisplayAdjustment.NORMAL);
