@@ -147,6 +147,10 @@ namespace Belsavel.Game
             }
 
             RefreshView();
+            if(_illustrationViewMessages == null ||
+               _currentStepIndex >= _illustrationViewMessages.Length) {
+                return;
+            }
             // Reads the same index RefreshView drew, so the highlight animation matches the
             // message shown.
             IllustrationViewMessage message = _illustrationViewMessages[ _currentStepIndex ];
