@@ -55,7 +55,7 @@ namespace Belsavel.Game
                                           bool persistent = false)
     {
       _parentTransform = inParent;
-      // The item may be missing. CityHallLevelLock handles null, but ItemName does not.
+      // The item may be missing. CityHallLevelLock and ItemName both handle null.
       _craftItem = GameContextModel<CraftDictionaryMessage, AppCraftList>.Instance.LoadById(craftId);
       _direction = direction;
       _persistent = persistent;
@@ -134,7 +134,7 @@ namespace Belsavel.Game
     {
       get
       {
-        return _craftItem.BaseCraft.name;
+        return _craftItem == null ? string.Empty : _craftItem.BaseCraft.name;
       }
     }
 
