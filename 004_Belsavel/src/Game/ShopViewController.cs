@@ -347,6 +347,15 @@ namespace Belsavel.Game
 			bool dismissHighlightArrowOnTouch = true,
 			Direction arrowDirection = Direction.None)
 		{
+			if (this.SelectedCategoryIndex != selectedCategoryIndex)
+			{
+				if (_shopView != null)
+				{
+					this.MarkSeenItems();
+				}
+				this.ShopItemList = null;
+			}
+
 			this.SelectedCategoryIndex = selectedCategoryIndex;
 			// Applied now if the view is open, otherwise in OnViewShowBegin.
 			_initialSelectedSubCategoryIndex = selectedSubCategoryIndex;
