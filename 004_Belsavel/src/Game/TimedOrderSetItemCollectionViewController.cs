@@ -76,6 +76,7 @@ namespace Belsavel.Game {
         public void OnSetupElement(ICollectionViewElement element)
         {
             var orderView = element as TimedOrderSetItemView;
+            _cleanedUpViews.Remove(orderView);
             // Collection views recycle cell views, so an existing controller is rebound to the new
             // index and reloaded instead of being replaced.
             if (_viewControllers.ContainsKey(orderView))
@@ -98,6 +99,7 @@ namespace Belsavel.Game {
         {
             var orderView = element as TimedOrderSetItemView;
             if (_viewControllers.ContainsKey(orderView)) {
+                _cleanedUpViews.Add(orderView);
                 _viewControllers[orderView].Cleanup();
             }
         }
@@ -199,6 +201,10 @@ namespace Belsavel.Game {
             while (enumerator.MoveNext())
             {
                 var viewController = enumerator.Current.Value;
+                if (_cleanedUpViews.Contains(enumerator.Current.Key) || viewController.Index >= GetElementsCount())
+                {
+                    continue;
+                }
                 // Looks up the order through each controller's current index, which matches the
                 // cell because OnSetupElement keeps the index updated on reuse.
                 IAppTimedOrder order = _delegateGetter.TimedOrderSetViewDelegate.GetCurrentOrders()[viewController.Index];
@@ -233,6 +239,7 @@ namespace Belsavel.Game {
 
         private Dictionary<TimedOrderSetItemView, TimedOrderSetItemViewController> _viewControllers =
             new Dictionary<TimedOrderSetItemView, TimedOrderSetItemViewController>();
+        private HashSet<TimedOrderSetItemView> _cleanedUpViews = new HashSet<TimedOrderSetItemView>();
 
         private Action<IAppTimedOrder> _listenerOnItemPerformAction = a => {};
         private Action<IAppTimedOrder> _listenerOnDelivered = a => {};
