@@ -349,11 +349,13 @@ namespace Belsavel.Tests
             view = Shown<UpgradeBuildingView>();
             bool allowedAtLevel4 = Child(view, "_upgradeButton").GetComponent<UnityEngine.UI.Button>().interactable;
             string header = Label(view, "_buildingNameText");
+            string info = Label(view, "_infoText");
             view.OnUpgradeTapped();
 
             Assert.False(allowedAtLevel3);
             Assert.True(allowedAtLevel4);
             Assert.Equal("Upgrade Sawmill", header);
+            Assert.Equal("Upgrade your Sawmill to make goods faster.", info);
             Assert.Equal(111, sawmill.ItemId);
             Assert.Equal(2500 - 200 - 400, UserInfo.Instance.Cash);
             Assert.Empty(Dialogs());

@@ -50,6 +50,7 @@ namespace Belsavel.Game
     {
       _controller = config.controller;
       _buildingNameText.text = config.buildingName;
+      _infoText.text = config.infoText;
       // The "n0" format adds group separators and no decimals, so 12000 shows as "12,000".
       _cityHallLevelNeededText.text = config.cityHallLevelNeeded.ToString("n0");
       _coinsNeededText.text = Singleton<CurrencyManager>.Instance.FormatCurrencyString(config.coinsNeeded);
