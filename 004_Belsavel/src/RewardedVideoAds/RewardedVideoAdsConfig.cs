@@ -135,6 +135,9 @@ namespace Belsavel.RewardedVideoAds
 			}
 
 			var nextRewardEntry = NextReward (placement);
+			if (nextRewardEntry == null) {
+				return false;
+			}
 
 			var rewardsManager = RewardedVideoAdsRewardsManagerFactory.GetRewardedVideoAdsRewardsManager (nextRewardEntry);
 			return rewardsManager.CanGrantReward (nextRewardEntry);
