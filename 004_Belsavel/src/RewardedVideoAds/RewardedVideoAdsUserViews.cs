@@ -92,6 +92,10 @@ namespace Belsavel.RewardedVideoAds
 
 		public void AddSeenVideoTimestamp(int time)
 		{
+			if (!HasData ()) {
+				return;
+			}
+
 			SeenVideoTimestamps.Add (time);
 		}
 
@@ -101,6 +105,10 @@ namespace Belsavel.RewardedVideoAds
 		/// </summary>
 		public int SecondsUntilNextVideo()
 		{
+			if (!HasData ()) {
+				return 0;
+			}
+
 			var configuration = RewardedVideoAdsConfigFactory.GetRewardedVideoAdsConfig ();
 			int now = (int)Belsavel.Core.TimeUtils.Now;
 
