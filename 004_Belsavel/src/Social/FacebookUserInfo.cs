@@ -55,7 +55,7 @@ namespace Belsavel.Social
 
         public void OnGiftsAccepted(int numRequests)
         {
-            this._giftAcceptModel.CurrentAmount = numRequests;
+            this._giftAcceptModel.CurrentAmount += numRequests;
             DebugCurrentState();
         }
 
