@@ -84,7 +84,7 @@ namespace Belsavel.BundlePacks.UI
 
 		public BundlePackItemViewController MakePoolableViewController(int index)
 		{
-			GameObject container = _view.ItemContainerAtIndex(index) ?? _view.ItemContainer;
+			GameObject container = _view.ItemContainerAtIndex(index) != null ? _view.ItemContainerAtIndex(index) : _view.ItemContainer;
 			return new BundlePackItemViewController(container, _items[index], BundlePacksManager.Instance.BundlePackItemTouchResponder);
 		}
 
