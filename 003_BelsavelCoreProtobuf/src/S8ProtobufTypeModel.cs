@@ -518,7 +518,7 @@ namespace Belsavel.Core.Protobuf {
             knownTypes.Add(typeof(Belsavel.Game.ContainerPartsListMessage), 477);
             // Indexes 478 to 484 hold enum types rather than message classes. They sit after all
             // the message entries, so any new message type appended after them breaks the grouping
-            // but not the lookup, because the dictionary only cares that each index is unique.
+            // but not the lookup, as long as indexes stay unique and contiguous from 0.
             knownTypes.Add(typeof(Belsavel.CellBoard.WallOrientation), 478);
             knownTypes.Add(typeof(Belsavel.Core.Initialization.BuildEnvironment), 479);
             // This is a nested enum, ErrorMessage.ErrorType. It is registered separately from its
@@ -530,8 +530,8 @@ namespace Belsavel.Core.Protobuf {
             knownTypes.Add(typeof(Belsavel.Items.RewardItemMessage.ItemRewardType), 481);
             knownTypes.Add(typeof(Belsavel.Core.AssetQuality), 482);
             knownTypes.Add(typeof(Belsavel.Core.Direction), 483);
-            // Index 484 is the last one. The count of entries, 485, must match the capacity given
-            // when the dictionary is constructed.
+            // Index 484 is the last one. The count of entries, 485, should match the capacity hint
+            // given when the dictionary is constructed; a mismatch costs only a resize.
             knownTypes.Add(typeof(Belsavel.Core.Anchor), 484);
         }
     }

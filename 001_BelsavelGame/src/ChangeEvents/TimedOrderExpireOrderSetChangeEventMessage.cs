@@ -7,8 +7,7 @@ using Belsavel.Core.Protobuf;
 namespace Belsavel.Game.ChangeEvents
 {
     /// <summary>
-    /// The class name differs from the file name; the type carries only the shared change-event
-    /// header.
+    /// The type carries only the shared change-event header.
     /// </summary>
     [Serializable]
     [ProtoContract]

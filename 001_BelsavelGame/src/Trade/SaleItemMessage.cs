@@ -55,8 +55,7 @@ namespace Belsavel.Game.Trade
 		}
 		
 		/// <summary>
-		/// Does not chain to base() or set buyer, sold-time, flag or digest fields; these stay null
-		/// or 0 until set.
+		/// Does not set the buyer, sold-time, flag or digest fields; these stay null or 0 until set.
 		/// </summary>
 		public SaleItemMessage(string profileId, int itemId, int itemQuantity, int price, int slotIndex, long startTime)
 		{

@@ -9,7 +9,7 @@ namespace Belsavel.Game.WorldEvent
 	public class AppWorldEventBadgingInfoArrayMessage: ProtobufMessage
 	{
 		/// <summary>
-		/// An array rather than a list, so it stays null when the message is empty.
+		/// Stays null when the message carries no entries.
 		/// </summary>
 		[ProtoMember( 1 )]
 		public AppWorldEventBadgingInfoMessage[] data;

@@ -6,11 +6,11 @@ using UnityEngine;
 
 namespace Belsavel.ReplayEvent
 {
+/// <summary>
+/// Unlike most replay-event messages, this one carries no System.Serializable attribute.
+/// </summary>
 [ProtoContract]
 public class ReplayEventLeaderboardUserMessage : Belsavel.Core.Protobuf.ProtobufMessage {
-	/// <summary>
-	/// Unlike most replay-event messages, this one carries no System.Serializable attribute.
-	/// </summary>
 	[ProtoMember(1)] public int userId;
 	[ProtoMember(2)] public int progress;
 	[ProtoMember(3)] public string name;

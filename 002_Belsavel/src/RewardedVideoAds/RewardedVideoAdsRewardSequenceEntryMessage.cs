@@ -13,15 +13,15 @@ public class RewardedVideoAdsRewardSequenceEntryMessage : Belsavel.Core.Protobuf
     [ProtoMember(2)]
     public int sequenceIndex;
 
+    /// <summary>
+    /// rewardType is a string, not the ItemRewardType enum.
+    /// </summary>
     [ProtoMember(3)]
     public string rewardType;
 
     [ProtoMember(4)]
     public int rewardId;
 
-    /// <summary>
-    /// rewardType is a string, not the ItemRewardType enum.
-    /// </summary>
     [ProtoMember(5)]
     public int quantity;
 }

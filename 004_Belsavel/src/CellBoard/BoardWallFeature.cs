@@ -27,10 +27,8 @@ namespace Belsavel.CellBoard
 		private GameObject _view;
 
 		// Walls are in a two dimensional area with the starting corner at 0,0
-		// For each array everything but the element we care about is the same within the array
-		// E.G. for the x dimension array
-		// [*][i] where i = 0 and * is all indexes
-		// forms a straight line through the first tile in each row
+		// _walls[X_INDEX][i] is the wall at x = i along the z = 0 edge; _walls[Z_INDEX][i] the
+		// wall at z = i along the x = 0 edge
 		private WallBlock[][] _walls = new WallBlock[2][];
 		private int _numWallTilesToLoad;
 		private int _numLoadedWallTiles;
@@ -202,8 +200,9 @@ namespace Belsavel.CellBoard
 
 		protected override void ReloadData()
 		{
-			// Stopping coroutines drops pending loads from the previous view so their callbacks do
-			// not write into the rebuilt arrays.
+			// Pending loads from the previous view run on the ItemInstantiator on _view, so they go
+			// with _view when it is destroyed and their callbacks do not write into the rebuilt
+			// arrays.
 			if (_view != null)
 			{
 				Destroy(_view);

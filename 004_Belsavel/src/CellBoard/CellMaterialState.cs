@@ -107,7 +107,8 @@ namespace Belsavel.CellBoard
       else
       {
         this.SwitchShaders(material, copyTexture, shaderSet);
-        // The key is set before saving so the cache holds the new materials under the new key.
+        // Save is given stateKey itself, so the order only decides that StateChanged runs before
+        // the save.
         this.CurrentStateKey = stateKey;
         this.MaterialCache.Save(stateKey, false);
       }

@@ -4,7 +4,7 @@ using UnityEngine;
 namespace Belsavel.CellBoard
 {
   /// <summary>
-  /// Turns a cell's world position into grid coordinates, using world z as grid y.
+  /// Turns a cell's stored (model) position into grid coordinates, using world z as grid y.
   /// </summary>
   public class CellModelGridObject : IGridObject
   {

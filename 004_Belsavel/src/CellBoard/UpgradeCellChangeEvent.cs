@@ -10,8 +10,8 @@ namespace Belsavel.CellBoard
 	/// </summary>
 	public class UpgradeCellChangeEvent : IChangeEvent, ISerializableByteArray, IItemIdLootConditionChangeEvent, ILootDropChangeEvent, IChangeEventWrapper<UpgradeCellChangeEventMessage> {
 		/// <summary>
-		/// Holds the upgrade-specific message; only ItemId and EventName read it directly,
-		/// everything else goes through the wrapped cell event.
+		/// Holds the upgrade-specific message; only ChangeEventMessage, ItemId and EventName read it
+		/// directly, everything else goes through the wrapped cell event.
 		/// </summary>
 		private UpgradeCellChangeEventMessage _upgradeCellChangeEventMessage;
 		

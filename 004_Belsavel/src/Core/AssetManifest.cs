@@ -104,7 +104,7 @@ namespace Belsavel.Core
 			_locationManifest = new Dictionary<string, AssetMetaInfoMessage>(clientManifest);
 
 			// Add the server version of the manifest where either the client doesn't
-			// hold a reference or the content version is different.
+			// hold a reference or the MD5s differ or either is missing.
 			var keyList = serverManifest.Keys.ToList();
 			for (int i = 0; i < keyList.Count; i++)
 			{

@@ -86,7 +86,7 @@ namespace Belsavel.Core
 				QualitySettings.antiAliasing = SharedConstants.Instance.AntiAliasing;
 			}
 	
-			// If we can't get anything from the shared constants, we will just noop.
+			// Nothing to do when neither the tier nor the server frame rate changed.
 			if(_currentDeviceTier.Equals(newDeviceTier) && _targetFrameRateFromServer == newTargetFrameRate )
 			{
 				return;

@@ -142,7 +142,8 @@ namespace Belsavel.Core
 
 		public void CancelRequest()
 		{
-			// Disposes first, so Error then reports the cancel message ahead of the disposed one.
+			// Error reports the cancel message ahead of the disposed one because it checks
+			// IsCanceled first.
 			Dispose();
 			_requestStateMask |= kCanceledBit;
 		}

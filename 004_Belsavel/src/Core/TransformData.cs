@@ -3,7 +3,7 @@ using UnityEngine;
 namespace Belsavel.Core
 {
 	/// <summary>
-	/// Immutable struct that holds the Position and Rotation
+	/// Struct that holds the Position and Rotation
 	/// values of a component.  This is equal to another instance 
 	/// within a tolerance of 0.01.
 	/// The constructor taking a <see cref="UnityEngine.Transform"/> 

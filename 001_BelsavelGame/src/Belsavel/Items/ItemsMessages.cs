@@ -90,7 +90,7 @@ namespace Belsavel.Items
         public Belsavel.Currency.GameCurrencyAmountGroupMessage currencyCost;
 
         /// <summary>
-        /// The text key shown instead of the item's quantity, formatted with BonusAmount as a time.
+        /// The text key shown instead of the item's quantity, formatted with bonusAmount as a time.
         /// </summary>
         [ProtoMember(13)]
         public string labelReplacement;

@@ -9,8 +9,7 @@ namespace Belsavel.Core.API
     public class FacebookUpdateGameFriendsMessage : ProtobufMessage, IAPIRequest, ISerializableByteArray
     {
         /// <summary>
-        /// Unlike the other requests here, ct is not set, so it keeps whatever RequestMessage gives
-        /// it.
+        /// ct is not set, so the call is not blocking (RequestMessage leaves ct null).
         /// </summary>
         public FacebookUpdateGameFriendsMessage(string facebookGameFriends)
         {

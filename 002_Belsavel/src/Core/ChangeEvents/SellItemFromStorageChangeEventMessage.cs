@@ -13,8 +13,8 @@ namespace Belsavel.Core.ChangeEvents
 public class SellItemFromStorageChangeEventMessage : Belsavel.Core.Protobuf.ProtobufMessage, IChangeEvent {
 	
 	/// <summary>
-	/// Unlike the similar messages, this constructor builds the wrapper too, so every constructor
-	/// chain produces one.
+	/// The parameterless constructor builds the wrapper too, so every constructor chain produces
+	/// one.
 	/// </summary>
 	public SellItemFromStorageChangeEventMessage(){this.ChangeEventMessage = new ChangeEventMessage();}
 

@@ -12,7 +12,7 @@ namespace Belsavel.Core.GameContext
     
     /// <summary>
     /// Version context from the server. After deserialization it is frozen: the three property
-    /// setters throw until a patch or a new deserialization unfreezes it.
+    /// setters throw, except while a patch or a new deserialization is being applied.
     /// </summary>
     [System.Serializable]
     [ProtoContract]

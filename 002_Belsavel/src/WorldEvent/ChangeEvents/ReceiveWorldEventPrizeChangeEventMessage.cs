@@ -6,8 +6,8 @@ public class ReceiveWorldEventPrizeChangeEventMessage : Belsavel.Core.Protobuf.P
 {
    public ReceiveWorldEventPrizeChangeEventMessage() {}
    /// <summary>
-   /// Leaves ChangeEventMessage null while this constructor builds the wrapper, so a
-   /// default-constructed instance serializes without its required field 1 unless it gets set
+   /// Builds the ChangeEventMessage wrapper. Only the parameterless constructor leaves it null, so
+   /// a default-constructed instance serializes without its required field 1 unless it gets set
    /// first.
    /// </summary>
    public ReceiveWorldEventPrizeChangeEventMessage(int worldEventId, WorldEventItemRewardMessage itemReward, int threshold, int userCount, bool forCommunity) : this() {
