@@ -38,7 +38,7 @@ namespace Belsavel.Core
 			// Always 0, so the cache download gives no byte count for throttling.
 			get
 			{
-				// We do not have any bytesDownloaded, and cannot throttle Downloads (bug #29482)
+				// We do not have any bytesDownloaded, and cannot throttle Downloads
 				return 0;
 			}
 		}
