@@ -431,8 +431,8 @@ namespace Belsavel.CellBoard
         public Vector3[] GetFreePositionsAdjacentToCell(Cell cell, int layer = 0)
         {
             List<Vector3> freePositions = new List<Vector3>();
-            List<IGridSlot> freeSlots = Grid.GetSlotsAdjacentToObject(cell, layer);
-            foreach (IGridSlot slot in freeSlots)
+            List<IGridSlot> adjacentSlots = Grid.GetSlotsAdjacentToObject(cell, layer);
+            foreach (IGridSlot slot in adjacentSlots)
             {
                 // Adjacent slots may be taken or outside the valid area, so only empty valid ones
                 // are returned.
@@ -449,8 +449,8 @@ namespace Belsavel.CellBoard
             IntVector2 boardPoint = IntVector2.Of(Mathf.RoundToInt(position.x), Mathf.RoundToInt(position.z));
             GridObject temporaryObject = new GridObject(boardPoint, 0, IntVector2.One);
             List<Vector3> freePositions = new List<Vector3>();
-            List<IGridSlot> freeSlots = Grid.GetSlotsAdjacentToObject(temporaryObject);
-            foreach (IGridSlot slot in freeSlots)
+            List<IGridSlot> adjacentSlots = Grid.GetSlotsAdjacentToObject(temporaryObject);
+            foreach (IGridSlot slot in adjacentSlots)
             {
                 if (slot.ContainsObject || !slot.IsValid)
                     continue;

@@ -167,13 +167,12 @@ namespace Belsavel.CellBoard
 						
 				wallDecoBlock.InitWithData(itemId, wallDecorationMessage, this);
 			
-				// disable our wrapper's collider
-				Collider wrapperCollider = decorObject.GetComponent<BoxCollider>();
+				Collider decorCollider = decorObject.GetComponent<BoxCollider>();
 				// The prefab's box collider is turned off so it does not catch input meant for the
 				// wall deco block.
-				if (wrapperCollider != null)
+				if (decorCollider != null)
 				{
-					wrapperCollider.enabled = false;
+					decorCollider.enabled = false;
 				}
 			
 				// Callers rely on this firing only after the item has loaded and the block is

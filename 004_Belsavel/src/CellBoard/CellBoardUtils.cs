@@ -21,11 +21,9 @@ namespace Belsavel.CellBoard
             List<int> itemIds = new List<int>(offBoard.Keys);
             for (int i = 0; i < itemIds.Count; i++) {
                 int itemId = itemIds[i];
-                int offBoardCount = 0;
-                // The local variable is named offBoardCount, but it holds the on-board count, or 0
-                // when the id is missing.
-                onBoard.TryGetValue(itemId, out offBoardCount);
-                onBoard[itemId] = offBoardCount + offBoard[itemId];
+                int onBoardCount = 0;
+                onBoard.TryGetValue(itemId, out onBoardCount);
+                onBoard[itemId] = onBoardCount + offBoard[itemId];
             }
             return onBoard;
         }

@@ -187,15 +187,15 @@ namespace Belsavel.CellBoard
 
             // The offset depends on orientation: vertical uses (1 - Size.y)/2, and horizontal uses
             // (Size.x - 1)/2. For example, Size.x = 3 on a horizontal wall gives 1.
-            float topPosition = 0.0f;
+            float alongWallOffset = 0.0f;
             if (Orientation == WallOrientation.Vertical)
             {
-                topPosition = (1 - inDecorBlock.Size.y) / 2f;
+                alongWallOffset = (1 - inDecorBlock.Size.y) / 2f;
             } else
             {
-                topPosition = (inDecorBlock.Size.x - 1) / 2f;
+                alongWallOffset = (inDecorBlock.Size.x - 1) / 2f;
             }
-            inDecorBlock.gameObject.transform.localPosition = new Vector3(topPosition, 0, 0);
+            inDecorBlock.gameObject.transform.localPosition = new Vector3(alongWallOffset, 0, 0);
 
             // Set reference to decorator.
             decorBlock = inDecorBlock;

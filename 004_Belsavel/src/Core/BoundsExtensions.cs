@@ -60,45 +60,45 @@ namespace Belsavel.Core {
 	        // depends on this order.
 	        var worldExtentPoints = new Vector2[4];
 	        
-			var furtherestHitTopIndex = 0;
-			var nearestCompareValueTop = float.NegativeInfinity;
+			var extremeIndex = 0;
+			var extremeValue = float.NegativeInfinity;
 			for(var i = 0; i < _worldCorners.Length; i++) {
-				if(_worldCorners[i].y > nearestCompareValueTop) {
-					nearestCompareValueTop = _worldCorners[i].y;
-					furtherestHitTopIndex = i;
+				if(_worldCorners[i].y > extremeValue) {
+					extremeValue = _worldCorners[i].y;
+					extremeIndex = i;
 				}
 			}
-			worldExtentPoints[0] = _worldCorners[furtherestHitTopIndex];
+			worldExtentPoints[0] = _worldCorners[extremeIndex];
 			
-			furtherestHitTopIndex = 0;
-			nearestCompareValueTop = float.NegativeInfinity;		
+			extremeIndex = 0;
+			extremeValue = float.NegativeInfinity;		
 			for(var i = 0; i < _worldCorners.Length; i++) {
-				if(_worldCorners[i].x > nearestCompareValueTop) {
-					nearestCompareValueTop = _worldCorners[i].x;
-					furtherestHitTopIndex = i;
+				if(_worldCorners[i].x > extremeValue) {
+					extremeValue = _worldCorners[i].x;
+					extremeIndex = i;
 				}
 			}
-			worldExtentPoints[1] = _worldCorners[furtherestHitTopIndex];
+			worldExtentPoints[1] = _worldCorners[extremeIndex];
 			
-			furtherestHitTopIndex = 0;
-			nearestCompareValueTop = float.PositiveInfinity;
+			extremeIndex = 0;
+			extremeValue = float.PositiveInfinity;
 			for(var i = 0; i < _worldCorners.Length; i++) {
-				if(_worldCorners[i].y < nearestCompareValueTop) {
-					nearestCompareValueTop = _worldCorners[i].y;
-					furtherestHitTopIndex = i;
+				if(_worldCorners[i].y < extremeValue) {
+					extremeValue = _worldCorners[i].y;
+					extremeIndex = i;
 				}
 			}
-			worldExtentPoints[2] = _worldCorners[furtherestHitTopIndex];
+			worldExtentPoints[2] = _worldCorners[extremeIndex];
 	
-			furtherestHitTopIndex = 0;
-			nearestCompareValueTop = float.PositiveInfinity;		
+			extremeIndex = 0;
+			extremeValue = float.PositiveInfinity;		
 			for(var i = 0; i < _worldCorners.Length; i++) {
-				if(_worldCorners[i].x < nearestCompareValueTop) {
-					nearestCompareValueTop = _worldCorners[i].x;
-					furtherestHitTopIndex = i;
+				if(_worldCorners[i].x < extremeValue) {
+					extremeValue = _worldCorners[i].x;
+					extremeIndex = i;
 				}
 			}
-			worldExtentPoints[3] = _worldCorners[furtherestHitTopIndex];
+			worldExtentPoints[3] = _worldCorners[extremeIndex];
 			
 			return worldExtentPoints;
 		}

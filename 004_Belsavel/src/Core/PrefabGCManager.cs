@@ -108,13 +108,13 @@ namespace Belsavel.Core
 
 		private class GCPrefabInstanceHandler
 		{
-			HashSet<GameObject> _list;
-			string _assetKey;
+			HashSet<GameObject> _instances;
+			string _assetName;
 
 			public GCPrefabInstanceHandler(string assetName)
 			{
-				_list = new HashSet<GameObject>();
-				_assetKey = assetName;
+				_instances = new HashSet<GameObject>();
+				_assetName = assetName;
 			}
 			/// <summary>
 			/// Destroyed Unity objects compare equal to null, so the asset can be collected only
@@ -122,11 +122,11 @@ namespace Belsavel.Core
 			/// </summary>
 			private bool CanCollect()
 			{
-				if (_list.Count == 0)
+				if (_instances.Count == 0)
 				{
 					return false;
 				}
-				var enumerator = _list.GetEnumerator();
+				var enumerator = _instances.GetEnumerator();
 				while (enumerator.MoveNext())
 				{
 					var instance = enumerator.Current;
@@ -140,7 +140,7 @@ namespace Belsavel.Core
 
 			public void AddInstance(UnityEngine.GameObject instance)
 			{
-				_list.Add(instance);
+				_instances.Add(instance);
 			}
 
 			/// <summary>
@@ -156,7 +156,7 @@ namespace Belsavel.Core
 
 				// Names are tracked without extension, but lookup and unload use the ".prefab"
 				// name.
-				string assetNameWithExtension = _assetKey + ".prefab";
+				string assetNameWithExtension = _assetName + ".prefab";
 
 				var assetKey = AssetManager.Instance.LODRegistry.GetAssetKey(assetNameWithExtension);
 				var name = AssetManager.Instance.AssetLoaderNameFromAssetKey(assetKey);
@@ -164,13 +164,13 @@ namespace Belsavel.Core
 				{
 					// Asset does not exist or has been unloaded already
 					// Clear out list to avoid this check again.
-					_list.Clear();
+					_instances.Clear();
 					return true;
 				}
 
 				if (AssetManager.Instance.UnloadAsset(assetNameWithExtension))
 				{
-					_list.Clear();
+					_instances.Clear();
 					return true;
 				}
 				return false;
