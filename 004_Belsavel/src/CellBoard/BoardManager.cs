@@ -235,7 +235,7 @@ namespace Belsavel.CellBoard
             {
                 while (enumerator.MoveNext())
                 {
-                    var current = (ICellMessage)enumerator.Current;
+                    var current = enumerator.Current;
                     GameObject cellWrapper = InstantiateBoardElementForCell(current);
                     Cell cell = cellWrapper.GetComponent<Cell>();
                     // Listeners go on before InitWithMessage, so a load that finishes during
@@ -301,7 +301,7 @@ namespace Belsavel.CellBoard
 
         private GameObject InstantiateBoardElementForCell(ICellMessage cellMessage)
         {
-            GameObject cellWrapper = (GameObject)Instantiate(CellWrapperPrefab(cellMessage));
+            GameObject cellWrapper = Instantiate(CellWrapperPrefab(cellMessage));
             cellWrapper.transform.parent = _boardView.transform;
             return cellWrapper;
         }

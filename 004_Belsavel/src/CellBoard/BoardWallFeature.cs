@@ -153,7 +153,7 @@ namespace Belsavel.CellBoard
 
 		private void InstantiateWallDecoItem(Transform parent, int itemId, Action<WallDecoBlock> creationCallback)
 		{
-			GameObject wrapperObject = (GameObject)Instantiate(wallDecoPrefab);
+			GameObject wrapperObject = Instantiate(wallDecoPrefab);
 			wrapperObject.transform.parent = parent;
 			
 			ItemInstantiator itemInstantiator = wrapperObject.AddComponent<ItemInstantiator>();
@@ -242,9 +242,7 @@ namespace Belsavel.CellBoard
 				var rotation = Quaternion.Euler(0, wallMessage.rotation, 0);
 				var decoration = wallMessage.decoration;
 
-				// Copies of the loop values for the load callback, which runs after instantiation
-				// rather than during this loop.
-				var wallMessage1 = wallMessage;
+				// The item id is read now, for the load callback that runs after this loop.
 				var wallItemId = wallMessage.itemId;
 				itemInstantiator.InstantiateItem(wallMessage.itemId, wallObject =>
 				{
@@ -261,9 +259,9 @@ namespace Belsavel.CellBoard
 					int rotationIndex = GetIndexForRotation(rotation.eulerAngles.y);
 					// A wall lying along x has ClientX above zero and is indexed by it; otherwise
 					// ClientZ is the index, so the corner wall at 0,0 lands in slot 0.
-					int startingCoordIndex = Mathf.RoundToInt(wallMessage1.ClientX > 0 ? wallMessage1.ClientX : wallMessage1.ClientZ);
+					int startingCoordIndex = Mathf.RoundToInt(wallMessage.ClientX > 0 ? wallMessage.ClientX : wallMessage.ClientZ);
 					
-					block.InitWithData(wallMessage1, position, rotation, wallItemId, this, this, this);
+					block.InitWithData(wallMessage, position, rotation, wallItemId, this, this, this);
 					_walls[rotationIndex][startingCoordIndex] = block;
 
 					if (decoration != null)

@@ -32,7 +32,7 @@ namespace Belsavel.CellBoard
         {
             Dictionary<int, int> onBoard = new Dictionary<int, int>();
             for (int i = 0; i < GameContextModel<BoardMessage, SharedBoard>.Instance.Cells.Count; ++i) {
-                ICellMessage curCell = GameContextModel<BoardMessage, SharedBoard>.Instance.Cells[i] as ICellMessage;
+                ICellMessage curCell = GameContextModel<BoardMessage, SharedBoard>.Instance.Cells[i];
                 if (curCell == null)
                     continue;
 

@@ -84,9 +84,8 @@ namespace Belsavel.Core
 
 		public static string BundleLocationEditor(string bundleLocation)
 		{
-			string androidOsName = DeviceUtils.kAndroidOsName;
 			return bundleLocation.Replace(kStreamingAssetPathPrefix,
-			                              "file://" + Application.streamingAssetsPath + "/" + androidOsName);
+			                              "file://" + Application.streamingAssetsPath + "/" + DeviceUtils.kAndroidOsName);
 		}
 		
 		public static string BundleLocationIOS(string bundleLocation)

@@ -95,7 +95,7 @@ namespace Belsavel.Core
 			_targetFrameRateFromServer = newTargetFrameRate;
 			// An undefined tier value is ignored and the previous tier kept, but the new frame
 			// rate still applies.
-			if( System.Enum.IsDefined(typeof(AssetQuality),(AssetQuality)newDeviceTier ) )
+			if( System.Enum.IsDefined(typeof(AssetQuality),newDeviceTier ) )
 			{
 				_currentDeviceTier = newDeviceTier;
 			}

@@ -159,7 +159,7 @@ namespace Belsavel.Core {
 		/// <returns>The enumerator.</returns>
 		public IEnumerator<KeyValuePair<T, int>> GetEnumerator ()
 		{
-			return (IEnumerator<KeyValuePair<T, int>>) _counts.GetEnumerator ();
+			return _counts.GetEnumerator ();
 		}
 	}
 }
