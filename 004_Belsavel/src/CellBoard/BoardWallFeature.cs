@@ -27,10 +27,8 @@ namespace Belsavel.CellBoard
 		private GameObject _view;
 
 		// Walls are in a two dimensional area with the starting corner at 0,0
-		// For each array everything but the element we care about is the same within the array
-		// E.G. for the x dimension array
-		// [*][i] where i = 0 and * is all indexes
-		// forms a straight line through the first tile in each row
+		// _walls[X_INDEX][i] is the wall at x = i along the z = 0 edge; _walls[Z_INDEX][i] the
+		// wall at z = i along the x = 0 edge
 		private WallBlock[][] _walls = new WallBlock[2][];
 		private int _numWallTilesToLoad;
 		private int _numLoadedWallTiles;
@@ -155,7 +153,7 @@ namespace Belsavel.CellBoard
 
 		private void InstantiateWallDecoItem(Transform parent, int itemId, Action<WallDecoBlock> creationCallback)
 		{
-			GameObject wrapperObject = (GameObject)Instantiate(wallDecoPrefab);
+			GameObject wrapperObject = Instantiate(wallDecoPrefab);
 			wrapperObject.transform.parent = parent;
 			
 			ItemInstantiator itemInstantiator = wrapperObject.AddComponent<ItemInstantiator>();
@@ -169,13 +167,12 @@ namespace Belsavel.CellBoard
 						
 				wallDecoBlock.InitWithData(itemId, wallDecorationMessage, this);
 			
-				// disable our wrapper's collider
-				Collider wrapperCollider = decorObject.GetComponent<BoxCollider>();
+				Collider decorCollider = decorObject.GetComponent<BoxCollider>();
 				// The prefab's box collider is turned off so it does not catch input meant for the
 				// wall deco block.
-				if (wrapperCollider != null)
+				if (decorCollider != null)
 				{
-					wrapperCollider.enabled = false;
+					decorCollider.enabled = false;
 				}
 			
 				// Callers rely on this firing only after the item has loaded and the block is
@@ -202,8 +199,9 @@ namespace Belsavel.CellBoard
 
 		protected override void ReloadData()
 		{
-			// Stopping coroutines drops pending loads from the previous view so their callbacks do
-			// not write into the rebuilt arrays.
+			// Pending loads from the previous view run on the ItemInstantiator on _view, so they go
+			// with _view when it is destroyed and their callbacks do not write into the rebuilt
+			// arrays.
 			if (_view != null)
 			{
 				Destroy(_view);
@@ -244,9 +242,7 @@ namespace Belsavel.CellBoard
 				var rotation = Quaternion.Euler(0, wallMessage.rotation, 0);
 				var decoration = wallMessage.decoration;
 
-				// Copies of the loop values for the load callback, which runs after instantiation
-				// rather than during this loop.
-				var wallMessage1 = wallMessage;
+				// The item id is read now, for the load callback that runs after this loop.
 				var wallItemId = wallMessage.itemId;
 				itemInstantiator.InstantiateItem(wallMessage.itemId, wallObject =>
 				{
@@ -263,9 +259,9 @@ namespace Belsavel.CellBoard
 					int rotationIndex = GetIndexForRotation(rotation.eulerAngles.y);
 					// A wall lying along x has ClientX above zero and is indexed by it; otherwise
 					// ClientZ is the index, so the corner wall at 0,0 lands in slot 0.
-					int startingCoordIndex = Mathf.RoundToInt(wallMessage1.ClientX > 0 ? wallMessage1.ClientX : wallMessage1.ClientZ);
+					int startingCoordIndex = Mathf.RoundToInt(wallMessage.ClientX > 0 ? wallMessage.ClientX : wallMessage.ClientZ);
 					
-					block.InitWithData(wallMessage1, position, rotation, wallItemId, this, this, this);
+					block.InitWithData(wallMessage, position, rotation, wallItemId, this, this, this);
 					_walls[rotationIndex][startingCoordIndex] = block;
 
 					if (decoration != null)

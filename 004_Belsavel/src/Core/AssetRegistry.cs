@@ -86,7 +86,7 @@ namespace Belsavel.Core
 				QualitySettings.antiAliasing = SharedConstants.Instance.AntiAliasing;
 			}
 	
-			// If we can't get anything from the shared constants, we will just noop.
+			// Nothing to do when neither the tier nor the server frame rate changed.
 			if(_currentDeviceTier.Equals(newDeviceTier) && _targetFrameRateFromServer == newTargetFrameRate )
 			{
 				return;
@@ -95,7 +95,7 @@ namespace Belsavel.Core
 			_targetFrameRateFromServer = newTargetFrameRate;
 			// An undefined tier value is ignored and the previous tier kept, but the new frame
 			// rate still applies.
-			if( System.Enum.IsDefined(typeof(AssetQuality),(AssetQuality)newDeviceTier ) )
+			if( System.Enum.IsDefined(typeof(AssetQuality),newDeviceTier ) )
 			{
 				_currentDeviceTier = newDeviceTier;
 			}
