@@ -71,7 +71,7 @@ namespace Belsavel.Game
 				reusableDialog.SubscribeToViewEvents(this);
 				reusableDialog.Show();
 
-				// Fix: OCP-108890
+				// The intro counts as seen once shown.
 				_quest.IsNew = false;
 			});
 		}

@@ -174,7 +174,6 @@ namespace Belsavel.Game
 		{
 			if (quest != null)
 			{
-				// Fix: OCP-108890
 				// |quest.IsNew| only denotes if quest is not TRULY done
 				// The first time saw quest completion/intro
 				if(!quest.IsNew || quest.CanComplete())
@@ -206,7 +205,6 @@ namespace Belsavel.Game
 		{
 			if(quest != null)
 			{
-				// Fix: OCP-108890
 				// |quest.IsNew| only denotes if quest is not TRULY done
 				// The first time saw quest completion/intro
 				if(!quest.IsNew || quest.CanComplete())

@@ -85,8 +85,7 @@ namespace Belsavel.Game.DisplayNotice
 
                 _dialog.SubscribeToViewEvents(this);
 
-                // Back hides the dialog through the default behaviour; DismissDialog is not called
-                // anywhere in the shown code.
+                // Back hides the dialog through the default behaviour; DismissDialog has no caller.
                 _dialog.GetOrAddComponent<AndroidBackDefaultHideBehavior>();
                 _dialog.GetOrAddComponent<SnapshotRemovalBehavior>();
 
