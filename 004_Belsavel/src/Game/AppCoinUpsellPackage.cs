@@ -62,7 +62,7 @@ namespace Belsavel.Game
 				buyAllItemsChangeEvent.quantities = new List<int>();
 				
 				var amount = RewardAmount;
-				CoinFlowTrackUtils.LogCoinflow(true, "GemPurchaseUpsell", null, null, "", 0, amount);
+				CoinFlowTrackUtils.LogCoinflow(true, CoinFlowTrackUtils.kActionGemPurchaseUpsell, null, null, "", 0, amount);
 				
 				// Records each item in the purchase list in the change event, not just the coin
 				// total.

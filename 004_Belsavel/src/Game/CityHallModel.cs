@@ -259,7 +259,7 @@ namespace Belsavel.Game
             CurrencyManager.Instance.SpendCurrency(cityHallLevel.upgradeCoinCost, Currency.CurrencyType.COIN);
 
             int amount = cityHallLevel.upgradeCoinCost;
-            CoinFlowTrackUtils.LogCoinflow(false, "CityHallLevelUp", null, null, string.Empty, 0, amount);
+            CoinFlowTrackUtils.LogCoinflow(false, CoinFlowTrackUtils.kActionCityHallLevelUp, null, null, string.Empty, 0, amount);
 
             ChangeEvents.CityHallUpgradeStartChangeEventMessage msg = new ChangeEvents.CityHallUpgradeStartChangeEventMessage(cell.CellId, cityHallLevel.upgradeCoinCost);
             Core.ChangeEvents.ChangeEventController.Instance.AddChangeEvent(msg);

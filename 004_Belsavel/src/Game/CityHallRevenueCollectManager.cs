@@ -35,7 +35,7 @@ namespace Belsavel.Game
             var cachedTransforms = GetRevenueDroppingTransformsOnScreen();
             var dropAmounts = GetDropAmounts(totalRevenue, cachedTransforms.Count);
 
-            const string reason = "CityHall";
+            const string reason = CoinFlowTrackUtils.kActionCityHall;
 
             for (int i = 0; i < dropAmounts.Count; i++)
             {

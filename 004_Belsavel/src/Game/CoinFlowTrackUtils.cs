@@ -150,7 +150,7 @@ namespace Belsavel.Game {
         {
             // coins is the number of coins moved. Callers shown pass it only when it is above
             // zero, and the channel gives the direction.
-            CoinFlowTrackData track = Singleton<S8Logger>.Instance.GetTrackDataWithCategory<CoinFlowTrackData>("com.belsavel.prod.coin_flows");
+            CoinFlowTrackData track = Singleton<S8Logger>.Instance.GetTrackDataWithCategory<CoinFlowTrackData>(CoinFlowTracker.CAT_COIN_FLOWS);
             // Nothing is sent when the logger has no track data for this category.
             if (track != null)
             {

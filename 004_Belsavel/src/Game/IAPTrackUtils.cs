@@ -91,7 +91,7 @@ namespace Belsavel.Game
 		{
 			var logger = Singleton<Belsavel.JalneLio.S8Logger>.Instance;
 			// If the logger returns no track data for this category, nothing is sent.
-			var trackData = logger.GetTrackDataWithCategory<Belsavel.JalneLio.JalneLioIAPTrackData>("com.belsavel.prod.iapv2");
+			var trackData = logger.GetTrackDataWithCategory<Belsavel.JalneLio.JalneLioIAPTrackData>(Belsavel.JalneLio.JalneLioIAPTracker.CAT_IAP);
 			if(trackData == null)
 			{
 				return;

@@ -15,7 +15,7 @@ namespace Belsavel.Game
         {
             // Guards the id read below: index 0 is the command name, so a lone command returns
             // false instead of throwing.
-            if (commandComponents.Length <= 1)
+            if (commandComponents.Length <= INDEX_OF_ID)
             {
                 return false;
             }
@@ -57,7 +57,7 @@ namespace Belsavel.Game
 
         public bool Perform(string[] commandComponents)
         {
-            if (commandComponents.Length <= 1)
+            if (commandComponents.Length <= INDEX_OF_ITEM_ID)
             {
                 return false;
             }

@@ -125,7 +125,7 @@ namespace Belsavel.Game.WorldEvent
             if (CellBoardItemManager.Instance.GetCurrencyType(completedReward.ItemId) == CurrencyType.Coins)
             {
                 int coins = completedReward.ItemQuantity;
-                Belsavel.Game.CoinFlowTrackUtils.LogCoinflow(true, "WorldEventReward",
+                Belsavel.Game.CoinFlowTrackUtils.LogCoinflow(true, Belsavel.Game.CoinFlowTrackUtils.kActionWorldEventReward,
                     new List<int>() { completedRewardIndex }, 
                     new List<int>() { ActiveAppWorldEvent.BaseWorldEvent.Id }, 
                     string.Empty, 
