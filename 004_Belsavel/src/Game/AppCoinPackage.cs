@@ -66,7 +66,7 @@ namespace Belsavel.Game {
 		public override void GetCoinPackages(int amount, Action<System.Collections.Generic.List<ICurrencyShopItem>> callback)
 		{
 			List<ICurrencyShopItem> coinPackageList = MakeCoinPackageList();
-			GetUpsellPurchaseablesForPredicate((coinPackageList as List<ICurrencyShopItem>).ToArray(), CreateStandardUpsellPredicate(amount, CurrencyType.Coin), callback);
+			GetUpsellPurchaseablesForPredicate(coinPackageList.ToArray(), CreateStandardUpsellPredicate(amount, CurrencyType.Coin), callback);
 		}
 
 		public override void GetFavorPackages(int amount, Action<System.Collections.Generic.List<ICurrencyShopItem>> callback, Action errorCallback = null)
@@ -74,7 +74,7 @@ namespace Belsavel.Game {
 			Belsavel.CurrencyShop.StoreProductManager.Instance.RequestStoreProductList(productList =>
                                                                                     {
 				                                                                        var favorPackageList = MakeFavorPackageList(productList);
-				                                                                        GetUpsellPurchaseablesForPredicate((favorPackageList as List<ICurrencyShopItem>).ToArray(), CreateStandardUpsellPredicate(amount, CurrencyType.Favor), callback);
+				                                                                        GetUpsellPurchaseablesForPredicate(favorPackageList.ToArray(), CreateStandardUpsellPredicate(amount, CurrencyType.Favor), callback);
                                                                                     }, errorCallback);
 		}
 

@@ -176,8 +176,7 @@ namespace Belsavel.Game
 
         public bool SpeedUpOrder(long? time)
         {
-            var success = S8SystemManager<AppOrderManager>.Instance.FertilizeCooldownOnOrder(this.ActiveOrder.Hash, this.CellId, time);
-            return success;
+            return S8SystemManager<AppOrderManager>.Instance.FertilizeCooldownOnOrder(this.ActiveOrder.Hash, this.CellId, time);
         }
 
         /// <summary>

@@ -22,12 +22,12 @@ public class CompleteTimedOrderQuestTask : QuestTask
      */
     public override void AttachToEvents()
     {
-        EventManager.AttachListenerToEvent(TimedOrdersetCompleteOrderEvent.GetSharedEvent() as IEvent, this);
+        EventManager.AttachListenerToEvent(TimedOrdersetCompleteOrderEvent.GetSharedEvent(), this);
     }
 
     public override void DetachFromEvents()
     {
-        EventManager.DetachListenerForEvent(TimedOrdersetCompleteOrderEvent.GetSharedEvent() as IEvent, this);
+        EventManager.DetachListenerForEvent(TimedOrdersetCompleteOrderEvent.GetSharedEvent(), this);
     }
 
     protected override bool HandleReceivedEvent(IEvent eventReceived)

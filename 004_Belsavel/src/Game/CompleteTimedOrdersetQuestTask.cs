@@ -17,12 +17,12 @@ public class CompleteTimedOrdersetQuestTask : QuestTask
 
     public override void AttachToEvents()
     {
-        EventManager.AttachListenerToEvent(TimedOrdersetCompleteOrdersetEvent.GetSharedEvent() as IEvent, this);
+        EventManager.AttachListenerToEvent(TimedOrdersetCompleteOrdersetEvent.GetSharedEvent(), this);
     }
 
     public override void DetachFromEvents()
     {
-        EventManager.DetachListenerForEvent(TimedOrdersetCompleteOrdersetEvent.GetSharedEvent() as IEvent, this);
+        EventManager.DetachListenerForEvent(TimedOrdersetCompleteOrdersetEvent.GetSharedEvent(), this);
     }
 
     /// <summary>

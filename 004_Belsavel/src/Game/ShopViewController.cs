@@ -501,7 +501,7 @@ namespace Belsavel.Game
 				// IsBusinessSubcategory reads SelectedSubCategoryIndex, which still holds its
 				// previous value here, because Setup assigns the category before SelectSubcategory
 				// runs. The old delegate is cleaned up before it is replaced.
-				this._badgingDelegate = this.IsBusinessSubcategory ? new ShopBusinessSubCategoryDelegate(this.SubcategoryList) as IShopBadgingDelegate : new ShopCategoryDelegate(this.SubcategoryList) as IShopBadgingDelegate;
+				this._badgingDelegate = this.IsBusinessSubcategory ? new ShopBusinessSubCategoryDelegate(this.SubcategoryList) as IShopBadgingDelegate : new ShopCategoryDelegate(this.SubcategoryList);
 				this._badgingDelegate.Setup();
 			}
 		}

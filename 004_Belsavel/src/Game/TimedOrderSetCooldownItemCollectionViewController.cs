@@ -90,16 +90,12 @@ namespace Belsavel.Game
         /// </summary>
         public Size GetElementSize( int index )
         {
-            Vector2 size = _view.Layout.cellSize;
-
-            return new Size(size.x, _view.Layout.cellSize.y);
+            return new Size(_view.Layout.cellSize.x, _view.Layout.cellSize.y);
         }
 
         public Size GetElementMinSize( int index )
         {
-            Vector2 size = _view.Layout.cellSize;
-
-            return new Size(size.x, _view.Layout.cellSize.y);
+            return new Size(_view.Layout.cellSize.x, _view.Layout.cellSize.y);
         }
 
         public int GetElementFlexibleWidth( int index )

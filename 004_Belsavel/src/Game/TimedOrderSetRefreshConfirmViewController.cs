@@ -45,12 +45,11 @@ namespace Belsavel.Game
 				// state, so the push and remove stay paired.
 				Singleton<HUDStack>.Instance.Push(HUDStack.State.Currency);
 				this._view = reusableDialog.GetComponent<TimedOrderSetRefreshConfirmView>();
-				TimedOrderSetRefreshConfirmView view = this._view;
 				TimedOrderSetRefreshConfirmViewConfig timedOrderSetRefreshConfirmViewConfig = new TimedOrderSetRefreshConfirmViewConfig();
 				timedOrderSetRefreshConfirmViewConfig.FavorCost = this._delegateGetter.TimedOrderSetViewDelegate.GetFavorSpeedupCostRefreshOrderset();
 				timedOrderSetRefreshConfirmViewConfig.RefreshTime = this._delegateGetter.TimedOrderSetViewDelegate.GetRefreshTime();
 				timedOrderSetRefreshConfirmViewConfig.Delegate = this;
-				view.Configure(timedOrderSetRefreshConfirmViewConfig);
+				this._view.Configure(timedOrderSetRefreshConfirmViewConfig);
 				reusableDialog.GetOrAddComponent<AndroidBackDefaultHideBehavior>();
 				reusableDialog.SubscribeToViewEvents(this);
 				reusableDialog.Show();

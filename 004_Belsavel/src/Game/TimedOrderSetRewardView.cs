@@ -46,8 +46,7 @@ namespace Belsavel.Game
 		{
 			// Range with int arguments excludes the upper bound, so the index is always valid; an
 			// empty color array would throw.
-			int num = UnityEngine.Random.Range(0, this._balloonColors.Length);
-			return this._balloonColors[num];
+			return this._balloonColors[UnityEngine.Random.Range(0, this._balloonColors.Length)];
 		}
 
 		public GameObject GetRewardContainer(int index)

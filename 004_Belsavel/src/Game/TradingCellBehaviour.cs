@@ -60,7 +60,7 @@ namespace Belsavel.Game
       _animator = gameObject.GetOrAddComponent<Animator>();
       // A copy of the controller is instantiated per cell, so each cell gets its own state machine
       // behaviours to point back at it.
-      _animator.runtimeAnimatorController = GameObject.Instantiate( Resources.Load<RuntimeAnimatorController>( kAnimatorStateMachineName ) ) as RuntimeAnimatorController;
+      _animator.runtimeAnimatorController = GameObject.Instantiate( Resources.Load<RuntimeAnimatorController>( kAnimatorStateMachineName ) );
       var states = _animator.GetBehaviours<TradingStateMachineBehaviour>();
 
       foreach( var state in states )

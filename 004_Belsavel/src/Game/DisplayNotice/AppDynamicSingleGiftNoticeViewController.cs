@@ -179,8 +179,7 @@ public class AppDynamicSingleGiftNoticeViewController : IAppDynamicSingleGiftNot
     /// </summary>
     private void CollectGiftId(int giftId)
     {
-        var CollectChangeEvent = new DynamicNoticeGiftChangeEventMessage(giftId);
-        ChangeEventController.Instance.AddChangeEvent(CollectChangeEvent);
+        ChangeEventController.Instance.AddChangeEvent(new DynamicNoticeGiftChangeEventMessage(giftId));
 
         GiftItems();
     }

@@ -27,8 +27,7 @@ namespace Belsavel.Game.DisplayNotice
 
             if (_timer != null)
             {
-                // The end time from the message is cast to long for the countdown.
-                _timer.SetupCountdown((long)message.endTime);
+                _timer.SetupCountdown(message.endTime);
             }
         }
     }

@@ -51,10 +51,7 @@ namespace Belsavel.Game.WorldEvent
         /// </summary>
         private bool UserHasFinishedCurrentWorldEvent()
         {
-            var progress        = CurrentProgress;
-            var totalNeeded     = TotalNeeded;
-            var didFinish       = (progress >= totalNeeded);
-            return didFinish;
+            return CurrentProgress >= TotalNeeded;
         }
 
         /// <summary>
@@ -244,8 +241,7 @@ namespace Belsavel.Game.WorldEvent
                 {
                     return false;
                 }
-                var currentThresholdIndex = CurrentThresholdIndex;
-                return currentThresholdIndex.HasValue;
+                return CurrentThresholdIndex.HasValue;
             }
         }
 

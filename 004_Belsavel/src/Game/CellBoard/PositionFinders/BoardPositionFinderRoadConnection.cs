@@ -215,7 +215,7 @@ namespace Belsavel.Game.CellBoard.PositionFinders
         private int GetRotationFromPositionToCell(Vector3 position, Cell cell)
         {
             // Calculate rotation to look at the cell
-            var qRotation = Quaternion.LookRotation(cell.transform.position - (Vector3)position);
+            var qRotation = Quaternion.LookRotation(cell.transform.position - position);
             var eulerRotation = qRotation.eulerAngles;
             var yRotation = eulerRotation.y;
 
