@@ -87,16 +87,16 @@ namespace Belsavel.Game {
 				if(inItems.Count <= 0)
 				{
 					// Fall back to the package with the largest reward
-					int maxRewarodAmount = 0;
+					int maxRewardAmount = 0;
 					// If every item rewards 0 or the array is empty, this stays null and a list
 					// holding one null entry is passed on.
 					ICurrencyShopItem maxRewardItem = null;
 					for (int i = 0; i < items.Length; ++i)
 					{
 						// Strictly greater, so the first of several equal maxima is the one kept.
-						if (items[i].RewardAmount > maxRewarodAmount)
+						if (items[i].RewardAmount > maxRewardAmount)
 						{
-							maxRewarodAmount = items[i].RewardAmount;
+							maxRewardAmount = items[i].RewardAmount;
 							maxRewardItem = items[i];
 						}
 					}

@@ -18,13 +18,13 @@ namespace Belsavel.Game
 		void Awake()
 		{
 			NotEnoughGemsViewController.OnPurchaseComplete += OnGemPurchaseComplete;
-			NotEnoughGemsViewController.OnPurchaseDismissed += OnGemPurchaseCancelled;
+			NotEnoughGemsViewController.OnPurchaseDismissed += OnGemUpsellDismissed;
 		}
 
 		protected override void OnDestroy()
 		{
 			NotEnoughGemsViewController.OnPurchaseComplete -= OnGemPurchaseComplete;
-			NotEnoughGemsViewController.OnPurchaseDismissed -= OnGemPurchaseCancelled;
+			NotEnoughGemsViewController.OnPurchaseDismissed -= OnGemUpsellDismissed;
 		}
 
 		/// <summary>
@@ -38,7 +38,7 @@ namespace Belsavel.Game
 		/// <summary>
 		/// Does nothing unless a purchase finished, then resets all pending state so it runs once.
 		/// </summary>
-		void OnGemPurchaseCancelled()
+		void OnGemUpsellDismissed()
 		{
 			// store and consume cell id
 			if (!_purchaseCompleted)

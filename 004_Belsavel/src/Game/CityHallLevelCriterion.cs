@@ -21,13 +21,13 @@ namespace Belsavel.Game
         /// </summary>
         public bool IsCriterionMet(T cityHallLevelDatasource)
         {
-            var currentCitHallLevel = cityHallLevelDatasource.CityHallLevel;
-            if(_maxCityHallLevel > 0 && currentCitHallLevel > _maxCityHallLevel)
+            var currentCityHallLevel = cityHallLevelDatasource.CityHallLevel;
+            if(_maxCityHallLevel > 0 && currentCityHallLevel > _maxCityHallLevel)
             {
                 return false;
             }
             
-			if(_minCityHallLevel > 0 && currentCitHallLevel < _minCityHallLevel)
+			if(_minCityHallLevel > 0 && currentCityHallLevel < _minCityHallLevel)
             {
                 return false;
             }

@@ -75,21 +75,21 @@ namespace Belsavel.Game {
             int prevItemLevelId = ItemUpgradeManager.Instance.PreviousLevelItemId(eventReceived.ItemId);
             ItemUpgradeModel itemUpgradeModel = new ItemUpgradeModel(prevItemLevelId);
             ConstructablePartList itemUpgradeParts = itemUpgradeModel.PartsForUpgrade;
-            int coinsSpend = 0;
+            int coinsSpent = 0;
             for (int i = 0; i < itemUpgradeParts.Count; ++i)
             {
                 ConstructablePart part = itemUpgradeParts[i];
                 // Only parts paid in coins count, and QuantityNeeded is truncated to int.
                 if (CellBoardItemManager.Instance.GetCurrencyType(part.PartId) == CurrencyType.COINS)
                 {
-                    coinsSpend += (int)part.QuantityNeeded;
+                    coinsSpent += (int)part.QuantityNeeded;
                 }
             }
 
             // Upgrades that cost no coins are not logged.
-            if (coinsSpend > 0)
+            if (coinsSpent > 0)
             {
-                LogCoinflow(false, kActionUpgradeItem, new List<int>{ prevItemLevelId }, null, name: string.Empty, amount: 0, coins: coinsSpend);
+                LogCoinflow(false, kActionUpgradeItem, new List<int>{ prevItemLevelId }, null, name: string.Empty, amount: 0, coins: coinsSpent);
             }
         }
 

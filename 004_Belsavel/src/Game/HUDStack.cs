@@ -50,7 +50,7 @@ namespace Belsavel.Game
             _stateStacks[typeof(TState)].OnStackChanged += onStackChangedCallback;
         }
 
-        public void UnregsiterListener<TState>(Action<ListenerStackActionType, int> onStackChangedCallback)
+        public void UnregisterListener<TState>(Action<ListenerStackActionType, int> onStackChangedCallback)
         {
             _stateStacks[typeof(TState)].OnStackChanged -= onStackChangedCallback;
         }

@@ -56,8 +56,8 @@ namespace Belsavel.Game
 		{
 			if (HUDStack.IsInstantiated())
 			{
-				HUDStack.Instance.UnregsiterListener<HUDStack.State>(HandleStateStackChanged);
-				HUDStack.Instance.UnregsiterListener<HUDStack.WorldEventState>(HandleWorldEventStateStackChanged);
+				HUDStack.Instance.UnregisterListener<HUDStack.State>(HandleStateStackChanged);
+				HUDStack.Instance.UnregisterListener<HUDStack.WorldEventState>(HandleWorldEventStateStackChanged);
 			}
 			UserInfo.OnUserInfoChanged -= HandleUserInfoChanged;
 			AppUserInfo.OnAppUserInfoChanged -= HandleAppUserInfoChanged;

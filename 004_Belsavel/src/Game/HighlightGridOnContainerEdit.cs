@@ -123,7 +123,7 @@ namespace Belsavel.Game
 			
 			// A house still being built does not count as a house.
 			bool cellIsHouse = cellItem.IsHouse && !cell.IsInBuildState;
-			bool cellIsBuisness = cell.AppCellInfo.IsMastered();
+			bool cellIsMasteredBusiness = cell.AppCellInfo.IsMastered();
 			bool cellSelected = Singleton<SelectionManager>.Instance.IsSelected(cell.gameObject);
 
 			// We don't highlight cells that are selected, they're already special
@@ -137,11 +137,11 @@ namespace Belsavel.Game
 			}
 			else if (containerMode == ContainerEditMode.ContainerMode.Business)
 			{
-				return !cellIsBuisness;
+				return !cellIsMasteredBusiness;
 			}
 			else if (containerMode == ContainerEditMode.ContainerMode.Combined)
 			{
-				return !(cellIsBuisness || cellIsHouse);
+				return !(cellIsMasteredBusiness || cellIsHouse);
 			}
 
 			return false;

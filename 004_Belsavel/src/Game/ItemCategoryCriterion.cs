@@ -26,17 +26,17 @@ namespace Belsavel.Game
 
         public bool IsCriterionMet(T itemIdDatasource)
         {
-            var pf = Belsavel.Items.ItemFactory.LoadById<Belsavel.Game.Items.IAppItem>(itemIdDatasource.ItemId);
+            var item = Belsavel.Items.ItemFactory.LoadById<Belsavel.Game.Items.IAppItem>(itemIdDatasource.ItemId);
 			// Items that fail the validity check never match.
-			if(!Belsavel.Game.Items.IAppItemExtensions.IsValid(pf))
+			if(!Belsavel.Game.Items.IAppItemExtensions.IsValid(item))
 			{
 				return false;
 			}
-			if (_category != pf.Category)
+			if (_category != item.Category)
 			{
                 return false;
 			}
-			if (_subcategory > 0 && _subcategory != pf.SubCategory)
+			if (_subcategory > 0 && _subcategory != item.SubCategory)
             {
                 return false;
             }

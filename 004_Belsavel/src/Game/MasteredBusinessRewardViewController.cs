@@ -20,7 +20,7 @@ namespace Belsavel.Game
         private Dialog _dialog;
         private MasteredBusinessRewardView _view;
         private List<MysteryBoxRewardCellViewController> _cellViewControllers = new List<MysteryBoxRewardCellViewController>();
-        private int _dismissibleCellViews;
+        private int _loadedFlyingObjectCount;
 
         public delegate void CollectRewardHandler();
         /// <summary>
@@ -128,7 +128,7 @@ namespace Belsavel.Game
         /// </summary>
         public void ShowPrizes(int crateIndex, Vector3 startPos, GameObject[] rows)
         {
-            _dismissibleCellViews = 0;
+            _loadedFlyingObjectCount = 0;
             _cellViewControllers.Clear();
             List<IReward> rewards = Crates[crateIndex];
             int count = rewards.Count;
@@ -146,10 +146,10 @@ namespace Belsavel.Game
         /// </summary>
         public void FlyingObjectLoaded()
         {
-            _dismissibleCellViews++;
+            _loadedFlyingObjectCount++;
             // Compared after the increment, so cleanup happens on the last cell's call. If the
             // list is empty the counts never match here.
-            bool doCleanup = _dismissibleCellViews == _cellViewControllers.Count;
+            bool doCleanup = _loadedFlyingObjectCount == _cellViewControllers.Count;
             if(doCleanup)
             {
                 for(int i = 0; i < _cellViewControllers.Count; i++)

@@ -13,7 +13,7 @@ namespace Belsavel.Game
 	/// </summary>
 	public class MysteryBoxRewardCellViewController : IMysteryBoxRewardDelegate
 	{
-        private MasteredBusinessRewardViewController _parentView;
+        private MasteredBusinessRewardViewController _parentController;
         private MysteryBoxRewardCellView _cellView;
         private GameObject _targetObj;
         private IReward _reward;
@@ -24,15 +24,15 @@ namespace Belsavel.Game
 
         public static string kMysteryBoxRewardCellPrefabName = "MysteryBoxRewardCell";
 
-		public MysteryBoxRewardCellViewController(Vector3 startPos, GameObject targetObj, IReward reward, MasteredBusinessRewardViewController parentView)
+		public MysteryBoxRewardCellViewController(Vector3 startPos, GameObject targetObj, IReward reward, MasteredBusinessRewardViewController parentController)
 		{
             _lootDropStartPos = startPos;
             _targetObj = targetObj;
             _reward = reward;
-            _parentView = parentView;
+            _parentController = parentController;
             // The subscription is undone in CollectReward, so each cell collects at most once,
             // whether it was tapped or collected through the event.
-            _parentView.CollectRewardCallback += CollectReward;
+            _parentController.CollectRewardCallback += CollectReward;
 		}
 		
         public static void Present(MysteryBoxRewardCellViewController cellViewController)
@@ -68,7 +68,7 @@ namespace Belsavel.Game
             if(_cellView != null && _cellView.IsHidden == false)
             {
                 _cellView.Hide ();
-                _parentView.FlyingObjectLoaded();
+                _parentController.FlyingObjectLoaded();
             }
         }
 
@@ -89,7 +89,7 @@ namespace Belsavel.Game
         {
             // Unsubscribes before flying the reward, so a tap followed by the collect event does
             // not fly it twice.
-            _parentView.CollectRewardCallback -= CollectReward;
+            _parentController.CollectRewardCallback -= CollectReward;
             if (_collected)
                 return;
             _collected = true;

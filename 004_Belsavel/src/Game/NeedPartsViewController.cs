@@ -174,10 +174,10 @@ namespace Belsavel.Game
         if ( Singleton<CurrencyManager>.Instance.SpendCurrency(cost, CurrencyType.Gems) )
         {
           // Tracking.
-          BuyAllItemsChangeEventMessage bulkTrackingCodePoints = new BuyAllItemsChangeEventMessage(_trackingSource);
-          bulkTrackingCodePoints.targetItemId = _targetIdForTracking;
-          bulkTrackingCodePoints.itemIds = new List<int>();
-          bulkTrackingCodePoints.quantities = new List<int>();
+          BuyAllItemsChangeEventMessage buyAllEvent = new BuyAllItemsChangeEventMessage(_trackingSource);
+          buyAllEvent.targetItemId = _targetIdForTracking;
+          buyAllEvent.itemIds = new List<int>();
+          buyAllEvent.quantities = new List<int>();
 
           // Item ids and quantities are added in pairs, so both lists stay the same length for
           // tracking.
@@ -185,12 +185,12 @@ namespace Belsavel.Game
           {
             foreach(IItem item in part.PurchaseItemList)
             {
-              bulkTrackingCodePoints.itemIds.Add(item.ItemId);
-              bulkTrackingCodePoints.quantities.Add(item.Quantity);
+              buyAllEvent.itemIds.Add(item.ItemId);
+              buyAllEvent.quantities.Add(item.Quantity);
             }
             part.GrantAll();
           }
-          Singleton<ChangeEventController>.Instance.AddChangeEvent(bulkTrackingCodePoints);
+          Singleton<ChangeEventController>.Instance.AddChangeEvent(buyAllEvent);
 
           // Runs the caller's action and closes the dialog only after every part has been granted.
           OnRepair();

@@ -24,11 +24,11 @@ namespace Belsavel.Game
             _permitImage.AsyncLoadSprite(config.imageUrl);
 
             // A count of zero or less shows the missing-permit label instead of a quantity.
-            var shouldShowBusinesPositive = config.count > 0;
-            _positivePermitCountLabel.gameObject.SetActive(shouldShowBusinesPositive);
-            _missingPermitCountLabel.gameObject.SetActive(!shouldShowBusinesPositive);
+            var hasPermits = config.count > 0;
+            _positivePermitCountLabel.gameObject.SetActive(hasPermits);
+            _missingPermitCountLabel.gameObject.SetActive(!hasPermits);
             
-            if(shouldShowBusinesPositive)
+            if(hasPermits)
             {
                 _positivePermitCountLabel.text = "x" + config.count.ToString ("n0");
             }

@@ -14,7 +14,7 @@ namespace Belsavel.Game
     //---------------------------------------------------------------------------------------------------
     public class PermitInfoViewConfig
     {
-        public float percentFromNextUnlock;
+        public float progressToNextUnlock;
         public int currentPopulation;
         public int unlockPopulation;
         public bool hasPermits;
@@ -55,7 +55,7 @@ namespace Belsavel.Game
         {
             _controller = config.controller;
             // Written to the slider as is, so it has to already be in the slider's range.
-            _populationSlider.value = config.percentFromNextUnlock;
+            _populationSlider.value = config.progressToNextUnlock;
             _populationLabel.text = config.currentPopulation.ToString("n0") + "/" + config.unlockPopulation.ToString("n0");
 
             // The get-more-houses button is shown only when the player has no permits.

@@ -98,7 +98,7 @@ namespace Belsavel.Game
 			_view = dialog.GetComponent<PermitInfoView>();
 			_view.Configure(new PermitInfoViewConfig
 			{
-				percentFromNextUnlock = unlockPopulation <= 0 ? 1 : Mathf.Clamp01((float)population / unlockPopulation),
+				progressToNextUnlock = unlockPopulation <= 0 ? 1 : Mathf.Clamp01((float)population / unlockPopulation),
 				currentPopulation = population,
 				unlockPopulation = unlockPopulation,
 				hasPermits = PermitManager.Instance.GetAllPermits().Exists(permit => PermitManager.Instance.GetPermitOwnedCountForSubCategory(permit.SubCategory) > 0),

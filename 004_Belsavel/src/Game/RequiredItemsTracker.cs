@@ -74,7 +74,7 @@ namespace Belsavel.Game
         {
             if (!_nestedRequirementsCache.ContainsKey(itemId))
             {
-                _nestedRequirementsCache[itemId] = CalculateRequiredCountForItemId(itemId);
+                _nestedRequirementsCache[itemId] = CalculateNestedRequirementsForItemId(itemId);
             }
 
             int required = 0;
@@ -99,7 +99,7 @@ namespace Belsavel.Game
         {
             if (!_nestedRequirementsCache.ContainsKey(itemId))
             {
-                _nestedRequirementsCache[itemId] = CalculateRequiredCountForItemId(itemId);
+                _nestedRequirementsCache[itemId] = CalculateNestedRequirementsForItemId(itemId);
             }
 
             int storageCount = BoardStorageManager.Instance.GetNumberInStorage(itemId);
@@ -139,7 +139,7 @@ namespace Belsavel.Game
             get { return _requirementsCache ?? (_requirementsCache = _requirementsGetter()); }
         }
 
-        private List<NestedItemCounts> CalculateRequiredCountForItemId(int itemId)
+        private List<NestedItemCounts> CalculateNestedRequirementsForItemId(int itemId)
         {
             var nestedInfo = new List<NestedItemCounts>();
             var eligibleNestedCrafts = GameContextModel<CraftDictionaryMessage, CraftList>.Instance.GetCraftsRequiringPart(itemId);

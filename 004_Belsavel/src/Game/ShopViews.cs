@@ -715,8 +715,8 @@ namespace Belsavel.Game
 				List<AppCategorySlotMessage> categories = AppCategorySlotList.Instance.TopLevelCategorySlots;
 				for (int i = 0; i < categories.Count; i++)
 				{
-					int subcategories = categories[i].GetSubCategories().Count;
-					for (int j = 0; j < System.Math.Max(1, subcategories); j++)
+					int subcategoryCount = categories[i].GetSubCategories().Count;
+					for (int j = 0; j < System.Math.Max(1, subcategoryCount); j++)
 					{
 						places.Add(new AppCategorySlotDisplayIndex(i, j));
 					}

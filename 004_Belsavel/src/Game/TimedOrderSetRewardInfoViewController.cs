@@ -59,10 +59,10 @@ namespace Belsavel.Game
 		{
 			// Values come from the balloon schedule dictionary; their order follows the
 			// dictionary's enumeration order, not sorted keys.
-			Dictionary<int, int>.ValueCollection array = Belsavel.Core.GameContextModel<AppConstantsMessage, AppConstants>.Instance.TimedOrderSetBalloonSchedule.Values;
+			Dictionary<int, int>.ValueCollection balloonCounts = Belsavel.Core.GameContextModel<AppConstantsMessage, AppConstants>.Instance.TimedOrderSetBalloonSchedule.Values;
 
-			int[] quantities = new int[array.Count];
-			array.CopyTo(quantities, 0);
+			int[] quantities = new int[balloonCounts.Count];
+			balloonCounts.CopyTo(quantities, 0);
 			return quantities;
 		}
 

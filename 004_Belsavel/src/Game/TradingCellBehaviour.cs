@@ -12,9 +12,9 @@ namespace Belsavel.Game
   public class TradingCellBehaviour : MonoBehaviour
   {
     const string kAnimatorStateMachineName = "TradingStateMachine";
-    const string kLockedStateName = "Locked";
+    const string kLockedParameterName = "Locked";
     const string kIdleStateName = "Idle";
-    const string kReadyToCollectStateName = "ReadyToCollect";
+    const string kReadyToCollectParameterName = "ReadyToCollect";
     
     Cell _cell;
     Animator _animator;
@@ -97,8 +97,8 @@ namespace Belsavel.Game
     
     void RefreshAnimatorState()
     {
-      _animator.SetBool( kLockedStateName, _model.IsLocked );
-      _animator.SetBool( kReadyToCollectStateName, _model.IsReadyToCollect );
+      _animator.SetBool( kLockedParameterName, _model.IsLocked );
+      _animator.SetBool( kReadyToCollectParameterName, _model.IsReadyToCollect );
     }
     
     public int ItemId 

@@ -62,7 +62,7 @@ namespace Belsavel.Game
     /// </summary>
     public void ReloadData()
     {
-      IAppItem orginalItem = ItemFactory.LoadById<IAppItem>(_cellBehaviour.ItemId);
+      IAppItem originalItem = ItemFactory.LoadById<IAppItem>(_cellBehaviour.ItemId);
       IAppItem upgradedItem = ItemFactory.LoadById<IAppItem>(_cellBehaviour.UpgradedItemId);
 
       _view.Configure(new UpgradeBuildingViewConfig()
@@ -72,8 +72,8 @@ namespace Belsavel.Game
         needsCityHallLevel = GameContextModel<AppUserInfoMessage, AppUserInfo>.Instance.CityHallLevel < upgradedItem.RequiredCityHallLevel,
         needsCoins = Singleton<CurrencyManager>.Instance.CheckIfUserCanAfford(_cellBehaviour.UpgradeCost, CurrencyType.Coins) == false,
         buildingImagePath = upgradedItem.CellBoardItem.Thumbnail,
-        buildingName = String.Format( AppSharedStrings.UpgradeIndustryHeader, orginalItem.Item.Name),
-        infoText = String.Format( AppSharedStrings.UpgradeIndustry, orginalItem.Item.Name),
+        buildingName = String.Format( AppSharedStrings.UpgradeIndustryHeader, originalItem.Item.Name),
+        infoText = String.Format( AppSharedStrings.UpgradeIndustry, originalItem.Item.Name),
         controller = this
       });
     }

@@ -21,15 +21,15 @@ namespace Belsavel.Game
 			_vehicleArtLoader.ArtNode.transform.localPosition = new Vector3(_initialOffset.x, _vehicleOffset, _initialOffset.z);
 			
 			_vehicle = this.gameObject.GetComponentInParent<Vehicle>();
-			_initalRaycastYOffset = _vehicle.yOffsetAboveRoad;
+			_initialRaycastYOffset = _vehicle.yOffsetAboveRoad;
 			// The brake ray is raised by the same amount as the art, so it stays level with the
 			// lifted car.
-			_vehicle.yOffsetAboveRoad = this._initalRaycastYOffset + this._vehicleOffset;
+			_vehicle.yOffsetAboveRoad = this._initialRaycastYOffset + this._vehicleOffset;
 
 		}
 
 		Vehicle _vehicle;
-		float _initalRaycastYOffset;
+		float _initialRaycastYOffset;
 		
 		void OnEnable()
 		{
@@ -41,7 +41,7 @@ namespace Belsavel.Game
 			}
 			
 			if (_vehicle != null) {
-				_vehicle.yOffsetAboveRoad = this._initalRaycastYOffset + this._vehicleOffset;
+				_vehicle.yOffsetAboveRoad = this._initialRaycastYOffset + this._vehicleOffset;
 			}
 		}
 		
@@ -51,7 +51,7 @@ namespace Belsavel.Game
 			// repeated pooling never stacks them.
 			if(_vehicleArtLoader != null) _vehicleArtLoader.ArtNode.transform.localPosition = _initialOffset;
 			if (_vehicle != null) {
-				_vehicle.yOffsetAboveRoad = this._initalRaycastYOffset;
+				_vehicle.yOffsetAboveRoad = this._initialRaycastYOffset;
 			}
 		}
 	}

@@ -71,8 +71,8 @@ namespace Belsavel.Game {
 			// Yaw is truncated to whole degrees before the position is rotated into the car's
 			// frame.
 			int angle = (int)vehicle.Rotation;
-			Vector3 xCoord = Quaternion.AngleAxis(-angle, Vector3.up) * localPos;
-			float z = Mathf.Abs(xCoord.z) - (int)Mathf.Abs(xCoord.z);
+			Vector3 rotatedPosition = Quaternion.AngleAxis(-angle, Vector3.up) * localPos;
+			float z = Mathf.Abs(rotatedPosition.z) - (int)Mathf.Abs(rotatedPosition.z);
             // This is a turning point only when the along-track fraction is within 0.01 of 0.5.
             // For example, 0.505 passes and 0.52 does not.
             if (Mathf.Abs(z - 0.5f) >= 0.01f) {

@@ -8,7 +8,7 @@ namespace Belsavel.Game.DisplayNotice
 	/// What the gift notice's dialog asks its controller: its texts, the gift and its picture, and
 	/// what its buttons do.
 	/// </summary>
-	public interface IAppDynamicSingleGiftNotiveViewDelegate
+	public interface IAppDynamicSingleGiftNoticeViewDelegate
 	{
 		string HeaderText { get; }
 		string BodyText { get; }
@@ -36,9 +36,9 @@ namespace Belsavel.Game.DisplayNotice
 		[SerializeField] private GameObject _rewardContainer;
 		[SerializeField] private UI3DImage _prizeImage;
 
-		private IAppDynamicSingleGiftNotiveViewDelegate _delegate;
+		private IAppDynamicSingleGiftNoticeViewDelegate _delegate;
 
-		public void Configure(IAppDynamicSingleGiftNotiveViewDelegate giftDelegate)
+		public void Configure(IAppDynamicSingleGiftNoticeViewDelegate giftDelegate)
 		{
 			_delegate = giftDelegate;
 			_headerLabel.text = giftDelegate.HeaderText;

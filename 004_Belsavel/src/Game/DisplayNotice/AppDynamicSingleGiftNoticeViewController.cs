@@ -16,7 +16,7 @@ namespace Belsavel.Game.DisplayNotice {
 /// about text, quantity and image, and on dismissal reports the gift as collected and grants the
 /// reward.
 /// </summary>
-public class AppDynamicSingleGiftNoticeViewController : IAppDynamicSingleGiftNotiveViewDelegate, INoticeViewController, IViewEventSubscriber, IViewDismissSubscriber
+public class AppDynamicSingleGiftNoticeViewController : IAppDynamicSingleGiftNoticeViewDelegate, INoticeViewController, IViewEventSubscriber, IViewDismissSubscriber
 {
     private AppDynamicSingleGiftNoticeMessage _notice;
     private AppDynamicSingleGiftNoticeView _view;
@@ -162,7 +162,7 @@ public class AppDynamicSingleGiftNoticeViewController : IAppDynamicSingleGiftNot
     public string ImageName {get { return _imageName;}}
     public string ImagePrefab {get { return _prefabName;}}
 
-    // IAppDynamicSingleGiftNotiveViewDelegate
+    // IAppDynamicSingleGiftNoticeViewDelegate
     public void CloseButtonTriggered()
     {
         Dismiss();

@@ -65,15 +65,15 @@ namespace Belsavel.Game.CellBoard.PositionFinders
                     var height = tempSizeForRotation.y - 1;
 
                     // Generate test cases
-                    var isPollutingRoadOnBottom = adjacentGridPosition.y < road.GridPosition.y;
-                    var isPollutingRoadOnTop = adjacentGridPosition.y > road.GridPosition.y;
-                    var isPollutingRoadOnLeft = adjacentGridPosition.x < road.GridPosition.x;
-                    var isPollutingRoadOnRight = adjacentGridPosition.x > road.GridPosition.x;
+                    var isBelowRoad = adjacentGridPosition.y < road.GridPosition.y;
+                    var isAboveRoad = adjacentGridPosition.y > road.GridPosition.y;
+                    var isLeftOfRoad = adjacentGridPosition.x < road.GridPosition.x;
+                    var isRightOfRoad = adjacentGridPosition.x > road.GridPosition.x;
 
                     // Only one side is handled per free position; the checks run in the order
                     // bottom, top, right, left, so a diagonal neighbour takes the first matching
                     // branch.
-                    if (isPollutingRoadOnBottom)
+                    if (isBelowRoad)
                     {
                         // Below the road the footprint's top row must touch the road, so its
                         // origin is shifted down by height; e.g. size 3x2 at (5,4) starts at (5,3)
@@ -87,7 +87,7 @@ namespace Belsavel.Game.CellBoard.PositionFinders
                             gridTestCase -= IntVector2.Of(1, 0);
                         }
                     }
-                    else if (isPollutingRoadOnTop)
+                    else if (isAboveRoad)
                     {
                         gridTestCase = IntVector2.Of(adjacentGridPosition.x, adjacentGridPosition.y);
                         while (gridTestCase.x >= adjacentGridPosition.x - width)
@@ -96,7 +96,7 @@ namespace Belsavel.Game.CellBoard.PositionFinders
                             gridTestCase -= IntVector2.Of(1, 0);
                         }
                     }
-                    else if (isPollutingRoadOnRight)
+                    else if (isRightOfRoad)
                     {
                         // Right of the road the origin stays on the adjacent column and slides
                         // down by height so every vertical placement touching that tile is tried.
@@ -107,7 +107,7 @@ namespace Belsavel.Game.CellBoard.PositionFinders
                             gridTestCase -= IntVector2.Of(0, 1);
                         }
                     }
-                    else if (isPollutingRoadOnLeft)
+                    else if (isLeftOfRoad)
                     {
                         // Left of the road the origin is shifted left by width so the footprint's
                         // right edge touches the road.
