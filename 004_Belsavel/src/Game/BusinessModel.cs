@@ -6,7 +6,7 @@ using System;
 
 namespace Belsavel.Game
 {
-    /// A class to allow BusinessCellBehaviour to focus entirely on view interactions and gameplay, not log and maintain BusinessCellMessage.
+    /// A class to allow BusinessCellBehaviour to focus entirely on view interactions and gameplay, not log and maintain AppCellMessage.
     /// We should funnel all delivering and gameplay interactions through this class.
     public class BusinessModel : ICellBoardItemUpgradeDataSource, ICellBoardItemUpgradeDelegate
     {
@@ -213,7 +213,7 @@ namespace Belsavel.Game
                 var cell = CellRegistry.Instance.GetCellById(CellId);
                 OnBusinessMasteryStarsIncreased(starsGained, cell);
 
-                // Must check mastered after updating NumberOfOrders Completed! CheckWhetherBusinessHasBeenMastered expects this to be updated, as it uses the NumberOfOrders to determine mastery.
+                // IsMastered reads completedOrders, so check it only after NumberOfOrdersCompleted is updated.
                 if (this.IsMastered)
                 {
                     MasterBusiness();

@@ -16,9 +16,7 @@ public class CompleteTimedOrderQuestTask : QuestTask
     public CompleteTimedOrderQuestTask(QuestTaskMessage message, IQuest quest) : base( message, quest ) {}
 
     /**
-     * Sharing a single instance of TimedOrdersetCompleteOrderEvent across roles this way is totally fine
-     * as long as a Listener is only attached to any specific EventManager instance as TimedOrdersetCompleteQuest task or
-     * as a TimedOrderCompleteOrderQuestTask (NOT both)     
+     * Listens to the single-order event; the order-set task listens to TimedOrdersetCompleteOrdersetEvent.
      */
     public override void AttachToEvents()
     {

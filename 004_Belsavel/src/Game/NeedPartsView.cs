@@ -10,7 +10,7 @@ using Belsavel.Items;
 namespace Belsavel.Game
 {
   /// <summary>
-  /// Controller to source all dynamic content of the view from.
+  /// The "need parts" dialog; its buttons and texts come from NeedPartsViewController.
   /// </summary>
   public class NeedPartsView : MonoBehaviour, IViewEventSubscriber, IViewShowBeginSubscriber
   {

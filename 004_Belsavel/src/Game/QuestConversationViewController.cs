@@ -187,8 +187,8 @@ namespace Belsavel.Game
             _dialog = null;
 
             _conversationView = null;
-            // Clearing the quest means the controller can't be shown again; Present would throw on
-            // a null quest.
+            // Clearing the quest means the controller can't be shown again; a later Present is
+            // dropped, as QuestPresentViewAction removes itself when the quest is null.
             _quest = null;
             _illustrationViewMessages = null;
         }

@@ -184,8 +184,8 @@ namespace Belsavel.Game {
 		}
 
 		public override void FixedUpdate() {
-			// The vehicle moves through a 1x1 semicircle when performing a UTurn.
-			// The length of the path is pi * 1/2.
+			// Timed as if driving a semicircle of diameter 1 (length pi/2); only the yaw turns, the
+			// car stays in place.
 			_lerp += 2 * Time.deltaTime * _owner.CurrentSpeed / Mathf.PI;
 			_owner.Rotation = _startAngle + (_endAngle - _startAngle) * _lerp;
 		}

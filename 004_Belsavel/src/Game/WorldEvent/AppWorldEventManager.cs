@@ -170,7 +170,7 @@ namespace Belsavel.Game.WorldEvent
             }
 
             /// <summary>
-            /// The finalizer also unregisters, in case the display never settled.
+            /// The finalizer cannot run while registered; Cleanup here is only a safety net.
             /// </summary>
             ~DisplayValueObserver()
             {

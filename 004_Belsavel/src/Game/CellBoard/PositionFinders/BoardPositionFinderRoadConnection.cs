@@ -12,7 +12,7 @@ namespace Belsavel.Game.CellBoard.PositionFinders
     public class BoardPositionFinderRoadConnection : IBoardPositionFinder
     {
         /// <summary>
-        /// Returns a recommended BoardData for a new cell that will be placed on the board.
+        /// Returns a recommended TransformData (null when none) for a new cell that will be placed on the board.
         /// </summary>
         /// <param name="cell">The cell that will be placed.</param>
         /// <param name="boardManager">A reference to the board manager.</param>
@@ -22,7 +22,7 @@ namespace Belsavel.Game.CellBoard.PositionFinders
         }
 
         /// <summary>
-        /// Returns a recommended BoardData for a new cell that will be placed on the board.
+        /// Returns a recommended TransformData (null when none) for a new cell that will be placed on the board.
         /// </summary>
         /// <param name="size">The size of the cell that will be placed.</param>
         /// <param name="rotation">The rotation of the cell that will be placed.</param>
