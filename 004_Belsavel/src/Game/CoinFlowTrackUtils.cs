@@ -75,21 +75,21 @@ namespace Belsavel.Game {
             int prevItemLevelId = ItemUpgradeManager.Instance.PreviousLevelItemId(eventReceived.ItemId);
             ItemUpgradeModel itemUpgradeModel = new ItemUpgradeModel(prevItemLevelId);
             ConstructablePartList itemUpgradeParts = itemUpgradeModel.PartsForUpgrade;
-            int coinsSpend = 0;
+            int coinsSpent = 0;
             for (int i = 0; i < itemUpgradeParts.Count; ++i)
             {
                 ConstructablePart part = itemUpgradeParts[i];
                 // Only parts paid in coins count, and QuantityNeeded is truncated to int.
                 if (CellBoardItemManager.Instance.GetCurrencyType(part.PartId) == CurrencyType.COINS)
                 {
-                    coinsSpend += (int)part.QuantityNeeded;
+                    coinsSpent += (int)part.QuantityNeeded;
                 }
             }
 
             // Upgrades that cost no coins are not logged.
-            if (coinsSpend > 0)
+            if (coinsSpent > 0)
             {
-                LogCoinflow(false, kActionUpgradeItem, new List<int>{ prevItemLevelId }, null, name: string.Empty, amount: 0, coins: coinsSpend);
+                LogCoinflow(false, kActionUpgradeItem, new List<int>{ prevItemLevelId }, null, name: string.Empty, amount: 0, coins: coinsSpent);
             }
         }
 
@@ -150,7 +150,7 @@ namespace Belsavel.Game {
         {
             // coins is the number of coins moved. Callers shown pass it only when it is above
             // zero, and the channel gives the direction.
-            CoinFlowTrackData track = Singleton<S8Logger>.Instance.GetTrackDataWithCategory<CoinFlowTrackData>("com.belsavel.prod.coin_flows");
+            CoinFlowTrackData track = Singleton<S8Logger>.Instance.GetTrackDataWithCategory<CoinFlowTrackData>(CoinFlowTracker.CAT_COIN_FLOWS);
             // Nothing is sent when the logger has no track data for this category.
             if (track != null)
             {

@@ -27,8 +27,7 @@ namespace Belsavel.Game.DisplayNotice
 
             if (_timer != null)
             {
-                // The end time from the message is cast to long for the countdown.
-                _timer.SetupCountdown((long)message.endTime);
+                _timer.SetupCountdown(message.endTime);
             }
         }
     }
@@ -85,8 +84,7 @@ namespace Belsavel.Game.DisplayNotice
 
                 _dialog.SubscribeToViewEvents(this);
 
-                // Back hides the dialog through the default behaviour; DismissDialog is not called
-                // anywhere in the shown code.
+                // Back hides the dialog through the default behaviour; DismissDialog has no caller.
                 _dialog.GetOrAddComponent<AndroidBackDefaultHideBehavior>();
                 _dialog.GetOrAddComponent<SnapshotRemovalBehavior>();
 

@@ -51,10 +51,7 @@ namespace Belsavel.Game.WorldEvent
         /// </summary>
         private bool UserHasFinishedCurrentWorldEvent()
         {
-            var progress        = CurrentProgress;
-            var totalNeeded     = TotalNeeded;
-            var didFinish       = (progress >= totalNeeded);
-            return didFinish;
+            return CurrentProgress >= TotalNeeded;
         }
 
         /// <summary>
@@ -125,7 +122,7 @@ namespace Belsavel.Game.WorldEvent
             if (CellBoardItemManager.Instance.GetCurrencyType(completedReward.ItemId) == CurrencyType.Coins)
             {
                 int coins = completedReward.ItemQuantity;
-                Belsavel.Game.CoinFlowTrackUtils.LogCoinflow(true, "WorldEventReward",
+                Belsavel.Game.CoinFlowTrackUtils.LogCoinflow(true, Belsavel.Game.CoinFlowTrackUtils.kActionWorldEventReward,
                     new List<int>() { completedRewardIndex }, 
                     new List<int>() { ActiveAppWorldEvent.BaseWorldEvent.Id }, 
                     string.Empty, 
@@ -173,7 +170,7 @@ namespace Belsavel.Game.WorldEvent
             }
 
             /// <summary>
-            /// The finalizer also unregisters, in case the display never settled.
+            /// The finalizer cannot run while registered; Cleanup here is only a safety net.
             /// </summary>
             ~DisplayValueObserver()
             {
@@ -244,8 +241,7 @@ namespace Belsavel.Game.WorldEvent
                 {
                     return false;
                 }
-                var currentThresholdIndex = CurrentThresholdIndex;
-                return currentThresholdIndex.HasValue;
+                return CurrentThresholdIndex.HasValue;
             }
         }
 
