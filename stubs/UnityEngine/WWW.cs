@@ -370,7 +370,7 @@ namespace UnityEngine
             return IsVersionCached(url, VersionHash(version));
         }
 
-        /// <summary>Refreshes a cached bundle's last use; false when it is not cached.</summary>
+        /// <summary>True when LoadFromCacheOrDownload has fetched this URL with this hash; no last-use time is kept here.</summary>
         public static bool MarkAsUsed(string url, Hash128 hash)
         {
             return IsVersionCached(url, hash);

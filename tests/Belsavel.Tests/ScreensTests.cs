@@ -28,7 +28,7 @@ namespace Belsavel.Tests
     public class ScreensTests
     {
         /// <summary>
-        /// Keeps the gem upsell last shown.
+        /// Keeps the gems each gem upsell shown asked for, in order.
         /// </summary>
         private class GemUpsell : MonoBehaviour, IConfigurable<NotEnoughGemsViewController>
         {

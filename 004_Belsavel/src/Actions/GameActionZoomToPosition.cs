@@ -80,7 +80,6 @@ namespace Belsavel.Actions
 			{
 				cameraController.ChangeState(cameraController.GetStartingState().StateID);
 				//Do this 1 frame later so that GameActionCenterCameraOnTransformOnScreenPoint will be able to reset its state to CenterBoardPosition
-				//We need to wait for one frame since ChangeState only enqueues a state change and doesn't actually execute it until the update cycle executes the trigger
 				CoroutineHelper.WaitOneFrame(()=>
 				{
 					CameraUndoZoomedToPositionFinished();

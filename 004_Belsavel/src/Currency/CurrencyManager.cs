@@ -384,7 +384,7 @@ namespace Belsavel.Currency
 					GameCurrencyAmountMessage amountMessage = new GameCurrencyAmountMessage (currencyId, 0L);
 					_userCurrencyInventory [currencyId] = new GameCurrencyAmount (amountMessage);
 
-					/// Commit the null value to the model
+					// Add the new zero entry to the model data
 					if (Data != null) {
 						Data.values = Data.values ?? new GameCurrencyAmountMessage[0];
 						Array.Resize (ref Data.values, Data.values.Length + 1);

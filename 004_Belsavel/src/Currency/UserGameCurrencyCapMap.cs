@@ -38,7 +38,7 @@ namespace Belsavel.Currency
 					capMap = new UserGameCurrencyCap (capMessage);
 					_currencyCapMap [currencyAmount.CurrencyId] = capMap;
 
-					/// Commit the null value to the model
+					// Add the new zero entry to the model data
 					if (Data != null) {
 						Data.values = Data.values ?? new UserGameCurrencyCapMessage[0];
 						Array.Resize (ref Data.values, Data.values.Length + 1);

@@ -26,8 +26,7 @@ namespace Belsavel.UI
 		}
 
 		/// <summary>
-		/// Which touches hide the tooltip (kept for the touch handling; the engine stand-in has no
-		/// touch input).
+		/// Which touches hide the tooltip (kept for the touch handling).
 		/// </summary>
 		public void SetHideFlags(bool hideOnTouchInside, bool persistent, bool hideOnTouchOutside, bool hideOnScroll)
 		{
