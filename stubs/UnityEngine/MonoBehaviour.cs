@@ -95,8 +95,7 @@ namespace UnityEngine
         internal void RunStart()
         {
             started = true;
-            object result = Scene.Invoke(this, Messages.start, null);
-            IEnumerator routine = result as IEnumerator;
+            IEnumerator routine = Scene.Invoke(this, Messages.start, null) as IEnumerator;
             if (routine != null && this && owner.activeInHierarchy)
             {
                 Coroutines.Start(this, routine);

@@ -133,7 +133,7 @@ namespace Belsavel.Tests
             int cash = UserInfo.Instance.Cash;
             Shown<QuestView>().OnCloseButtonTapped();
             QuestManager.Instance.LoadQuestById(1).Tasks.ForEach(task => task.Skip());
-            QuestCompleteView slider = Shown<QuestCompleteView>();
+            Shown<QuestCompleteView>();
             string[] sliderRewards = Labels<RewardView>("_amountLabel");
             StandIn.RunFrames(100);
 

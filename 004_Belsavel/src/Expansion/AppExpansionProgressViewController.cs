@@ -88,7 +88,7 @@ namespace Belsavel.Expansion
 				Log.Warning("Parent maturity time is less than the total maturity time!" );
 			}
 			
-			return (float)0;
+			return 0f;
 		}
 
 		public void OnQuickServeTapped()

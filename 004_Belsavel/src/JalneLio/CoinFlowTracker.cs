@@ -41,7 +41,6 @@ namespace Belsavel.JalneLio
 		public override List<string> ConstructArrayWithTrackData(JalneLioTrackData trackingData)
 		{
 			var data = (CoinFlowTrackData)trackingData;
-			List<string> result;
 			var dataArray = new List<string>();
 			// Null strings become empty so every row has all seven columns; Amount and Coins are
 			// value types and are written as-is.
@@ -52,8 +51,7 @@ namespace Belsavel.JalneLio
 			dataArray.Add(data.Name != null ? data.Name : string.Empty);
 			dataArray.Add(data.Amount.ToString());
 			dataArray.Add(data.Coins.ToString());
-			result = dataArray;
-			return result;
+			return dataArray;
 		}
 	}
 }

@@ -40,7 +40,6 @@ namespace Belsavel.JalneLio
 		public override List<string> ConstructArrayWithTrackData(JalneLioTrackData trackingData)
 		{
 			var data = (CoreLoopTrackData)trackingData;
-			List<string> result;
 			var dataArray = new List<string>();
 			// Nulls are written as empty strings to keep seven columns per row.
 			dataArray.Add(data.Channel != null ? data.Channel : string.Empty);
@@ -50,8 +49,7 @@ namespace Belsavel.JalneLio
 			dataArray.Add(data.Group3 != null ? data.Group3 : string.Empty);
 			dataArray.Add(data.Group4 != null ? data.Group4 : string.Empty);
 			dataArray.Add(data.Group5 != null ? data.Group5 : string.Empty);
-			result = dataArray;
-			return result;
+			return dataArray;
 		}
 	}
 

@@ -63,9 +63,9 @@ namespace Belsavel.Quests
         {
             int count = CountRelevantItems();
 
-            if (count != _progressMessage.GetProgressForTaskIndex((int) _taskMessage.taskIndex))
+            if (count != _progressMessage.GetProgressForTaskIndex(_taskMessage.taskIndex))
             {
-                _progressMessage.SetProgressForTaskIndex((int) _taskMessage.taskIndex, count);
+                _progressMessage.SetProgressForTaskIndex(_taskMessage.taskIndex, count);
                 return true;
             }
 
