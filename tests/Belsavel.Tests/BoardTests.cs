@@ -357,7 +357,7 @@ namespace Belsavel.Tests
 
             Assert.IsType<AppCellBoardUtils>(utils);
             Assert.Equal(new Dictionary<int, int> { { 1, 1 }, { 10, 12 }, { 20, 3 }, { 30, 1 }, { 40, 3 }, { 50, 1 }, { 51, 1 }, { 52, 1 }, { 61, 1 }, { 80, 1 }, { 130, 1 } }, utils.GetOnAndOffBoardItemCounts());
-            Assert.Equal(new[] { 50, 1000000, 50 }, new[] { storage.GetCapacityForStorageType(1), storage.GetCapacityForStorageType(0), storage.GetCapacityForStorageType(2) });
+            Assert.Equal(new[] { 50, 1000000, 50 }, new[] { storage.GetCapacityForStorageType(1), storage.GetCapacityForStorageType(BoardStorageDataSource.kInfiniteStorageType), storage.GetCapacityForStorageType(2) });
             Assert.Equal(1, CellWithId(5).item.StorageType);
         }
 
