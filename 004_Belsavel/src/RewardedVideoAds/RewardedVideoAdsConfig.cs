@@ -22,28 +22,28 @@ namespace Belsavel.RewardedVideoAds
 
 		public int MaxInterval()
 		{
-			AssertConfigNotSet();
+			LogConfigNotSet();
 			return 0;
 		}
 
 		public bool IsPlacementAvailable(RewardedVideoAdsPlacement placement)
 		{
-			AssertConfigNotSet();
+			LogConfigNotSet();
 			return false;
 		}
 
 		public void GrantRewardsForPlacement(RewardedVideoAdsPlacement placement, IRewardedVideoAdsRewardsGranter granter)
 		{
-			AssertConfigNotSet();
+			LogConfigNotSet();
 		}
 
 		public RewardedVideoAdsRewardSequenceEntryMessage NextReward(RewardedVideoAdsPlacement placement)
 		{
-			AssertConfigNotSet();
+			LogConfigNotSet();
 			return null;
 		}
 
-		private void AssertConfigNotSet()
+		private void LogConfigNotSet()
 		{
 			Debug.Log ("RewardedVideoAdsConfig not set. Please use either the shared RewardedVideoAdsConfig " +
 				"or an AppRewardedVideoAdsConfig that calls RewardedVideoAdsConfigFactory::SetRewardedVideoAdsConfig");
@@ -156,8 +156,8 @@ namespace Belsavel.RewardedVideoAds
 				return;
 			}
 
-			var userViewsFactory = RewardedVideoAdsUserViewsFactory.GetRewardedVideoAdsUserViews ();
-			var userViewsForSequence = userViewsFactory.UserViewsForSequence (sequenceForPlacement.sequenceId);
+			var userViews = RewardedVideoAdsUserViewsFactory.GetRewardedVideoAdsUserViews ();
+			var userViewsForSequence = userViews.UserViewsForSequence (sequenceForPlacement.sequenceId);
 			userViewsForSequence.lastSequenceIndex = videoReward.sequenceIndex;
 
 			// Comparing against rewards[0] assumes the entries are ordered by sequenceIndex, so
@@ -210,8 +210,8 @@ namespace Belsavel.RewardedVideoAds
 				return null;
 			}
 
-			var viewsFactory = RewardedVideoAdsUserViewsFactory.GetRewardedVideoAdsUserViews();
-			var userViewsForSequence = viewsFactory.UserViewsForSequence (sequence.sequenceId);
+			var userViews = RewardedVideoAdsUserViewsFactory.GetRewardedVideoAdsUserViews();
+			var userViewsForSequence = userViews.UserViewsForSequence (sequence.sequenceId);
 
 			if (IsPastCooldown (userViewsForSequence, sequence)) {
 				return sequence.rewards[0];
@@ -291,11 +291,11 @@ namespace Belsavel.RewardedVideoAds
 
 		public bool CanGrantReward(RewardedVideoAdsRewardSequenceEntryMessage sequenceEntry)
 		{
-			AssertConfigNotSet();
+			LogConfigNotSet();
 			return false;
 		}
 
-		private void AssertConfigNotSet()
+		private void LogConfigNotSet()
 		{
 			Debug.Log ("RewardedVideoAdsRewardsManager not set. Please use either the shared RewardedVideoAdsRewardsManager " +
 				"or an AppRewardedVideoAdsRewardsManager that calls RewardedVideoAdsRewardsManagerFactory::SetDefaultRewardedVideoAdsRewardsManager");

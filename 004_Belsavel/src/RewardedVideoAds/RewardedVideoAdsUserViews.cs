@@ -13,22 +13,22 @@ namespace Belsavel.RewardedVideoAds
 
 		public UserRewardedVideoAdsRewardSequenceDataMessage UserViewsForSequence(int sequenceId)
 		{
-			AssertConfigNotSet();
+			LogConfigNotSet();
 			return null;
 		}
 
 		public int SecondsUntilNextVideo()
 		{
-			AssertConfigNotSet ();
+			LogConfigNotSet ();
 			return 0;
 		}
 
 		public void AddSeenVideoTimestamp(int time)
 		{
-			AssertConfigNotSet ();
+			LogConfigNotSet ();
 		}
 
-		private void AssertConfigNotSet()
+		private void LogConfigNotSet()
 		{
 			Debug.Log ("RewardedVideoAdsUserViews not set. Please use either the shared RewardedVideoAdsUserViews " +
 				"or an AppRewardedVideoAdsUserViews that calls RewardedVideoAdsUserViewsFactory::SetRewardedVideoAdsUserViews");
