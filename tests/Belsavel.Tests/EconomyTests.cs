@@ -107,8 +107,8 @@ namespace Belsavel.Tests
             CurrencyPackageFactory.GetFactory().GetFavorPackages(50, packs => gemPacks = packs);
             gemPacks.Single().Purchase(message => bought = message, error => refused = error, null);
 
-            Assert.Equal(0, CurrencyConverterFactory.GetFactory().ProratedFertilizeCost(600, 50, 10));
-            Assert.Equal(15, CurrencyConverterFactory.GetFactory().ProratedFertilizeCost(3600, 50, 3600));
+            Assert.Equal(0, CurrencyConverterFactory.GetConverter().ProratedFertilizeCost(600, 50, 10));
+            Assert.Equal(15, CurrencyConverterFactory.GetConverter().ProratedFertilizeCost(3600, 50, 3600));
             Assert.Equal(new[] { 5, 100 }, new[] { coinPacks[0].Price, coinPacks[0].RewardAmount });
             Assert.Equal(2600, UserInfo.Instance.Cash);
             Assert.Equal(35, UserInfo.Instance.FavorAmount);

@@ -78,7 +78,7 @@ namespace Belsavel.CellBoard
         {
           // Scales the full cost by the share of time still left; the casts to int assume Maturity
           // and TimeLeft fit in an int.
-          fertilizeCost = CurrencyConverterFactory.GetFactory().ProratedFertilizeCost((int)Maturity, fertilizeCost, (int)TimeLeft, 1);          
+          fertilizeCost = CurrencyConverterFactory.GetConverter().ProratedFertilizeCost((int)Maturity, fertilizeCost, (int)TimeLeft, 1);          
         }
         
         return fertilizeCost;

@@ -7,12 +7,12 @@ namespace Belsavel.Currency
 	{
 		private static ICurrencyConverter _converter;
 
-		public static ICurrencyConverter GetFactory()
+		public static ICurrencyConverter GetConverter()
 		{
 			return _converter;
 		}
 
-		public static void SetFactory(ICurrencyConverter converter)
+		public static void SetConverter(ICurrencyConverter converter)
 		{
 			_converter = converter;
 		}

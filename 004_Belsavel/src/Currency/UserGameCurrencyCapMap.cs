@@ -30,13 +30,13 @@ namespace Belsavel.Currency
 			// along the way.
 			for (int i = 0; i < addReward.CurrencyAmounts.Length; i += 1) {
 				var currencyAmount = addReward.CurrencyAmounts [i];
-				var capMap = _currencyCapMap.GetValueOrDefault (currencyAmount.CurrencyId);
+				var cap = _currencyCapMap.GetValueOrDefault (currencyAmount.CurrencyId);
 				// A missing cap is created at 0 and committed to Data so that it is saved with the
 				// model.
-				if (capMap == null) {
+				if (cap == null) {
 					var capMessage = new UserGameCurrencyCapMessage (currencyAmount.CurrencyId, 0L);
-					capMap = new UserGameCurrencyCap (capMessage);
-					_currencyCapMap [currencyAmount.CurrencyId] = capMap;
+					cap = new UserGameCurrencyCap (capMessage);
+					_currencyCapMap [currencyAmount.CurrencyId] = cap;
 
 					// Add the new zero entry to the model data
 					if (Data != null) {
@@ -46,7 +46,7 @@ namespace Belsavel.Currency
 					}
 				}
 
-				if (!capMap.CanAddToCapAmount (currencyAmount)) {
+				if (!cap.CanAddToCapAmount (currencyAmount)) {
 					/// Don't pass go, don't collect $200
 					return false;
 				}
@@ -55,8 +55,8 @@ namespace Belsavel.Currency
 			// Since we didn't encounter a cap issue, we can add all the amounts
 			for (int i = 0; i < addReward.CurrencyAmounts.Length; i += 1) {
 				var currencyAmount = addReward.CurrencyAmounts [i];
-				var capMap = _currencyCapMap.GetValueOrDefault (currencyAmount.CurrencyId);
-				capMap.AddToCapAmount (currencyAmount);
+				var cap = _currencyCapMap.GetValueOrDefault (currencyAmount.CurrencyId);
+				cap.AddToCapAmount (currencyAmount);
 			}
 
 			return true;

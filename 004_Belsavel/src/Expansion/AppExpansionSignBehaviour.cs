@@ -86,7 +86,7 @@ namespace Belsavel.Expansion
 		/// </summary>
 		public int FertilizeCost
 		{
-			get { return CurrencyConverterFactory.GetFactory().ProratedFertilizeCost((int)Maturity, Expansion.BaseExpansion.fertilizeCost, (int)TimeLeft); }
+			get { return CurrencyConverterFactory.GetConverter().ProratedFertilizeCost((int)Maturity, Expansion.BaseExpansion.fertilizeCost, (int)TimeLeft); }
 		}
 
 		public void Init(int expansionId)

@@ -235,7 +235,7 @@ namespace Belsavel.Game
 		{
 			AppOrder order = GetActiveOrder(hash);
 			int timeLeft = (int)(order.ReadyTime - (time ?? TimeUtils.Now));
-			return CurrencyConverterFactory.GetFactory().ProratedFertilizeCost((int)SubmitRefreshTime(), 0, timeLeft);
+			return CurrencyConverterFactory.GetConverter().ProratedFertilizeCost((int)SubmitRefreshTime(), 0, timeLeft);
 		}
 
 		/// <summary>

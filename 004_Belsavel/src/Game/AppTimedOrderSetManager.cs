@@ -298,7 +298,7 @@ namespace Belsavel.Game
 		/// </summary>
 		public int GetFavorSpeedupCostRefreshOrderset()
 		{
-			return CurrencyConverterFactory.GetFactory().ProratedFertilizeCost((int)CooldownTotalTime(), Constants.TimedOrderSetCooldownFavorCost, (int)CooldownTimeLeft());
+			return CurrencyConverterFactory.GetConverter().ProratedFertilizeCost((int)CooldownTotalTime(), Constants.TimedOrderSetCooldownFavorCost, (int)CooldownTimeLeft());
 		}
 
 		public int GetRefreshTime()

@@ -69,7 +69,7 @@ namespace Belsavel.Game
 
                 // The speed-up price scales with the remaining time, so it drops as the upgrade
                 // nears completion.
-                return CurrencyConverterFactory.GetFactory().ProratedFertilizeCost(cityHallLevel.buildMaturity, cityHallLevel.buildSpeedUpCost, (int)UpgradeRemainingTime, 1);
+                return CurrencyConverterFactory.GetConverter().ProratedFertilizeCost(cityHallLevel.buildMaturity, cityHallLevel.buildSpeedUpCost, (int)UpgradeRemainingTime, 1);
             }
         }
 

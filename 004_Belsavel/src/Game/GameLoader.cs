@@ -159,7 +159,7 @@ namespace Belsavel.Game
 			capMap.InitGameContextModel(controller);
 			UserGameCurrencyCapMapFactory.SetCapMap(capMap);
 			DefaultCurrencyAmountGainHookFactory.SetDefaultGainHookFactory(new AppCurrencyAmountGainHookFactory());
-			CurrencyConverterFactory.SetFactory(new AppCurrencyConverter());
+			CurrencyConverterFactory.SetConverter(new AppCurrencyConverter());
 			CurrencyManager.Instance.currencyPackageConverter = new AppCurrencyPackageConverter();
 			CurrencyPackageFactory.SetFactory(new AppCurrencyPackageFactory());
 		}
