@@ -12,7 +12,7 @@ namespace Belsavel.Actions
 	public class GameActionHighlightTransform : IGameAction 
 	{
 		private Transform _transform;
-		private float     _bounceDuration;
+		private float     _dismissDuration;
 		private bool      _dismissOnAnyTouch;
 		private Direction _direction;
 		private Vector3   _offset;
@@ -33,7 +33,7 @@ namespace Belsavel.Actions
 		{
 			_transform                = transform;
 			// A duration of 0 is passed straight through as AutomaticDismissDuration.
-			_bounceDuration           = duration;
+			_dismissDuration          = duration;
 			_dismissOnAnyTouch        = dissmissOnAnyTouch;
 			_direction                = direction;
 			_offset                   = offset;
@@ -57,7 +57,7 @@ namespace Belsavel.Actions
 			// GetOrAddComponent reuses an existing arrow, so running this twice reconfigures the
 			// same component instead of stacking arrows.
 			_bouncingArrowBehaviour = _transform.gameObject.GetOrAddComponent<BouncingArrowBehaviour>();
-			_bouncingArrowBehaviour.AutomaticDismissDuration = _bounceDuration;
+			_bouncingArrowBehaviour.AutomaticDismissDuration = _dismissDuration;
 			_bouncingArrowBehaviour.DismissOnAnyTouch        = _dismissOnAnyTouch;
 			_bouncingArrowBehaviour.Direction                = _direction;
 			_bouncingArrowBehaviour.Offset                   = _offset;

@@ -10,8 +10,8 @@ namespace Belsavel.Actions
 			CameraController cameraController = Camera.main.GetComponent<CameraController>();
 			cameraController.ChangeState(CameraStateBehaviour.CameraState.PlayAnimation);
 			// The cast relies on ChangeState having switched to PlayAnimation just before.
-			CameraStatePlayAnimation cameraStateCenter = (CameraStatePlayAnimation) cameraController.GetCurrentState();
-			cameraStateCenter.Play();
+			CameraStatePlayAnimation playAnimationState = (CameraStatePlayAnimation) cameraController.GetCurrentState();
+			playAnimationState.Play();
 		}
 
 		// Stop doesn't restore the previous state, because doing that tended to make the user disposition

@@ -54,11 +54,11 @@ namespace Belsavel.Actions
 			var distanceOffset = Camera.main.transform.forward * _zoomDistance;
 
 			// Add the offset to the transform
-			Vector3 cameraStartPosition = (Vector3)_transformPosition - distanceOffset + _offset;
+			Vector3 cameraTargetPosition = (Vector3)_transformPosition - distanceOffset + _offset;
 
 			// The inner zoom action is kept so Stop and Undo can act on it. Before Execute, both
 			// do nothing.
-			_zoomAction = new GameActionZoomToPosition(cameraStartPosition);
+			_zoomAction = new GameActionZoomToPosition(cameraTargetPosition);
 			_zoomAction.Execute();
 		}
 
