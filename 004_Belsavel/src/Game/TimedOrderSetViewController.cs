@@ -153,7 +153,7 @@ namespace Belsavel.Game
 		{
 			Dismiss();
 			int itemId = order.GetAnyRequirement().ItemId;
-			Cell building = GlobalCraftQueueManagerFactory.GetGlobalCraftQueueManager().GlobalCraftQueueIdForProductItemId(itemId)
+			Cell building = GlobalCraftQueueManagerFactory.GetGlobalCraftQueueManager().GlobalCraftQueuesForProductItemId(itemId)
 				.SelectMany(queue => CellRegistry.Instance.Cells.Where(cell => IsQueueBuilding(cell, queue.BaseGlobalCraftQueue)))
 				.FirstOrDefault();
 			if (building == null)

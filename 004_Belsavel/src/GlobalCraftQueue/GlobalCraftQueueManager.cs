@@ -11,7 +11,7 @@ namespace Belsavel.GlobalCraftQueue
 	/// </summary>
 	public interface IGlobalCraftQueueManager
 	{
-		List<IGlobalCraftQueueMessage> GlobalCraftQueueIdForProductItemId(int itemId);
+		List<IGlobalCraftQueueMessage> GlobalCraftQueuesForProductItemId(int itemId);
 		int CraftsQueuedWithProductItemId(int itemId);
 		long TimeRemainingUntilItemCrafted(int itemId);
 	}
@@ -43,7 +43,7 @@ namespace Belsavel.GlobalCraftQueue
 		/// <summary>
 		/// The queues that craft the item; none while crafts or queues are not known.
 		/// </summary>
-		public List<IGlobalCraftQueueMessage> GlobalCraftQueueIdForProductItemId(int itemId)
+		public List<IGlobalCraftQueueMessage> GlobalCraftQueuesForProductItemId(int itemId)
 		{
 			CraftList crafts = CraftList.Instance;
 			GlobalCraftQueueList queues = GlobalCraftQueueList.Instance;

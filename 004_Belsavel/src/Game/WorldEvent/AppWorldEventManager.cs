@@ -465,7 +465,7 @@ namespace Belsavel.Game.WorldEvent
 
             // The global craft queue lookup takes the first queue for this product. Its fields are
             // only read for crafts.
-            IGlobalCraftQueueMessage gcq = GlobalCraftQueueManagerFactory.GetGlobalCraftQueueManager().GlobalCraftQueueIdForProductItemId(itemId).GetFirst();
+            IGlobalCraftQueueMessage gcq = GlobalCraftQueueManagerFactory.GetGlobalCraftQueueManager().GlobalCraftQueuesForProductItemId(itemId).GetFirst();
 
             var badgingMap = ActiveAppWorldEvent.BadgingMap;
 
