@@ -68,19 +68,19 @@ namespace Belsavel.Loot
 			foreach (KeyValuePair<int, int> loot in lootDropIds)
 			{
 				IReward reward = MakeReward(loot.Key, loot.Value);
-				IFlyingUIObjectConfig flyingObject = FlyingUIObjectConfigFactoryManager.GetFactory().MakeConfig(reward, lootDrop.DropPosition());
-				if (flyingObject.IsValid())
+				IFlyingUIObjectConfig flyingConfig = FlyingUIObjectConfigFactoryManager.GetFactory().MakeConfig(reward, lootDrop.DropPosition());
+				if (flyingConfig.IsValid())
 				{
 					reward.RemoveFromDisplayValue();
-					flyingObject.completionCallback = reward.AddToDisplayValue;
+					flyingConfig.completionCallback = reward.AddToDisplayValue;
 				}
 				reward.Apply();
-				var item = reward as ItemReward;
-				if (item != null && item.IsWorldEventReward())
+				var itemReward = reward as ItemReward;
+				if (itemReward != null && itemReward.IsWorldEventReward())
 				{
 					AppWorldEventManagerFactory.GetAppWorldEventManager().CollectWorldEventResource(loot.Key, loot.Value);
 				}
-				FlyingUIObjectViewController.Present(new FlyingUIObjectViewController(flyingObject));
+				FlyingUIObjectViewController.Present(new FlyingUIObjectViewController(flyingConfig));
 			}
 			return true;
 		}
