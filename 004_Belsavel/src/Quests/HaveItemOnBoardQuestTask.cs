@@ -102,12 +102,12 @@ namespace Belsavel.Quests
         /// </summary>
         private int CountRelevantItems()
         {
-            Dictionary<int, int> itemCount = Singleton<CellBoardUtilsFactory>.Instance.GetCellBoardUtils().GetOnBoardItemCounts();
+            Dictionary<int, int> itemCounts = Singleton<CellBoardUtilsFactory>.Instance.GetCellBoardUtils().GetOnBoardItemCounts();
             // One probe event is reused for every id, and only its ItemId is set before each
             // Matches call.
             GainItemEvent testEvent = new GainItemEvent();
             int itemAmount = 0;
-            foreach (int itemId in itemCount.Keys)
+            foreach (int itemId in itemCounts.Keys)
             {
                 testEvent.ItemId = itemId;
                 // A null criteria list yields zero instead of throwing.
@@ -117,7 +117,7 @@ namespace Belsavel.Quests
                     {
                         if (criterion.Matches(testEvent))
                         {
-                            itemAmount += itemCount[itemId];
+                            itemAmount += itemCounts[itemId];
                             break;
                         }
                     }

@@ -125,17 +125,17 @@ namespace Belsavel.Quests
         /// </summary>
         private int CountRelevantItems()
         {
-            Dictionary<int, int> itemCount = Singleton<CellBoardUtilsFactory>.Instance.GetCellBoardUtils().GetOnAndOffBoardItemCounts();
+            Dictionary<int, int> itemCounts = Singleton<CellBoardUtilsFactory>.Instance.GetCellBoardUtils().GetOnAndOffBoardItemCounts();
             GainItemEvent testEvent = new GainItemEvent();
             int itemAmount = 0;
-            foreach (int itemId in itemCount.Keys) 
+            foreach (int itemId in itemCounts.Keys) 
             {
                 testEvent.ItemId = itemId;
                 foreach (var criterion in _criteria)
                 {
                     if (criterion.Matches(testEvent))
                     {
-                        itemAmount += itemCount[itemId];
+                        itemAmount += itemCounts[itemId];
                         break;
                     }
                 }

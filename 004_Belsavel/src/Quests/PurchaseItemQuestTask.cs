@@ -79,22 +79,22 @@ namespace Belsavel.Quests
         private int CountRelevantItems()
         {
             PurchaseItemEvent gameEvent = new PurchaseItemEvent();
-            int counts = 0;
+            int count = 0;
 
             foreach (int itemId in GameContextModel<BoardMessage, Game.AppBoard>.Instance.UserPurchasedItems)
             {
                 gameEvent.ItemId = itemId;
 
-                foreach (IRequirementMatcher match in _criteria)
+                foreach (IRequirementMatcher matcher in _criteria)
                 {
-                    if (match.Matches(gameEvent))
+                    if (matcher.Matches(gameEvent))
                     {
-                        counts++;
+                        count++;
                         break;
                     }
                 }
             }
-            return counts;
+            return count;
         }
 
         public override QuestTaskType GetTaskType()
