@@ -110,7 +110,7 @@ namespace Belsavel.Tests
             StartBoard();
             Hud.OnQuestButtonPressed();
             Shown<QuestView>();
-            string[] quests = Labels<QuestTaskItemView>("_titleLabel");
+            string[] taskTitles = Labels<QuestTaskItemView>("_titleLabel");
             string[] progress = Labels<QuestTaskItemView>("_progressLabel");
             string[] rewards = Labels<RewardView>("_amountLabel");
             Cell<QuestTaskItemView>(1).OnActionButtonPressed();
@@ -137,7 +137,7 @@ namespace Belsavel.Tests
             string[] sliderRewards = Labels<RewardView>("_amountLabel");
             StandIn.RunFrames(100);
 
-            Assert.Equal(new[] { "Collect revenue", "Have planks" }, quests);
+            Assert.Equal(new[] { "Collect revenue", "Have planks" }, taskTitles);
             Assert.Equal(new[] { "0/1", "0/1" }, progress);
             Assert.Equal(new[] { "100", "1" }, rewards);
             Assert.Equal(new[] { "ShopSlider" }, afterAction);
