@@ -28,7 +28,7 @@ namespace Belsavel.Tests
     public class ScreensTests
     {
         /// <summary>
-        /// Keeps the gem upsell last shown.
+        /// Keeps the gems each gem upsell shown asked for, in order.
         /// </summary>
         private class GemUpsell : MonoBehaviour, IConfigurable<NotEnoughGemsViewController>
         {
@@ -110,7 +110,7 @@ namespace Belsavel.Tests
             StartBoard();
             Hud.OnQuestButtonPressed();
             Shown<QuestView>();
-            string[] quests = Labels<QuestTaskItemView>("_titleLabel");
+            string[] taskTitles = Labels<QuestTaskItemView>("_titleLabel");
             string[] progress = Labels<QuestTaskItemView>("_progressLabel");
             string[] rewards = Labels<RewardView>("_amountLabel");
             Cell<QuestTaskItemView>(1).OnActionButtonPressed();
@@ -133,11 +133,11 @@ namespace Belsavel.Tests
             int cash = UserInfo.Instance.Cash;
             Shown<QuestView>().OnCloseButtonTapped();
             QuestManager.Instance.LoadQuestById(1).Tasks.ForEach(task => task.Skip());
-            QuestCompleteView slider = Shown<QuestCompleteView>();
+            Shown<QuestCompleteView>();
             string[] sliderRewards = Labels<RewardView>("_amountLabel");
             StandIn.RunFrames(100);
 
-            Assert.Equal(new[] { "Collect revenue", "Have planks" }, quests);
+            Assert.Equal(new[] { "Collect revenue", "Have planks" }, taskTitles);
             Assert.Equal(new[] { "0/1", "0/1" }, progress);
             Assert.Equal(new[] { "100", "1" }, rewards);
             Assert.Equal(new[] { "ShopSlider" }, afterAction);
