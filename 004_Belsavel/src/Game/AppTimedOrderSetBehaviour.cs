@@ -193,6 +193,14 @@ namespace Belsavel.Game
 			this.GetOrAddComponent<CTATappableBehaviour>().ShowTappableCTAForState(stateName, gameObject);
 		}
 
+		/// <summary>
+		/// The state whose CTA is shown; null when none is.
+		/// </summary>
+		public ICTATap CTATap
+		{
+			get { return _ctaTap; }
+		}
+
 		public void HideCTA()
 		{
 			_ctaTap = null;

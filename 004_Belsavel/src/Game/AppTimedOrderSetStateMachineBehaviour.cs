@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using Belsavel.CellBoard;
 using Belsavel.InputHandling;
 using Belsavel.JalneLio;
@@ -22,11 +21,6 @@ namespace Belsavel.Game
         public AppTimedOrderSetBehaviour TimedOrderSetBehaviour { get; set; }
         public string ctaStateName = string.Empty;
 
-        // The state whose CTA is currently shown on each order set, so a late exit does not hide
-        // the CTA of the state that replaced it.
-        private static readonly Dictionary<AppTimedOrderSetBehaviour, AppTimedOrderSetStateMachineBehaviour> ctaOwners =
-            new Dictionary<AppTimedOrderSetBehaviour, AppTimedOrderSetStateMachineBehaviour>();
-
         /// <summary>
         /// Detaches if the behaviour is destroyed without an exit callback, so the tap event holds
         /// no dead handler.
@@ -47,7 +41,6 @@ namespace Belsavel.Game
             // An empty name means this state shows no CTA.
             if (string.IsNullOrEmpty(ctaStateName) == false)
             {
-                ctaOwners[TimedOrderSetBehaviour] = this;
                 TimedOrderSetBehaviour.ShowCTA(ctaStateName, this);
             }
         }
@@ -60,10 +53,9 @@ namespace Belsavel.Game
         protected virtual void Cleanup()
         {
             TimedOrderSetBehaviour.TimedOrderSetWasTapped -= HandleOrderBoardWasTapped;
-            AppTimedOrderSetStateMachineBehaviour owner;
-            if (ctaOwners.TryGetValue(TimedOrderSetBehaviour, out owner) && ReferenceEquals(owner, this))
+            // A late exit leaves the CTA of the state that replaced this one.
+            if (ReferenceEquals(TimedOrderSetBehaviour.CTATap, this))
             {
-                ctaOwners.Remove(TimedOrderSetBehaviour);
                 TimedOrderSetBehaviour.HideCTA();
             }
         }
