@@ -84,7 +84,11 @@ namespace Belsavel.BundlePacks.UI
 
 		public BundlePackItemViewController MakePoolableViewController(int index)
 		{
-			GameObject container = _view.ItemContainerAtIndex(index) != null ? _view.ItemContainerAtIndex(index) : _view.ItemContainer;
+			GameObject container = _view.ItemContainerAtIndex(index);
+			if (container == null)
+			{
+				container = _view.ItemContainer;
+			}
 			return new BundlePackItemViewController(container, _items[index], BundlePacksManager.Instance.BundlePackItemTouchResponder);
 		}
 
